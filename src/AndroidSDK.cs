@@ -1,0 +1,6 @@
+using UnityEngine;
+using quicksdk;
+public class AndroidSDK : SDKInterface
+{
+
+}

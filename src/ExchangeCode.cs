@@ -1,0 +1,46 @@
+using Client.Controls;
+using Client.Envir;
+using Client.Scenes.GameScene;
+using Library.Network.ClientPackets;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+public class ExchangeCode : MonoBehaviour
+{
+    public InputField WXExchangeInput;
+
+    public Button ExcahngeBtn;
+
+    private void Awake()
+    {
+        ExcahngeBtn.onClick.AddListener(() =>
+        {
+            if (!string.IsNullOrEmpty(WXExchangeInput.text))
+            {
+                CEnvir.Enqueue(new GetGiftBuilder() { code = WXExchangeInput.text });
+            }
+        });
+
+        EventTriggerListener.Add(WXExchangeInput.transform).onSelect += delegate (BaseEventData o)
+        {
+            DXControl.isSelect = true;
+        };
+        EventTriggerListener.Add(WXExchangeInput.transform).onDeselect += delegate (BaseEventData o)
+        {
+            DXControl.isSelect = false;
+        };
+    }
+
+    private void OnDestroy()
+    {
+        EventTriggerListener.Add(WXExchangeInput.transform).onSelect -= delegate (BaseEventData o)
+        {
+            DXControl.isSelect = true;
+        };
+        EventTriggerListener.Add(WXExchangeInput.transform).onDeselect -= delegate (BaseEventData o)
+        {
+            DXControl.isSelect = false;
+        };
+    }
+}

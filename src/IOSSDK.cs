@@ -1,0 +1,5 @@
+using UnityEngine;
+using quicksdk;
+public class IOSSDK : SDKInterface
+{
+}

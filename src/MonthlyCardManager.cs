@@ -1,0 +1,38 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using SingleInstance;
+using Library.SystemModels;
+
+public class MonthlyCardManager : SingleInstance<MonthlyCardManager>
+{
+    public MonthlyCardManager()
+    {
+        _MonthlyCardData = new MonthlyCardData();
+        _WeekCardData = new MonthlyCardData();
+    }
+    public void Init(List<ClientPrivilegeInfo> infos)
+    {
+        _MonthlyCardData = null;
+        _WeekCardData = null;
+        for (int i = 0; i < infos.Count; i++)
+        {
+            if (infos[i].Type == (int)MonthlyCardType.BUYCREDITCARDW)
+            {
+                _WeekCardData = new MonthlyCardData(infos[i]);
+            }
+            else if (infos[i].Type == (int)MonthlyCardType.BUYCREDITCARDY)
+            {
+                _MonthlyCardData = new MonthlyCardData(infos[i]);
+            }
+        }
+
+        Client.Scenes.GameScene.Game.OnlineRewardsBox.WelfareActivities.MonthlyCard.WeekInit();
+        Client.Scenes.GameScene.Game.OnlineRewardsBox.WelfareActivities.MonthlyCard.MonthInit();
+    }
+
+    private MonthlyCardData _MonthlyCardData;
+    public MonthlyCardData MonthlyCardData { get { return _MonthlyCardData; } }
+    private MonthlyCardData _WeekCardData;
+    public MonthlyCardData WeekCardData { get { return _WeekCardData; } }
+}

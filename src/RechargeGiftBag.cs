@@ -1,0 +1,190 @@
+using Client.Envir;
+using Client.Scenes;
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Library;
+using Library.SystemModels;
+using SingleInstance;
+public class RechargeGiftBag : MonoBehaviour, IPointerMoveHandler, IEventSystemHandler, IPointerDownHandler, IPointerUpHandler
+{
+    public Text GiftBagName;
+    public Text RechargeAmount;
+    public Text ValueAmount;
+    public Text Cumulative;
+    public Text RechargeLabel;
+    public Text IntroduceText;
+    public Button CloseBtn;
+    public Button RechargeBtn;
+
+    public GiftBagData data;
+    private MirLibrary library;
+
+    public List<GiftBagData> giftBags = new List<GiftBagData>();
+    public List<RewardItems> RewardItems = new List<RewardItems>();
+    public List<GiftBagData> giftBagDatas = new List<GiftBagData>();
+
+    public void OnPointerMove(PointerEventData eventData)
+	{
+		
+	}
+
+	public void OnPointerDown(PointerEventData eventData)
+	{
+		bool flag = eventData.button == PointerEventData.InputButton.Right;
+		if (flag)
+		{
+			bool flag2 = GameScene.Game != null;
+			if (flag2)
+			{
+				GameScene.Game.MapControl.MapButtons = PointerEventData.InputButton.Right;
+			}
+		}
+	}
+
+	public void OnPointerUp(PointerEventData eventData)
+	{
+		bool flag = GameScene.Game != null;
+		if (flag)
+		{
+			GameScene.Game.MapControl.MapButtons = PointerEventData.InputButton.Middle;
+		}
+	}
+
+    public void CreateGiftBag(GiftBagData gift)
+    {
+        bool flag = gift.ItemId == "";
+        if (flag)
+        {
+            GameScene.Game.UiRechargeBox.Visible = false;
+        }
+        GameScene.Game.TopButtonArrayBox.RechargeImage.Index = gift.ImageIndex;
+        GameScene.Game.TopButtonArrayBox.RechargeImage.transform.localPosition = new Vector3(0f, 4f);
+        GiftBagName.text = gift.Name;
+        RechargeAmount.text = gift.Recharge.ToString() + "元及以上金额";
+        ValueAmount.text = gift.Cost.ToString() + "元";
+        bool flag1 = gift.Name == "首充礼包";
+        if(flag1)
+        {
+            IntroduceText.text = "价值\t 的武器和极品道具";
+        }
+        else
+        {
+            IntroduceText.text = "价值\t 的坐骑和极品宠物";
+        }
+        bool flag2 = gift.State == 0;
+        if (flag2)
+        {
+            RechargeLabel.text = "充值";
+        }
+        else if(gift.State == 1)
+        {
+            RechargeLabel.text = "领取";
+        }
+        string[] Items = this.data.ItemId.Split(':', StringSplitOptions.None);
+        Dictionary<string, int> itemids = new Dictionary<string, int>();
+        Dictionary<string, int> itemIds = SingleInstance<Helpers>.instance.GetWeapon(Items[0], ";", ",");
+        bool flag3 = Items.Length >= 2;
+        if (flag3)
+        {
+            Dictionary<string, int> itemIds1 = SingleInstance<Helpers>.instance.GetWeapon(Items[0], ";", ",");
+            itemIds = SingleInstance<Helpers>.instance.GetWeapon(Items[1], ";", ",");
+            foreach (KeyValuePair<string, int> itemId in itemIds1)
+            {
+                MirClass @class = GameScene.Game.User.Class;
+                if (@class.ToString() == itemId.Key)
+                {
+                    itemids.Add(itemId.Key, itemId.Value);
+                }
+            }
+        }
+        foreach (KeyValuePair<string, int> itemId2 in itemIds)
+        {
+            itemids.Add(itemId2.Key, itemId2.Value);
+        }
+        Helpers.Constitute<RewardItems>(ref this.RewardItems, itemids.Count, false);
+        int i = 0;
+        foreach (KeyValuePair<string, int> variable in itemids)
+        {
+            int itemId3 = -1;
+            try
+            {
+                itemId3 = int.Parse(variable.Key);
+                ItemInfo item = Globals.GetItemInfo(itemId3);
+                bool flag10 = item.Effect == ItemEffect.ItemPart;
+                if (flag10)
+                {
+                    item.Image = 120;
+                }
+                this.RewardItems[i].Init(this.library.CreateImage(item.Image, ImageType.Image).Image, itemId3, variable.Value);
+                i++;
+            }
+            catch (System.Exception)
+            {
+                ItemInfo item2 = Globals.GetItemInfo(variable.Value);
+                bool flag11 = item2.Effect == ItemEffect.ItemPart;
+                if (flag11)
+                {
+                    item2.Image = 120;
+                }
+                this.RewardItems[i].Init(this.library.CreateImage(item2.Image, ImageType.Image).Image, variable.Value, 1);
+                i++;
+            }
+        }
+    }
+
+    public void Init()
+    {
+		CEnvir.LibraryList.TryGetValue(LibraryFile.GameInter, out this.library);
+		if (SingleInstance<GiftBagManager>.instance.GiftBags.Count == 0)
+		{
+			GameScene.Game.TopButtonArrayBox.dxRecharg.Visible = false;
+		}
+		else
+		{
+			giftBags = SingleInstance<GiftBagManager>.instance.GiftBags;
+			this.data = this.giftBags[0];
+			CreateGiftBag(this.data);
+		}
+    }
+    private void Awake()
+    {
+        CloseBtn.onClick.AddListener(Close);
+        RechargeBtn.onClick.AddListener(Recharge);
+    }
+    private void Close()
+    {
+        GameScene.Game.UiRechargeBox.Visible = false;
+    }
+
+    private void Recharge()
+    {
+        if (data.State == 1)
+        {
+            Client.Envir.CEnvir.Enqueue(new Library.Network.ClientPackets.BuyGiftBag
+            {
+                index = data.index,
+                Recharge = data.Recharge,
+            });
+        }
+        else if (data.State == 0)
+        {
+            GameScene.Game.UIPrepaidBox.Visible = true;
+        }
+    }
+	private void Update()
+	{
+		bool flag = Input.touchCount > 0;
+		if (flag)
+		{
+			Touch touch = Input.GetTouch(0);
+			bool flag5 = touch.phase == TouchPhase.Began && GameScene.Game.MouseItem != null;
+			if (flag5)
+			{
+				GameScene.Game.MouseItem = null;
+			}
+		}
+	}
+}

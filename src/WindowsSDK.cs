@@ -1,0 +1,7 @@
+/// <summary>
+/// 电脑端登录
+/// </summary>
+public class WindowsSDK : SDKInterface
+{
+
+}
