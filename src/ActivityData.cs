@@ -7,7 +7,7 @@ using Client;
 using Client.Envir;
 using Client.Scenes;
 using Client.Scenes.LobbyScene;
-using Client.Scenes.GameScene;
+using Client.Scenes;
 using Client.UserModels;
 using Client.ClientControls;
 using Client.Properties;

@@ -1,7 +1,7 @@
 using Library.SystemModels;
 using UnityEngine;
 using UnityEngine.UI;
-using Client.Scenes.GameScene;
+using static Client.Scenes.GameScene;
 using SingleInstance;
 using Client.Envir;
 using Library;

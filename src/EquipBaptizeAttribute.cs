@@ -1,6 +1,6 @@
 using Client.Controls;
 using Client.Envir;
-using Client.Scenes.GameScene;
+using Client.Scenes;
 using Library;
 using Library.Network.ClientPackets;
 using SingleInstance;

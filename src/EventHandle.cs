@@ -41,7 +41,7 @@ public class EventHandle : QuickSDKListener
 
     IEnumerator wairForLogin(string id, string name, string token)
     {
-        while (LoginEnvir.LOGEnvir.Connection == null || CEnvir.Stage != GameStage.Login || !LoginEnvir.LOGEnvir.Connection.ServerConnected)
+        while (Client.Envir.LoginEnvir.LOGEnvir.Connection == null || CEnvir.Stage != GameStage.Login || !Client.Envir.LoginEnvir.LOGEnvir.Connection.ServerConnected)
         {
             yield return null;
         }

@@ -1,5 +1,5 @@
 using Client.Envir;
-using Client.Scenes.GameScene;
+using static Client.Scenes.GameScene;
 using Library.Network.ClientPackets;
 using Library.Network.ServerPackets;
 using System;
@@ -25,7 +25,7 @@ public class FloristList : MonoBehaviour
 
     }
 
-    public void Init(SelectFloristList p)
+    public void Init(Library.Network.ServerPackets.SelectFloristList p)
     {
         Title.text = p.Title;
         Helpers.Constitute(ref floristListRewards, p.FloristList.Count, true);

@@ -1,6 +1,6 @@
 using Client.Controls;
 using Client.Envir;
-using Client.Scenes.GameScene;
+using static Client.Scenes.GameScene;
 using Library;
 using Library.Network.ClientPackets;
 using Library.SystemModels;

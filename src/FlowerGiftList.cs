@@ -1,6 +1,6 @@
 using Client.Controls;
 using Client.Envir;
-using Client.Scenes.GameScene;
+using static Client.Scenes.GameScene;
 using Library.Network.ClientPackets;
 using Library.Network.ServerPackets;
 using System;
@@ -57,7 +57,7 @@ public class FlowerGiftList : MonoBehaviour
         });
     }
 
-    public void Init(SelectFlowerGiftList p)
+    public void Init(Library.Network.ServerPackets.SelectFlowerGiftList p)
     {
         Title.text = p.Title;
         NumText.text = $"已拥有的{p.Item}：{p.Num}个\t\t\t\t已赠送：{p.GiftedNum}个";

@@ -77,7 +77,7 @@ public class FlowerGiftListRanking : MonoBehaviour
         int Length = 0;
         foreach (var item in Helpers.instance.GetItem(flowerList.ItemIndex, ",", ":"))
         {
-            ItemInfo itemInfo = Globals.GetItemInfo(item.Key);
+            Library.SystemModels.ItemInfo itemInfo = Globals.GetItemInfo(item.Key);
             if (itemInfo.Effect == ItemEffect.Gold)
             {
                 itemInfo.Image = 120;

@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Client.Scenes.GameScene;
-using Client.Scenes.GameScene.Game;
+using static Client.Scenes.GameScene;
+using Client.Scenes;
 using Client.Controls;
 using UnityEngine.EventSystems;
 using Client.Envir;
@@ -68,7 +68,7 @@ public class GenItem : MonoBehaviour
 
     private void OnButtonClick()
     {
-        UIForgeBox.uiForge.UIGemInlay.OpenGemIndex = index;
+        Game.UIForgeBox.uiForge.UIGemInlay.OpenGemIndex = index;
         if (isUnlock)
         {
 
@@ -83,8 +83,8 @@ public class GenItem : MonoBehaviour
                 {
                     CEnvir.Enqueue(new removeGem
                     {
-                        GridType = UIForgeBox.uiForge.UIGemInlay.gridType,
-                        Slot = UIForgeBox.uiForge.UIGemInlay.Slot,
+                        GridType = Game.UIForgeBox.uiForge.UIGemInlay.gridType,
+                        Slot = Game.UIForgeBox.uiForge.UIGemInlay.Slot,
                         holeSlot = index
                     });
                 };
@@ -92,15 +92,15 @@ public class GenItem : MonoBehaviour
             }
             else
             {
-                UIForgeBox.uiForge.SetGemInlayType(OpenType);
-                UIForgeBox.uiForge.UIGemInlay.currentStep = GemInlayStep.ClickGem;
-                UIForgeBox.uiForge.Tips.text = "点击宝石图标进行镶嵌";
+                Game.UIForgeBox.uiForge.SetGemInlayType(OpenType);
+                Game.UIForgeBox.uiForge.UIGemInlay.currentStep = GemInlayStep.ClickGem;
+                Game.UIForgeBox.uiForge.Tips.text = "点击宝石图标进行镶嵌";
             }
         }else//镶嵌装备孔
         { 
-            UIForgeBox.uiForge.SetRightBagType(ItemType.OpenHole);
-            UIForgeBox.uiForge.UIGemInlay.currentStep = GemInlayStep.ClickHole;
-            UIForgeBox.uiForge.Tips.text = "点击打孔道具对装备进行打孔";
+            Game.UIForgeBox.uiForge.SetRightBagType(ItemType.OpenHole);
+            Game.UIForgeBox.uiForge.UIGemInlay.currentStep = GemInlayStep.ClickHole;
+            Game.UIForgeBox.uiForge.Tips.text = "点击打孔道具对装备进行打孔";
         }    
 
     }

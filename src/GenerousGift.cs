@@ -93,7 +93,7 @@ public class GenerousGift : MonoBehaviour, IPointerMoveHandler, IEventSystemHand
 			bool isGM = SingleInstance<PrepaditDataManager>.instance.IsGM;
 			if (isGM)
 			{
-				CEnvir.Enqueue(new ClientPackets.PaySelect
+				CEnvir.Enqueue(new Library.Network.ClientPackets.PaySelect
 				{
 					appproductID = this.data.RechargeId,
 					cName = GameScene.Game.User.Name,
@@ -119,7 +119,7 @@ public class GenerousGift : MonoBehaviour, IPointerMoveHandler, IEventSystemHand
 			bool flag4 = this.data.State == 1;
 			if (flag4)
 			{
-				CEnvir.Enqueue(new ClientPackets.BuyGiftBag
+				CEnvir.Enqueue(new Library.Network.ClientPackets.BuyGiftBag
 				{
 					index = this.data.index,
 					Recharge = this.data.Recharge

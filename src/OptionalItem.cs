@@ -1,6 +1,6 @@
 using System;
 using Client.Envir;
-using Client.Scenes.GameScene;
+using Client.Scenes;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

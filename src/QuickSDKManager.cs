@@ -1,7 +1,7 @@
 using UnityEngine;
 using quicksdk;
 using Client.Envir;
-using Client.Scenes.GameScene;
+using static Client.Scenes.GameScene;
 using Client.Controls;
 
 /// <summary>

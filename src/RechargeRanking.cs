@@ -29,7 +29,7 @@ public class RechargeRanking : MonoBehaviour, IPointerMoveHandler, IPointerDownH
     private DateTime endTime;
 
     private void Awake() {
-        CEnvir.LibraryList.TryGetValue(LibraryFile.Prguse, out library);
+        CEnvir.LibraryList.TryGetValue(Library.LibraryFile.Prguse, out library);
         CloseButton.onClick.AddListener(() => { GameScene.Game.RechargeRankingBox.Visible = false; });
 
         Helpers.Constitute(ref prizeNodes, 4);

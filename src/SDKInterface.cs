@@ -48,7 +48,7 @@ public class SDKInterface
     {
         // The channel uid becomes LoginID and the channel token travels as CheckSum. The password
         // is read from the SDKManager singleton at this moment.
-        Login field = new Login
+        Library.Network.ClientPackets.Login field = new Library.Network.ClientPackets.Login
         {
             LoginID = uid,
             Password = SingleInstance.MonoSingleInstanceDontDestroy<SDKManager>.instance.PassWord,

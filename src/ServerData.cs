@@ -130,7 +130,7 @@ public class ServerDataManager : SingleInstance<ServerDataManager>
         m_servers = new Dictionary<string, List<ServerData>>();
     }
 
-    public void Init(Login p)
+    public void Init(Library.Network.ServerPackets.Login p)
     {
         m_servers.Clear();
         ServerInformation target = null;

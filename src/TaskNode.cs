@@ -1,8 +1,8 @@
 using Client.Envir;
 using Client.Models;
-using Client.Scenes.GameScene;
-using Client.Scenes.GameScene.BupleControl;
-using Client.Scenes.GameScene.MapControls;
+using static Client.Scenes.GameScene;
+using Client.Scenes;
+using Client.Scenes;
 using Library.Network.ClientPackets;
 using Library.SystemModels;
 using SingleInstance;

@@ -1,6 +1,6 @@
 using Client.Envir;
-using Client.Scenes.GameScene;
-using Client.Scenes.GameScene.MapControls;
+using Client.Scenes;
+using Client.Scenes;
 using DG.Tweening;
 using Library.Network.ClientPackets;
 using Library.SystemModels;

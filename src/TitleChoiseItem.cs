@@ -1,4 +1,4 @@
-using Client.Scenes.GameScene;
+using static Client.Scenes.GameScene;
 using UnityEngine;
 using UnityEngine.UI;
 using SingleInstance;

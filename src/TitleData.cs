@@ -43,4 +43,9 @@ public class TitleData
     { 
         m_state = 1;
     }
+
+    public static class TitleState
+    {
+        public const int NoHave = 0, Have = 1;
+    }
 }

@@ -1,5 +1,5 @@
 using Client.Envir;
-using Client.Scenes.GameScene;
+using Client.Scenes;
 using Library.Network.ClientPackets;
 using SingleInstance;
 using UnityEngine;

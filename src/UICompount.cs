@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
-using Client.Scenes.GameScene.Game;
+using Client.Scenes;
 using Library.Network.ServerPackets;
 using Library.Network.ClientPackets;
 using Client.Envir;
@@ -42,7 +42,7 @@ public class UICompount : MonoBehaviour
         });     
     }
 
-    public void InitPanel(selectGem select)
+    public void InitPanel(Library.Network.ServerPackets.selectGem select)
     {
         ResetPanel();
         ItemInfo gemInfo = Globals.GetItemInfo(select.gemItem.InfoIndex);
@@ -56,7 +56,7 @@ public class UICompount : MonoBehaviour
             ItemInfo equipmentItem = Globals.GetItemInfo(gemInfo.nextName);
             if (equipmentItem != null)
             {
-                equipmentImage.texture = UIForgeBox.uiForge.library.CreateImage(equipmentItem.Image, ImageType.Image).Image;
+                equipmentImage.texture = GameScene.Game.UIForgeBox.uiForge.library.CreateImage(equipmentItem.Image, ImageType.Image).Image;
 
                 equipmentImage.gameObject.SetActive(true);
             }
@@ -67,7 +67,7 @@ public class UICompount : MonoBehaviour
             {
                 if (i < select.gemItem.Count)
                 {
-                    gemCompounts[i].SetData(UIForgeBox.uiForge.library.CreateImage(select.gemItem.Info.Image, ImageType.Image).Image, select.gemItem.Info.ItemName);
+                    gemCompounts[i].SetData(GameScene.Game.UIForgeBox.uiForge.library.CreateImage(select.gemItem.Info.Image, ImageType.Image).Image, select.gemItem.Info.ItemName);
                 }
             }
 

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Client.Controls;
-using Client.Scenes.GameScene.Game;
+using Client.Scenes;
 using Client.Envir;
 using Library;
 using Library.Network.ClientPackets;
@@ -49,7 +49,7 @@ public class UIEquipBaptize : MonoBehaviour
             gridType = select.Type;
             nameText.text = select.ItemName;
             equipmentImage.gameObject.SetActive(true);
-            equipmentImage.texture = UIForgeBox.uiForge.library.CreateImage(info.Image, ImageType.Image).Image;
+            equipmentImage.texture = GameScene.Game.UIForgeBox.uiForge.library.CreateImage(info.Image, ImageType.Image).Image;
 
 
             foreach (DXItemCell itemcell in Client.Scenes.GameScene.Game.CharacterBox.Grid)//查找到强化等级

@@ -45,7 +45,7 @@ public class UIEquipIntensify : MonoBehaviour
         });
     }
 
-    public void InitPanel(selectStrengThen select)
+    public void InitPanel(Library.Network.ServerPackets.selectStrengThen select)
     {
         ResetPanel();
         ItemInfo item = Globals.GetItemInfo(select.clientStrengThen.ItemIndex);

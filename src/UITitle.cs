@@ -1,6 +1,6 @@
 using Client.Controls;
 using Client.Envir;
-using Client.Scenes.GameScene;
+using Client.Scenes;
 using Library.Network.ClientPackets;
 using SingleInstance;
 using System;
@@ -111,7 +111,7 @@ public class UITitle : MonoBehaviour,IPointerDownHandler,IPointerUpHandler
             __Hotfix0_Init.__Gen_Delegate_Imp16(this);
             return;
         }
-        CEnvir.LibraryList.TryGetValue(LibraryFile.NewInterface,out library);
+        CEnvir.LibraryList.TryGetValue(Library.LibraryFile.NewInterface,out library);
         titleTypeCount = SingleInstance<TitleDataManager>.instance.titleDatas.Keys.Count;
         LeftContent.sizeDelta = new Vector2(LeftContent.sizeDelta.x, (float)(36 * titleTypeCount + 10 * (titleTypeCount - 1) + 20));
         DownBtn.onClick.AddListener(DownBtnClick);

@@ -1,5 +1,5 @@
 using Client.Envir;
-using Client.Scenes.GameScene;
+using Client.Scenes;
 using Library;
 using Library.SystemModels;
 using SUIFW;

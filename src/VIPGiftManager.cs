@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Client.Scenes.GameScene;
+using Client.Scenes;
 using Library.SystemModels;
 using SingleInstance;
 using UnityEngine.Playables;

@@ -242,9 +242,9 @@ namespace Client.Controls
         }
         #endregion
 
-        public override WindowType Type
+        public override Client.UserModels.WindowType Type
         {
-            get { return WindowType.ConfigBox; }
+            get { return Client.UserModels.WindowType.ConfigBox; }
         }
 
         #endregion
@@ -1133,7 +1133,7 @@ namespace Client.Controls
         /// Only hides the window. Edited controls are reset from the config the next time it is
         /// shown. Volume and medicine sliders have already written their values.
         /// </summary>
-        private void CancelSettings(object o, EventArgs e)
+        private void CancelSettings(object o, PointerEventData e)
         {
             Visible = false;
         }
@@ -1197,7 +1197,7 @@ namespace Client.Controls
             }
         }
 
-        private void SaveSettings(object o, EventArgs e)
+        private void SaveSettings(object o, PointerEventData e)
         {
 
             #region Graphics

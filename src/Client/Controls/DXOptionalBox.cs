@@ -1,7 +1,7 @@
 namespace Client.Controls
 {
     using Client.Envir;
-    using Client.Scenes.GameScene;
+    using static Client.Scenes.GameScene;
     using DG.Tweening;
     using Library;
     using System;

@@ -296,7 +296,7 @@ namespace Client.Controls
             FlowerListImage.MouseClick += new EventHandler<PointerEventData>((o, e) =>
             {
                 GameScene.Game.UIFlowerListBox.Visible = !GameScene.Game.UIFlowerListBox.Visible;
-                CEnvir.Enqueue(new SelectFlowerList { });
+                CEnvir.Enqueue(new Library.Network.ClientPackets.SelectFlowerList { });
             });
             #endregion
             #endregion
@@ -447,7 +447,7 @@ namespace Client.Controls
                 if (GameScene.Game.DayQuotaBox.Visible)
                 {
                     DXWindow.HideWindow = GameScene.Game.DayQuotaBox;
-                    CEnvir.Enqueue(new DayQuota { });
+                    CEnvir.Enqueue(new Library.Network.ClientPackets.DayQuota { });
                 }
             });
             #endregion

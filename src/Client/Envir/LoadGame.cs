@@ -16,7 +16,7 @@ namespace Client.Envir
     {
 
         public Canvas target;
-        public Font font;
+        public UnityEngine.Font font;
         [HideInInspector]
         public static LoadGame instance;
         [HideInInspector]
@@ -93,12 +93,12 @@ namespace Client.Envir
         void Update()
         {
             // The game loop runs every other frame, about 30 times a second at the 60 fps target.
-            if (Time.frameCount % 2 == 0)
+            if (UnityEngine.Time.frameCount % 2 == 0)
             {
                 CEnvir.GameLoop();
             }
             // A forced collection runs every 3600 frames, about once a minute at 60 fps.
-            if (Time.frameCount%(60*60) == 0)
+            if (UnityEngine.Time.frameCount%(60*60) == 0)
             {
                 GC.Collect();
             }

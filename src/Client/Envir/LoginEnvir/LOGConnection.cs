@@ -277,7 +277,7 @@ namespace Client.Envir.LoginEnvir
         /// <summary>
         /// Login results. They are ignored when the login scene is not active.
         /// </summary>
-        public void Process(Login p)
+        public void Process(Library.Network.ServerPackets.Login p)
         {
             LoginScene scene = DXControl.ActiveScene as LoginScene;
 
@@ -796,7 +796,7 @@ namespace Client.Envir.LoginEnvir
                     // itself, which is how the while loop ends.
                     if (childThread != null)
                     {
-                        LOGEnvir.Enqueue(new SelectZone() { LoginID = CEnvir.LoginID, ServerID = CEnvir.ServerID, id = CEnvir.FakeServerID});
+                        LOGEnvir.Enqueue(new Library.Network.ClientPackets.SelectZone() { LoginID = CEnvir.LoginID, ServerID = CEnvir.ServerID, id = CEnvir.FakeServerID});
                         childThread.Abort();
                     }
                 }

@@ -118,7 +118,7 @@ namespace Client.Envir.SelectEnvir
 
         public void Process(Connected p)
         {
-            Enqueue(new SelectZone { LoginID = CEnvir.LoginID, SessionID = CEnvir.SessionID, id = CEnvir.FakeServerID });
+            Enqueue(new Library.Network.ClientPackets.SelectZone { LoginID = CEnvir.LoginID, SessionID = CEnvir.SessionID, id = CEnvir.FakeServerID });
             ServerConnected = true;
         }
         public void Process(CheckVersion p)
@@ -270,7 +270,7 @@ namespace Client.Envir.SelectEnvir
             (DXControl.ActiveScene as LoginScene).SDKLogin.gameObject.SetActive(true);
             (DXControl.ActiveScene as LoginScene).NoticeImage.gameObject.SetActive(true);
         }
-        public void Process(StartGame p)
+        public void Process(Library.Network.ServerPackets.StartGame p)
         {
             SelectScene select = DXControl.ActiveScene as SelectScene;
 

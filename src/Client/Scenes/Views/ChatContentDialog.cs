@@ -12,7 +12,7 @@ using Library.SystemModels;
 using System.Text.RegularExpressions;
 using Debug = Library.Debug;
 using Font = Client.Controls.Font;
-using Client.Scenes.GameScene;
+using Client.Scenes;
 using Malee.List;
 using Library.Network.ClientPackets;
 using SingleInstance;

@@ -65,7 +65,7 @@ namespace Client.Scenes.Views
             QuestBtn.Index = 8125;
             QuestBtn.Location = new Vector2Int(0, 0);
             QuestBtn.Label.ForeColour = Color.white;
-            QuestBtn.Label.Font = new Font(CEnvir.font, CEnvir.FontSize(12F));
+            QuestBtn.Label.Font = new Client.Controls.Font(CEnvir.font, CEnvir.FontSize(12F));
             QuestBtn.Label.Text = "任务";
             QuestBtn.Visible = true;
             QuestBtn.MouseClick += (o, e) =>
@@ -78,7 +78,7 @@ namespace Client.Scenes.Views
             DailyTasksBtn.Index = 8125;
             DailyTasksBtn.Location = new Vector2Int(QuestBtn.Location.x + QuestBtn.Size.x, 0);
             DailyTasksBtn.Label.ForeColour = Color.white;
-            DailyTasksBtn.Label.Font = new Font(CEnvir.font, CEnvir.FontSize(12F));
+            DailyTasksBtn.Label.Font = new Client.Controls.Font(CEnvir.font, CEnvir.FontSize(12F));
             DailyTasksBtn.Label.Text = "日常任务";
             DailyTasksBtn.Visible = true;
             DailyTasksBtn.FixedSize = true;

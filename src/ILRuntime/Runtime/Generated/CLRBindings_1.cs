@@ -1,3 +1,5 @@
+using ILRuntime.CLR.Utils;
+
 namespace ILRuntime.Runtime.Generated
 {
     /// <summary>

@@ -1,0 +1,7 @@
+// Stands in for the client's colour swatch: its colour is BackColour.
+namespace Client.Controls
+{
+    public class DXColourControl : DXControl
+    {
+    }
+}

@@ -1,0 +1,84 @@
+// Stands in for the client's connection to the game gate; the game's packet handlers are added here as they are needed.
+using System;
+using System.Net.Sockets;
+using Client.Controls;
+using Client.Scenes;
+using Library;
+using Library.Network;
+using Library.Network.GeneralPackets;
+
+namespace Client.Envir
+{
+    public sealed class CConnection : BaseConnection
+    {
+        public int Ping;
+
+        protected override TimeSpan TimeOutDelay => TimeSpan.FromMinutes(20);
+
+        public bool ServerConnected { get; set; }
+
+        public CConnection(TcpClient client) : base(client)
+        {
+            OnException += (o, e) => CEnvir.SaveError(e.ToString());
+            UpdateTimeOut();
+            AdditionalLogging = true;
+            BeginReceive();
+        }
+
+        public override void TryDisconnect()
+        {
+            Disconnect();
+        }
+
+        public override void Disconnect()
+        {
+            base.Disconnect();
+            if (CEnvir.Connection != this) return;
+            CEnvir.Connection = null;
+            if (CEnvir.Stage == GameStage.Game)
+                DXMessageBox.Show("与服务器断开连接\n原因：连接超时.", "断开连接", DialogAction.ReturnToLogin);
+        }
+
+        public override void TrySendDisconnect(Packet p)
+        {
+            SendDisconnect(p);
+        }
+
+        public void Process(Disconnect p)
+        {
+            Disconnecting = true;
+            if (CEnvir.Stage != GameStage.Game) return;
+            CEnvir.Stage = GameStage.None;
+            string reason;
+            switch (p.Reason)
+            {
+                case DisconnectReason.TimedOut: reason = "连接超时."; break;
+                case DisconnectReason.ServerClosing: reason = "服务器关闭."; break;
+                case DisconnectReason.AnotherUser: reason = "另一个用户登录了您的帐号."; break;
+                case DisconnectReason.AnAdministrator: reason = "管理员登录到您的帐号."; break;
+                case DisconnectReason.Banned: reason = "您已经被禁止."; break;
+                case DisconnectReason.ServerCrashed: reason = "服务器崩溃."; break;
+                case DisconnectReason.WrongVersion: CEnvir.WrongVersion = true; reason = "错误的版本."; break;
+                default: reason = "未知"; break;
+            }
+            DXMessageBox.Show("与服务器断开连接\n原因: " + reason, "断开连接", DialogAction.ReturnToLogin);
+        }
+
+        public void Process(Connected p)
+        {
+            ServerConnected = true;
+            if (DXControl.ActiveScene is SelectToGame scene && scene.buttonImage != null)
+                scene.buttonImage.Enabled = true;
+        }
+
+        public void Process(Ping p)
+        {
+            Enqueue(new Ping());
+        }
+
+        public void Process(PingResponse p)
+        {
+            Ping = p.Ping;
+        }
+    }
+}

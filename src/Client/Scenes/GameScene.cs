@@ -1,0 +1,121 @@
+// The in-game scene: the map, the player's character and every game window.
+using System.Collections.Generic;
+using System.Linq;
+using Client.Controls;
+using Client.Envir;
+using Client.Models;
+using Client.Scenes.Views;
+using Client.UserModels;
+using Library;
+using Library.SystemModels;
+using UnityEngine;
+
+namespace Client.Scenes
+{
+    public sealed class GameScene : DXScene
+    {
+        public static GameScene Game;
+
+        public MapControl MapControl;
+        public UserObject User { get { return MapObject.User; } set { MapObject.User = value; } }
+        public MapObject FocusObject;
+        public ClientUserItem MouseItem;
+        public MagicInfo MouseMagic;
+        public bool ShowMagicLable, Observer;
+        public uint NPCID;
+        public int StorageSize;
+        public DXItemCell SelectedCell;
+        public ClientUserItem[] Equipment = new ClientUserItem[System.Enum.GetValues(typeof(EquipmentSlot)).Length];
+        public Dictionary<ClientUserMagic, SpellKey> MagicSpellKey = new Dictionary<ClientUserMagic, SpellKey>();
+        public Dictionary<uint, ClientObjectData> DataDictionary = new Dictionary<uint, ClientObjectData>();
+
+        public DXConfigWindow ConfigBox;
+        public DXOptionalBox dXOptionalBox;
+        public TopButtonArrayDialog TopButtonArrayBox;
+        public MagicBarDialog MagicBarBox;
+        public ChatContentDialog ChatContentBox;
+        public ChatTextDialog ChatTextBox;
+        public NPCDialog NPCBox;
+        public NPCCommodity NPCCommodityBox;
+        public NPCGoodsDialog NPCGoodsBox;
+        public NPCWindow NPCSellBox, NPCRepairBox, NPCRefinementStoneBox, NPCRefineBox, NPCMasterRefineBox, NPCAdoptCompanionBox,
+            NPCWeddingRingBox, NPCItemFragmentBox, NPCAccessoryUpgradeBox, NPCAccessoryLevelBox, NPCAccessoryResetBox, NPCWeaponCraftBox,
+            NPCCompanionStorageBox;
+        public NPCRefineRetrieveDialog NPCRefineRetrieveBox;
+        public NPCMountStorageDialog NPCMountStorageBox;
+        public StorageDialog StorageBox;
+        public WarOrAllianceOrHostility WarOrAllianceOrHostilityBox;
+        public BullionDialog BullionBox;
+        public InventoryDialog InventoryBox;
+        public CharacterDialog CharacterBox;
+        public MonsterDialog MonsterBox;
+        public MarketPlaceDialog MarketPlaceBox;
+        public CompanionDialog CompanionBox;
+        public GroupDialog GroupBox;
+        public MagicDialog MagicBox;
+        public MapDialog BigMapBox, MiniMapBox;
+        public UIForgeDialog UIForgeBox;
+        public OnlineRewardsDialog OnlineRewardsBox;
+        public GuideDialog GuideBox;
+        public UITips TipsBox;
+        public DailyActivityDialog DailyActivityBox;
+        public DungeonDialog DungeonBox;
+        public CreateOrJoinRoomDialog CreateOrJoinRoomBox;
+        public UITaskWidgetDialog UITaskWidgetBox;
+        public QuestTaskDialog QuestTaskBox;
+        public RedEnvelopesDialog RedEnvelopesBox;
+        public UIFlowerListDialog UIFlowerListBox;
+        public ModeDIalog ModeBox;
+        public UITitleDialog UITitleBox;
+        public UiRechargeDialog UiRechargeBox;
+        public UiGenerousGiftDialog UiGenerousGiftBox;
+        public UIPrepaidDialog UIPrepaidBox;
+        public FriendsDialog FriendsBox;
+        public TreasureHuntDialog TreasureHuntBox;
+        public SelectDrugDialog SelectDrugBox;
+        public HelpDialog HelpBpx;
+        public DailyAttendanceDialog DailyAttendanceBox;
+        public SandCityWarDialog SandCityWarBox;
+        public DayQuotaDialog DayQuotaBox;
+        public ControlKeyDialog ControlKeyBox;
+        public UIHonourListDialog honourListDialog;
+        public ViewPaomaDialog ViewPaomaBox;
+        public RechargeRankingDialog RechargeRankingBox;
+        public WeChatAttentionDialog WeChatAttentionBox;
+        public MountDialog MountBox;
+
+        protected override void Awake()
+        {
+            base.Awake();
+            Game = this;
+            name = "GameScene";
+            MapControl = DXManager.InitObject<MapControl>();
+            MapControl.Parent = this;
+        }
+
+        public override void Process()
+        {
+            base.Process();
+            MapControl?.Process();
+        }
+
+        public void ReceiveChat(string message, MessageType type)
+        {
+            ChatContentBox?.ReceiveChat(message, type, 0, 0);
+        }
+
+        public void UseMagic(SpellKey key)
+        {
+            if (User == null || User.Dead) return;
+            ClientUserMagic magic = MagicSpellKey.FirstOrDefault(x => x.Value == key).Key;
+            if (magic == null) return;
+            User.AttemptAction(new ObjectAction(MirAction.Spell, MapControl.MouseDirection(), User.CurrentLocation, magic.Info));
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            base.Dispose(disposing);
+            if (disposing && Game == this) Game = null;
+        }
+    }
+}

@@ -1,0 +1,176 @@
+// Small game windows that the first-commit files reach through GameScene (members they call only).
+using System.Collections.Generic;
+using Client.Controls;
+using Client.Envir;
+using Client.Models;
+using Client.UserModels;
+using Library;
+using Library.SystemModels;
+using UnityEngine;
+
+namespace Client.Scenes.Views
+{
+    public abstract class GameWindow : DXWindow
+    {
+        public override WindowType Type => WindowType.None;
+        public override bool CustomSize => false;
+        public override bool AutomaticVisiblity => false;
+    }
+
+    public sealed class ChatTextDialog : GameWindow
+    {
+        public void StartPM(string name)
+        {
+            GameScene.Game.ChatContentBox?.StartPM(name);
+        }
+    }
+
+    public class NPCWindow : GameWindow
+    {
+    }
+
+    public sealed class NPCRefineRetrieveDialog : NPCWindow
+    {
+        public List<ClientUserItem> RetrieveList = new List<ClientUserItem>();
+
+        public void RefreshList()
+        {
+            RetrieveList.Clear();
+        }
+    }
+
+    public sealed class NPCGoodsDialog : NPCWindow
+    {
+        public List<NPCGood> Goods = new List<NPCGood>();
+
+        public void NewGoods(List<NPCGood> goods)
+        {
+            Goods = goods ?? new List<NPCGood>();
+            GameScene.Game.NPCCommodityBox?.UpdateCommoditys(Goods.Count > 0 ? Goods[0] : null);
+        }
+
+        // The purchase request comes with the NPC trade issue (F2); the selection is kept by NPCCommodityBox.
+        public void Buy()
+        {
+        }
+    }
+
+    public sealed class InventoryDialog : GameWindow
+    {
+        public DXItemGrid Grid;
+        public DXButton Deposit, RefreshBtn;
+
+        protected override void Awake()
+        {
+            base.Awake();
+            Grid = DXManager.InitObject<DXItemGrid>();
+            Grid.Parent = this;
+            Grid.GridType = GridType.Inventory;
+            Grid.GridSize = new Vector2Int(8, 5);
+            Deposit = DXManager.InitObject<DXButton>();
+            Deposit.Parent = this;
+            RefreshBtn = DXManager.InitObject<DXButton>();
+            RefreshBtn.Parent = this;
+        }
+    }
+
+    public sealed class CharacterDialog : GameWindow
+    {
+        public DXItemCell[] Grid = new DXItemCell[0];
+
+        protected override void Awake()
+        {
+            base.Awake();
+            ClientUserItem[] equipment = GameScene.Game.Equipment;
+            Grid = new DXItemCell[equipment.Length];
+            for (int i = 0; i < Grid.Length; i++)
+            {
+                Grid[i] = DXManager.InitObject<DXItemCell>();
+                Grid[i].Parent = this;
+                Grid[i].ItemGrid = equipment;
+                Grid[i].Slot = i;
+                Grid[i].GridType = GridType.Equipment;
+            }
+        }
+
+        public void ApplySettings()
+        {
+        }
+    }
+
+    public sealed class MonsterDialog : GameWindow
+    {
+        public MonsterObject Monster;
+        public bool IsHarvest;
+        public DXButton CollectionButton;
+
+        protected override void Awake()
+        {
+            base.Awake();
+            CollectionButton = DXManager.InitObject<DXButton>();
+            CollectionButton.Parent = this;
+            CollectionButton.Visible = false;
+            CollectionButton.MouseClick += (o, e) => IsHarvest = true;
+        }
+    }
+
+    public sealed class MarketPlaceDialog : GameWindow
+    {
+        public DXTabControl TabControl;
+        public DXTab StoreTab, BullionStoreTab, SearchTab, ConsignTab;
+
+        protected override void Awake()
+        {
+            base.Awake();
+            TabControl = DXManager.InitObject<DXTabControl>();
+            TabControl.Parent = this;
+            StoreTab = NewTab("商城");
+            BullionStoreTab = NewTab("金条商城");
+            SearchTab = NewTab("搜索");
+            ConsignTab = NewTab("寄售");
+        }
+
+        private DXTab NewTab(string text)
+        {
+            DXTab tab = DXManager.InitObject<DXTab>();
+            tab.Parent = TabControl;
+            tab.TabButton.Label.Text = text;
+            return tab;
+        }
+    }
+
+    public sealed class CompanionDialog : GameWindow
+    {
+    }
+
+    public sealed class GroupDialog : GameWindow
+    {
+        public List<string> Members = new List<string>();
+    }
+
+    public sealed class MagicCell : DXControl
+    {
+        public ClientUserMagic Magic;
+        public DXLabel KeyLabel;
+
+        public void Refresh()
+        {
+            if (KeyLabel != null && Magic != null) KeyLabel.Text = Magic.Set1Key == SpellKey.None ? string.Empty : Magic.Set1Key.ToString();
+        }
+    }
+
+    public sealed class MagicDialog : GameWindow
+    {
+        public Dictionary<MagicInfo, MagicCell> Magics = new Dictionary<MagicInfo, MagicCell>();
+    }
+
+    public sealed class MapDialog : GameWindow
+    {
+        public HashSet<NPCInfo> NPCs = new HashSet<NPCInfo>();
+
+        public void Updates(NPCInfo info)
+        {
+            if (info != null) NPCs.Add(info);
+        }
+    }
+}

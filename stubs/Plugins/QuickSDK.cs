@@ -1,0 +1,105 @@
+// Stands in for the QuickSDK Unity plug-in (quicksdk): channel login, logout, exit, role reports and pay.
+using System;
+using UnityEngine;
+
+namespace quicksdk
+{
+    public class UserInfo
+    {
+        public string uid;
+        public string userName;
+        public string token;
+    }
+
+    public class ErrorMsg
+    {
+        public string errMsg;
+    }
+
+    public class PayResult
+    {
+        public string orderId;
+        public string cpOrderId;
+        public string extraParam;
+    }
+
+    public class GameRoleInfo
+    {
+        public string serverID, serverName, gameRoleName, gameRoleID, gameRoleBalance, vipLevel, gameRoleLevel, partyName, roleCreateTime,
+            gameRoleGender, gameRolePower, partyId, professionId, profession, partyRoleId, partyRoleName, friendlist;
+    }
+
+    public class OrderInfo
+    {
+        public string goodsID, goodsName, cpOrderID, extrasParams, quantifier, goodsDesc, callbackUrl;
+        public float amount, price;
+        public int count;
+    }
+
+    public abstract class QuickSDKListener : MonoBehaviour
+    {
+        public abstract void onInitSuccess();
+        public abstract void onInitFailed(ErrorMsg errMsg);
+        public abstract void onLoginSuccess(UserInfo userInfo);
+        public abstract void onLoginFailed(ErrorMsg errMsg);
+        public abstract void onSwitchAccountSuccess(UserInfo userInfo);
+        public abstract void onLogoutSuccess();
+        public abstract void onPaySuccess(PayResult payResult);
+        public abstract void onPayCancel(PayResult payResult);
+        public abstract void onPayFailed(PayResult payResult);
+        public abstract void onExitSuccess();
+        public abstract void onSucceed(string infos);
+        public abstract void onFailed(string message);
+    }
+
+    public class QuickSDK
+    {
+        static readonly QuickSDK instance = new QuickSDK();
+
+        // Seam for the host or a test: the channel's sign-in. Null (the default) means nobody signs in, so login() answers nothing;
+        // a null user means the sign-in failed.
+        public static Func<UserInfo> SignInHandler;
+
+        QuickSDKListener listener;
+
+        public GameRoleInfo RoleInfo { get; private set; }
+        public OrderInfo LastOrder { get; private set; }
+
+        public static QuickSDK getInstance() => instance;
+
+        public void setListener(QuickSDKListener l) => listener = l;
+
+        public void login() => SignIn(false);
+
+        public void switchAccount() => SignIn(true);
+
+        void SignIn(bool switching)
+        {
+            if (SignInHandler == null || listener == null) return;
+            UserInfo user = SignInHandler();
+            if (user == null) listener.onLoginFailed(new ErrorMsg { errMsg = "sign-in failed" });
+            else if (switching) listener.onSwitchAccountSuccess(user);
+            else listener.onLoginSuccess(user);
+        }
+
+        public void logout() => listener?.onLogoutSuccess();
+
+        public bool isChannelHasExitDialog() => false;
+
+        public void exit() => listener?.onExitSuccess();
+
+        public void exitGame() => Application.Quit();
+
+        public void createRole(GameRoleInfo info) => RoleInfo = info;
+
+        public void enterGame(GameRoleInfo info) => RoleInfo = info;
+
+        public void updateRole(GameRoleInfo info) => RoleInfo = info;
+
+        public void pay(OrderInfo order, GameRoleInfo role)
+        {
+            LastOrder = order;
+            listener?.onPayFailed(new PayResult { cpOrderId = order.cpOrderID, extraParam = order.extrasParams });
+        }
+    }
+}

@@ -1,0 +1,7 @@
+// Stands in for SimpleJSON: the scripts only import it.
+namespace SimpleJSON
+{
+    public abstract class JSONNode
+    {
+    }
+}

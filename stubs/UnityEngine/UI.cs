@@ -1,0 +1,614 @@
+// Stands in for UnityEngine.UI: graphics, selectables and layout components (state and events only, no drawing or layout).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    public abstract partial class Graphic : UIBehaviour
+    {
+        [SerializeField] Color m_Color = Color.white;
+        [SerializeField] Material m_Material;
+        public virtual Color color { get => m_Color; set => m_Color = value; }
+        public bool raycastTarget = true;
+        public RectTransform rectTransform => (RectTransform)transform;
+        public CanvasRenderer canvasRenderer => GetComponent<CanvasRenderer>() ?? gameObject.AddComponent<CanvasRenderer>();
+        public Canvas canvas => GetComponentInParent<Canvas>();
+        public virtual Material material { get => m_Material; set => m_Material = value; }
+        public virtual Material materialForRendering => m_Material;
+        public virtual Texture mainTexture => null;
+        public static Material defaultGraphicMaterial => null;
+        public virtual void SetNativeSize() { }
+        public virtual void SetAllDirty() { }
+        public virtual void SetVerticesDirty() { }
+        public virtual void SetLayoutDirty() { }
+        public virtual void SetMaterialDirty() { }
+        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) => canvasRenderer.SetAlpha(alpha);
+        public void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha) => color = targetColor;
+    }
+
+    public abstract partial class MaskableGraphic : Graphic
+    {
+        public bool maskable = true;
+    }
+
+    public partial class Image : MaskableGraphic
+    {
+        public enum Type { Simple, Sliced, Tiled, Filled }
+        public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
+        public enum OriginHorizontal { Left, Right }
+        public enum OriginVertical { Bottom, Top }
+        public enum Origin360 { Bottom, Right, Top, Left }
+        [SerializeField] Sprite m_Sprite;
+        public Sprite sprite { get => m_Sprite; set => m_Sprite = value; }
+        public Sprite overrideSprite { get => m_Sprite; set => m_Sprite = value; }
+        public Type type { get; set; }
+        public FillMethod fillMethod { get; set; } = FillMethod.Radial360;
+        public int fillOrigin { get; set; }
+        public float fillAmount { get => m_Fill; set => m_Fill = Mathf.Clamp01(value); }
+        [SerializeField] float m_Fill = 1;
+        public bool fillClockwise { get; set; } = true;
+        public bool fillCenter { get; set; } = true;
+        public bool preserveAspect { get; set; }
+        public bool useSpriteMesh { get; set; }
+        public float alphaHitTestMinimumThreshold { get; set; }
+        public float pixelsPerUnitMultiplier { get; set; } = 1;
+        public override Texture mainTexture => m_Sprite?.texture;
+        public override void SetNativeSize() { if (m_Sprite != null) rectTransform.sizeDelta = m_Sprite.rect.size; }
+    }
+
+    public partial class RawImage : MaskableGraphic
+    {
+        [SerializeField] Texture m_Texture;
+        public Texture texture { get => m_Texture; set => m_Texture = value; }
+        public Rect uvRect { get; set; } = new Rect(0, 0, 1, 1);
+        public override Texture mainTexture => m_Texture;
+        public override void SetNativeSize() { if (m_Texture != null) rectTransform.sizeDelta = new Vector2(m_Texture.width * uvRect.width, m_Texture.height * uvRect.height); }
+    }
+
+    public partial class Text : MaskableGraphic
+    {
+        [SerializeField] string m_Text = "";
+        public virtual string text { get => m_Text; set => m_Text = value ?? ""; }
+        public Font font { get; set; }
+        public int fontSize = 14;
+        public FontStyle fontStyle = FontStyle.Normal;
+        public TextAnchor alignment = TextAnchor.UpperLeft;
+        public bool supportRichText = true, resizeTextForBestFit, alignByGeometry;
+        public int resizeTextMinSize = 10, resizeTextMaxSize = 40;
+        public float lineSpacing = 1;
+        public HorizontalWrapMode horizontalOverflow = HorizontalWrapMode.Wrap;
+        public VerticalWrapMode verticalOverflow = VerticalWrapMode.Truncate;
+        string Plain => System.Text.RegularExpressions.Regex.Replace(m_Text, "<[^>]*>", "");
+        float Width(string line) => line.Sum(c => c < 128 ? fontSize * 0.5f : fontSize);
+        public virtual float preferredWidth => Plain.Split('\n').Select(Width).DefaultIfEmpty(0).Max();
+        public virtual float preferredHeight
+        {
+            get
+            {
+                float w = rectTransform.sizeDelta.x;
+                int lines = Plain.Split('\n').Sum(l => horizontalOverflow == HorizontalWrapMode.Overflow || w <= 0 ? 1 : Math.Max(1, (int)Math.Ceiling(Width(l) / w)));
+                return lines * fontSize * lineSpacing;
+            }
+        }
+        public float pixelsPerUnit => 1;
+    }
+
+    [Serializable]
+    public partial struct ColorBlock
+    {
+        public Color normalColor, highlightedColor, pressedColor, selectedColor, disabledColor;
+        public float colorMultiplier, fadeDuration;
+        public static ColorBlock defaultColorBlock => new ColorBlock { normalColor = Color.white, highlightedColor = Color.white, pressedColor = Color.white, selectedColor = Color.white, disabledColor = Color.white, colorMultiplier = 1, fadeDuration = 0.1f };
+    }
+
+    [Serializable]
+    public partial struct Navigation
+    {
+        public enum Mode { None = 0, Horizontal = 1, Vertical = 2, Automatic = 3, Explicit = 4 }
+        public Mode mode { get; set; }
+        public static Navigation defaultNavigation => new Navigation { mode = Mode.Automatic };
+    }
+
+    [Serializable]
+    public partial struct SpriteState
+    {
+        public Sprite highlightedSprite { get; set; }
+        public Sprite pressedSprite { get; set; }
+        public Sprite selectedSprite { get; set; }
+        public Sprite disabledSprite { get; set; }
+    }
+
+    public partial class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler, ISelectHandler, IDeselectHandler, IMoveHandler
+    {
+        public enum Transition { None, ColorTint, SpriteSwap, Animation }
+        [SerializeField] bool m_Interactable = true;
+        [SerializeField] Graphic m_TargetGraphic;
+        public bool interactable { get => m_Interactable; set => m_Interactable = value; }
+        public Graphic targetGraphic { get => m_TargetGraphic ?? GetComponent<Graphic>(); set => m_TargetGraphic = value; }
+        public Image image { get => targetGraphic as Image; set => m_TargetGraphic = value; }
+        public Transition transition { get; set; } = Transition.ColorTint;
+        public ColorBlock colors { get; set; } = ColorBlock.defaultColorBlock;
+        public SpriteState spriteState { get; set; }
+        public Navigation navigation { get; set; } = Navigation.defaultNavigation;
+        public static Selectable[] allSelectablesArray => FindObjectsOfType<Selectable>();
+        public virtual bool IsInteractable()
+        {
+            if (!m_Interactable) return false;
+            for (var t = transform; t != null; t = t.parent)
+            {
+                var g = t.GetComponent<CanvasGroup>();
+                if (g != null && g.enabled) { if (!g.interactable) return false; if (g.ignoreParentGroups) break; }
+            }
+            return true;
+        }
+        public virtual void Select() { var es = EventSystem.current; if (es != null && !es.alreadySelecting) es.SetSelectedGameObject(gameObject); }
+        public virtual void OnPointerDown(PointerEventData eventData) { if (eventData.button == PointerEventData.InputButton.Left && IsInteractable()) Select(); }
+        public virtual void OnPointerUp(PointerEventData eventData) { }
+        public virtual void OnPointerEnter(PointerEventData eventData) { }
+        public virtual void OnPointerExit(PointerEventData eventData) { }
+        public virtual void OnSelect(BaseEventData eventData) { }
+        public virtual void OnDeselect(BaseEventData eventData) { }
+        public virtual void OnMove(AxisEventData eventData) { }
+        public Selectable FindSelectableOnDown() => null;
+        public Selectable FindSelectableOnUp() => null;
+    }
+
+    public partial class Button : Selectable, IPointerClickHandler, ISubmitHandler
+    {
+        [Serializable] public partial class ButtonClickedEvent : UnityEvent { }
+        [SerializeField] ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
+        public ButtonClickedEvent onClick { get => m_OnClick; set => m_OnClick = value; }
+        void Press() { if (IsActive() && IsInteractable()) m_OnClick.Invoke(); }
+        public virtual void OnPointerClick(PointerEventData eventData) { if (eventData.button == PointerEventData.InputButton.Left) Press(); }
+        public virtual void OnSubmit(BaseEventData eventData) => Press();
+    }
+
+    public partial class Toggle : Selectable, IPointerClickHandler, ISubmitHandler
+    {
+        public enum ToggleTransition { None, Fade }
+        [Serializable] public partial class ToggleEvent : UnityEvent<bool> { }
+        [SerializeField] bool m_IsOn;
+        [SerializeField] ToggleGroup m_Group;
+        public ToggleTransition toggleTransition = ToggleTransition.Fade;
+        public Graphic graphic;
+        public ToggleEvent onValueChanged = new ToggleEvent();
+        public ToggleGroup group
+        {
+            get => m_Group;
+            set { m_Group?.UnregisterToggle(this); m_Group = value; if (value != null && IsActive()) { value.RegisterToggle(this); if (m_IsOn) value.NotifyToggleOn(this); } }
+        }
+        public bool isOn { get => m_IsOn; set => Set(value, true); }
+        public void SetIsOnWithoutNotify(bool value) => Set(value, false);
+        void Set(bool value, bool notify)
+        {
+            if (m_IsOn == value) return;
+            m_IsOn = value;
+            if (m_Group != null && m_Group.isActiveAndEnabled && IsActive())
+            {
+                if (m_IsOn || (!m_Group.AnyTogglesOn() && !m_Group.allowSwitchOff)) { m_IsOn = true; m_Group.NotifyToggleOn(this, notify); }
+            }
+            if (graphic != null) graphic.canvasRenderer.SetAlpha(m_IsOn ? 1 : 0);
+            if (notify) onValueChanged.Invoke(m_IsOn);
+        }
+        protected override void OnEnable() { if (m_Group != null) { m_Group.RegisterToggle(this); if (m_IsOn) m_Group.NotifyToggleOn(this, false); } }
+        protected override void OnDisable() => m_Group?.UnregisterToggle(this);
+        void Flip() { if (IsActive() && IsInteractable()) isOn = !isOn; }
+        public virtual void OnPointerClick(PointerEventData eventData) { if (eventData.button == PointerEventData.InputButton.Left) Flip(); }
+        public virtual void OnSubmit(BaseEventData eventData) => Flip();
+    }
+
+    public partial class ToggleGroup : UIBehaviour
+    {
+        [NonSerialized] readonly List<Toggle> toggles = new List<Toggle>();
+        public bool allowSwitchOff;
+        internal void RegisterToggle(Toggle t) { if (!toggles.Contains(t)) toggles.Add(t); }
+        internal void UnregisterToggle(Toggle t) => toggles.Remove(t);
+        public void NotifyToggleOn(Toggle toggle, bool sendCallback = true)
+        {
+            RegisterToggle(toggle);
+            foreach (var t in toggles.ToArray())
+                if (t != toggle) { if (sendCallback) t.isOn = false; else t.SetIsOnWithoutNotify(false); }
+        }
+        public bool AnyTogglesOn() => toggles.Any(t => t.isOn);
+        public IEnumerable<Toggle> ActiveToggles() => toggles.Where(t => t.isOn);
+        public Toggle GetFirstActiveToggle() => ActiveToggles().FirstOrDefault();
+        public void SetAllTogglesOff(bool sendCallback = true) { bool old = allowSwitchOff; allowSwitchOff = true; foreach (var t in toggles.ToArray()) if (sendCallback) t.isOn = false; else t.SetIsOnWithoutNotify(false); allowSwitchOff = old; }
+    }
+
+    public partial class Slider : Selectable, IDragHandler, IInitializePotentialDragHandler
+    {
+        public enum Direction { LeftToRight, RightToLeft, BottomToTop, TopToBottom }
+        [Serializable] public partial class SliderEvent : UnityEvent<float> { }
+        [SerializeField] float m_Value, m_MinValue, m_MaxValue = 1;
+        [SerializeField] bool m_WholeNumbers;
+        public RectTransform fillRect, handleRect;
+        public Direction direction { get; set; }
+        public SliderEvent onValueChanged = new SliderEvent();
+        public float minValue { get => m_MinValue; set { m_MinValue = value; Set(m_Value, true); } }
+        public float maxValue { get => m_MaxValue; set { m_MaxValue = value; Set(m_Value, true); } }
+        public bool wholeNumbers { get => m_WholeNumbers; set { m_WholeNumbers = value; Set(m_Value, true); } }
+        public float value { get => m_WholeNumbers ? Mathf.Round(m_Value) : m_Value; set => Set(value, true); }
+        public float normalizedValue { get => Mathf.Approximately(m_MinValue, m_MaxValue) ? 0 : (value - m_MinValue) / (m_MaxValue - m_MinValue); set => this.value = m_MinValue + (m_MaxValue - m_MinValue) * Mathf.Clamp01(value); }
+        public void SetValueWithoutNotify(float input) => Set(input, false);
+        void Set(float input, bool notify)
+        {
+            float v = Mathf.Clamp(input, Math.Min(m_MinValue, m_MaxValue), Math.Max(m_MinValue, m_MaxValue));
+            if (m_WholeNumbers) v = Mathf.Round(v);
+            if (m_Value == v) return;
+            m_Value = v;
+            if (notify) onValueChanged.Invoke(v);
+        }
+        public virtual void OnDrag(PointerEventData eventData) { }
+        public virtual void OnInitializePotentialDrag(PointerEventData eventData) { }
+    }
+
+    public partial class Scrollbar : Selectable, IBeginDragHandler, IDragHandler, IInitializePotentialDragHandler
+    {
+        public enum Direction { LeftToRight, RightToLeft, BottomToTop, TopToBottom }
+        [Serializable] public partial class ScrollEvent : UnityEvent<float> { }
+        [SerializeField] float m_Value, m_Size = 0.2f;
+        public RectTransform handleRect;
+        public Direction direction { get; set; }
+        public int numberOfSteps { get; set; }
+        public ScrollEvent onValueChanged = new ScrollEvent();
+        public float size { get => m_Size; set => m_Size = Mathf.Clamp01(value); }
+        public float value { get => m_Value; set => Set(value, true); }
+        public void SetValueWithoutNotify(float input) => Set(input, false);
+        void Set(float input, bool notify)
+        {
+            float v = Mathf.Clamp01(input);
+            if (numberOfSteps > 1) v = Mathf.Round(v * (numberOfSteps - 1)) / (numberOfSteps - 1);
+            if (m_Value == v) return;
+            m_Value = v;
+            if (notify) onValueChanged.Invoke(v);
+        }
+        public virtual void OnBeginDrag(PointerEventData eventData) { }
+        public virtual void OnDrag(PointerEventData eventData) { }
+        public virtual void OnInitializePotentialDrag(PointerEventData eventData) { }
+    }
+
+    public partial class ScrollRect : UIBehaviour, IInitializePotentialDragHandler, IBeginDragHandler, IEndDragHandler, IDragHandler, IScrollHandler
+    {
+        public enum MovementType { Unrestricted, Elastic, Clamped }
+        public enum ScrollbarVisibility { Permanent, AutoHide, AutoHideAndExpandViewport }
+        [Serializable] public partial class ScrollRectEvent : UnityEvent<Vector2> { }
+        [Wire] public RectTransform content;
+        public RectTransform viewport;
+        [SerializeField, Wire] Scrollbar m_HorizontalScrollbar, m_VerticalScrollbar;
+        public bool horizontal = true, vertical = true, inertia = true;
+        public MovementType movementType = MovementType.Elastic;
+        public float elasticity = 0.1f, decelerationRate = 0.135f, scrollSensitivity = 1;
+        public ScrollbarVisibility horizontalScrollbarVisibility { get; set; }
+        public ScrollbarVisibility verticalScrollbarVisibility { get; set; }
+        public ScrollRectEvent onValueChanged = new ScrollRectEvent();
+        [SerializeField] Vector2 m_Normalized = new Vector2(0, 1);
+        public Vector2 velocity { get; set; }
+        public Scrollbar horizontalScrollbar
+        {
+            get => m_HorizontalScrollbar;
+            set { m_HorizontalScrollbar?.onValueChanged.RemoveListener(SetH); m_HorizontalScrollbar = value; value?.onValueChanged.AddListener(SetH); }
+        }
+        public Scrollbar verticalScrollbar
+        {
+            get => m_VerticalScrollbar;
+            set { m_VerticalScrollbar?.onValueChanged.RemoveListener(SetV); m_VerticalScrollbar = value; value?.onValueChanged.AddListener(SetV); }
+        }
+        void SetH(float v) => horizontalNormalizedPosition = v;
+        void SetV(float v) => verticalNormalizedPosition = v;
+        protected override void OnEnable()
+        {
+            m_HorizontalScrollbar?.onValueChanged.AddListener(SetH);
+            m_VerticalScrollbar?.onValueChanged.AddListener(SetV);
+        }
+        protected override void OnDisable()
+        {
+            m_HorizontalScrollbar?.onValueChanged.RemoveListener(SetH);
+            m_VerticalScrollbar?.onValueChanged.RemoveListener(SetV);
+        }
+        public Vector2 normalizedPosition
+        {
+            get => m_Normalized;
+            set
+            {
+                if (m_Normalized == value) return;
+                m_Normalized = value;
+                m_HorizontalScrollbar?.SetValueWithoutNotify(value.x);
+                m_VerticalScrollbar?.SetValueWithoutNotify(value.y);
+                onValueChanged.Invoke(value);
+            }
+        }
+        public float horizontalNormalizedPosition { get => m_Normalized.x; set => normalizedPosition = new Vector2(value, m_Normalized.y); }
+        public float verticalNormalizedPosition { get => m_Normalized.y; set => normalizedPosition = new Vector2(m_Normalized.x, value); }
+        public void StopMovement() => velocity = Vector2.zero;
+        public void Rebuild(CanvasUpdate executing) { }
+        public virtual void OnInitializePotentialDrag(PointerEventData eventData) { }
+        public virtual void OnBeginDrag(PointerEventData eventData) { }
+        public virtual void OnEndDrag(PointerEventData eventData) { }
+        public virtual void OnDrag(PointerEventData eventData) { }
+        public virtual void OnScroll(PointerEventData data) { }
+    }
+
+    public enum CanvasUpdate { Prelayout, Layout, PostLayout, PreRender, LatePreRender, MaxUpdateValue }
+
+    public partial class InputField : Selectable, IPointerClickHandler, ISubmitHandler, IUpdateSelectedHandler
+    {
+        public enum ContentType { Standard, Autocorrected, IntegerNumber, DecimalNumber, Alphanumeric, Name, EmailAddress, Password, Pin, Custom }
+        public enum InputType { Standard, AutoCorrect, Password }
+        public enum CharacterValidation { None, Integer, Decimal, Alphanumeric, Name, EmailAddress }
+        public enum LineType { SingleLine, MultiLineSubmit, MultiLineNewline }
+        public delegate char OnValidateInput(string text, int charIndex, char addedChar);
+        [Serializable] public partial class SubmitEvent : UnityEvent<string> { }
+        [Serializable] public partial class EndEditEvent : UnityEvent<string> { }
+        [Serializable] public partial class OnChangeEvent : UnityEvent<string> { }
+        [SerializeField] string m_Text = "";
+        [SerializeField] ContentType m_ContentType;
+        [Wire] public Text textComponent;
+        public Graphic placeholder;
+        public InputType inputType { get; set; }
+        public TouchScreenKeyboardType keyboardType { get; set; }
+        public LineType lineType { get; set; }
+        public CharacterValidation characterValidation { get; set; }
+        public int characterLimit { get; set; }
+        public bool readOnly { get; set; }
+        public bool shouldHideMobileInput { get; set; }
+        public char asteriskChar { get; set; } = '*';
+        public Color caretColor { get; set; }
+        public Color selectionColor { get; set; }
+        public bool customCaretColor { get; set; }
+        public int caretPosition { get; set; }
+        public int selectionAnchorPosition { get; set; }
+        public int selectionFocusPosition { get; set; }
+        public bool multiLine => lineType != LineType.SingleLine;
+        public bool isFocused { get; private set; }
+        public bool wasCanceled => false;
+        public OnValidateInput onValidateInput { get; set; }
+        public SubmitEvent onEndEdit = new SubmitEvent();
+        public SubmitEvent onSubmit = new SubmitEvent();
+        public OnChangeEvent onValueChanged = new OnChangeEvent();
+        public ContentType contentType
+        {
+            get => m_ContentType;
+            set
+            {
+                m_ContentType = value;
+                inputType = value == ContentType.Password || value == ContentType.Pin ? InputType.Password : InputType.Standard;
+                characterValidation = value == ContentType.IntegerNumber || value == ContentType.Pin ? CharacterValidation.Integer : value == ContentType.DecimalNumber ? CharacterValidation.Decimal
+                    : value == ContentType.Alphanumeric ? CharacterValidation.Alphanumeric : value == ContentType.Name ? CharacterValidation.Name : value == ContentType.EmailAddress ? CharacterValidation.EmailAddress : CharacterValidation.None;
+                ForceLabelUpdate();
+            }
+        }
+        public string text { get => m_Text; set => SetText(value, true); }
+        public void SetTextWithoutNotify(string input) => SetText(input, false);
+        void SetText(string value, bool notify)
+        {
+            value = value ?? "";
+            if (lineType == LineType.SingleLine) value = value.Replace("\n", "").Replace("\r", "");
+            if (characterValidation != CharacterValidation.None || onValidateInput != null)
+            {
+                var sb = new System.Text.StringBuilder();
+                foreach (char c in value)
+                {
+                    char k = onValidateInput != null ? onValidateInput(sb.ToString(), sb.Length, c) : Validate(sb.ToString(), c);
+                    if (k != 0) sb.Append(k);
+                }
+                value = sb.ToString();
+            }
+            if (characterLimit > 0 && value.Length > characterLimit) value = value.Substring(0, characterLimit);
+            if (m_Text == value) return;
+            m_Text = value;
+            caretPosition = value.Length;
+            ForceLabelUpdate();
+            if (notify) onValueChanged.Invoke(m_Text);
+        }
+        char Validate(string text, char ch)
+        {
+            switch (characterValidation)
+            {
+                case CharacterValidation.Integer: return char.IsDigit(ch) || (ch == '-' && text.Length == 0) ? ch : '\0';
+                case CharacterValidation.Decimal: return char.IsDigit(ch) || (ch == '-' && text.Length == 0) || (ch == '.' && !text.Contains(".")) ? ch : '\0';
+                case CharacterValidation.Alphanumeric: return char.IsLetterOrDigit(ch) && ch < 128 ? ch : '\0';
+                default: return ch;
+            }
+        }
+        public void ForceLabelUpdate()
+        {
+            if (textComponent != null) textComponent.text = inputType == InputType.Password ? new string(asteriskChar, m_Text.Length) : m_Text;
+            if (placeholder != null) placeholder.enabled = m_Text.Length == 0;
+        }
+        public void ActivateInputField() { if (IsInteractable()) isFocused = true; }
+        public void DeactivateInputField() => DeactivateInputField(false);
+        public void DeactivateInputField(bool clearSelection) { if (!isFocused) return; isFocused = false; onEndEdit.Invoke(m_Text); }
+        public void MoveTextEnd(bool shift) => caretPosition = m_Text.Length;
+        public void MoveTextStart(bool shift) => caretPosition = 0;
+        public override void OnSelect(BaseEventData eventData) => ActivateInputField();
+        public override void OnDeselect(BaseEventData eventData) => DeactivateInputField();
+        public virtual void OnPointerClick(PointerEventData eventData) => ActivateInputField();
+        public virtual void OnSubmit(BaseEventData eventData) { if (IsActive() && IsInteractable()) { onSubmit.Invoke(m_Text); ActivateInputField(); } }
+        public virtual void OnUpdateSelected(BaseEventData eventData) { }
+        internal void Typed(string value)
+        {
+            if (readOnly || !IsActive() || !IsInteractable()) throw new InvalidOperationException($"InputField '{name}' does not take typing");
+            isFocused = true;
+            SetText(value, false);
+            onValueChanged.Invoke(m_Text);
+            isFocused = false;
+            onEndEdit.Invoke(m_Text);
+        }
+    }
+
+    public partial class Dropdown : Selectable, IPointerClickHandler, ISubmitHandler, ICancelHandler
+    {
+        [Serializable]
+        public partial class OptionData
+        {
+            public string text;
+            public Sprite image;
+            public OptionData() { }
+            public OptionData(string text) { this.text = text; }
+            public OptionData(Sprite image) { this.image = image; }
+            public OptionData(string text, Sprite image) { this.text = text; this.image = image; }
+        }
+        [Serializable] public partial class DropdownEvent : UnityEvent<int> { }
+        [SerializeField] List<OptionData> m_Options = new List<OptionData>();
+        [SerializeField] int m_Value;
+        public RectTransform template;
+        [Wire] public Text captionText;
+        public Text itemText;
+        public Image captionImage, itemImage;
+        public DropdownEvent onValueChanged = new DropdownEvent();
+        public List<OptionData> options { get => m_Options; set { m_Options = value; RefreshShownValue(); } }
+        public int value { get => m_Value; set => Set(value, true); }
+        public void SetValueWithoutNotify(int input) => Set(input, false);
+        void Set(int v, bool notify)
+        {
+            if (m_Options.Count > 0) v = Mathf.Clamp(v, 0, m_Options.Count - 1);
+            if (m_Value == v) return;
+            m_Value = v;
+            RefreshShownValue();
+            if (notify) onValueChanged.Invoke(m_Value);
+        }
+        public void RefreshShownValue()
+        {
+            var d = m_Options.Count > 0 && m_Value >= 0 && m_Value < m_Options.Count ? m_Options[m_Value] : null;
+            if (captionText != null) captionText.text = d?.text ?? "";
+            if (captionImage != null) captionImage.sprite = d?.image;
+        }
+        public void AddOptions(List<OptionData> list) { m_Options.AddRange(list); RefreshShownValue(); }
+        public void AddOptions(List<string> list) { m_Options.AddRange(list.Select(s => new OptionData(s))); RefreshShownValue(); }
+        public void AddOptions(List<Sprite> list) { m_Options.AddRange(list.Select(s => new OptionData(s))); RefreshShownValue(); }
+        public void ClearOptions() { m_Options.Clear(); m_Value = 0; RefreshShownValue(); }
+        public void Show() { }
+        public void Hide() { }
+        public virtual void OnPointerClick(PointerEventData eventData) { }
+        public virtual void OnSubmit(BaseEventData eventData) { }
+        public virtual void OnCancel(BaseEventData eventData) { }
+    }
+
+    public abstract partial class LayoutGroup : UIBehaviour
+    {
+        [SerializeField] protected RectOffset m_Padding = new RectOffset();
+        public RectOffset padding { get => m_Padding; set => m_Padding = value; }
+        public TextAnchor childAlignment { get; set; }
+        public virtual void CalculateLayoutInputHorizontal() { }
+        public virtual void CalculateLayoutInputVertical() { }
+        public virtual void SetLayoutHorizontal() { }
+        public virtual void SetLayoutVertical() { }
+    }
+
+    public abstract partial class HorizontalOrVerticalLayoutGroup : LayoutGroup
+    {
+        public float spacing { get; set; }
+        public bool childForceExpandWidth { get; set; } = true;
+        public bool childForceExpandHeight { get; set; } = true;
+        public bool childControlWidth { get; set; } = true;
+        public bool childControlHeight { get; set; } = true;
+        public bool childScaleWidth { get; set; }
+        public bool childScaleHeight { get; set; }
+        public bool reverseArrangement { get; set; }
+    }
+
+    public partial class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
+    public partial class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
+
+    public partial class GridLayoutGroup : LayoutGroup
+    {
+        public enum Corner { UpperLeft, UpperRight, LowerLeft, LowerRight }
+        public enum Axis { Horizontal, Vertical }
+        public enum Constraint { Flexible, FixedColumnCount, FixedRowCount }
+        public Corner startCorner { get; set; }
+        public Axis startAxis { get; set; }
+        public Vector2 cellSize { get; set; } = new Vector2(100, 100);
+        public Vector2 spacing { get; set; }
+        public Constraint constraint { get; set; }
+        public int constraintCount { get; set; } = 2;
+    }
+
+    public partial class LayoutElement : UIBehaviour
+    {
+        public bool ignoreLayout { get; set; }
+        public float minWidth { get; set; } = -1;
+        public float minHeight { get; set; } = -1;
+        public float preferredWidth { get; set; } = -1;
+        public float preferredHeight { get; set; } = -1;
+        public float flexibleWidth { get; set; } = -1;
+        public float flexibleHeight { get; set; } = -1;
+        public int layoutPriority { get; set; } = 1;
+    }
+
+    public partial class ContentSizeFitter : UIBehaviour
+    {
+        public enum FitMode { Unconstrained, MinSize, PreferredSize }
+        public FitMode horizontalFit { get; set; }
+        public FitMode verticalFit { get; set; }
+        public void SetLayoutHorizontal() { }
+        public void SetLayoutVertical() { }
+    }
+
+    public partial class AspectRatioFitter : UIBehaviour
+    {
+        public enum AspectMode { None, WidthControlsHeight, HeightControlsWidth, FitInParent, EnvelopeParent }
+        public AspectMode aspectMode { get; set; }
+        public float aspectRatio { get; set; } = 1;
+    }
+
+    public static partial class LayoutRebuilder
+    {
+        public static void ForceRebuildLayoutImmediate(RectTransform layoutRoot) { }
+        public static void MarkLayoutForRebuild(RectTransform rect) { }
+    }
+
+    public static partial class LayoutUtility
+    {
+        public static float GetPreferredWidth(RectTransform rect) => rect.GetComponent<Text>()?.preferredWidth ?? rect.sizeDelta.x;
+        public static float GetPreferredHeight(RectTransform rect) => rect.GetComponent<Text>()?.preferredHeight ?? rect.sizeDelta.y;
+    }
+
+    public partial class Mask : UIBehaviour
+    {
+        public bool showMaskGraphic { get; set; } = true;
+        public RectTransform rectTransform => (RectTransform)transform;
+    }
+
+    public partial class RectMask2D : UIBehaviour
+    {
+        public Vector4 padding { get; set; }
+        public Vector2Int softness { get; set; }
+        public RectTransform rectTransform => (RectTransform)transform;
+    }
+
+    public abstract partial class BaseMeshEffect : UIBehaviour { }
+
+    public partial class Shadow : BaseMeshEffect
+    {
+        public Color effectColor { get; set; } = new Color(0, 0, 0, 0.5f);
+        public Vector2 effectDistance { get; set; } = new Vector2(1, -1);
+        public bool useGraphicAlpha { get; set; } = true;
+    }
+
+    public partial class Outline : Shadow { }
+
+    public partial class CanvasScaler : UIBehaviour
+    {
+        public enum ScaleMode { ConstantPixelSize, ScaleWithScreenSize, ConstantPhysicalSize }
+        public enum ScreenMatchMode { MatchWidthOrHeight, Expand, Shrink }
+        public ScaleMode uiScaleMode { get; set; }
+        public ScreenMatchMode screenMatchMode { get; set; }
+        public Vector2 referenceResolution { get; set; } = new Vector2(800, 600);
+        public float matchWidthOrHeight { get; set; }
+        public float scaleFactor { get; set; } = 1;
+        public float referencePixelsPerUnit { get; set; } = 100;
+    }
+
+    public partial class GraphicRaycaster : BaseRaycaster
+    {
+        public bool ignoreReversedGraphics { get; set; } = true;
+    }
+}
+
+namespace UnityEngine
+{
+    public enum TouchScreenKeyboardType { Default, ASCIICapable, NumbersAndPunctuation, URL, NumberPad, PhonePad, NamePhonePad, EmailAddress }
+}

@@ -1,0 +1,61 @@
+// Test helper: starts the client as the player does (LoadGame with its Canvas and Font) under the engine stand-in,
+// against the server stand-in on free loopback ports.
+using System;
+using System.IO;
+using Client.Envir;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Client.Tests
+{
+    public sealed class ClientHarness : IDisposable
+    {
+        public readonly Server.StandIn Server;
+
+        public ClientHarness(bool withServer = true)
+        {
+            Host.Reset();
+            string data = Path.Combine(Path.GetTempPath(), "client-tests-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(data);
+            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA", data);
+            PlayerPrefs.DeleteAll();
+            if (withServer)
+            {
+                Server = new Server.StandIn(new Server.Settings { LoginPort = 0 });
+                Server.Start();
+                Config.Port = Server.LoginPort;
+            }
+            GameObject canvas = new GameObject("Canvas");
+            canvas.AddComponent<Canvas>();
+            GameObject startup = new GameObject("LoadGame");
+            startup.SetActive(false);
+            LoadGame loadGame = startup.AddComponent<LoadGame>();
+            loadGame.target = canvas.GetComponent<Canvas>();
+            loadGame.font = new Font("Arial");
+            startup.SetActive(true);
+            Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));
+        }
+
+        /// <summary>Runs frames, letting the network threads work, until the condition holds.</summary>
+        public void Until(Func<bool> condition, string what)
+        {
+            DateTime end = DateTime.UtcNow.AddSeconds(20);
+            while (!condition())
+            {
+                Assert.True(DateTime.UtcNow < end, "timed out waiting for " + what + "\n" + Host.Screen() + "\n" + string.Join("\n", Host.Errors));
+                Host.Frame();
+                System.Threading.Thread.Sleep(5);
+            }
+        }
+
+        public GameObject Find(string path) => Host.Find(path);
+
+        public void Dispose()
+        {
+            Server?.Stop();
+            Host.Reset();
+        }
+    }
+}
