@@ -52,6 +52,27 @@ namespace Client.Tests
 
         public GameObject Find(string path) => Host.Find(path);
 
+        /// <summary>Taps the object at PATH, as the player's `click` does.</summary>
+        public void Click(string path)
+        {
+            GameObject target = Host.Find(path);
+            Assert.True(target != null, "no object " + path + "\n" + Host.Screen());
+            Host.Click(target);
+            Host.Frame();
+        }
+
+        /// <summary>Types into the input field at PATH, as the player's `type` does.</summary>
+        public void Type(string path, string text)
+        {
+            GameObject target = Host.Find(path);
+            Assert.True(target != null, "no object " + path + "\n" + Host.Screen());
+            Host.Type(target, text);
+            Host.Frame();
+        }
+
+        /// <summary>Runs frames until the screen shows the text.</summary>
+        public void UntilShown(string text) => Until(() => Host.Screen().Contains(text), "\"" + text + "\" on the screen");
+
         public void Dispose()
         {
             Server?.Stop();

@@ -14,7 +14,7 @@ namespace Client.Tests
                 Assert.False(string.IsNullOrEmpty(SDKManager.instance.PassWord));
 
                 client.Server.Stop();
-                client.Until(() => UnityEngine.Host.Screen().Contains("服务器关闭"), "the server-closing box");
+                client.UntilShown("服务器关闭");
                 Assert.Null(LOGEnvir.Connection);
             }
         }
