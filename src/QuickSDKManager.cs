@@ -35,6 +35,7 @@ public class QuickSDKManager : SDKInterface
     {
         Call();
         //sdk初始化，须添加
+        new GameObject("EventHandle").AddComponent<EventHandle>();
     }
 
     public override void Login()

@@ -1,13 +1,16 @@
-// The desktop sign-in panel's back end: saved accounts, account/tourist/alt-account login, phone registration,
-// password reset and real-name check. Sign-in results go on to the game login through SDKInterface.GetLoginReturn.
+// The desktop sign-in panel's back end: saved accounts (a JSON file), and the sign-in service (Config.SignInUrl) for account,
+// tourist and alt-account login, phone registration, password reset and real-name. A chosen alt account goes on to the game login.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using Client.Controls;
 using Client.Envir;
 using Client.Scenes;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using SingleInstance;
 using UnityEngine;
+using UnityEngine.Networking;
 
 public class WindowsSDKPanel : MonoSingleInstanceDontDestroy<WindowsSDKPanel>
 {
@@ -22,20 +25,17 @@ public class WindowsSDKPanel : MonoSingleInstanceDontDestroy<WindowsSDKPanel>
         public List<Account> account = new List<Account>();
     }
 
-    private const string AccountsKey = "AccountList";
-
     public AccountList accountList;
     public string UserID = string.Empty;
     public string SessionID = string.Empty;
-    public bool RealNameDone;
-    public Dictionary<string, List<TrumpetList>> Trumpets = new Dictionary<string, List<TrumpetList>>();
+    private string resetAccount;
 
+    private static string AccountsFile => Path.Combine(Application.persistentDataPath, "accounts.json");
     private static LoginView View => (DXControl.ActiveScene as LoginScene)?.LoginView;
 
     public void ReadJson()
     {
-        string json = PlayerPrefs.GetString(AccountsKey, string.Empty);
-        accountList = string.IsNullOrEmpty(json) ? new AccountList() : JsonConvert.DeserializeObject<AccountList>(json) ?? new AccountList();
+        accountList = File.Exists(AccountsFile) ? JsonConvert.DeserializeObject<AccountList>(File.ReadAllText(AccountsFile)) ?? new AccountList() : new AccountList();
     }
 
     private void SaveAccount(string user, string pwd)
@@ -43,8 +43,26 @@ public class WindowsSDKPanel : MonoSingleInstanceDontDestroy<WindowsSDKPanel>
         if (accountList == null) ReadJson();
         accountList.account.RemoveAll(x => x.UserName == user);
         accountList.account.Insert(0, new Account { UserName = user, PassWord = pwd });
-        PlayerPrefs.SetString(AccountsKey, JsonConvert.SerializeObject(accountList));
-        PlayerPrefs.Save();
+        File.WriteAllText(AccountsFile, JsonConvert.SerializeObject(accountList));
+    }
+
+    // One form post to the sign-in service; a refusal shows its message, an answer goes to done.
+    private void Post(string path, Action<JObject> done, params string[] fields)
+    {
+        WWWForm form = new WWWForm();
+        for (int i = 0; i + 1 < fields.Length; i += 2) form.AddField(fields[i], fields[i + 1]);
+        UnityWebRequest request = UnityWebRequest.Post(Config.SignInUrl.TrimEnd('/') + "/" + path, form);
+        request.SendWebRequest().completed += op =>
+        {
+            if (request.result != UnityWebRequest.Result.Success)
+            {
+                DXMessageBox.Show("无法连接登录服务器！");
+                return;
+            }
+            JObject reply = JObject.Parse(request.downloadHandler.text);
+            if ((int)reply["code"] != 0) DXMessageBox.Show((string)reply["msg"]);
+            else done(reply);
+        };
     }
 
     public void Login(string user, string pwd)
@@ -54,75 +72,120 @@ public class WindowsSDKPanel : MonoSingleInstanceDontDestroy<WindowsSDKPanel>
             DXMessageBox.Show("账号或密码不能为空！");
             return;
         }
-        SaveAccount(user, pwd);
-        UserID = user;
-        GameLogin(user, pwd);
+        Post("login", r =>
+        {
+            SaveAccount(user, pwd);
+            SignedIn(r);
+        }, "user", user, "pwd", pwd);
     }
 
     public void TemporaryAccount()
     {
-        string user = "guest" + new System.Random().Next(100000, 999999);
-        string pwd = Guid.NewGuid().ToString("N").Substring(0, 8);
-        Login(user, pwd);
+        Post("temporary", r =>
+        {
+            PhoneData data = r.ToObject<PhoneData>();
+            Login(data.UserName, data.Password);
+        });
     }
 
-    public void TrumpetLogin(string uid)
+    // Signed in: the real-name form first if the account has no record, else the account's alt accounts to choose from.
+    private void SignedIn(JObject r)
     {
-        GameLogin(uid, SessionID);
+        UserID = (string)r["uid"];
+        SessionID = (string)r["session"];
+        LoginView view = View;
+        if (view == null) return;
+        view.ResetPanel();
+        if (!(bool)r["realName"])
+        {
+            view.RealName.gameObject.SetActive(true);
+            return;
+        }
+        view.SelectSmall.gameObject.SetActive(true);
+        view.SelectSmall.UserName.text = (string)r["user"];
+        view.SelectSmall.SetTrummpetList(r["trumpets"].ToObject<TrumpetList[]>());
     }
 
     public void AddTrumpet(string userId, string trumpetName)
     {
-        List<TrumpetList> list;
-        if (!Trumpets.TryGetValue(userId, out list)) Trumpets[userId] = list = new List<TrumpetList>();
-        list.Add(new TrumpetList { Uid = userId + "_" + (list.Count + 1), UserName = trumpetName });
-        View?.SelectSmall.SetTrummpetList(list.ToArray());
+        Post("addtrumpet", SignedIn, "uid", userId, "session", SessionID, "name", trumpetName);
     }
 
-    public void PhoneRegistered_SendCode(string phone)
+    public void TrumpetLogin(string uid)
     {
-        if (View != null) View.Register.IsSendVerification = true;
-    }
-
-    public void PhoneRegistered_NewAccount(string phone, string pwd, string code, string sessionID)
-    {
-        SaveAccount(phone, pwd);
-        LoginView view = View;
-        if (view == null) return;
-        view.ResetPanel();
-        view.Login.gameObject.SetActive(true);
+        Post("trumpetlogin", r => MonoSingleInstanceDontDestroy<SDKManager>.instance.SDKLogin((string)r["uid"], (string)r["name"], (string)r["token"]),
+            "uid", UserID, "session", SessionID, "alt", uid);
     }
 
     public void RealNameAuthentication(string idNumber, string realName)
     {
-        RealNameDone = true;
-        LoginView view = View;
-        if (view == null) return;
-        view.ResetPanel();
-        view.Login.gameObject.SetActive(true);
+        Post("realname", SignedIn, "uid", UserID, "session", SessionID, "id", idNumber, "name", realName);
     }
 
-    public void PhoneRetrievalPassword_SendCode(string phone)
+    public void PhoneRegistered_SendCode(string phone)
     {
-        if (View != null) View.ResetPassword.IsSendVerification = true;
+        Post("sendcode", r => View.Register.IsSendVerification = true, "phone", phone, "purpose", "register");
+    }
+
+    public void PhoneRegistered_NewAccount(string phone, string pwd, string code, string sessionID)
+    {
+        Post("register", r =>
+        {
+            SaveAccount(phone, pwd);
+            View.ResetPanel();
+            View.Login.gameObject.SetActive(true);
+        }, "phone", phone, "pwd", pwd, "code", code, "session", sessionID);
     }
 
     public void ConfirmAccount(string account)
     {
-        View?.ResetPassword.ShowSecurityVerificationView();
+        Post("confirm", r =>
+        {
+            resetAccount = account;
+            View.ResetPassword.ShowSecurityVerificationView();
+        }, "account", account);
+    }
+
+    public void PhoneRetrievalPassword_SendCode(string phone)
+    {
+        Post("sendcode", r =>
+        {
+            View.ResetPassword.VerificationCodes = (string)r["sms"];
+            View.ResetPassword.IsSendVerification = true;
+        }, "phone", phone, "purpose", "reset", "account", resetAccount);
     }
 
     public void PhoneRetrievalPassword_ChangePassWord(string phone, string pwd)
     {
-        SaveAccount(phone, pwd);
-        View?.ResetPassword.ShowCompleteView();
+        Post("resetpwd", r =>
+        {
+            SaveAccount(resetAccount, pwd);
+            View.ResetPassword.ShowCompleteView();
+        }, "account", resetAccount, "phone", phone, "pwd", pwd, "code", View.ResetPassword.VerificationCodes);
+    }
+}
+
+// The login view's scene layout that its panels' code relies on: input rows, hidden sub-panels and the alt-account row template.
+public class LoginViewLayout : MonoBehaviour
+{
+    void Awake()
+    {
+        LoginView view = GetComponent<LoginView>();
+        Row(view.ResetPassword.AccountInputField);
+        Row(view.ResetPassword.VerificationInputField);
+        view.Register.VerificationCountDown.gameObject.SetActive(false);
+        view.ResetPassword.CountDownText.gameObject.SetActive(false);
+        view.SelectSmall.AboutTrumpet.gameObject.SetActive(false);
+        view.SelectSmall.AddTrumpet.gameObject.SetActive(false);
+        GameObject item = Instantiate(Resources.Load<GameObject>("Prefabs/TrumpetNodeItem"), view.SelectSmall.TrumpetContent, false);
+        item.name = "TrumpetNodeItem";
+        view.SelectSmall.TrumpetNodeItems.Add(item.GetComponent<TrumpetNodeItem>());
     }
 
-    // The channel sign-in is done: the game login (Login packet) follows with the account as uid.
-    private void GameLogin(string uid, string token)
+    private static void Row(Component field)
     {
-        CEnvir.LoginID = uid;
-        SDKInterface sdk = MonoSingleInstanceDontDestroy<SDKManager>.instance.sdkInterface ?? new SDKInterface();
-        sdk.GetLoginReturn(Config.PlatFormID, uid, token);
+        GameObject row = new GameObject(field.name + "Row");
+        row.transform.SetParent(field.transform.parent, false);
+        field.transform.SetParent(row.transform, false);
     }
 }

@@ -1,5 +1,7 @@
 // Stands in for the QuickSDK Unity plug-in (quicksdk): channel login, logout, exit, role reports and pay.
 using System;
+using System.Net;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 
 namespace quicksdk
@@ -56,9 +58,28 @@ namespace quicksdk
     {
         static readonly QuickSDK instance = new QuickSDK();
 
-        // Seam for the host or a test: the channel's sign-in. Null (the default) means nobody signs in, so login() answers nothing;
-        // a null user means the sign-in failed.
-        public static Func<UserInfo> SignInHandler;
+        // The channel's sign-in (a seam for a test): by default this device's channel user signs in through the sign-in service
+        // (PlayerPrefs "SignInUrl", the client's Config.SignInUrl); a null user means the sign-in failed.
+        public static Func<UserInfo> SignInHandler = ChannelSignIn;
+
+        static UserInfo ChannelSignIn()
+        {
+            string device = PlayerPrefs.GetString("QuickSDK.Device", string.Empty);
+            if (device.Length == 0) PlayerPrefs.SetString("QuickSDK.Device", device = Guid.NewGuid().ToString("N"));
+            try
+            {
+                using (WebClient web = new WebClient())
+                {
+                    web.Headers[HttpRequestHeader.ContentType] = "application/x-www-form-urlencoded";
+                    JObject reply = JObject.Parse(web.UploadString(PlayerPrefs.GetString("SignInUrl", "http://127.0.0.1:7300/").TrimEnd('/') + "/channel", "device=" + device));
+                    return (int)reply["code"] != 0 ? null : new UserInfo { uid = (string)reply["uid"], userName = (string)reply["userName"], token = (string)reply["token"] };
+                }
+            }
+            catch (WebException)
+            {
+                return null;
+            }
+        }
 
         QuickSDKListener listener;
 

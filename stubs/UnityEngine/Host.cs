@@ -35,9 +35,13 @@ namespace UnityEngine
         internal static GameObject Find(string path, bool lenient)
         {
             if (string.IsNullOrEmpty(path)) return null;
+            // "PATH#N" picks the N-th (from 1, in tree order) of the objects that share the path, e.g. rows of a list.
+            int hash = path.LastIndexOf('#'), nth = 0;
+            if (hash > 0 && int.TryParse(path.Substring(hash + 1), out nth)) path = path.Substring(0, hash);
             var parts = path.Split('/');
             bool rooted = path.StartsWith("/");
             var found = Roots.SelectMany(r => r.Tree(false)).Where(g => g.activeInHierarchy && Matches(g, parts.Where(p => p.Length > 0).ToArray(), rooted, lenient));
+            if (nth > 0) return found.Skip(nth - 1).FirstOrDefault();
             return lenient ? found.LastOrDefault() : found.FirstOrDefault();
         }
 

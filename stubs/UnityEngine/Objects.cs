@@ -91,7 +91,7 @@ namespace UnityEngine
         public Component AddComponent(Type type)
         {
             if (typeof(Transform).IsAssignableFrom(type)) return transform;
-            var c = (Component)Activator.CreateInstance(type, true);
+            var c = Runtime.New(type);
             c.go = this;
             components.Add(c);
             Runtime.Added(c);

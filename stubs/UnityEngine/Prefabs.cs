@@ -155,19 +155,20 @@ namespace UnityEngine
             {
                 var f = c.GetType().GetField(fieldName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                 if (f == null) continue;
-                f.SetValue(c, Convert(value, f.FieldType, file));
+                f.SetValue(c, Convert(value, f.FieldType, file, go.transform));
                 return;
             }
             throw new Exception($"{file}: no component has a field '{fieldName}'");
         }
 
-        static object Convert(object v, Type t, string file)
+        // List/array items naming prefabs are instances made under the object (as in Unity); a single field keeps the asset.
+        static object Convert(object v, Type t, string file, Transform owner, bool item = false)
         {
             if (v == null) return null;
             if (v is List<object> list)
             {
                 var e = t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0];
-                var items = list.Select(x => Convert(x, e, file)).ToList();
+                var items = list.Select(x => Convert(x, e, file, owner, true)).ToList();
                 if (t.IsArray) { var a = Array.CreateInstance(e, items.Count); for (int i = 0; i < items.Count; i++) a.SetValue(items[i], i); return a; }
                 var l = (IList)Activator.CreateInstance(t);
                 foreach (var x in items) l.Add(x);
@@ -177,7 +178,10 @@ namespace UnityEngine
             {
                 var o = Resources.Load(path, t == typeof(GameObject) ? typeof(GameObject) : t);
                 if (o == null && (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t))) throw new Exception($"{file}: prefab '{path}' not found or lacks {t.Name}");
-                return o;
+                if (o == null || !item || !(o is GameObject || o is Component)) return o;
+                var copy = Runtime.Clone(o, owner, false);
+                ((copy as GameObject) ?? ((Component)copy).gameObject).name = Path.GetFileName(path);
+                return copy;
             }
             if (t.IsEnum) return Enum.Parse(t, v.ToString());
             return System.Convert.ChangeType(v, t, CultureInfo.InvariantCulture);

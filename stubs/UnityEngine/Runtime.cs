@@ -231,6 +231,15 @@ namespace UnityEngine
             if (c is MonoBehaviour mb) { StopCoroutines(mb); invokes.RemoveAll(t => t.owner == (object)mb); }
         }
 
+        // A component type without a parameterless constructor is made by its first constructor with default arguments.
+        internal static Component New(Type type)
+        {
+            var all = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+            if (type.IsAbstract || type.GetConstructor(all, null, Type.EmptyTypes, null) != null) return (Component)Activator.CreateInstance(type, true);
+            var ctor = type.GetConstructors(all).First();
+            return (Component)ctor.Invoke(ctor.GetParameters().Select(p => p.HasDefaultValue ? p.DefaultValue : p.ParameterType.IsValueType ? Activator.CreateInstance(p.ParameterType) : null).ToArray());
+        }
+
         internal static Object Clone(Object original, Transform parent, bool worldPositionStays)
         {
             if (!original) throw new ArgumentException("The Object you want to instantiate is null.");
@@ -264,7 +273,7 @@ namespace UnityEngine
             map[src.transform] = g.transform;
             foreach (var comp in src.components.Skip(1))
             {
-                var c = (Component)Activator.CreateInstance(comp.GetType(), true);
+                var c = New(comp.GetType());
                 c.go = g;
                 g.components.Add(c);
                 map[comp] = c;

@@ -2,14 +2,18 @@
 using System;
 using System.Net.Sockets;
 using Client.Controls;
+using Client.Models;
 using Client.Scenes;
 using Library;
 using Library.Network;
 using Library.Network.GeneralPackets;
+using SingleInstance;
+using UnityEngine;
+using S = Library.Network.ServerPackets;
 
 namespace Client.Envir
 {
-    public sealed class CConnection : BaseConnection
+    public sealed partial class CConnection : BaseConnection
     {
         public int Ping;
 
@@ -69,6 +73,33 @@ namespace Client.Envir
             ServerConnected = true;
             if (DXControl.ActiveScene is SelectToGame scene && scene.buttonImage != null)
                 scene.buttonImage.Enabled = true;
+        }
+
+        // The gate's answer to StartGame: the loading screen gives way to the game scene with the user on its map.
+        public void Process(S.UserInformation p)
+        {
+            if (DXControl.ActiveScene != null && !DXControl.ActiveScene.IsDisposed) DXControl.ActiveScene.Dispose();
+            GameScene scene = DXManager.InitObject<GameScene>();
+            DXControl.ActiveScene = scene;
+            scene.MapControl.MapInfo = Globals.MapInfoList.Find(x => x.Index == p.MapIndex);
+            UserObject user = new UserObject
+            {
+                ObjectID = p.ObjectID, Class = p.Class, Gender = p.Gender, Level = p.Level, Gold = p.Gold,
+                CurrentLocation = new Vector2Int(p.Location.X, p.Location.Y), Direction = p.Direction,
+            };
+            user.NameLabel = DXManager.InitObject<DXLabel>();
+            user.NameLabel.name = "UserName";
+            user.NameLabel.Parent = scene.MapControl;
+            user.Name = p.Name;
+            scene.User = user;
+            scene.MapControl.Objects.Add(user);
+            SingleInstance<Helpers>.instance.IsLoadOver = true;
+        }
+
+        // The gate's answer to Logout.
+        public void Process(S.SelectLogout p)
+        {
+            CEnvir.ReturnToLogin();
         }
 
         public void Process(Ping p)

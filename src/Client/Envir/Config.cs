@@ -40,6 +40,7 @@ namespace Client.Envir
         public static bool UseNetworkConfig { get => B(false); set => B(value, true); }
         public static string IPAddress { get => S("127.0.0.1"); set => S(value, true); }
         public static int Port { get => I(7000); set => I(value, true); }
+        public static string SignInUrl { get => S("http://127.0.0.1:7300/"); set => S(value, true); }
         public static bool RememberDetails { get => B(false); set => B(value, true); }
         public static string RememberedEMail { get => S(string.Empty); set => S(value, true); }
         public static string RememberedPassword { get => S(string.Empty); set => S(value, true); }

@@ -91,6 +91,86 @@ namespace Client.Scenes
             name = "GameScene";
             MapControl = DXManager.InitObject<MapControl>();
             MapControl.Parent = this;
+
+            // The HUD shows at once; every other window is made hidden and opens when asked.
+            TopButtonArrayBox = Window<TopButtonArrayDialog>(true);
+            MagicBarBox = Window<MagicBarDialog>(true);
+            ChatContentBox = Window<ChatContentDialog>(true);
+            BullionBox = Window<BullionDialog>(true);
+            UITaskWidgetBox = Window<UITaskWidgetDialog>(true);
+            ControlKeyBox = Window<ControlKeyDialog>(true);
+            MiniMapBox = Window<MapDialog>(true);
+            ConfigBox = Window<DXConfigWindow>();
+            dXOptionalBox = Window<DXOptionalBox>();
+            ChatTextBox = Window<ChatTextDialog>();
+            NPCBox = Window<NPCDialog>();
+            NPCCommodityBox = Window<NPCCommodity>();
+            NPCGoodsBox = Window<NPCGoodsDialog>();
+            NPCSellBox = Window<NPCWindow>();
+            NPCRepairBox = Window<NPCWindow>();
+            NPCRefinementStoneBox = Window<NPCWindow>();
+            NPCRefineBox = Window<NPCWindow>();
+            NPCMasterRefineBox = Window<NPCWindow>();
+            NPCAdoptCompanionBox = Window<NPCWindow>();
+            NPCWeddingRingBox = Window<NPCWindow>();
+            NPCItemFragmentBox = Window<NPCWindow>();
+            NPCAccessoryUpgradeBox = Window<NPCWindow>();
+            NPCAccessoryLevelBox = Window<NPCWindow>();
+            NPCAccessoryResetBox = Window<NPCWindow>();
+            NPCWeaponCraftBox = Window<NPCWindow>();
+            NPCCompanionStorageBox = Window<NPCWindow>();
+            NPCRefineRetrieveBox = Window<NPCRefineRetrieveDialog>();
+            NPCMountStorageBox = Window<NPCMountStorageDialog>();
+            StorageBox = Window<StorageDialog>();
+            WarOrAllianceOrHostilityBox = Window<WarOrAllianceOrHostility>();
+            InventoryBox = Window<InventoryDialog>();
+            CharacterBox = Window<CharacterDialog>();
+            MonsterBox = Window<MonsterDialog>();
+            MarketPlaceBox = Window<MarketPlaceDialog>();
+            CompanionBox = Window<CompanionDialog>();
+            GroupBox = Window<GroupDialog>();
+            MagicBox = Window<MagicDialog>();
+            BigMapBox = Window<MapDialog>();
+            UIForgeBox = Window<UIForgeDialog>();
+            OnlineRewardsBox = Window<OnlineRewardsDialog>();
+            GuideBox = Window<GuideDialog>();
+            TipsBox = Window<UITips>();
+            DailyActivityBox = Window<DailyActivityDialog>();
+            DungeonBox = Window<DungeonDialog>();
+            CreateOrJoinRoomBox = Window<CreateOrJoinRoomDialog>();
+            QuestTaskBox = Window<QuestTaskDialog>();
+            RedEnvelopesBox = Window<RedEnvelopesDialog>();
+            UIFlowerListBox = Window<UIFlowerListDialog>();
+            ModeBox = Window<ModeDIalog>();
+            UITitleBox = Window<UITitleDialog>();
+            UiRechargeBox = Window<UiRechargeDialog>();
+            UiGenerousGiftBox = Window<UiGenerousGiftDialog>();
+            UIPrepaidBox = Window<UIPrepaidDialog>();
+            FriendsBox = Window<FriendsDialog>();
+            TreasureHuntBox = Window<TreasureHuntDialog>();
+            SelectDrugBox = Window<SelectDrugDialog>();
+            HelpBpx = Window<HelpDialog>();
+            DailyAttendanceBox = Window<DailyAttendanceDialog>();
+            SandCityWarBox = Window<SandCityWarDialog>();
+            DayQuotaBox = Window<DayQuotaDialog>();
+            honourListDialog = Window<UIHonourListDialog>();
+            ViewPaomaBox = Window<ViewPaomaDialog>();
+            RechargeRankingBox = Window<RechargeRankingDialog>();
+            WeChatAttentionBox = Window<WeChatAttentionDialog>();
+            MountBox = Window<MountDialog>();
+            // Made hidden once all exist (as if saved inactive): closing logic runs when an opened window is closed.
+            foreach (DXWindow window in hiddenWindows) window.gameObject.SetActive(false);
+            hiddenWindows.Clear();
+        }
+
+        private readonly List<DXWindow> hiddenWindows = new List<DXWindow>();
+
+        private T Window<T>(bool visible = false) where T : DXWindow
+        {
+            T window = DXManager.InitObject<T>();
+            window.Parent = this;
+            if (!visible) hiddenWindows.Add(window);
+            return window;
         }
 
         public override void Process()

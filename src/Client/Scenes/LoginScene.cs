@@ -53,11 +53,7 @@ namespace Client.Scenes
             NoticeImage.MouseClick += (o, e) => NoticeBox.Visible = !NoticeBox.Visible;
 
             ChoiceServerbtn = NewButton("ChoiceServerbtn", "选择服务器", new Vector2Int((Size.x - 120) / 2, Size.y - 200));
-            ChoiceServerbtn.MouseClick += (o, e) =>
-            {
-                ChoiceServerBox.Visible = true;
-                ChoiceServerBox.choiceServer.Init();
-            };
+            ChoiceServerbtn.MouseClick += (o, e) => ChoiceServerBox.Visible = true;
             ChoiceServerbtn.Visible = false;
 
             StartButton = NewButton("StartButton", "进入游戏", new Vector2Int((Size.x - 120) / 2, Size.y - 150));
@@ -158,7 +154,7 @@ namespace Client.Scenes
             if (server == null) ChoiceServerBox.Visible = true;
         }
 
-        // Entering the chosen server: the select scene opens and the login server sends the game data (ServerConfiguration).
+        // Entering the chosen server: the select scene opens and the login server is asked for the game data (ServerConfiguration).
         public void EnterGame()
         {
             ServerData server = ServerDataManager.instance.choiseServer;
@@ -173,7 +169,7 @@ namespace Client.Scenes
 
             Dispose();
             ActiveScene = DXManager.InitObject<SelectScene>();
-            LOGEnvir.Enqueue(new C.SelectZone { LoginID = CEnvir.LoginID, ServerID = CEnvir.ServerID, id = CEnvir.FakeServerID });
+            LOGEnvir.Enqueue(new C.RequestServerConfiguration { ServerID = CEnvir.ServerID });
         }
 
         // The select server's zone reply: the character list opens in the select scene.

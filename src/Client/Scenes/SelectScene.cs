@@ -12,7 +12,7 @@ using C = Library.Network.ClientPackets;
 
 namespace Client.Scenes
 {
-    public sealed class SelectScene : DXScene
+    public sealed partial class SelectScene : DXScene
     {
         public SelectDialog SelectBox;
         public NewCharacterDialog CharacterBox;

@@ -1,0 +1,15 @@
+// Game-gate packets for the in-game HUD: modes, death and revive, marquee, activity icons.
+using System.Collections.Generic;
+using Library.MyDrawing;
+
+namespace Library.Network.ServerPackets
+{
+    public sealed class AttackModeChanged : Packet { public AttackMode Mode; }
+    public sealed class PetModeChanged : Packet { public PetMode Mode; }
+    public sealed class UserStruck : Packet { public int Damage, Health; }
+    public sealed class UserDied : Packet { }
+    public sealed class UserRevived : Packet { public Point Location; public int Health, RevivesLeft; public long Gold; }
+    public sealed class ReviveFailed : Packet { public string Message; }
+    public sealed class ActivityIcons : Packet { public List<string> Icons = new List<string>(); public string DailyRankingKey; }
+    public sealed class Marquee : Packet { public string Message; public MessageType Type; }
+}

@@ -1,0 +1,86 @@
+// Part of the game-gate connection: the HUD's packets (attack and pet modes, health, death and revive, top-bar icons, marquee).
+using System.Linq;
+using Client.Controls;
+using Client.Models;
+using Client.Scenes;
+using UnityEngine;
+using S = Library.Network.ServerPackets;
+
+namespace Client.Envir
+{
+    public sealed partial class CConnection
+    {
+        public ResurrectionDialog ResurrectionBox;
+
+        // The mode strip shows the mode the server keeps, named as its list names it.
+        public void Process(S.AttackModeChanged p)
+        {
+            ModeDIalog box = GameScene.Game?.ModeBox;
+            if (box == null) return;
+            DXButton[] labels = { box.PeaceLabel, box.TeamLabel, box.GuildLabel, box.GoodEvilLabel, box.WholeLabel };
+            box.AttackModeBtn.Label.Text = labels[(int)p.Mode].Label.Text;
+            box.Visible = true;
+        }
+
+        public void Process(S.PetModeChanged p)
+        {
+            ModeDIalog box = GameScene.Game?.ModeBox;
+            if (box == null) return;
+            DXButton[] labels = { box.BothLabel, box.MoveLabel, box.AttackLabel, box.NoneLabel, box.PvPLabel };
+            box.CompanionModeBtn.Label.Text = labels[(int)p.Mode].Label.Text;
+            box.Visible = true;
+        }
+
+        public void Process(S.UserStruck p)
+        {
+            if (MapObject.User != null) MapObject.User.CurrentHP = p.Health;
+        }
+
+        public void Process(S.UserDied p)
+        {
+            if (GameScene.Game == null || MapObject.User == null) return;
+            MapObject.User.Dead = true;
+            MapObject.User.CurrentHP = 0;
+            if (ResurrectionBox == null || ResurrectionBox.IsDisposed)
+            {
+                ResurrectionBox = DXManager.InitObject<ResurrectionDialog>();
+                ResurrectionBox.Parent = GameScene.Game;
+            }
+            ResurrectionBox.Visible = true;
+        }
+
+        public void Process(S.UserRevived p)
+        {
+            UserObject user = MapObject.User;
+            if (user == null) return;
+            user.Dead = false;
+            user.CurrentHP = p.Health;
+            user.Gold = p.Gold;
+            user.CurrentLocation = new Vector2Int(p.Location.X, p.Location.Y);
+            if (ResurrectionBox != null && !ResurrectionBox.IsDisposed) ResurrectionBox.Visible = false;
+        }
+
+        // The open activities' icons show on the top bar (and in its activity panel).
+        public void Process(S.ActivityIcons p)
+        {
+            TopButtonArrayDialog box = GameScene.Game?.TopButtonArrayBox;
+            if (box == null) return;
+            box.DailyRankingkey = p.DailyRankingKey;
+            foreach (DXImageControl icon in box.GetComponentsInChildren<DXImageControl>(true).Concat(box.ActivityView.GetComponentsInChildren<DXImageControl>(true)))
+            {
+                if (!p.Icons.Contains(icon.name)) continue;
+                for (DXControl c = icon; c != null && c != box && c != box.ActivityView; c = c.Parent) c.Visible = true;
+            }
+        }
+
+        public void Process(S.Marquee p)
+        {
+            GameScene.Game?.ViewPaomaBox?.ViewPaoma.AddMsg(p.Message, p.Type);
+        }
+
+        public void Process(S.ReviveFailed p)
+        {
+            DXMessageBox.Show(p.Message, "复活");
+        }
+    }
+}

@@ -1,0 +1,107 @@
+// Part of the server stand-in: the game gate's HUD state (attack and pet modes, health, death and revive, open activities, announcements).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Library;
+using Library.MyDrawing;
+using C = Library.Network.ClientPackets;
+using S = Library.Network.ServerPackets;
+
+namespace Server
+{
+    public sealed partial class GameGate
+    {
+        public const int MaxHealth = 100, DailyRevives = 3, ReviveCost = 50000;
+        public const string DailyRankingKey = "@DailyRanking";
+        // The activities that are open now, named by their top-bar icons.
+        public readonly List<string> OpenActivities = new List<string>
+        {
+            "PrepaidImage", "RechargeRankingImage", "TreasureHuntImage", "DailyRankingImage", "FlowerListImage", "ActicityImage",
+            "RechargeImage", "GenerousImage", "DayQuotaImage", "SendCityImage", "DungeonImage", "DailyAttendance", "WelfareImage",
+            "OnlineRewardsImage", "DailyActivityImage",
+        };
+
+        // The connection playing the named character, if it is in the game.
+        public GateConnection Player(string name)
+        {
+            return Connections.ToArray().OfType<GateConnection>().FirstOrDefault(c => c.Character != null && c.Character.CharacterName == name);
+        }
+
+        // An operator's announcement: it runs across the marquee of everyone in the game.
+        public void Announce(string message)
+        {
+            foreach (GateConnection c in Connections.ToArray().OfType<GateConnection>().Where(c => c.Character != null))
+                c.Enqueue(new S.Marquee { Message = message, Type = MessageType.Announcement });
+        }
+    }
+
+    public sealed partial class GateConnection
+    {
+        public AttackMode AttackMode;
+        public PetMode PetMode;
+        public int Health = GameGate.MaxHealth, RevivesLeft = GameGate.DailyRevives;
+        public Point Location = GameGate.StartLocation;
+        public bool Dead;
+        private bool entered;
+
+        // Once the character is in the game it is told its modes, as it is after each change.
+        public override void Process()
+        {
+            base.Process();
+            if (entered == (Character != null)) return;
+            entered = Character != null;
+            if (!entered) return;
+            Enqueue(new S.AttackModeChanged { Mode = AttackMode });
+            Enqueue(new S.PetModeChanged { Mode = PetMode });
+        }
+
+        public void Process(C.ChangeAttackMode p)
+        {
+            if (Character == null) return;
+            AttackMode = p.Mode;
+            Enqueue(new S.AttackModeChanged { Mode = AttackMode });
+        }
+
+        public void Process(C.ChangePetMode p)
+        {
+            if (Character == null) return;
+            PetMode = p.Mode;
+            Enqueue(new S.PetModeChanged { Mode = PetMode });
+        }
+
+        public void Process(C.ActivityIcon p)
+        {
+            if (Character == null) return;
+            Enqueue(new S.ActivityIcons { Icons = Gate.OpenActivities.ToList(), DailyRankingKey = GameGate.DailyRankingKey });
+        }
+
+        // A blow (a monster's attack): health falls, and at none the character dies.
+        public void Struck(int damage)
+        {
+            if (Character == null || Dead) return;
+            Health = Math.Max(0, Health - damage);
+            Enqueue(new S.UserStruck { Damage = damage, Health = Health });
+            if (Health > 0) return;
+            Dead = true;
+            Server.Log(Character.CharacterName + " dies");
+            Enqueue(new S.UserDied());
+        }
+
+        // IsCity false: back in town, free; IsCity true: on the spot, a few times a day, for gold.
+        public void Process(C.TownRevive p)
+        {
+            if (Character == null || !Dead) return;
+            if (p.IsCity)
+            {
+                if (RevivesLeft <= 0) { Enqueue(new S.ReviveFailed { Message = "今日原地复活次数已用完." }); return; }
+                if (Gold < GameGate.ReviveCost) { Enqueue(new S.ReviveFailed { Message = "金币不足，无法原地复活." }); return; }
+                Gold -= GameGate.ReviveCost;
+                RevivesLeft--;
+            }
+            else Location = GameGate.StartLocation;
+            Dead = false;
+            Health = GameGate.MaxHealth;
+            Enqueue(new S.UserRevived { Location = Location, Health = Health, RevivesLeft = RevivesLeft, Gold = Gold });
+        }
+    }
+}

@@ -1,0 +1,141 @@
+using System.Reflection;
+using Client.Controls;
+using Client.Envir;
+using Client.Scenes;
+using Library;
+using UnityEngine;
+using Xunit;
+
+namespace Client.Tests
+{
+    public class HudTests
+    {
+        // Enters the game with a new character, as CharacterTests does; returns the gate's side of it.
+        private static Server.GateConnection EnterGame(ClientHarness client, string name)
+        {
+            // Host.Reset destroys the pool's templates but not its static instance (the loading screen needs them).
+            typeof(PoolManager).GetField("_Instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            client.SignInToSelect();
+            client.CreateCharacter(name);
+            client.UntilShown("角色已经创建.");
+            client.CloseMessage();
+            client.Click("SelectBox/StartButton");
+            client.Until(() => DXControl.ActiveScene is SelectToGame loading && loading.buttonImage != null && loading.buttonImage.Enabled, "the game gate's handshake");
+            client.Click("SelectToGame/" + ((SelectToGame)DXControl.ActiveScene).buttonImage.name);
+            client.Until(() => GameScene.Game != null && GameScene.Game.User != null, "the game scene");
+            return client.Server.Gate.Player(name);
+        }
+
+        private static void Tap(ClientHarness client, DXControl control)
+        {
+            Host.Click(control.gameObject);
+            Host.Frame();
+        }
+
+        [Fact]
+        public void ChoosingAnAttackOrPetModeChangesItAtTheServer()
+        {
+            using (ClientHarness client = new ClientHarness())
+            {
+                Server.GateConnection gate = EnterGame(client, "模式");
+                ModeDIalog modes = GameScene.Game.ModeBox;
+                client.Until(() => modes.Visible, "the mode strip");
+                Tap(client, modes.AttackModeBtn);
+                Assert.True(modes.attackMode.Visible);
+                Tap(client, modes.GuildLabel);
+                client.Until(() => modes.AttackModeBtn.Label.Text == "行会", "the guild attack mode");
+                Assert.Equal(AttackMode.Guild, gate.AttackMode);
+                Assert.False(modes.attackMode.Visible);
+
+                Tap(client, modes.CompanionModeBtn);
+                Tap(client, modes.PvPLabel);
+                client.Until(() => modes.CompanionModeBtn.Label.Text == "PvP", "the PvP pet mode");
+                Assert.Equal(PetMode.PvP, gate.PetMode);
+            }
+        }
+
+        [Fact]
+        public void DyingShowsTheReviveDialogAndOnTheSpotNeedsGold()
+        {
+            using (ClientHarness client = new ClientHarness())
+            {
+                Server.GateConnection gate = EnterGame(client, "亡者");
+                gate.Location = new Library.MyDrawing.Point(120, 130);
+                gate.Struck(60);
+                gate.Struck(60);
+                client.UntilShown("回城复活");
+                Assert.True(GameScene.Game.User.Dead);
+                ResurrectionDialog box = ((CConnection)CEnvir.Connection).ResurrectionBox;
+
+                Tap(client, box.SituResButton);
+                client.UntilShown("金币不足，无法原地复活.");
+                client.CloseMessage();
+                Assert.True(gate.Dead);
+
+                Tap(client, box.CityResButton);
+                client.Until(() => !GameScene.Game.User.Dead, "the revive");
+                Assert.False(box.Visible);
+                Assert.Equal(new Vector2Int(Server.GameGate.StartLocation.X, Server.GameGate.StartLocation.Y), GameScene.Game.User.CurrentLocation);
+                Assert.Equal(Server.GameGate.MaxHealth, GameScene.Game.User.CurrentHP);
+            }
+        }
+
+        [Fact]
+        public void TheAutoAttackButtonTogglesAutoAttack()
+        {
+            using (ClientHarness client = new ClientHarness())
+            {
+                EnterGame(client, "挂机");
+                AutoAttack button = GameScene.Game.TopButtonArrayBox.m_AutoAttack;
+                client.Click("AutoAttack/myButton");
+                Assert.True(GameScene.Game.User.AutoAttack);
+                Assert.True(button.effect.activeSelf);
+                client.Click("AutoAttack/myButton");
+                Assert.False(GameScene.Game.User.AutoAttack);
+                Assert.False(button.effect.activeSelf);
+            }
+        }
+
+        [Fact]
+        public void AnAnnouncementRunsAcrossTheMarquee()
+        {
+            using (ClientHarness client = new ClientHarness())
+            {
+                EnterGame(client, "看客");
+                ViewPaomaDialog box = GameScene.Game.ViewPaomaBox;
+                Assert.False(box.Visible);
+                client.Server.Gate.Announce("今晚八点攻城");
+                client.UntilShown("今晚八点攻城");
+                Assert.True(box.Visible);
+                float start = box.ViewPaoma.PaomaText.rectTransform.localPosition.x;
+                client.Until(() => box.ViewPaoma.PaomaText.rectTransform.localPosition.x < start, "the text to move");
+            }
+        }
+
+        [Fact]
+        public void TheTopBarShowsTheOpenActivitiesAndEachOpensItsWindow()
+        {
+            using (ClientHarness client = new ClientHarness())
+            {
+                client.Server.Gate.OpenActivities.Remove("DayQuotaImage");
+                EnterGame(client, "活跃");
+                TopButtonArrayDialog top = GameScene.Game.TopButtonArrayBox;
+                client.Until(() => top.FlowerListImage.gameObject.activeInHierarchy, "the open activities' icons");
+                Assert.False(top.DayQuotaImage.gameObject.activeInHierarchy);
+                Assert.Equal(Server.GameGate.DailyRankingKey, top.DailyRankingkey);
+
+                client.Click("FlowerListImage");
+                Assert.True(GameScene.Game.UIFlowerListBox.Visible);
+                client.Click("ActicityImage");
+                Assert.True(top.ActivityView.Visible);
+                client.Click("SendCityImage");
+                Assert.True(GameScene.Game.SandCityWarBox.Visible);
+
+                Tap(client, top.HideImage);
+                Assert.False(top.TopGrid.activeSelf);
+                Tap(client, top.HideImage);
+                Assert.True(top.TopGrid.activeSelf);
+            }
+        }
+    }
+}
