@@ -23,6 +23,7 @@ namespace Client.Tests
             client.Until(() => DXControl.ActiveScene is SelectToGame loading && loading.buttonImage != null && loading.buttonImage.Enabled, "the game gate's handshake");
             client.Click("SelectToGame/" + ((SelectToGame)DXControl.ActiveScene).buttonImage.name);
             client.Until(() => GameScene.Game != null && GameScene.Game.User != null, "the game scene");
+            Host.Errors.Clear();
             return client.Server.Gate.Player(name);
         }
 
@@ -77,6 +78,7 @@ namespace Client.Tests
                 Assert.False(box.Visible);
                 Assert.Equal(new Vector2Int(Server.GameGate.StartLocation.X, Server.GameGate.StartLocation.Y), GameScene.Game.User.CurrentLocation);
                 Assert.Equal(Server.GameGate.MaxHealth, GameScene.Game.User.CurrentHP);
+                Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));
             }
         }
 
@@ -135,6 +137,7 @@ namespace Client.Tests
                 Assert.False(top.TopGrid.activeSelf);
                 Tap(client, top.HideImage);
                 Assert.True(top.TopGrid.activeSelf);
+                Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));
             }
         }
     }

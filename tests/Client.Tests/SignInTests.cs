@@ -185,8 +185,10 @@ namespace Client.Tests
         {
             using (ClientHarness client = new ClientHarness())
             {
-                client.UntilLoginForm();
-                SDKManager.instance.Login();
+                Config.SignInUrl = client.Server.SignIn.Url;
+                Config.PlatFormID = 1;
+                client.UntilShown("登录游戏");
+                client.Click("SDKLogin");
                 client.Until(() => CEnvir.LoginID != null && client.Server.SignInState(CEnvir.LoginID, ((QuickSDKManager)SDKManager.instance.sdkInterface).token) == null, "the channel login");
                 Assert.Equal(CEnvir.LoginID, SDKManager.instance.sdkInterface.GetUserID());
 

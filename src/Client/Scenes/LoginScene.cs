@@ -46,7 +46,7 @@ namespace Client.Scenes
             ChoiceServerBox.Visible = false;
 
             SDKLogin = NewButton("SDKLogin", "登录游戏", new Vector2Int((Size.x - 120) / 2, Size.y - 150));
-            SDKLogin.MouseClick += (o, e) => ShowLogin();
+            SDKLogin.MouseClick += (o, e) => SDKManager.instance.Login();
             SDKLogin.Visible = false;
 
             NoticeImage = NewButton("NoticeImage", "公告", new Vector2Int(Size.x - 140, 20));
@@ -122,7 +122,9 @@ namespace Client.Scenes
 
         public void ShowLogin()
         {
-            SDKLogin.Visible = false;
+            // A channel build signs in through its SDK; the PC build through the login panel.
+            SDKLogin.Visible = Config.PlatFormID != 0;
+            if (SDKLogin.Visible) return;
             LoginView.gameObject.SetActive(true);
             LoginView.ResetPanel();
             LoginView.Login.gameObject.SetActive(true);

@@ -1,0 +1,5 @@
+// Game-gate packets for chat and voice rooms.
+namespace Library.Network.ServerPackets
+{
+    public sealed class Chat : Packet { public string Text; public MessageType Type; public int Voice, Second; }
+}
