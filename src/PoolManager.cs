@@ -6,7 +6,7 @@ using UnityEngine.UI;
 public class PoolManager
 {
     private static PoolManager _Instance;
-    public static PoolManager Instance => _Instance ?? (_Instance = new PoolManager());
+    public static PoolManager Instance => _Instance != null && _Instance.root != null ? _Instance : (_Instance = new PoolManager());
 
     public GameObject ImageObj, TransformObj, MaskObj;
     private readonly Transform root;

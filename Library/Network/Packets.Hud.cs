@@ -1,4 +1,4 @@
-// Game-gate packets for the in-game HUD: modes, death and revive, marquee, activity icons.
+// Game-gate packets for the in-game HUD: monsters, modes, death and revive, marquee, activity icons.
 using System.Collections.Generic;
 using Library.MyDrawing;
 
@@ -11,5 +11,6 @@ namespace Library.Network.ServerPackets
     public sealed class UserRevived : Packet { public Point Location; public int Health, RevivesLeft; public long Gold; }
     public sealed class ReviveFailed : Packet { public string Message; }
     public sealed class ActivityIcons : Packet { public List<string> Icons = new List<string>(); public string DailyRankingKey; }
+    public sealed class ObjectMonster : Packet { public uint ObjectID; public int MonsterIndex, Health; public Point Location; public MirDirection Direction; public string MasterName; }
     public sealed class Marquee : Packet { public string Message; public MessageType Type; }
 }

@@ -1,8 +1,12 @@
-// Game-gate packets for social windows and activities: boss dungeons, titles, honour chart.
+// Game-gate packets for social windows and activities: friends, daily activities, boss dungeons.
 using System.Collections.Generic;
 using Library.SystemModels;
 
 namespace Library.Network.ServerPackets
 {
+    // Type: 1 friends, 2 applications, 3 block list (the tabs' UpdateFriend types).
+    public sealed class FriendList : Packet { public int Type; public List<Friends> Friends = new List<Friends>(); }
+    public sealed class FriendApplied : Packet { public string Name; }
+    public sealed class ActivityList : Packet { public List<ActivityInfo> Infos = new List<ActivityInfo>(); }
     public sealed class BossCopyList : Packet { public List<ClientBossCopyInfo> Infos = new List<ClientBossCopyInfo>(); }
 }

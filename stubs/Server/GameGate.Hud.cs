@@ -1,9 +1,10 @@
-// Part of the server stand-in: the game gate's HUD state (attack and pet modes, health, death and revive, open activities, announcements).
+// Part of the server stand-in: the game gate's HUD state (monsters near the character, attack and pet modes, health, death and revive, open activities, announcements).
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Library;
 using Library.MyDrawing;
+using Library.SystemModels;
 using C = Library.Network.ClientPackets;
 using S = Library.Network.ServerPackets;
 
@@ -42,15 +43,28 @@ namespace Server
         public int Health = GameGate.MaxHealth, RevivesLeft = GameGate.DailyRevives;
         public Point Location = GameGate.StartLocation;
         public bool Dead;
+        public readonly List<S.ObjectMonster> Monsters = new List<S.ObjectMonster>();
         private bool entered;
 
-        // Once the character is in the game it is told its modes, as it is after each change.
+        // Once the character is in the game it is told the monsters near it and its modes.
         public override void Process()
         {
             base.Process();
             if (entered == (Character != null)) return;
             entered = Character != null;
             if (!entered) return;
+            // A few of the world's monsters spawn near the character.
+            Monsters.Clear();
+            for (int i = 0; i < LoginWorld.Monsters.Count; i++)
+            {
+                MonsterInfo info = LoginWorld.Monsters[i];
+                Monsters.Add(new S.ObjectMonster
+                {
+                    ObjectID = Gate.NewObjectID(), MonsterIndex = info.Index, Health = GameGate.MaxHealth,
+                    Location = new Point(Location.X + 3 + 2 * i, Location.Y + 2), Direction = MirDirection.Left, MasterName = string.Empty,
+                });
+            }
+            foreach (S.ObjectMonster monster in Monsters) Enqueue(monster);
             Enqueue(new S.AttackModeChanged { Mode = AttackMode });
             Enqueue(new S.PetModeChanged { Mode = PetMode });
         }

@@ -1,6 +1,8 @@
-// Part of the server stand-in: the game gate's social and activity state (boss dungeons, titles, honour chart).
+// Part of the server stand-in: the game gate's social and activity state (friends, player search, daily activities, boss dungeons).
+using System;
 using System.Collections.Generic;
 using System.Linq;
+using Library;
 using Library.SystemModels;
 using C = Library.Network.ClientPackets;
 using S = Library.Network.ServerPackets;
@@ -9,6 +11,66 @@ namespace Server
 {
     public sealed partial class GameGate
     {
+        // Characters of the stand-in's own data (never online), beside those of the accounts.
+        public readonly List<SelectInfo> Residents = new List<SelectInfo>
+        {
+            new SelectInfo { CharacterIndex = -1, CharacterName = "剑圣", Level = 50, Class = MirClass.Warrior, Gender = MirGender.Male },
+            new SelectInfo { CharacterIndex = -2, CharacterName = "月影", Level = 42, Class = MirClass.Wizard, Gender = MirGender.Female },
+        };
+        // Friends, applications (who asked to be a friend of the key) and block lists, by character name.
+        public readonly Dictionary<string, HashSet<string>> FriendsOf = new Dictionary<string, HashSet<string>>(), ApplicantsOf = new Dictionary<string, HashSet<string>>(), BlockedBy = new Dictionary<string, HashSet<string>>();
+
+        public static HashSet<string> Set(Dictionary<string, HashSet<string>> sets, string name)
+        {
+            if (!sets.TryGetValue(name, out HashSet<string> set)) sets[name] = set = new HashSet<string>();
+            return set;
+        }
+
+        public const string FlowerItem = "玫瑰花";
+
+        public SelectInfo Character(string name)
+        {
+            return Select.Characters.Values.SelectMany(l => l).Concat(Residents).FirstOrDefault(c => c.CharacterName == name);
+        }
+
+        // A character asks another to be friends: the other sees the request icon if online. False for an unknown or blocking one.
+        public bool ApplyFriend(string from, string to)
+        {
+            if (Character(from) == null || Character(to) == null || from == to || Set(BlockedBy, to).Contains(from) || Set(FriendsOf, to).Contains(from)) return false;
+            Set(ApplicantsOf, to).Add(from);
+            Player(to)?.Enqueue(new S.FriendApplied { Name = from });
+            return true;
+        }
+
+        // The daily activities (type 1). Times: start hour, minute, end hour, minute per window (';' between windows); none: all day.
+        public readonly List<ActivityInfo> Activities = new List<ActivityInfo>
+        {
+            new ActivityInfo { ID = 1, Type = 1, Name = "全民挖矿", Days = "", Times = "", Level = 10, Explanation = "矿区全天开放.", Rule = "在矿区挖矿可获得矿石.", Rewards = "2" },
+            new ActivityInfo { ID = 2, Type = 1, Name = "行会BOSS", Days = "", Times = "20,00,20,30", Level = 30, Explanation = "行会成员合力击败首领.", Rule = "需加入行会.", Rewards = "1;3" },
+            new ActivityInfo { ID = 3, Type = 1, Name = "魔龙血域", Days = "", Times = "12,00,13,00;20,00,21,00", Level = 40, Explanation = "魔龙出没.", Rule = "死亡后不可再次进入.", Rewards = "" },
+            new ActivityInfo { ID = 4, Type = 1, Name = "夺宝奇兵", Days = "6;7", Times = "19,00,19,30", Level = 35, Explanation = "周末寻宝.", Rule = "宝箱随机出现.", Rewards = "4" },
+            new ActivityInfo { ID = 5, Type = 1, Name = "世界答题", Days = "", Times = "", Level = 1, Explanation = "回答问题获得经验.", Rule = "在聊天框作答.", Rewards = "" },
+        };
+
+        // Whether the activity is open at the time, and when its window ends (open) or the next one starts (closed), as ticks.
+        public static (bool Open, long Ticks) ActivityState(ActivityInfo a, DateTime now)
+        {
+            if (a.Times == "") return (true, now.Date.AddDays(1).Ticks);
+            List<(DateTime Start, DateTime End)> windows = new List<(DateTime, DateTime)>();
+            for (int day = 0; day <= 7; day++)
+                foreach (string w in a.Times.Split(';'))
+                {
+                    int[] t = w.Split(',').Select(int.Parse).ToArray();
+                    DateTime date = now.Date.AddDays(day);
+                    int weekDay = date.DayOfWeek == DayOfWeek.Sunday ? 7 : (int)date.DayOfWeek;
+                    if (a.Days != "" && !a.Days.Split(';').Contains(weekDay.ToString())) continue;
+                    windows.Add((date.AddHours(t[0]).AddMinutes(t[1]), date.AddHours(t[2]).AddMinutes(t[3])));
+                }
+            var open = windows.FirstOrDefault(w => w.Start <= now && now < w.End);
+            if (open.End != default) return (true, open.End.Ticks);
+            return (false, windows.Where(w => w.Start > now).Min(w => w.Start).Ticks);
+        }
+
         // The boss dungeons: daily ones (type 1, by level) and the VIP boss homes (type 2); EnterCount is the daily allowance.
         public readonly List<ClientBossCopyInfo> BossCopies = new List<ClientBossCopyInfo>
         {
@@ -22,6 +84,96 @@ namespace Server
     {
         // Entries into each boss dungeon today, by its index.
         public readonly Dictionary<int, int> BossCopyEntries = new Dictionary<int, int>();
+        public readonly List<int> ActivitiesEntered = new List<int>();
+
+        public void SendFriends(int type)
+        {
+            var sets = type == 1 ? Gate.FriendsOf : type == 2 ? Gate.ApplicantsOf : Gate.BlockedBy;
+            Enqueue(new S.FriendList
+            {
+                Type = type,
+                Friends = GameGate.Set(sets, Character.CharacterName).Select(Gate.Character).Where(c => c != null)
+                    .Select(c => new Friends { FriendName = c.CharacterName, Level = c.Level, Class = c.Class, IsOnLine = Gate.Player(c.CharacterName) != null }).ToList(),
+            });
+        }
+
+        public void Process(C.UpdateFriend p)
+        {
+            if (Character != null && p.Type >= 1 && p.Type <= 3) SendFriends(p.Type);
+        }
+
+        public void Process(C.AddFriends p)
+        {
+            if (Character == null) return;
+            if (!Gate.ApplyFriend(Character.CharacterName, p.Name)) Enqueue(new S.Chat { Text = p.Name + " 无法添加为好友.", Type = MessageType.System });
+        }
+
+        // Accepting an application makes both friends; withdrawing (refusing) drops it.
+        public void Process(C.ApplyFriends p)
+        {
+            if (Character == null || !GameGate.Set(Gate.ApplicantsOf, Character.CharacterName).Remove(p.Name)) return;
+            GameGate.Set(Gate.FriendsOf, Character.CharacterName).Add(p.Name);
+            GameGate.Set(Gate.FriendsOf, p.Name).Add(Character.CharacterName);
+            SendFriends(2);
+        }
+
+        public void Process(C.WithdrawFriends p)
+        {
+            if (Character == null || !GameGate.Set(Gate.ApplicantsOf, Character.CharacterName).Remove(p.Name)) return;
+            SendFriends(2);
+        }
+
+        public void Process(C.DeleteFriends p)
+        {
+            if (Character == null) return;
+            GameGate.Set(Gate.FriendsOf, Character.CharacterName).Remove(p.Name);
+            GameGate.Set(Gate.FriendsOf, p.Name).Remove(Character.CharacterName);
+            SendFriends(1);
+        }
+
+        public void Process(C.BlockAdd p)
+        {
+            if (Character == null || Gate.Character(p.Name) == null) return;
+            GameGate.Set(Gate.BlockedBy, Character.CharacterName).Add(p.Name);
+            GameGate.Set(Gate.FriendsOf, Character.CharacterName).Remove(p.Name);
+            GameGate.Set(Gate.FriendsOf, p.Name).Remove(Character.CharacterName);
+            SendFriends(1);
+        }
+
+        public void Process(C.DeleteBlack p)
+        {
+            if (Character == null) return;
+            GameGate.Set(Gate.BlockedBy, Character.CharacterName).Remove(p.Name);
+            SendFriends(3);
+        }
+
+        // A player search names the character found (none for an unknown name) and the flower that can be given.
+        public void Process(C.SearchforPlayer p)
+        {
+            if (Character == null) return;
+            Enqueue(new S.SearchforPlayer { SearchPlayers = new S.SearchPlayer { Name = Gate.Character(p.Name)?.CharacterName, ItemName = GameGate.FlowerItem } });
+        }
+
+        // With the handshake the client gets the daily activities and which of them are open.
+        public override void OnConnect()
+        {
+            base.OnConnect();
+            Enqueue(new S.ActivityList { Infos = Gate.Activities });
+            foreach (ActivityInfo a in Gate.Activities)
+            {
+                var state = GameGate.ActivityState(a, DateTime.Now);
+                Enqueue(new S.activeOpen { activeID = a.ID, isOpen = state.Open, second = state.Ticks });
+            }
+        }
+
+        // Entering an activity counts only while it is open.
+        public void Process(C.EnterActivity p)
+        {
+            ActivityInfo a = Gate.Activities.FirstOrDefault(x => x.ID == p.activeID);
+            if (Character == null || a == null || !GameGate.ActivityState(a, DateTime.Now).Open) return;
+            ActivitiesEntered.Add(a.ID);
+            Server.Log(Character.CharacterName + " enters " + a.Name);
+        }
 
         public void Process(C.ClickBossCopy p)
         {

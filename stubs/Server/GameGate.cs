@@ -57,6 +57,7 @@ namespace Server
                 ObjectID = ObjectID, Name = info.CharacterName, Class = info.Class, Gender = info.Gender, Level = info.Level,
                 MapIndex = GameGate.MapIndex, Location = GameGate.StartLocation, Direction = MirDirection.Down, Gold = Gold,
             });
+            EnterWelfare();
         }
 
         // Leaving the game: the select server notes the time (a quick return is Delayed), the client goes back to login.

@@ -208,6 +208,8 @@ namespace UnityEngine
                     child.transform.SetParent(go.transform, false);
                     if (t == typeof(GameObject)) { f.SetValue(c, child); continue; }
                     f.SetValue(c, typeof(Transform).IsAssignableFrom(t) ? child.transform : child.AddComponent(t));
+                    // A selectable made in the editor carries its target graphic, an Image.
+                    if (typeof(UI.Selectable).IsAssignableFrom(t) && t != typeof(UI.InputField) && child.GetComponent<UI.Image>() == null) child.AddComponent<UI.Image>();
                     Fill(child, path);
                 }
                 path.Remove(c.GetType());

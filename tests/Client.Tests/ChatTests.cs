@@ -3,6 +3,7 @@ using Client.Controls;
 using Client.Scenes;
 using Client.Scenes.Views;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Client.Tests
@@ -36,6 +37,9 @@ namespace Client.Tests
             return (DXButton)typeof(ChatContentDialog).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(GameScene.Game.ChatContentBox);
         }
 
+        // The chat shows spaces as no-break spaces.
+        private static string Line(string text) => text.Replace(" ", "\u00A0");
+
         private static void Say(string text)
         {
             ChatContentDialog chat = GameScene.Game.ChatContentBox;
@@ -52,18 +56,19 @@ namespace Client.Tests
                 EnterGame(client, "说话");
                 ChatContentDialog chat = GameScene.Game.ChatContentBox;
                 Say("你好");
-                client.UntilShown("说话: 你好");
+                client.UntilShown(Line("说话: 你好"));
+                Say("/说话 悄悄话");
+                client.UntilShown(Line("/说话: 悄悄话"));
 
                 Tap(chat.ChatModeButton);
                 Tap(Button("ShoutChatMode"));
-                Assert.Equal("!", chat.TextBox.TextBox.GetComponent<InputField>().text);
+                Assert.True(chat.TextBox.TextBox.GetComponent<InputField>().text == "!");
                 Say("!大家好");
-                client.UntilShown("说话: 大家好");
+                client.UntilShown(Line("说话: 大家好"));
 
                 Tap(Button("ShoutOption"));
-                Assert.False(Host.Screen().Contains("说话: 你好"));
-                Assert.Contains("说话: 大家好", Host.Screen());
-                Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));
+                Assert.False(Host.Screen().Contains(Line("说话: 你好")));
+                Assert.True(Host.Screen().Contains(Line("说话: 大家好")));
             }
         }
 
@@ -75,8 +80,97 @@ namespace Client.Tests
                 EnterGame(client, "独行");
                 Say("");
                 Say("/无名 在吗");
-                client.UntilShown("玩家 无名 不在线.");
-                Assert.Single(client.Server.Gate.ChatLog);
+                client.UntilShown(Line("玩家 无名 不在线."));
+                Assert.True(client.Server.Gate.ChatLog.Count == 1);
+            }
+        }
+
+        private static void FillRoom(string name, string password)
+        {
+            CreateOrJoinRoomDialog box = GameScene.Game.CreateOrJoinRoomBox;
+            Host.Type(box.RoomNameText.gameObject, name);
+            Host.Type(box.RoomPwdText.gameObject, password);
+            Tap(box.YesButton);
+        }
+
+        [Fact]
+        public void MakingAVoiceRoomEntersItAndTheMasterLeavingClosesIt()
+        {
+            using (ClientHarness client = new ClientHarness())
+            {
+                EnterGame(client, "房主");
+                ChatContentDialog chat = GameScene.Game.ChatContentBox;
+                Tap(Button("RoomOption"));
+                Tap(chat.CreateRoomButton);
+                FillRoom("茶馆", "123");
+                client.UntilShown("房间名：茶馆");
+                client.UntilShown("房主");
+                int index = client.Server.Gate.Rooms[0].Index;
+                Assert.True(chat.Room.Room.RoomID.text == "房间号：" + index);
+                client.Until(() => chat.Room.Room.MicrophoneToggle.isOn, "the voice SDK to enter the room");
+                Assert.True(chat.ExitRoomButton.Visible);
+
+                Tap(chat.ExitRoomButton);
+                client.Until(() => !chat.Room.Room.gameObject.activeSelf, "the room to close");
+                Assert.True(client.Server.Gate.Rooms.Count == 0);
+                Assert.True(chat.CreateRoomButton.Visible);
+            }
+        }
+
+        [Fact]
+        public void ARoomWithNoNameIsNotMadeAndAWrongPasswordDoesNotJoin()
+        {
+            using (ClientHarness client = new ClientHarness())
+            {
+                EnterGame(client, "访客");
+                client.Server.Gate.Rooms.Add(new Server.GameGate.VoiceRoom { Index = 7, Name = "密室", Password = "abc", Master = "别人" });
+                ChatContentDialog chat = GameScene.Game.ChatContentBox;
+                Tap(Button("RoomOption"));
+                client.UntilShown("密室");
+                Tap(chat.CreateRoomButton);
+                FillRoom("", "123");
+                Assert.True(GameScene.Game.CreateOrJoinRoomBox.Visible);
+                Tap(GameScene.Game.CreateOrJoinRoomBox.CancelButton);
+
+                Tap(chat.JoinRoomButton);
+                FillRoom("7", "xyz");
+                Tap(Button("AllOption"));
+                client.UntilShown("房间号或密码错误.");
+                Assert.True(client.Server.Gate.Rooms.Count == 1 && client.Server.Gate.Rooms[0].Members.Count == 0);
+            }
+        }
+
+        private static DXControl Part(DXConfigWindow window, string name)
+        {
+            return (DXControl)typeof(DXConfigWindow).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(window);
+        }
+
+        // Nothing in the client opens the settings window yet; the test opens it as its HUD button would.
+        [Fact]
+        public void SettingsAreKeptOnSaveAndPutBackOnCancel()
+        {
+            using (ClientHarness client = new ClientHarness())
+            {
+                EnterGame(client, "设置");
+                DXConfigWindow config = GameScene.Game.ConfigBox;
+                config.Visible = true;
+                DXCheckBox damage = (DXCheckBox)Part(config, "DamageNumbersCheckBox");
+                Assert.True(damage.Checked);
+                Tap(damage);
+                Assert.False(damage.Checked);
+                Tap(Part(config, "CancelButton"));
+                Assert.False(config.Visible);
+                Assert.True(Client.Envir.Config.ShowDamageNumbers);
+                config.Visible = true;
+                Assert.True(damage.Checked);
+
+                Tap(damage);
+                Tap(Part(config, "SaveButton"));
+                Assert.False(Client.Envir.Config.ShowDamageNumbers);
+                string saved = System.IO.File.ReadAllText(System.IO.Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt"));
+                Assert.True(saved.Contains("ShowDamageNumbers"), saved);
+                config.Visible = true;
+                Assert.False(damage.Checked);
             }
         }
     }

@@ -75,6 +75,7 @@ namespace Client.Tests
 
         public void Dispose()
         {
+            CEnvir.Unload();
             Server?.Stop();
             Host.Reset();
         }

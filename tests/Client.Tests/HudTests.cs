@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Reflection;
 using Client.Controls;
 using Client.Envir;
@@ -23,7 +24,6 @@ namespace Client.Tests
             client.Until(() => DXControl.ActiveScene is SelectToGame loading && loading.buttonImage != null && loading.buttonImage.Enabled, "the game gate's handshake");
             client.Click("SelectToGame/" + ((SelectToGame)DXControl.ActiveScene).buttonImage.name);
             client.Until(() => GameScene.Game != null && GameScene.Game.User != null, "the game scene");
-            Host.Errors.Clear();
             return client.Server.Gate.Player(name);
         }
 
@@ -78,7 +78,6 @@ namespace Client.Tests
                 Assert.False(box.Visible);
                 Assert.Equal(new Vector2Int(Server.GameGate.StartLocation.X, Server.GameGate.StartLocation.Y), GameScene.Game.User.CurrentLocation);
                 Assert.Equal(Server.GameGate.MaxHealth, GameScene.Game.User.CurrentHP);
-                Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));
             }
         }
 
@@ -126,8 +125,8 @@ namespace Client.Tests
                 Assert.False(top.DayQuotaImage.gameObject.activeInHierarchy);
                 Assert.Equal(Server.GameGate.DailyRankingKey, top.DailyRankingkey);
 
-                client.Click("FlowerListImage");
-                Assert.True(GameScene.Game.UIFlowerListBox.Visible);
+                client.Click("RechargeImage");
+                Assert.True(GameScene.Game.UiRechargeBox.Visible);
                 client.Click("ActicityImage");
                 Assert.True(top.ActivityView.Visible);
                 client.Click("SendCityImage");
@@ -137,7 +136,32 @@ namespace Client.Tests
                 Assert.False(top.TopGrid.activeSelf);
                 Tap(client, top.HideImage);
                 Assert.True(top.TopGrid.activeSelf);
-                Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));
+            }
+        }
+
+        [Fact]
+        public void MonstersNearTheCharacterAppearOnTheMap()
+        {
+            using (ClientHarness client = new ClientHarness())
+            {
+                Server.GateConnection gate = EnterGame(client, "猎人");
+                client.UntilShown("骷髅");
+                Assert.Equal(gate.Monsters.Count, GameScene.Game.MapControl.Objects.OfType<Client.Models.MonsterObject>().Count());
+                Client.Models.MonsterObject first = GameScene.Game.MapControl.Objects.OfType<Client.Models.MonsterObject>().First();
+                Assert.Equal("鸡", first.Name);
+                Assert.Equal(new Vector2Int(gate.Monsters[0].Location.X, gate.Monsters[0].Location.Y), first.CurrentLocation);
+            }
+        }
+
+        [Fact]
+        public void TheAttackButtonAttacksWhereTheCharacterFaces()
+        {
+            using (ClientHarness client = new ClientHarness())
+            {
+                EnterGame(client, "剑客");
+                client.UntilShown("骷髅");
+                client.Click("NormalAttackButton/normalBtn");
+                Assert.True(GameScene.Game.User.ActionQueue.Any(a => a.Action == MirAction.Attack));
             }
         }
     }

@@ -4,9 +4,9 @@ using System.Reflection;
 using Client.Controls;
 using Client.Envir;
 using Client.Scenes;
+using Client.Scenes.Views;
 using Library.Network.ClientPackets;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 namespace Client.Tests
@@ -28,7 +28,7 @@ namespace Client.Tests
         }
 
         // The map draws no NPCs to click, so this sends what clicking one sends.
-        private static void TalkTo(ClientHarness client, int npc)
+        private static void TalkTo(int npc)
         {
             CEnvir.Enqueue(new NPCButton { Key = "@MAIN", ObjectID = Server.GameGate.NpcObjectID(npc) });
         }
@@ -38,7 +38,7 @@ namespace Client.Tests
         {
             DateTime after = DateTime.UtcNow.AddSeconds(1.1);
             client.Until(() => DateTime.UtcNow > after, "the link throttle");
-            Text label = Host.Roots.SelectMany(r => r.GetComponentsInChildren<Text>()).First(t => t.text == text && t.gameObject.activeInHierarchy);
+            DXLabel label = Host.Roots.SelectMany(r => r.GetComponentsInChildren<DXLabel>()).First(l => l.Text == text && l.gameObject.activeInHierarchy);
             Host.Click(label.gameObject);
             Host.Frame();
         }
@@ -49,7 +49,7 @@ namespace Client.Tests
             using (ClientHarness client = new ClientHarness())
             {
                 Server.GateConnection gate = EnterGame(client, "问路");
-                TalkTo(client, 1);
+                TalkTo(1);
                 client.UntilShown("欢迎光临杂货铺。");
                 Assert.True(GameScene.Game.NPCBox.Visible);
                 Assert.Equal(1, gate.TalkingTo);
@@ -58,8 +58,86 @@ namespace Client.Tests
                 client.Until(() => GameScene.Game.NPCGoodsBox.Visible && GameScene.Game.NPCGoodsBox.Goods.Count == 2, "the NPC's goods");
                 client.Until(() => GameScene.Game.NPCCommodityBox.Cells.Count == 3, "the first good's stock");
 
+                ClickText(client, "返回");
+                ClickText(client, "购买药水");
+                DXInputWindow input = client.Find("DXInputWindow").GetComponent<DXInputWindow>();
+                client.Type("DXInputWindow/ValueTextBox", "两瓶");
+                Assert.False(input.ConfirmButton.Enabled);
+                client.Type("DXInputWindow/ValueTextBox", "2");
+                gate.Gold = 60;
+                client.Click("DXInputWindow/ConfirmButton");
+                client.UntilShown("金币不足，买2瓶需要100金币。");
+
                 ClickText(client, "离开");
                 client.Until(() => !GameScene.Game.NPCBox.Visible && gate.TalkingTo == 0, "the dialog closed");
+            }
+        }
+        [Fact]
+        public void StrengtheningAWornItemRaisesItsLevelForGoldAndTooLittleGoldIsRefused()
+        {
+            using (ClientHarness client = new ClientHarness())
+            {
+                Server.GateConnection gate = EnterGame(client, "铁匠徒");
+                TalkTo(2);
+                client.UntilShown("要打造装备吗？");
+                ClickText(client, "锻造");
+                UIForge forge = GameScene.Game.UIForgeBox.uiForge;
+                client.Until(() => GameScene.Game.UIForgeBox.Visible && !forge.equipmentItems[0].IsEmpty, "the worn sword in the forge");
+
+                Host.Click(forge.equipmentItems[0].myBtn.gameObject);
+                client.Until(() => forge.UIEquipIntensify.nameText.text == "木剑" && forge.UIEquipIntensify.goldCost.text == "1000", "the strengthening cost");
+                Host.Click(forge.UIEquipIntensify.IntensifyButton.gameObject);
+                client.UntilShown("金币不足，需要1000金币。");
+                client.CloseMessage();
+
+                gate.Gold = 5000;
+                Host.Click(forge.UIEquipIntensify.IntensifyButton.gameObject);
+                client.UntilShown("强化成功，当前等级+1。");
+                client.Until(() => forge.equipmentItems[0].Stranglevel.text == "+1" && forge.UIEquipIntensify.goldCost.text == "2000", "the item at +1");
+                Assert.Equal(4000, gate.Gold);
+                Assert.Equal(4000, GameScene.Game.User.Gold);
+            }
+        }
+        [Fact]
+        public void TheMountWindowOpensItsStorageWithTheHorsesOwned()
+        {
+            using (ClientHarness client = new ClientHarness())
+            {
+                Server.GateConnection gate = EnterGame(client, "骑手");
+                TalkTo(2);
+                client.UntilShown("要打造装备吗？");
+                ClickText(client, "坐骑");
+                client.Until(() => GameScene.Game.MountBox.Visible, "the mount window");
+                Host.Click(GameScene.Game.MountBox.MountWareHouse.gameObject);
+                client.Until(() => GameScene.Game.NPCMountStorageBox.Visible, "the mount storage");
+                client.UntilShown("褐色马");
+                client.UntilShown("白马");
+            }
+        }
+        [Fact]
+        public void StorageShowsItsItemsAndTakesOutOnlyTheChosenOne()
+        {
+            using (ClientHarness client = new ClientHarness())
+            {
+                Server.GateConnection gate = EnterGame(client, "存货");
+                TalkTo(1);
+                client.UntilShown("欢迎光临杂货铺。");
+                ClickText(client, "仓库");
+                StorageDialog storage = GameScene.Game.StorageBox;
+                client.Until(() => storage.Visible, "the storage");
+                client.UntilShown("金创药(小量) x20");
+
+                // Nothing chosen: nothing is taken out.
+                Host.Click(storage.ClearButton.gameObject);
+                Host.Run(30);
+                Assert.Empty(gate.Bag);
+
+                // The item cell stand-in does not select on click, so the choice is made here.
+                GameScene.Game.SelectedCell = storage.Grid.Grid[0];
+                Host.Click(storage.ClearButton.gameObject);
+                client.Until(() => storage.Grid.Grid[0].Item == null, "the item taken out");
+                Assert.Single(gate.Bag);
+                Assert.Empty(gate.Storage);
             }
         }
     }

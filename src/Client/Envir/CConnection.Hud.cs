@@ -1,8 +1,9 @@
-// Part of the game-gate connection: the HUD's packets (attack and pet modes, health, death and revive, top-bar icons, marquee).
+// Part of the game-gate connection: the HUD's packets (monsters, attack and pet modes, health, death and revive, top-bar icons, marquee).
 using System.Linq;
 using Client.Controls;
 using Client.Models;
 using Client.Scenes;
+using Library;
 using UnityEngine;
 using S = Library.Network.ServerPackets;
 
@@ -11,6 +12,25 @@ namespace Client.Envir
     public sealed partial class CConnection
     {
         public ResurrectionDialog ResurrectionBox;
+
+        // A monster near the user appears on the map, named from the game data.
+        public void Process(S.ObjectMonster p)
+        {
+            GameScene scene = GameScene.Game;
+            if (scene == null) return;
+            MonsterObject monster = new MonsterObject
+            {
+                ObjectID = p.ObjectID, MonsterInfo = Globals.MonsterInfoList.Find(x => x.Index == p.MonsterIndex), CurrentHP = p.Health,
+                CurrentLocation = new Vector2Int(p.Location.X, p.Location.Y), Direction = p.Direction, MasterName = p.MasterName,
+            };
+            if (monster.MonsterInfo == null) return;
+            monster.Image = monster.MonsterInfo.Image;
+            monster.NameLabel = DXManager.InitObject<DXLabel>();
+            monster.NameLabel.name = "MonsterName";
+            monster.NameLabel.Parent = scene.MapControl;
+            monster.Name = monster.MonsterInfo.MonsterName;
+            scene.MapControl.Objects.Add(monster);
+        }
 
         // The mode strip shows the mode the server keeps, named as its list names it.
         public void Process(S.AttackModeChanged p)

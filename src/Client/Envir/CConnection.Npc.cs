@@ -1,5 +1,8 @@
-// Part of the game-gate connection: NPC pages and shop goods go to the NPC dialog.
+// Part of the game-gate connection: NPC pages and shop goods go to the NPC dialog, the forge's replies to its panels.
+using Client.Controls;
+using Client.Models;
 using Client.Scenes;
+using Library;
 using S = Library.Network.ServerPackets;
 
 namespace Client.Envir
@@ -19,6 +22,60 @@ namespace Client.Envir
         public void Process(S.ShopOneItemList p)
         {
             GameScene.Game?.NPCBox?.Response(p);
+        }
+
+        // The worn items, as the character window and the forge's bag show them.
+        public void Process(S.EquipmentItems p)
+        {
+            if (GameScene.Game == null) return;
+            foreach (ClientUserItem item in p.Items)
+            {
+                item.Info = Globals.GetItemInfo(item.InfoIndex);
+                GameScene.Game.Equipment[item.Slot] = item;
+            }
+            if (GameScene.Game.UIForgeBox.Visible) GameScene.Game.UIForgeBox.uiForge.InitRightBag();
+        }
+
+        public void Process(S.UpdateItem p)
+        {
+            if (GameScene.Game == null || p.Grid != GridType.Equipment) return;
+            p.Item.Info = Globals.GetItemInfo(p.Item.InfoIndex);
+            GameScene.Game.Equipment[p.Slot] = p.Item;
+            GameScene.Game.UIForgeBox.uiForge.UpdateItem(p);
+        }
+
+        public void Process(S.selectStrengThen p)
+        {
+            GameScene.Game?.UIForgeBox.uiForge.UIEquipIntensify.InitPanel(p);
+        }
+
+        // The storage's size and items: the storage window shows them beside the NPC dialog.
+        public void Process(S.StorageItems p)
+        {
+            if (GameScene.Game == null) return;
+            GameScene.Game.StorageSize = p.Size;
+            ClientUserItem[] grid = new ClientUserItem[p.Size];
+            foreach (ClientUserItem item in p.Items)
+            {
+                item.Info = Globals.GetItemInfo(item.InfoIndex);
+                grid[item.Slot] = item;
+            }
+            GameScene.Game.StorageBox.Grid.ItemGrid = grid;
+            GameScene.Game.StorageBox.Visible = true;
+            GameScene.Game.StorageBox.RefreshStorage();
+        }
+
+        public void Process(S.MountStorage p)
+        {
+            if (GameScene.Game == null) return;
+            GameScene.Game.NPCMountStorageBox.HorseTypes = p.Horses;
+            GameScene.Game.NPCMountStorageBox.UpdateScrollBar();
+        }
+
+        public void Process(S.ForgeResult p)
+        {
+            if (MapObject.User != null) MapObject.User.Gold = p.Gold;
+            DXMessageBox.Show(p.Message, "锻造");
         }
     }
 }

@@ -1,23 +1,44 @@
-// Part of the game-gate connection: the welfare window's packets (online rewards, redeem codes).
+// Part of the game-gate connection: the welfare window's packets (online rewards, redeem codes, daily sign-in, recharge ranking).
 using Client.Controls;
 using Client.Models;
 using Client.Scenes;
 using SingleInstance;
+using UnityEngine;
 using S = Library.Network.ServerPackets;
 
 namespace Client.Envir
 {
     public sealed partial class CConnection
     {
-        // The reward list comes after the window was built, so its nodes are built again from it.
+        // A new game connection starts with no online rewards of an earlier session: the gate sends this one's.
+        private readonly bool welfareCleared = ClearWelfare();
+
+        private static bool ClearWelfare()
+        {
+            SingleInstance<OnlineRewardsManager>.instance.Init(new System.Collections.Generic.List<Library.SystemModels.OnlineRewardsInfo>());
+            return true;
+        }
+
+        // The reward list comes after the window was built, so its nodes are built again from it (from the row prefab
+        // when there is none yet: a row without data would break the top bar's countdown).
         public void Process(S.OnlineRewardsList p)
         {
             SingleInstance<OnlineRewardsManager>.instance.Init(p.Infos);
-            GameScene.Game?.OnlineRewardsBox?.OnlineRewards?.OnlineInit();
+            OnlineRewards rewards = GameScene.Game?.OnlineRewardsBox?.OnlineRewards;
+            if (rewards == null) return;
+            if (rewards.onlinenodes.Count == 0)
+            {
+                GameObject row = Object.Instantiate(Resources.Load<GameObject>("Prefabs/OnlineRewardsNode"));
+                row.transform.SetParent(rewards.OnlineContent, false);
+                rewards.onlinenodes.Add(row.GetComponent<OnlineRewardsNode>());
+            }
+            rewards.OnlineInit();
         }
 
+        // The time online so far (the manager's Seconds, which the countdowns rest on) comes with each state.
         public void Process(S.OnlineRewardsState p)
         {
+            SingleInstance<OnlineRewardsManager>.instance.Seconds = p.Seconds;
             GameScene.Game?.OnlineRewardsBox?.OnlineRewards?.ChangeNodes(p.Infos);
         }
 
@@ -25,6 +46,26 @@ namespace Client.Envir
         {
             if (MapObject.User != null) MapObject.User.Gold = p.Gold;
             GameScene.Game?.OnlineRewardsBox?.OnlineRewards?.Change(p.Index);
+        }
+
+        public void Process(S.DailySigninInfo p)
+        {
+            if (MapObject.User != null) MapObject.User.Gold = p.Gold;
+            if (GameScene.Game?.DailyAttendanceBox?.DailyAttendance != null)
+                SingleInstance<DailyAttendanceManager>.instance.Init(p.Infos, p.DailyDay, p.DailyDayCount, p.IsSign);
+        }
+
+        public void Process(S.RankingActivity p)
+        {
+            RechargeRankingDialog box = GameScene.Game?.RechargeRankingBox;
+            if (box == null) return;
+            box.Visible = true;
+            box.rechargeRanking.InitReward(p);
+        }
+
+        public void Process(S.RankingTop p)
+        {
+            GameScene.Game?.RechargeRankingBox?.rechargeRanking.InitRank(p);
         }
 
         public void Process(S.GiftBuilderResult p)

@@ -1139,7 +1139,7 @@ namespace Client.Scenes.Views
                                     string[] name = label.Text.Split(new char[] { ':', ' ' });
                                     if (name.Length == 0) return;
 
-                                    StartPM(Regex.Replace(name[0], "[^A-Za-z0-9]", ""));
+                                    StartPM(Regex.Replace(name[0], "[^A-Za-z0-9\u4e00-\u9fa5]", ""));
                                 };
                                 break;
                             }
@@ -1155,7 +1155,7 @@ namespace Client.Scenes.Views
                                     string[] name = label.Text.Split(new char[] { ':', ' ' });
                                     if (name.Length == 0) return;
 
-                                    StartPM(Regex.Replace(name[0], "[^A-Za-z0-9]", ""));
+                                    StartPM(Regex.Replace(name[0], "[^A-Za-z0-9\u4e00-\u9fa5]", ""));
                                 };
                                 break;
                             }
@@ -1170,7 +1170,7 @@ namespace Client.Scenes.Views
                                     string[] name = label.Text.Split(new char[] { ':', ' ' });
                                     if (name.Length == 0) return;
 
-                                    StartPM(Regex.Replace(name[0], "[^A-Za-z0-9]", ""));
+                                    StartPM(Regex.Replace(name[0], "[^A-Za-z0-9\u4e00-\u9fa5]", ""));
                                 };
                                 break;
                             }
@@ -1186,7 +1186,7 @@ namespace Client.Scenes.Views
                                     string[] name = label.Text.Split(new char[] { ':', ' ' });
                                     if (name.Length == 0) return;
 
-                                    StartPM(Regex.Replace(name[0], "[^A-Za-z0-9]", ""));
+                                    StartPM(Regex.Replace(name[0], "[^A-Za-z0-9\u4e00-\u9fa5]", ""));
                                 };
                                 break;
                             }
@@ -1201,7 +1201,7 @@ namespace Client.Scenes.Views
                                     string[] name = label.Text.Split(new char[] { ':', ' ' });
                                     if (name.Length == 0) return;
 
-                                    StartPM(Regex.Replace(name[0], "[^A-Za-z0-9]", ""));
+                                    StartPM(Regex.Replace(name[0], "[^A-Za-z0-9\u4e00-\u9fa5]", ""));
                                 };
                                 break;
                             }
@@ -1216,7 +1216,7 @@ namespace Client.Scenes.Views
                                     string[] name = label.Text.Split(new char[] { ':', ' ' });
                                     if (name.Length == 0) return;
 
-                                    StartPM(Regex.Replace(name[0], "[^A-Za-z0-9]", ""));
+                                    StartPM(Regex.Replace(name[0], "[^A-Za-z0-9\u4e00-\u9fa5]", ""));
                                 };
                                 break;
                             }

@@ -1,0 +1,10 @@
+// Server packets of the NPC, storage and forge windows that the shared packet files lack.
+using System.Collections.Generic;
+
+namespace Library.Network.ServerPackets
+{
+    public sealed class EquipmentItems : Packet { public List<ClientUserItem> Items = new List<ClientUserItem>(); }
+    public sealed class StorageItems : Packet { public int Size; public List<ClientUserItem> Items = new List<ClientUserItem>(); }
+    public sealed class MountStorage : Packet { public List<HorseType> Horses = new List<HorseType>(); }
+    public sealed class ForgeResult : Packet { public bool Success; public string Message; public long Gold; }
+}
