@@ -18,10 +18,6 @@ namespace Client.Tests
         // Signs in as the player does, up to the server list; returns the game login id.
         public static string SignInToServers(this ClientHarness client)
         {
-            // The harness does not end the last test's select and game connections, nor the pool whose objects it destroyed (statics).
-            SEEnvir.Connection = null;
-            CEnvir.Connection = null;
-            typeof(PoolManager).GetField("_Instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             client.SignIn();
             client.UntilShown("本地一区[流畅]");
             return CEnvir.LoginID;
@@ -54,6 +50,21 @@ namespace Client.Tests
             client.Type("CharacterBox/CharacterNameTextBox", name);
             client.Click("CharacterBox/" + className);
             client.Click("CharacterBox/CreateButton");
+        }
+
+        // Enters the game with a new character, as the player does; returns the gate's side of it.
+        public static Server.GateConnection EnterGame(this ClientHarness client, string name)
+        {
+            client.SignInToSelect();
+            client.CreateCharacter(name);
+            client.UntilShown("角色已经创建.");
+            client.CloseMessage();
+            client.Click("SelectBox/StartButton");
+            client.Until(() => DXControl.ActiveScene is SelectToGame loading && loading.buttonImage != null && loading.buttonImage.Enabled, "the game gate's handshake");
+            client.Click("SelectToGame/" + ((SelectToGame)DXControl.ActiveScene).buttonImage.name);
+            client.Until(() => GameScene.Game != null && GameScene.Game.User != null, "the game scene");
+            client.Until(() => client.Server.Gate.Player(name) != null, "the gate");
+            return client.Server.Gate.Player(name);
         }
 
         public static void CloseMessage(this ClientHarness client)

@@ -10,21 +10,6 @@ namespace Client.Tests
 {
     public class ChatTests
     {
-        // Enters the game with a new character, as CharacterTests does; returns the gate's side of it.
-        private static Server.GateConnection EnterGame(ClientHarness client, string name)
-        {
-            typeof(PoolManager).GetField("_Instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-            client.SignInToSelect();
-            client.CreateCharacter(name);
-            client.UntilShown("角色已经创建.");
-            client.CloseMessage();
-            client.Click("SelectBox/StartButton");
-            client.Until(() => DXControl.ActiveScene is SelectToGame loading && loading.buttonImage != null && loading.buttonImage.Enabled, "the game gate's handshake");
-            client.Click("SelectToGame/" + ((SelectToGame)DXControl.ActiveScene).buttonImage.name);
-            client.Until(() => GameScene.Game != null && GameScene.Game.User != null, "the game scene");
-            client.Until(() => client.Server.Gate.Player(name) != null, "the gate");
-            return client.Server.Gate.Player(name);
-        }
 
         private static void Tap(DXControl control)
         {
@@ -53,7 +38,7 @@ namespace Client.Tests
         {
             using (ClientHarness client = new ClientHarness())
             {
-                EnterGame(client, "说话");
+                client.EnterGame("说话");
                 ChatContentDialog chat = GameScene.Game.ChatContentBox;
                 Say("你好");
                 client.UntilShown(Line("说话: 你好"));
@@ -77,7 +62,7 @@ namespace Client.Tests
         {
             using (ClientHarness client = new ClientHarness())
             {
-                EnterGame(client, "独行");
+                client.EnterGame("独行");
                 Say("");
                 Say("/无名 在吗");
                 client.UntilShown(Line("玩家 无名 不在线."));
@@ -98,7 +83,7 @@ namespace Client.Tests
         {
             using (ClientHarness client = new ClientHarness())
             {
-                EnterGame(client, "房主");
+                client.EnterGame("房主");
                 ChatContentDialog chat = GameScene.Game.ChatContentBox;
                 Tap(Button("RoomOption"));
                 Tap(chat.CreateRoomButton);
@@ -122,7 +107,7 @@ namespace Client.Tests
         {
             using (ClientHarness client = new ClientHarness())
             {
-                EnterGame(client, "访客");
+                client.EnterGame("访客");
                 client.Server.Gate.Rooms.Add(new Server.GameGate.VoiceRoom { Index = 7, Name = "密室", Password = "abc", Master = "别人" });
                 ChatContentDialog chat = GameScene.Game.ChatContentBox;
                 Tap(Button("RoomOption"));
@@ -151,7 +136,7 @@ namespace Client.Tests
         {
             using (ClientHarness client = new ClientHarness())
             {
-                EnterGame(client, "设置");
+                client.EnterGame("设置");
                 DXConfigWindow config = GameScene.Game.ConfigBox;
                 config.Visible = true;
                 DXCheckBox damage = (DXCheckBox)Part(config, "DamageNumbersCheckBox");

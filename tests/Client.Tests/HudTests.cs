@@ -11,21 +11,6 @@ namespace Client.Tests
 {
     public class HudTests
     {
-        // Enters the game with a new character, as CharacterTests does; returns the gate's side of it.
-        private static Server.GateConnection EnterGame(ClientHarness client, string name)
-        {
-            // Host.Reset destroys the pool's templates but not its static instance (the loading screen needs them).
-            typeof(PoolManager).GetField("_Instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-            client.SignInToSelect();
-            client.CreateCharacter(name);
-            client.UntilShown("角色已经创建.");
-            client.CloseMessage();
-            client.Click("SelectBox/StartButton");
-            client.Until(() => DXControl.ActiveScene is SelectToGame loading && loading.buttonImage != null && loading.buttonImage.Enabled, "the game gate's handshake");
-            client.Click("SelectToGame/" + ((SelectToGame)DXControl.ActiveScene).buttonImage.name);
-            client.Until(() => GameScene.Game != null && GameScene.Game.User != null, "the game scene");
-            return client.Server.Gate.Player(name);
-        }
 
         private static void Tap(ClientHarness client, DXControl control)
         {
@@ -38,7 +23,7 @@ namespace Client.Tests
         {
             using (ClientHarness client = new ClientHarness())
             {
-                Server.GateConnection gate = EnterGame(client, "模式");
+                Server.GateConnection gate = client.EnterGame("模式");
                 ModeDIalog modes = GameScene.Game.ModeBox;
                 client.Until(() => modes.Visible, "the mode strip");
                 Tap(client, modes.AttackModeBtn);
@@ -60,7 +45,7 @@ namespace Client.Tests
         {
             using (ClientHarness client = new ClientHarness())
             {
-                Server.GateConnection gate = EnterGame(client, "亡者");
+                Server.GateConnection gate = client.EnterGame("亡者");
                 gate.Location = new Library.MyDrawing.Point(120, 130);
                 gate.Struck(60);
                 gate.Struck(60);
@@ -86,7 +71,7 @@ namespace Client.Tests
         {
             using (ClientHarness client = new ClientHarness())
             {
-                EnterGame(client, "挂机");
+                client.EnterGame("挂机");
                 AutoAttack button = GameScene.Game.TopButtonArrayBox.m_AutoAttack;
                 client.Click("AutoAttack/myButton");
                 Assert.True(GameScene.Game.User.AutoAttack);
@@ -102,7 +87,7 @@ namespace Client.Tests
         {
             using (ClientHarness client = new ClientHarness())
             {
-                EnterGame(client, "看客");
+                client.EnterGame("看客");
                 ViewPaomaDialog box = GameScene.Game.ViewPaomaBox;
                 Assert.False(box.Visible);
                 client.Server.Gate.Announce("今晚八点攻城");
@@ -119,7 +104,7 @@ namespace Client.Tests
             using (ClientHarness client = new ClientHarness())
             {
                 client.Server.Gate.OpenActivities.Remove("DayQuotaImage");
-                EnterGame(client, "活跃");
+                client.EnterGame("活跃");
                 TopButtonArrayDialog top = GameScene.Game.TopButtonArrayBox;
                 client.Until(() => top.FlowerListImage.gameObject.activeInHierarchy, "the open activities' icons");
                 Assert.False(top.DayQuotaImage.gameObject.activeInHierarchy);
@@ -144,7 +129,7 @@ namespace Client.Tests
         {
             using (ClientHarness client = new ClientHarness())
             {
-                Server.GateConnection gate = EnterGame(client, "猎人");
+                Server.GateConnection gate = client.EnterGame("猎人");
                 client.UntilShown("骷髅");
                 Assert.Equal(gate.Monsters.Count, GameScene.Game.MapControl.Objects.OfType<Client.Models.MonsterObject>().Count());
                 Client.Models.MonsterObject first = GameScene.Game.MapControl.Objects.OfType<Client.Models.MonsterObject>().First();
@@ -158,7 +143,7 @@ namespace Client.Tests
         {
             using (ClientHarness client = new ClientHarness())
             {
-                EnterGame(client, "剑客");
+                client.EnterGame("剑客");
                 client.UntilShown("骷髅");
                 client.Click("NormalAttackButton/normalBtn");
                 Assert.True(GameScene.Game.User.ActionQueue.Any(a => a.Action == MirAction.Attack));

@@ -13,19 +13,6 @@ namespace Client.Tests
 {
     public class NpcTests
     {
-        private static Server.GateConnection EnterGame(ClientHarness client, string name)
-        {
-            typeof(PoolManager).GetField("_Instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-            client.SignInToSelect();
-            client.CreateCharacter(name);
-            client.UntilShown("角色已经创建.");
-            client.CloseMessage();
-            client.Click("SelectBox/StartButton");
-            client.Until(() => DXControl.ActiveScene is SelectToGame loading && loading.buttonImage != null && loading.buttonImage.Enabled, "the game gate's handshake");
-            client.Click("SelectToGame/" + ((SelectToGame)DXControl.ActiveScene).buttonImage.name);
-            client.Until(() => GameScene.Game != null && GameScene.Game.User != null, "the game scene");
-            return client.Server.Gate.Player(name);
-        }
 
         // The map draws no NPCs to click, so this sends what clicking one sends.
         private static void TalkTo(int npc)
@@ -48,7 +35,7 @@ namespace Client.Tests
         {
             using (ClientHarness client = new ClientHarness())
             {
-                Server.GateConnection gate = EnterGame(client, "问路");
+                Server.GateConnection gate = client.EnterGame("问路");
                 TalkTo(1);
                 client.UntilShown("欢迎光临杂货铺。");
                 Assert.True(GameScene.Game.NPCBox.Visible);
@@ -77,7 +64,7 @@ namespace Client.Tests
         {
             using (ClientHarness client = new ClientHarness())
             {
-                Server.GateConnection gate = EnterGame(client, "铁匠徒");
+                Server.GateConnection gate = client.EnterGame("铁匠徒");
                 TalkTo(2);
                 client.UntilShown("要打造装备吗？");
                 ClickText(client, "锻造");
@@ -103,7 +90,7 @@ namespace Client.Tests
         {
             using (ClientHarness client = new ClientHarness())
             {
-                Server.GateConnection gate = EnterGame(client, "骑手");
+                Server.GateConnection gate = client.EnterGame("骑手");
                 TalkTo(2);
                 client.UntilShown("要打造装备吗？");
                 ClickText(client, "坐骑");
@@ -119,7 +106,7 @@ namespace Client.Tests
         {
             using (ClientHarness client = new ClientHarness())
             {
-                Server.GateConnection gate = EnterGame(client, "存货");
+                Server.GateConnection gate = client.EnterGame("存货");
                 TalkTo(1);
                 client.UntilShown("欢迎光临杂货铺。");
                 ClickText(client, "仓库");

@@ -9,20 +9,6 @@ namespace Client.Tests
 {
     public class SocialTests
     {
-        // Enters the game with a new character, as CharacterTests does; returns the gate's side of it.
-        private static Server.GateConnection EnterGame(ClientHarness client, string name)
-        {
-            typeof(PoolManager).GetField("_Instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-            client.SignInToSelect();
-            client.CreateCharacter(name);
-            client.UntilShown("角色已经创建.");
-            client.CloseMessage();
-            client.Click("SelectBox/StartButton");
-            client.Until(() => DXControl.ActiveScene is SelectToGame loading && loading.buttonImage != null && loading.buttonImage.Enabled, "the game gate's handshake");
-            client.Click("SelectToGame/" + ((SelectToGame)DXControl.ActiveScene).buttonImage.name);
-            client.Until(() => GameScene.Game != null && GameScene.Game.User != null, "the game scene");
-            return client.Server.Gate.Player(name);
-        }
 
         // Opens an activity's window from the top bar's activity panel, once the open activities have arrived.
         private static void OpenActivity(ClientHarness client, string icon)
@@ -43,7 +29,7 @@ namespace Client.Tests
         {
             using (ClientHarness client = new ClientHarness())
             {
-                Server.GateConnection gate = EnterGame(client, "副本");
+                Server.GateConnection gate = client.EnterGame("副本");
                 OpenActivity(client, "DungeonImage");
                 Dungeon dungeon = GameScene.Game.DungeonBox.dungeon;
                 client.Until(() => dungeon.DungeonLeaderText.text == "鹿", "the first daily dungeon");
@@ -64,7 +50,7 @@ namespace Client.Tests
         {
             using (ClientHarness client = new ClientHarness())
             {
-                EnterGame(client, "沙城");
+                client.EnterGame("沙城");
                 OpenActivity(client, "SendCityImage");
                 SandCityWarDialog war = GameScene.Game.SandCityWarBox;
                 Assert.True(war.Visible);
@@ -82,7 +68,7 @@ namespace Client.Tests
         {
             using (ClientHarness client = new ClientHarness())
             {
-                Server.GateConnection gate = EnterGame(client, "活动");
+                Server.GateConnection gate = client.EnterGame("活动");
                 OpenActivity(client, "DailyActivityImage");
                 DailyActivity daily = GameScene.Game.DailyActivityBox.dailyActivity;
                 Assert.True(GameScene.Game.DailyActivityBox.Visible);
@@ -104,7 +90,7 @@ namespace Client.Tests
         {
             using (ClientHarness client = new ClientHarness())
             {
-                Server.GateConnection gate = EnterGame(client, "好友");
+                Server.GateConnection gate = client.EnterGame("好友");
                 Assert.True(client.Server.Gate.ApplyFriend("剑圣", "好友"));
                 client.Until(() => GameScene.Game.BullionBox.ApplyFriedsImg.Visible, "the friend request icon");
                 Tap(client, GameScene.Game.BullionBox.ApplyFriedsImg);
@@ -129,7 +115,7 @@ namespace Client.Tests
         {
             using (ClientHarness client = new ClientHarness())
             {
-                EnterGame(client, "寻人");
+                client.EnterGame("寻人");
                 client.Until(() => GameScene.Game.TopButtonArrayBox.FlowerListImage.gameObject.activeInHierarchy, "the open activities' icons");
                 client.Click("FlowerListImage");
                 FlowerList flowers = GameScene.Game.UIFlowerListBox.FlowerList;

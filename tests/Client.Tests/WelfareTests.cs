@@ -13,15 +13,7 @@ namespace Client.Tests
         // Enters the game with a new character, as CharacterTests does, and opens a window from its icon in the activity panel.
         private static Server.GateConnection EnterGame(ClientHarness client, string name, string icon, System.Func<bool> shown = null)
         {
-            typeof(PoolManager).GetField("_Instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-            client.SignInToSelect();
-            client.CreateCharacter(name);
-            client.UntilShown("角色已经创建.");
-            client.CloseMessage();
-            client.Click("SelectBox/StartButton");
-            client.Until(() => DXControl.ActiveScene is SelectToGame loading && loading.buttonImage != null && loading.buttonImage.Enabled, "the game gate's handshake");
-            client.Click("SelectToGame/" + ((SelectToGame)DXControl.ActiveScene).buttonImage.name);
-            client.Until(() => GameScene.Game != null && GameScene.Game.User != null, "the game scene");
+            client.EnterGame(name);
             // The welfare icons are in the activity panel.
             if (icon == null) return client.Server.Gate.Player(name);
             client.Until(() => GameScene.Game.TopButtonArrayBox.ActicityImage.gameObject.activeInHierarchy, "the activity icon");
