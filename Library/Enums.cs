@@ -159,7 +159,7 @@ namespace Library
 
     public enum ServerState { close, smoothness, busy, full }
 
-    public enum ReceiveStatus { NotReceive, CanReceive, ReceiveSuccess }
+    public enum ReceiveStatus { ReceiveSuccess, CanReceive, NotReceive }
 
     public enum ReceiveType { None }
 

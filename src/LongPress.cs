@@ -2,12 +2,13 @@ using Client.Scenes;
 using GME;
 using SingleInstance;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 /// <summary>
 /// 语音按钮长按效果
 /// </summary>
-public class LongPress : MonoBehaviour
+public class LongPress : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
 {
     /// <summary>
     /// Hold threshold in seconds. At 0 or below the countdown never runs, because Update requires
@@ -71,6 +72,8 @@ public class LongPress : MonoBehaviour
         }
         LastTime = 0;
     }
+    public void OnPointerDown(PointerEventData eventData) => Press(true);
+    public void OnPointerUp(PointerEventData eventData) => Press(false);
     bool IsOver = false;
     void Timing()
     {

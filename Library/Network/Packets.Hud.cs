@@ -13,4 +13,11 @@ namespace Library.Network.ServerPackets
     public sealed class ActivityIcons : Packet { public List<string> Icons = new List<string>(); public string DailyRankingKey; }
     public sealed class ObjectMonster : Packet { public uint ObjectID; public int MonsterIndex, Health; public Point Location; public MirDirection Direction; public string MasterName; }
     public sealed class Marquee : Packet { public string Message; public MessageType Type; }
+    public sealed class ObjectHealth : Packet { public uint ObjectID; public int Health; }
+    public sealed class ObjectDied : Packet { public uint ObjectID; }
+}
+
+namespace Library.Network.ClientPackets
+{
+    public sealed class Attack : Packet { public MirDirection Direction; }
 }

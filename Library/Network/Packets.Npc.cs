@@ -7,4 +7,10 @@ namespace Library.Network.ServerPackets
     public sealed class StorageItems : Packet { public int Size; public List<ClientUserItem> Items = new List<ClientUserItem>(); }
     public sealed class MountStorage : Packet { public List<HorseType> Horses = new List<HorseType>(); }
     public sealed class ForgeResult : Packet { public bool Success; public string Message; public long Gold; }
+    public sealed class GoodBought : Packet { public string Message; public long Gold; }
+}
+
+namespace Library.Network.ClientPackets
+{
+    public sealed class BuyGood : Packet { public int GoodIndex, ItemIndex; }
 }

@@ -1,4 +1,4 @@
-// Game-gate packets for social windows and activities: friends, daily activities, boss dungeons.
+// Game-gate packets for social windows and activities: friends, daily activities, boss dungeons, titles.
 using System.Collections.Generic;
 using Library.SystemModels;
 
@@ -9,4 +9,8 @@ namespace Library.Network.ServerPackets
     public sealed class FriendApplied : Packet { public string Name; }
     public sealed class ActivityList : Packet { public List<ActivityInfo> Infos = new List<ActivityInfo>(); }
     public sealed class BossCopyList : Packet { public List<ClientBossCopyInfo> Infos = new List<ClientBossCopyInfo>(); }
+    // Titles: all of them with the handshake; a title's state (owned, worn) and the worn one; a title just gained.
+    public sealed class TitleList : Packet { public List<TitleInfo> Infos = new List<TitleInfo>(); }
+    public sealed class TitleState : Packet { public ClientTitleState State; public int Wear; }
+    public sealed class NewTitle : Packet { public int ID; }
 }

@@ -49,8 +49,16 @@ namespace GME
 
         public static ITMGContext GetInstance() => instance;
 
+        internal static T Live<T>(T handler) where T : Delegate =>
+            (T)Delegate.Combine(Array.FindAll(handler?.GetInvocationList() ?? new Delegate[0], d => !(d.Target is UnityEngine.Object o) || o != null));
+
+        // The context lives for the process; handlers of objects destroyed since (a game restarted in process) are dropped.
         public int Init(string appId, string openId)
         {
+            OnEnterRoomCompleteEvent = Live(OnEnterRoomCompleteEvent);
+            OnExitRoomCompleteEvent = Live(OnExitRoomCompleteEvent);
+            OnEndpointsUpdateInfoEvent = Live(OnEndpointsUpdateInfoEvent);
+            ptt.DropDead();
             OpenId = openId;
             return QAVError.OK;
         }
@@ -180,6 +188,14 @@ namespace GME
 
         public int GetVoiceFileDuration(string filePath) =>
             File.Exists(filePath) && int.TryParse(File.ReadAllText(filePath), out int ms) ? ms : 0;
+
+        internal void DropDead()
+        {
+            OnRecordFileComplete = ITMGContext.Live(OnRecordFileComplete);
+            OnUploadFileComplete = ITMGContext.Live(OnUploadFileComplete);
+            OnDownloadFileComplete = ITMGContext.Live(OnDownloadFileComplete);
+            OnPlayFileComplete = ITMGContext.Live(OnPlayFileComplete);
+        }
 
         internal void Tick()
         {

@@ -12,7 +12,7 @@ namespace Server
 {
     public sealed partial class GameGate
     {
-        public const int MaxHealth = 100, DailyRevives = 3, ReviveCost = 50000;
+        public const int AttackDamage = 40, MaxHealth = 100, DailyRevives = 3, ReviveCost = 50000;
         public const string DailyRankingKey = "@DailyRanking";
         // The activities that are open now, named by their top-bar icons.
         public readonly List<string> OpenActivities = new List<string>
@@ -116,6 +116,19 @@ namespace Server
             Dead = false;
             Health = GameGate.MaxHealth;
             Enqueue(new S.UserRevived { Location = Location, Health = Health, RevivesLeft = RevivesLeft, Gold = Gold });
+        }
+
+        // A blow at the cell the character faces hurts the live monster standing there.
+        public void Process(C.Attack p)
+        {
+            if (Character == null || Dead) return;
+            int[] dx = { 0, 1, 1, 1, 0, -1, -1, -1 }, dy = { -1, -1, 0, 1, 1, 1, 0, -1 };
+            Point front = new Point(Location.X + dx[(int)p.Direction], Location.Y + dy[(int)p.Direction]);
+            S.ObjectMonster monster = Monsters.FirstOrDefault(m => m.Health > 0 && m.Location.X == front.X && m.Location.Y == front.Y);
+            if (monster == null) return;
+            monster.Health = Math.Max(0, monster.Health - GameGate.AttackDamage);
+            Enqueue(new S.ObjectHealth { ObjectID = monster.ObjectID, Health = monster.Health });
+            if (monster.Health == 0) Enqueue(new S.ObjectDied { ObjectID = monster.ObjectID });
         }
     }
 }

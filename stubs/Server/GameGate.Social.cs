@@ -27,6 +27,21 @@ namespace Server
         }
 
         public const string FlowerItem = "玫瑰花";
+        // Flowers received this round, by character name; the chart ranks them (a place needs at least its row's count).
+        public readonly Dictionary<string, int> FlowersReceived = new Dictionary<string, int> { { "月影", 99 }, { "剑圣", 52 } };
+        public readonly List<FlwoerContine> FlowerPlaces = new List<FlwoerContine> { new FlwoerContine { Top = 1, Num = 99 }, new FlwoerContine { Top = 2, Num = 50 }, new FlwoerContine { Top = 3, Num = 20 } };
+        // Flowers given (the gift chart's points), by character name.
+        public readonly Dictionary<string, int> FlowersGiven = new Dictionary<string, int> { { "剑圣", 120 } };
+        // The florist's offers: 1 discounted (gold bars, daily limit), 2 gold bars, 3 gold (once).
+        public readonly List<FloristList> FloristOffers = new List<FloristList>
+        {
+            new FloristList { Index = 1, Type = 1, Price = 8, Discount = 8, originalPrice = 10, LimitationCount = 5, ItemIndex = "2:10" },
+            new FloristList { Index = 2, Type = 2, Price = 10, ItemIndex = "2:10" },
+            new FloristList { Index = 3, Type = 3, Price = 5000, Discount = 5, LimitationCount = 1, ItemIndex = "2:5" },
+        };
+        // Flowers given, in order: who gave them to whom, how many.
+        public readonly List<(string From, string To, int Num)> FlowerGifts = new List<(string, string, int)>();
+        public readonly DateTime FlowerRoundEnd = DateTime.Today.AddDays(7);
 
         public SelectInfo Character(string name)
         {
@@ -71,6 +86,14 @@ namespace Server
             return (false, windows.Where(w => w.Start > now).Min(w => w.Start).Ticks);
         }
 
+        // Titles by type (1 fame, 2 VIP, 3 own); Attribute lines split by ';'.
+        public readonly List<TitleInfo> Titles = new List<TitleInfo>
+        {
+            new TitleInfo { ID = 1, Type = 1, Name = "初露锋芒", Attribute = "攻击+5;防御+5", IconIndex = 1, FrameCount = 1, GetConditions = "声望达到100" },
+            new TitleInfo { ID = 2, Type = 1, Name = "威名远扬", Attribute = "攻击+10;防御+10;生命+100", IconIndex = 2, FrameCount = 1, GetConditions = "声望达到1000" },
+            new TitleInfo { ID = 3, Type = 2, Name = "尊贵会员", Attribute = "生命+200", IconIndex = 3, FrameCount = 1, GetConditions = "VIP等级达到1" },
+        };
+
         // The boss dungeons: daily ones (type 1, by level) and the VIP boss homes (type 2); EnterCount is the daily allowance.
         public readonly List<ClientBossCopyInfo> BossCopies = new List<ClientBossCopyInfo>
         {
@@ -85,6 +108,31 @@ namespace Server
         // Entries into each boss dungeon today, by its index.
         public readonly Dictionary<int, int> BossCopyEntries = new Dictionary<int, int>();
         public readonly List<int> ActivitiesEntered = new List<int>();
+        public readonly HashSet<int> OwnedTitles = new HashSet<int>();
+        public int WornTitle;
+
+        private void SendTitle(int id)
+        {
+            Enqueue(new S.TitleState { State = new ClientTitleState { ID = id, State = OwnedTitles.Contains(id) ? 1 : 0, Wear = WornTitle == id ? 1 : 0 }, Wear = WornTitle });
+        }
+
+        // The character gains a title (the client offers to wear it at once).
+        public void GrantTitle(int id)
+        {
+            if (!Gate.Titles.Exists(t => t.ID == id) || !OwnedTitles.Add(id)) return;
+            Enqueue(new S.NewTitle { ID = id });
+            SendTitle(id);
+        }
+
+        // Wearing a title needs it owned; 0 takes the worn one off.
+        public void Process(C.ChangeTitle p)
+        {
+            if (Character == null || (p.TitleID != 0 && !OwnedTitles.Contains(p.TitleID))) return;
+            int old = WornTitle;
+            WornTitle = p.TitleID;
+            if (old != 0) SendTitle(old);
+            if (WornTitle != 0) SendTitle(WornTitle);
+        }
 
         public void SendFriends(int type)
         {
@@ -154,11 +202,65 @@ namespace Server
             Enqueue(new S.SearchforPlayer { SearchPlayers = new S.SearchPlayer { Name = Gate.Character(p.Name)?.CharacterName, ItemName = GameGate.FlowerItem } });
         }
 
+        // The flower chart: places filled in order by those with the most flowers who reach the place's count.
+        public void Process(C.SelectFlowerList p)
+        {
+            if (Character == null) return;
+            List<FlowerListRanking> ranking = new List<FlowerListRanking>();
+            var ranked = Gate.FlowersReceived.OrderByDescending(kv => kv.Value).ToList();
+            foreach (FlwoerContine place in Gate.FlowerPlaces)
+            {
+                int i = ranking.Count;
+                if (i < ranked.Count && ranked[i].Value >= place.Num) ranking.Add(new FlowerListRanking { Ranking = place.Top, Name = ranked[i].Key, Num = ranked[i].Value });
+            }
+            Gate.FlowersReceived.TryGetValue(Character.CharacterName, out int mine);
+            Enqueue(new S.SelectFlowerList
+            {
+                Title = "鲜花榜", ActivityTime = DateTime.Today.ToString("MM月dd日") + "-" + Gate.FlowerRoundEnd.ToString("MM月dd日"), EndTime = Gate.FlowerRoundEnd,
+                Item = GameGate.FlowerItem, Num = mine, FlwoerContineList = Gate.FlowerPlaces, RankingList = ranking,
+                RewardsList = new List<FlowerListReward> { new FlowerListReward { rank = "1", ItemIndex = "1:10000,2:20" }, new FlowerListReward { rank = "2-3", ItemIndex = "1:5000" } },
+            });
+        }
+
+        // The gift chart ranks givers the same way, one reward per place, and suggests characters to give flowers to.
+        public void Process(C.SelectFlowerGiftList p)
+        {
+            if (Character == null) return;
+            List<FlowerListRanking> ranking = new List<FlowerListRanking>();
+            var ranked = Gate.FlowersGiven.OrderByDescending(kv => kv.Value).ToList();
+            foreach (FlwoerContine place in Gate.FlowerPlaces)
+                if (ranking.Count < ranked.Count && ranked[ranking.Count].Value >= place.Num) ranking.Add(new FlowerListRanking { Ranking = place.Top, Name = ranked[ranking.Count].Key, Num = ranked[ranking.Count].Value });
+            Gate.FlowersGiven.TryGetValue(Character.CharacterName, out int given);
+            Enqueue(new S.SelectFlowerGiftList
+            {
+                Title = "送花榜", Item = GameGate.FlowerItem, Num = 0, GiftedNum = given, FlwoerContineList = Gate.FlowerPlaces, RankingList = ranking,
+                RewardsList = Gate.FlowerPlaces.Select(f => new FlowerListReward { rank = f.Top.ToString(), ItemIndex = "1:" + (4000 - 1000 * f.Top) }).ToList(),
+                CharacterList = Gate.Residents.Where(c => c.CharacterName != Character.CharacterName).Select(c => new FlowerGiftListCharacter { Name = c.CharacterName, Class = c.Class, Gender = c.Gender }).ToList(),
+            });
+        }
+
+        public void Process(C.SelectFloristList p)
+        {
+            if (Character != null) Enqueue(new S.SelectFloristList { Title = "花店", FloristList = Gate.FloristOffers });
+        }
+
+        // The character's gift records: flowers given, or (RewardRecordFlower) received.
+        public void Process(C.GiftRecordFlowe p)
+        {
+            if (Character != null) Enqueue(new S.GiftRecordFlower { IsGiftRecord = true, GiftRecords = Gate.FlowerGifts.Where(g => g.From == Character.CharacterName).Select(g => new S.GiftRecord { Name = g.To, ItemName = GameGate.FlowerItem, Num = g.Num }).ToList() });
+        }
+
+        public void Process(C.RewardRecordFlower p)
+        {
+            if (Character != null) Enqueue(new S.GiftRecordFlower { GiftRecords = Gate.FlowerGifts.Where(g => g.To == Character.CharacterName).Select(g => new S.GiftRecord { Name = g.From, ItemName = GameGate.FlowerItem, Num = g.Num }).ToList() });
+        }
+
         // With the handshake the client gets the daily activities and which of them are open.
         public override void OnConnect()
         {
             base.OnConnect();
             Enqueue(new S.ActivityList { Infos = Gate.Activities });
+            Enqueue(new S.TitleList { Infos = Gate.Titles });
             foreach (ActivityInfo a in Gate.Activities)
             {
                 var state = GameGate.ActivityState(a, DateTime.Now);

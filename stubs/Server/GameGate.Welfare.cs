@@ -31,6 +31,53 @@ namespace Server
         public static readonly long[] RankingGold = { 50000, 30000, 20000, 10000 };
         public readonly HashSet<string> RankingClaimed = new HashSet<string>();
 
+        // Daily recharge tiers (yuan recharged today, items; tier 0 is free) and today's paid recharges by character (none from the stand-in).
+        public readonly List<ClientEveryDayGiftBag> DailyRechargeTiers = new List<ClientEveryDayGiftBag>
+        {
+            new ClientEveryDayGiftBag { Id = 1, Condition = 0, ItemId = "1,500" },
+            new ClientEveryDayGiftBag { Id = 2, Condition = 6, ItemId = "1,3000" },
+            new ClientEveryDayGiftBag { Id = 3, Condition = 30, ItemId = "1,10000;2,5" },
+        };
+        public readonly Dictionary<string, int> RechargedToday = new Dictionary<string, int>();
+        // Daily gift packs and the week's gem packs: price in bullion, items, limit.
+        public readonly List<ClientGiftBag> GiftPacks = new List<ClientGiftBag>
+        {
+            new ClientGiftBag { index = 1, Name = "每日特惠", ItemId = "1,20000;2,5", Recharge = 6, LimitCount = 1 },
+            new ClientGiftBag { index = 2, Name = "超值礼包", ItemId = "1,100000;2,20", Recharge = 30, LimitCount = 2 },
+        };
+        public readonly List<ClientGiftBag> GemPacks = new List<ClientGiftBag>
+        {
+            new ClientGiftBag { index = 1, Name = "宝石礼包", ItemId = "1,50000", Recharge = 20, LimitCount = 1 },
+            new ClientGiftBag { index = 2, Name = "宝石宝箱", ItemId = "1,200000;2,50", Recharge = 60, LimitCount = 3 },
+        };
+        // Week and month cards: days, gold bars a day (item 860), the price in bullion (item 858).
+        public readonly List<ClientPrivilegeInfo> Cards = new List<ClientPrivilegeInfo>
+        {
+            new ClientPrivilegeInfo { Id = 1, Type = (int)MonthlyCardType.BUYCREDITCARDW, Condition = 7, ItemId = "860:10", Supplementary = "每日领取金条，回收经验加成5%" },
+            new ClientPrivilegeInfo { Id = 2, Type = (int)MonthlyCardType.BUYCREDITCARDY, Condition = 30, ItemId = "860:20", Supplementary = "每日领取金条，回收经验加成10%，自动拾取" },
+        };
+        public static readonly Dictionary<int, long> CardPrices = new Dictionary<int, long> { { 1, 68 }, { 2, 198 } };
+
+        // Level investment: bought once for bullion (type 3), then gold at each level reached ("item;count").
+        public const int InvestmentType = 3;
+        public const long InvestmentPrice = 100;
+        public readonly List<ClientInvestmentInfo> Investments = new List<ClientInvestmentInfo>
+        {
+            new ClientInvestmentInfo { Id = 1, Type = InvestmentType, Condition = 1, ItemId = "1;5000" },
+            new ClientInvestmentInfo { Id = 2, Type = InvestmentType, Condition = 10, ItemId = "1;20000" },
+            new ClientInvestmentInfo { Id = 3, Type = InvestmentType, Condition = 30, ItemId = "1;100000" },
+        };
+
+        // The packs and cards show the bullion item's icon (item 858), so the game data lists that item.
+        private readonly bool bullionListed = ListBullion();
+
+        private static bool ListBullion()
+        {
+            lock (LoginWorld.Items)
+                if (!LoginWorld.Items.Exists(i => i.Index == 858)) LoginWorld.Items.Add(new ClientItemInfo { Index = 858, ItemName = "元宝", ItemType = ItemType.Nothing, StackSize = int.MaxValue });
+            return true;
+        }
+
         public List<KeyValuePair<string, int>> Ranking()
         {
             return Recharged.Where(r => r.Value >= RankingCondition).OrderByDescending(r => r.Value).Take(10).ToList();
@@ -189,6 +236,218 @@ namespace Server
                 Gold += gold;
                 Enqueue(new S.GiftBuilderResult { Success = true, Message = string.Format("兑换成功，获得金币{0}.", gold), Gold = Gold });
             }
+        }
+
+        // What was claimed or bought today; a new day starts afresh.
+        private DateTime welfareDay;
+        private readonly HashSet<int> dailyRechargeClaimed = new HashSet<int>();
+        private readonly Dictionary<int, int> packsBought = new Dictionary<int, int>();
+
+        private void NewDay()
+        {
+            if (welfareDay == Time.Now.Date) return;
+            welfareDay = Time.Now.Date;
+            dailyRechargeClaimed.Clear();
+            packsBought.Clear();
+        }
+
+        // 0 = can be claimed, 1 = claimed, 2 = not recharged enough today.
+        private int DailyRechargeState(ClientEveryDayGiftBag tier, int money)
+        {
+            return dailyRechargeClaimed.Contains(tier.Id) ? 1 : money >= tier.Condition ? 0 : 2;
+        }
+
+        private void SendDailyRecharge()
+        {
+            NewDay();
+            Gate.RechargedToday.TryGetValue(Character.CharacterName, out int money);
+            Enqueue(new S.EveryDayGiftBagList { Gold = Gold, Infos = Gate.DailyRechargeTiers.Select(t => new ClientEveryDayGiftBag
+                { Id = t.Id, Condition = t.Condition, ItemId = t.ItemId, state = DailyRechargeState(t, money), Money = Math.Max(0, t.Condition - money) }).ToList() });
+        }
+
+        public void Process(C.GetEveryDayGiftBagId p)
+        {
+            if (Welfare()) SendDailyRecharge();
+        }
+
+        public void Process(C.GetEveryDayGiftBagRewark p)
+        {
+            if (!Welfare()) return;
+            NewDay();
+            Gate.RechargedToday.TryGetValue(Character.CharacterName, out int money);
+            ClientEveryDayGiftBag tier = Gate.DailyRechargeTiers.FirstOrDefault(t => t.Id == p.EveryDayGiftBagId);
+            if (tier != null && DailyRechargeState(tier, money) == 0)
+            {
+                dailyRechargeClaimed.Add(tier.Id);
+                Gold += RewardGold(tier.ItemId);
+            }
+            SendDailyRecharge();
+        }
+
+        private List<ClientGiftBag> Packs(List<ClientGiftBag> packs, Dictionary<int, int> bought)
+        {
+            return packs.Select(g =>
+            {
+                bought.TryGetValue(g.index, out int count);
+                return new ClientGiftBag { index = g.index, Name = g.Name, ItemId = g.ItemId, Recharge = g.Recharge, LimitCount = g.LimitCount, BuyCount = count, IsGet = count >= g.LimitCount };
+            }).ToList();
+        }
+
+        // A pack costs its price in bullion, within its limit.
+        private void BuyPack(List<ClientGiftBag> packs, Dictionary<int, int> bought, int id)
+        {
+            ClientGiftBag pack = packs.FirstOrDefault(g => g.index == id);
+            bought.TryGetValue(id, out int count);
+            if (pack == null || count >= pack.LimitCount || Bullion < pack.Recharge) return;
+            Bullion -= pack.Recharge;
+            bought[id] = count + 1;
+            Gold += RewardGold(pack.ItemId);
+            Server.Log(Character.CharacterName + " buys gift pack " + pack.Name);
+        }
+
+        public void Process(C.GetEveryGify p)
+        {
+            if (!Welfare()) return;
+            NewDay();
+            Enqueue(new S.EveryGiftList { Gold = Gold, Infos = Packs(Gate.GiftPacks, packsBought) });
+        }
+
+        public void Process(C.BuyEveryGift p)
+        {
+            if (!Welfare()) return;
+            NewDay();
+            BuyPack(Gate.GiftPacks, packsBought, p.Id);
+            Enqueue(new S.EveryGiftList { Gold = Gold, Infos = Packs(Gate.GiftPacks, packsBought) });
+        }
+
+        // Gem packs are limited by the week.
+        private DateTime gemWeek;
+        private readonly Dictionary<int, int> gemsBought = new Dictionary<int, int>();
+
+        private void SendGemPacks()
+        {
+            DateTime monday = Time.Now.Date.AddDays(-(((int)Time.Now.DayOfWeek + 6) % 7));
+            if (gemWeek != monday) gemsBought.Clear();
+            gemWeek = monday;
+            Enqueue(new S.GemGiftList { Gold = Gold, Infos = Packs(Gate.GemPacks, gemsBought) });
+        }
+
+        public void Process(C.GetGemGify p)
+        {
+            if (Welfare()) SendGemPacks();
+        }
+
+        public void Process(C.BuyGemGift p)
+        {
+            if (!Welfare()) return;
+            SendGemPacks();
+            BuyPack(Gate.GemPacks, gemsBought, p.Id);
+            SendGemPacks();
+        }
+
+        // Bullion pays for the packs and cards (the stand-in sells none); cards run until the day stored, and give gold bars once a day.
+        public long Bullion, GoldBars;
+        public readonly Dictionary<int, DateTime> CardUntil = new Dictionary<int, DateTime>();
+        private readonly Dictionary<int, DateTime> cardClaimed = new Dictionary<int, DateTime>();
+
+        private int CardDays(int type)
+        {
+            return CardUntil.TryGetValue(type, out DateTime until) && until > Time.Now.Date ? (until - Time.Now.Date).Days : 0;
+        }
+
+        // 2 = not bought (or run out), 1 = today's gold bars due, 0 = received today.
+        private int CardState(ClientPrivilegeInfo card)
+        {
+            if (CardDays(card.Type) == 0) return 2;
+            return cardClaimed.TryGetValue(card.Type, out DateTime day) && day == Time.Now.Date ? 0 : 1;
+        }
+
+        private void SendCards()
+        {
+            Enqueue(new S.PrivilegeInfo
+            {
+                Infos = Gate.Cards.Select(c => new ClientPrivilegeInfo { Id = c.Id, Type = c.Type, Condition = c.Condition, ItemId = c.ItemId, Supplementary = c.Supplementary, State = CardState(c) }).ToList(),
+                Prices = GameGate.CardPrices.Select(c => new ItemActivyInfo { Type = c.Key, Condition = "858," + c.Value }).ToList(),
+                SilverCardDays = CardDays((int)MonthlyCardType.BUYCREDITCARDW), GoldCardDays = CardDays((int)MonthlyCardType.BUYCREDITCARDY),
+                Bullion = Bullion, GoldBars = GoldBars,
+            });
+        }
+
+        public void Process(C.GetPrivilegeInfo p)
+        {
+            if (Welfare()) SendCards();
+        }
+
+        // Buying or renewing takes the price in bullion; without enough nothing changes.
+        public void Process(C.GetPrivilege p)
+        {
+            if (!Welfare()) return;
+            ClientPrivilegeInfo card = Gate.Cards.FirstOrDefault(c => c.Type == p.Type);
+            if (card != null && Bullion >= GameGate.CardPrices[card.Type])
+            {
+                Bullion -= GameGate.CardPrices[card.Type];
+                CardUntil[card.Type] = Time.Now.Date.AddDays(CardDays(card.Type) + card.Condition);
+                Server.Log(Character.CharacterName + " buys card " + card.Type);
+            }
+            SendCards();
+        }
+
+        public void Process(C.GetPrivilegeInfoId p)
+        {
+            if (!Welfare()) return;
+            ClientPrivilegeInfo card = Gate.Cards.FirstOrDefault(c => c.Id == p.Id);
+            if (card != null && CardState(card) == 1)
+            {
+                cardClaimed[card.Type] = Time.Now.Date;
+                GoldBars += long.Parse(card.ItemId.Split(':')[1]);
+            }
+            SendCards();
+        }
+
+        public bool Invested;
+        private readonly HashSet<int> investmentClaimed = new HashSet<int>();
+
+        // 3 = not bought, 2 = level not reached, 1 = received, 0 = due.
+        private int InvestmentState(ClientInvestmentInfo tier)
+        {
+            return !Invested ? 3 : investmentClaimed.Contains(tier.Id) ? 1 : Character.Level >= tier.Condition ? 0 : 2;
+        }
+
+        private void SendInvestment()
+        {
+            Enqueue(new S.InvestmentInfo
+            {
+                Bought = Invested, Gold = Gold, Price = new ItemActivyInfo { Type = GameGate.InvestmentType, Condition = "858," + GameGate.InvestmentPrice },
+                Infos = Gate.Investments.Select(t => new ClientInvestmentInfo { Id = t.Id, Type = t.Type, Condition = t.Condition, ItemId = t.ItemId, State = InvestmentState(t) }).ToList(),
+            });
+        }
+
+        public void Process(C.GetInvestmentInfo p)
+        {
+            if (Welfare()) SendInvestment();
+        }
+
+        public void Process(C.GetInvestment p)
+        {
+            if (!Welfare()) return;
+            if (!Invested && p.Type == GameGate.InvestmentType && Bullion >= GameGate.InvestmentPrice)
+            {
+                Bullion -= GameGate.InvestmentPrice;
+                Invested = true;
+            }
+            SendInvestment();
+        }
+
+        public void Process(C.GetInvestmentInfoId p)
+        {
+            if (!Welfare()) return;
+            ClientInvestmentInfo tier = Gate.Investments.FirstOrDefault(t => t.Id == p.Id);
+            if (tier != null && InvestmentState(tier) == 0)
+            {
+                investmentClaimed.Add(tier.Id);
+                Gold += long.Parse(tier.ItemId.Split(';')[1]);
+            }
+            SendInvestment();
         }
     }
 }

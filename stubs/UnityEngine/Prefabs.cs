@@ -1,5 +1,5 @@
 // Stands in for Unity's Resources and AssetBundle. Resources come from Host.ResourcesPath: text assets from .txt/.bytes/.xml/.json/.csv,
-// GameObjects from X.prefab JSON ({"components": [type names], "fields": {name: "Prefabs/Y" | ["Prefabs/Z", ...] | value}}).
+// GameObjects from X.prefab JSON ({"components": [type names], "fields": {name: "Prefabs/Y" | ["Prefabs/Z", ...] | {child spec} | value}}).
 // An asset bundle is a folder: AssetBundle.LoadFromFile(path) opens the folder at path (null if missing); its files load as Resources do.
 using System;
 using System.Collections;
@@ -155,10 +155,25 @@ namespace UnityEngine
             {
                 var f = c.GetType().GetField(fieldName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                 if (f == null) continue;
+                if (value is Dictionary<string, object> spec) { f.SetValue(c, Child(go, f, spec, file)); return; }
                 f.SetValue(c, Convert(value, f.FieldType, file, go.transform));
                 return;
             }
             throw new Exception($"{file}: no component has a field '{fieldName}'");
+        }
+
+        // An object as a field's value describes the child made for that field: {"components": [...], "fields": {...}}.
+        static object Child(GameObject go, FieldInfo f, Dictionary<string, object> spec, string file)
+        {
+            var child = new GameObject(f.Name.StartsWith("m_") ? char.ToLowerInvariant(f.Name[2]) + f.Name.Substring(3) : f.Name);
+            child.transform.SetParent(go.transform, false);
+            object value = f.FieldType == typeof(GameObject) ? child : typeof(Transform).IsAssignableFrom(f.FieldType) ? (object)child.transform : child.AddComponent(f.FieldType);
+            if (spec.TryGetValue("components", out var comps))
+                foreach (string c in (List<object>)comps) child.AddComponent(FindType(c) ?? throw new Exception($"{file}: component type '{c}' not found"));
+            if (spec.TryGetValue("fields", out var fields))
+                foreach (var kv in (Dictionary<string, object>)fields) SetField(child, kv.Key, kv.Value, file);
+            Fill(child, new HashSet<Type>());
+            return value;
         }
 
         // List/array items naming prefabs are instances made under the object (as in Unity); a single field keeps the asset.

@@ -3,6 +3,7 @@ using Client.Controls;
 using Client.Scenes;
 using Client.Scenes.Views;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -156,6 +157,59 @@ namespace Client.Tests
                 Assert.True(saved.Contains("ShowDamageNumbers"), saved);
                 config.Visible = true;
                 Assert.False(damage.Checked);
+            }
+        }
+            // The auto-combat tab's button is hidden in the client; the test shows it as a build with the tab would.
+        [Fact]
+        public void TheAutoCombatTabListsTheClassSkillsAndSavesOnlyOnSave()
+        {
+            using (ClientHarness client = new ClientHarness())
+            {
+                client.EnterGame("自战");
+                DXConfigWindow config = GameScene.Game.ConfigBox;
+                config.Visible = true;
+                config.AutomaticCastingTab.TabButton.Visible = true;
+                Tap(config.AutomaticCastingTab.TabButton);
+                client.UntilShown("技能：烈火剑法");
+                Assert.False(config.Spell1CheckBox.Visible);
+
+                Tap(config.Spell2CheckBox);
+                Tap(Part(config, "CancelButton"));
+                Assert.False(Client.Envir.Config.Spell2);
+
+                config.Visible = true;
+                Tap(config.Spell2CheckBox);
+                Tap(Part(config, "SaveButton"));
+                Assert.True(Client.Envir.Config.Spell2);
+            }
+        }
+            private static void Hold(GameObject button, float seconds)
+        {
+            PointerEventData data = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left };
+            ExecuteEvents.Execute(button, data, ExecuteEvents.pointerDownHandler);
+            float end = Time.time + seconds;
+            while (Time.time < end) Host.Frame();
+            ExecuteEvents.Execute(button, data, ExecuteEvents.pointerUpHandler);
+            Host.Frame();
+        }
+
+        [Fact]
+        public void AHeldVoiceButtonSendsAVoiceMessageThatPlaysAndATapSendsNothing()
+        {
+            using (ClientHarness client = new ClientHarness())
+            {
+                client.EnterGame("留声");
+                GameObject voice = GameScene.Game.ChatContentBox.Room.VoiceButton.gameObject;
+                Hold(voice, 0.2f);
+                Assert.True(client.Server.Gate.ChatLog.Count == 0);
+
+                Hold(voice, 3.5f);
+                client.Until(() => client.Server.Gate.ChatLog.Count == 1, "the voice message to reach the gate");
+                client.UntilShown("2s");
+                int played = -1;
+                GME.ITMGContext.GetInstance().GetPttCtrl().OnPlayFileComplete += (code, file) => played = code;
+                Host.Click(Object.FindObjectOfType<VoiceMessage>().myButton.gameObject);
+                client.Until(() => played == 0, "the voice message to play");
             }
         }
     }

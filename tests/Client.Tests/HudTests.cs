@@ -149,5 +149,49 @@ namespace Client.Tests
                 Assert.True(GameScene.Game.User.ActionQueue.Any(a => a.Action == MirAction.Attack));
             }
         }
+
+        [Fact]
+        public void AttackingTheMonsterInFrontHurtsItUntilItDies()
+        {
+            using (ClientHarness client = new ClientHarness())
+            {
+                Server.GateConnection gate = client.EnterGame("刀客");
+                client.UntilShown("骷髅");
+                Library.Network.ServerPackets.ObjectMonster target = gate.Monsters[0];
+                Client.Models.MapObject monster = GameScene.Game.MapControl.Objects.Find(x => x.ObjectID == target.ObjectID);
+
+                gate.Location = new Library.MyDrawing.Point(target.Location.X, target.Location.Y + 1);
+
+                GameScene.Game.MapControl.ControlKeyAngle = 180F;
+                client.Click("NormalAttackButton/normalBtn");
+                GameScene.Game.MapControl.ControlKeyAngle = 0F;
+                client.Click("NormalAttackButton/normalBtn");
+                client.Until(() => monster.CurrentHP < Server.GameGate.MaxHealth, "the monster's wound");
+                Assert.Equal(Server.GameGate.MaxHealth - Server.GameGate.AttackDamage, monster.CurrentHP);
+                client.Click("NormalAttackButton/normalBtn");
+                client.Click("NormalAttackButton/normalBtn");
+                client.Until(() => monster.Dead, "the monster's death");
+                Assert.Equal(0, target.Health);
+                Assert.Equal(Server.GameGate.MaxHealth, gate.Monsters[1].Health);
+            }
+        }
+
+        [Fact]
+        public void TheHudShowsTheGoldTheCharacterHas()
+        {
+            using (ClientHarness client = new ClientHarness())
+            {
+                Server.GateConnection gate = client.EnterGame("金主");
+                Client.UserModels.BullionDialog hud = GameScene.Game.BullionBox;
+                Assert.Equal(gate.Gold.ToString(), hud.GoldLabel.Text);
+                Assert.True(hud.GoldLabel.Visible);
+
+                gate.Gold = Server.GameGate.ReviveCost + 7;
+                gate.Struck(Server.GameGate.MaxHealth);
+                client.UntilShown("回城复活");
+                Tap(client, ((CConnection)CEnvir.Connection).ResurrectionBox.SituResButton);
+                client.Until(() => hud.GoldLabel.Text == "7", "the gold left after the revive");
+            }
+        }
     }
 }

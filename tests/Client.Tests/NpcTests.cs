@@ -5,6 +5,7 @@ using Client.Controls;
 using Client.Envir;
 using Client.Scenes;
 using Client.Scenes.Views;
+using Library;
 using Library.Network.ClientPackets;
 using UnityEngine;
 using Xunit;
@@ -60,6 +61,37 @@ namespace Client.Tests
             }
         }
         [Fact]
+        public void BuyingAChosenLotMovesItToTheBagForItsPriceAndNothingChosenBuysNothing()
+        {
+            using (ClientHarness client = new ClientHarness())
+            {
+                Server.GateConnection gate = client.EnterGame("买家");
+                TalkTo(1);
+                client.UntilShown("欢迎光临杂货铺。");
+                ClickText(client, "购买物品");
+                NPCCommodity goods = GameScene.Game.NPCCommodityBox;
+                client.Until(() => goods.Cells.Count == 3, "the first good's stock");
+
+                Host.Click(goods.BuyBtn.gameObject);
+                Host.Run(30);
+                Assert.Empty(gate.Bag);
+
+                gate.Gold = 20;
+                Host.Click(goods.Cells[1].ItemCell.gameObject);
+                Host.Click(goods.BuyBtn.gameObject);
+                client.UntilShown("金币不足，金创药(小量)需要50金币。");
+                client.CloseMessage();
+
+                gate.Gold = 120;
+                Host.Click(goods.Cells[1].ItemCell.gameObject);
+                Host.Click(goods.BuyBtn.gameObject);
+                client.UntilShown("买了金创药(小量) x20，剩余70金币。");
+                client.Until(() => goods.Cells.Count == 2, "the lot gone from the stock");
+                Assert.Equal(20, Assert.Single(gate.Bag).Count);
+                Assert.Equal(70, GameScene.Game.User.Gold);
+            }
+        }
+        [Fact]
         public void StrengtheningAWornItemRaisesItsLevelForGoldAndTooLittleGoldIsRefused()
         {
             using (ClientHarness client = new ClientHarness())
@@ -83,6 +115,73 @@ namespace Client.Tests
                 client.Until(() => forge.equipmentItems[0].Stranglevel.text == "+1" && forge.UIEquipIntensify.goldCost.text == "2000", "the item at +1");
                 Assert.Equal(4000, gate.Gold);
                 Assert.Equal(4000, GameScene.Game.User.Gold);
+            }
+        }
+        [Fact]
+        public void ReRollingAWornItemShowsTheNewStatsForGoldAndReplacingKeepsThem()
+        {
+            using (ClientHarness client = new ClientHarness())
+            {
+                Server.GateConnection gate = client.EnterGame("洗练师");
+                TalkTo(2);
+                client.UntilShown("要打造装备吗？");
+                ClickText(client, "锻造");
+                UIForge forge = GameScene.Game.UIForgeBox.uiForge;
+                client.Until(() => GameScene.Game.UIForgeBox.Visible && !forge.equipmentItems[0].IsEmpty, "the worn sword in the forge");
+                Host.Click(forge.BaptizeBtn.gameObject);
+                client.Until(() => forge.UIEquipBaptize.gameObject.activeInHierarchy && !forge.equipmentItems[0].IsEmpty, "the re-roll panel");
+
+                Host.Click(forge.equipmentItems[0].myBtn.gameObject);
+                UIEquipBaptize baptize = forge.UIEquipBaptize;
+                client.Until(() => baptize.nameText.text == "木剑" && baptize.oldAttributes[0].value.text == "+10" && baptize.goldCost.text == "500", "the item's stats");
+                gate.Gold = 100;
+                Host.Click(baptize.BaptizeButton.gameObject);
+                client.UntilShown("金币不足，需要500金币。");
+                client.CloseMessage();
+
+                gate.Gold = 1000;
+                Host.Click(baptize.BaptizeButton.gameObject);
+                client.UntilShown("洗练完成。");
+                client.CloseMessage();
+                client.Until(() => baptize.newAttributes[0].gameObject.activeSelf && baptize.newAttributes[0].value.text == "+14", "the new roll");
+                Assert.Equal(500, gate.Gold);
+                Assert.Equal("+10", baptize.oldAttributes[0].value.text);
+
+                Host.Click(baptize.ReplaceButton.gameObject);
+                client.Until(() => baptize.oldAttributes[0].value.text == "+14" && !baptize.newAttributes[0].gameObject.activeSelf, "the new stats kept");
+                Assert.Equal(14, gate.WashStats[(int)EquipmentSlot.Weapon][0].Amount);
+            }
+        }
+        [Fact]
+        public void RecastingAWornItemDrawsNewSocketsForACharmAndGoldAndNoCharmIsRefused()
+        {
+            using (ClientHarness client = new ClientHarness())
+            {
+                Server.GateConnection gate = client.EnterGame("重铸者");
+                TalkTo(2);
+                client.UntilShown("要打造装备吗？");
+                ClickText(client, "锻造");
+                UIForge forge = GameScene.Game.UIForgeBox.uiForge;
+                client.Until(() => GameScene.Game.UIForgeBox.Visible && !forge.equipmentItems[0].IsEmpty, "the worn sword in the forge");
+                Host.Click(forge.RecostBtn.gameObject);
+                client.Until(() => forge.UIRecost.gameObject.activeInHierarchy && !forge.equipmentItems[0].IsEmpty, "the recast panel");
+
+                Host.Click(forge.equipmentItems[0].myBtn.gameObject);
+                UIRecost recast = forge.UIRecost;
+                client.Until(() => recast.nameText.text == "木剑" && recast.costNum.text == "0/1" && recast.recostAttributes[1].value.text == "物理防御", "the item's sockets");
+                gate.Gold = 5000;
+                Host.Click(recast.RecostButton.gameObject);
+                client.Click("DXMessageBox/YesButton");
+                client.UntilShown("重铸符不足。");
+                client.CloseMessage();
+
+                gate.RecastCharms = 1;
+                Host.Click(recast.RecostButton.gameObject);
+                client.Click("DXMessageBox/YesButton");
+                client.UntilShown("重铸成功。");
+                client.CloseMessage();
+                client.Until(() => recast.costNum.text == "0/1" && recast.recostAttributes[0].value.text == "破坏" && recast.recostAttributes[2].value.text == "灵魂", "the new sockets");
+                Assert.Equal(3000, gate.Gold);
             }
         }
         [Fact]

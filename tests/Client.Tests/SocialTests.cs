@@ -136,5 +136,125 @@ namespace Client.Tests
                 client.Until(() => search.Character.text == "", "no character for an unknown name");
             }
         }
+
+        [Fact]
+        public void TheFlowerChartRanksWhoReceivedMostAndAnEmptyPlaceCannotBeGivenTo()
+        {
+            using (ClientHarness client = new ClientHarness())
+            {
+                client.EnterGame("赏花");
+                client.Until(() => GameScene.Game.TopButtonArrayBox.FlowerListImage.gameObject.activeInHierarchy, "the open activities' icons");
+                client.Click("FlowerListImage");
+                FlowList chart = GameScene.Game.UIFlowerListBox.FlowerList.FlowList;
+                client.Until(() => chart.Title.text == "鲜花榜", "the flower chart");
+                Assert.Equal("我收到的玫瑰花：0", chart.NumText.text);
+                Assert.Equal(new[] { "名称：月影", "名称：剑圣" }, chart.FlowerListRankingDatas.GetRange(0, 2).ConvertAll(r => r.Name.text));
+                Assert.Equal("收到玫瑰花:52", chart.FlowerListRankingDatas[1].ReceivedQuantity.text);
+                Assert.Equal("收到玫瑰花达20以上可上榜", chart.FlowerListRankingDatas[2].Condition.text);
+                Assert.Equal(2, chart.FlowerListRewardDatas[0].FlowerListRewardPrizes.Count);
+
+                Tap(client, chart.FlowerListRankingDatas[2].GiveButton);
+                client.UntilShown("暂无人上榜");
+                Assert.False(Host.Errors.Exists(e => e.ToString().Contains("Flower")), string.Join("\n", Host.Errors));
+            }
+        }
+
+        [Fact]
+        public void AGainedTitleIsWornFromItsMessageAndOneNotOwnedCannotBe()
+        {
+            using (ClientHarness client = new ClientHarness())
+            {
+                Server.GateConnection gate = client.EnterGame("称号");
+                gate.GrantTitle(2);
+                client.UntilShown("恭喜您获得一个新称号");
+                client.UntilShown("威名远扬");
+                client.Click("DXMessageBox/OKButton");
+                client.Until(() => SingleInstance.SingleInstance<TitleDataManager>.instance.wearTitle?.ID == 2, "the title worn");
+                Assert.Equal(2, gate.WornTitle);
+
+                // Nothing in the client opens the title window yet; it is shown here as its opener would.
+                GameScene.Game.UITitleBox.Visible = true;
+                UITitle titles = GameScene.Game.UITitleBox.uITitle;
+                Assert.Equal("声望达到1000", titles.currentGainCondition.text);
+                Assert.Equal("生命+100", titles.currentAttribute[2].text);
+                Tap(client, titles.titleTypeItems[0].myBtn);
+                Tap(client, titles.titleContents[0].titleChoiseItems[0].myBtn);
+                Assert.True(titles.NoHave.gameObject.activeSelf);
+                Assert.False(titles.UpBtn.gameObject.activeSelf);
+                Tap(client, titles.DownBtn);
+                client.Until(() => SingleInstance.SingleInstance<TitleDataManager>.instance.wearTitle == null, "the title taken off");
+                Assert.Equal(0, gate.WornTitle);
+                Assert.False(Host.Errors.Exists(e => e.ToString().Contains("Title")), string.Join("\n", Host.Errors));
+            }
+        }
+
+        [Fact]
+        public void TheGiftChartRanksGiversAndSuggestsWhomToGiveTo()
+        {
+            using (ClientHarness client = new ClientHarness())
+            {
+                client.EnterGame("送花");
+                client.Until(() => GameScene.Game.TopButtonArrayBox.FlowerListImage.gameObject.activeInHierarchy, "the open activities' icons");
+                client.Click("FlowerListImage");
+                FlowerList flowers = GameScene.Game.UIFlowerListBox.FlowerList;
+                Tap(client, flowers.FlowerGiftListButton);
+                FlowerGiftList gifts = flowers.FlowerGiftList;
+                client.Until(() => gifts.Title.text == "送花榜", "the gift chart");
+                Assert.Equal("已拥有的玫瑰花：0个\t\t\t\t已赠送：0个", gifts.NumText.text);
+                Assert.Equal("积分：120", gifts.flowerGiftListRankings[0].Integral.text);
+                Assert.Equal("名称：虚位拟待", gifts.flowerGiftListRankings[1].Name.text);
+                Assert.Equal(new[] { "剑圣", "月影" }, gifts.flowerGiftListCharacters.ConvertAll(c => c.Name.text));
+
+                Tap(client, gifts.flowerGiftListCharacters[1].GiveButton);
+                client.UntilShown("您没有赠送物品，请去商城购买");
+                Assert.False(Host.Errors.Exists(e => e.ToString().Contains("Flower")), string.Join("\n", Host.Errors));
+            }
+        }
+
+        [Fact]
+        public void TheFloristListsItsOffersAndRefusesWithoutGoldBars()
+        {
+            using (ClientHarness client = new ClientHarness())
+            {
+                client.EnterGame("花店");
+                client.Until(() => GameScene.Game.TopButtonArrayBox.FlowerListImage.gameObject.activeInHierarchy, "the open activities' icons");
+                client.Click("FlowerListImage");
+                FlowerList flowers = GameScene.Game.UIFlowerListBox.FlowerList;
+                Tap(client, flowers.FloristButton);
+                FloristList florist = flowers.FloristList;
+                client.Until(() => florist.Title.text == "花店", "the florist");
+                Assert.Equal("金条数量：0", florist.PriceNum.text);
+                Assert.Equal(new[] { "8金条", "10金条", "5000金币" }, florist.floristListRewards.ConvertAll(r => r.Price.text));
+                Assert.Equal("原价:10金条", florist.floristListRewards[0].OldPrice.text);
+                Assert.Equal("仅限购买:1次", florist.floristListRewards[2].Count.text);
+
+                Tap(client, florist.floristListRewards[1].Buy);
+                client.UntilShown("金条不足！");
+                Assert.False(Host.Errors.Exists(e => e.ToString().Contains("Florist")), string.Join("\n", Host.Errors));
+            }
+        }
+
+        [Fact]
+        public void GiftRecordsListFlowersReceivedAndNoneGiven()
+        {
+            using (ClientHarness client = new ClientHarness())
+            {
+                client.EnterGame("记录");
+                client.Server.Gate.FlowerGifts.Add(("剑圣", "记录", 9));
+                client.Until(() => GameScene.Game.TopButtonArrayBox.FlowerListImage.gameObject.activeInHierarchy, "the open activities' icons");
+                client.Click("FlowerListImage");
+                FlowerList flowers = GameScene.Game.UIFlowerListBox.FlowerList;
+                Tap(client, flowers.FlowerGiftListButton);
+                Tap(client, flowers.FlowerGiftList.GiftRecordButton);
+                GiftRecordViwe records = flowers.FlowerGiftList.GiftRecordViwe;
+                client.Until(() => records.Title.text == "赠送记录", "the records of flowers given");
+                Assert.False(records.Content.gameObject.activeSelf);
+
+                Tap(client, records.ReceiveButton);
+                client.Until(() => records.Title.text == "获赠记录", "the records of flowers received");
+                Assert.Equal("剑圣赠送给您玫瑰花*9", records.Description[0].text);
+                Assert.True(records.Content.gameObject.activeSelf);
+            }
+        }
     }
 }

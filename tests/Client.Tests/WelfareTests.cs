@@ -27,7 +27,7 @@ namespace Client.Tests
         // Other areas' windows may still fail; none of the welfare ones (nor the top bar that counts their time) may.
         private static void NoWelfareErrors()
         {
-            string[] ours = { "TopButtonArrayDialog", "Welfare", "OnlineRewards", "ExchangeCode", "DailyAttendance", "RechargeRanking", "PrizeNode", "RankNode" };
+            string[] ours = { "TopButtonArrayDialog", "Welfare", "OnlineRewards", "ExchangeCode", "DailyAttendance", "RechargeRanking", "PrizeNode", "RankNode", "DailyRecharge", "DailyPicks", "MonthlyCard", "GemSpecial", "LevelInvestment" };
             Assert.Empty(Host.Errors.Where(e => ours.Any(o => e.ToString().Contains(o))));
         }
 
@@ -137,6 +137,161 @@ namespace Client.Tests
                 Press(client, ranking.prizeNodes[1].CompleteBtn);
                 Host.Frame();
                 Assert.Equal(30000, gate.Gold);
+                NoWelfareErrors();
+            }
+        }
+
+        [Fact]
+        public void TheDailyRechargeGiftsAreClaimedOnceAndOnlyWhenRecharged()
+        {
+            using (ClientHarness client = new ClientHarness())
+            {
+                Server.GateConnection gate = EnterGame(client, "日充", "WelfareImage");
+                WelfareActivities welfare = GameScene.Game.OnlineRewardsBox.WelfareActivities;
+                Press(client, welfare.DailyRechargeBtn);
+                Assert.Equal("每日充值", GameScene.Game.OnlineRewardsBox.TitleLabel.Text);
+                System.Collections.Generic.List<DailyRechargeNode> nodes = welfare.DailyRecharge.dailyRechargenodes;
+                client.Until(() => nodes.Count == 3 && nodes[2].DailyRechargeData != null, "the daily recharge tiers");
+                Assert.Equal("免费礼包", nodes[0].TotalAmount.text);
+                Assert.Equal("领取", nodes[0].ReceiveStatus.text);
+                Assert.Equal("今日累充6元", nodes[1].TotalAmount.text);
+                Assert.Equal("再充值<color=red>6</color>元可领取", nodes[1].RemainingAmount.text);
+                Assert.Equal("不可领取", nodes[1].ReceiveStatus.text);
+
+                // Nothing was recharged today (the billing stand-in pays no order): the 6-yuan tier gives nothing.
+                Press(client, nodes[1].ReceiveBtn);
+                Press(client, nodes[0].ReceiveBtn);
+                client.Until(() => nodes[0].ReceiveStatus.text == "已领取", "the free gift claimed");
+                Assert.Equal(500, gate.Gold);
+                Assert.Equal(500, GameScene.Game.User.Gold);
+                Press(client, nodes[0].ReceiveBtn);
+                Host.Frame();
+                Assert.Equal(500, gate.Gold);
+                Assert.Equal("不可领取", nodes[1].ReceiveStatus.text);
+                NoWelfareErrors();
+            }
+        }
+
+        // Opens a pack tab and buys its first pack: first without bullion (nothing is given), then with it, then over the limit.
+        private static void BuyFirstPack(ClientHarness client, string name, System.Func<WelfareActivities, UnityEngine.UI.Button> tab, string title,
+            System.Func<WelfareActivities, System.Collections.Generic.List<(UnityEngine.UI.Text limit, UnityEngine.UI.Text price, UnityEngine.UI.Text btn, UnityEngine.UI.Button buy)>> nodes, string limitText)
+        {
+            Server.GateConnection gate = EnterGame(client, name, "WelfareImage");
+            WelfareActivities welfare = GameScene.Game.OnlineRewardsBox.WelfareActivities;
+            Press(client, tab(welfare));
+            Assert.Equal(title, GameScene.Game.OnlineRewardsBox.TitleLabel.Text);
+            client.Until(() => nodes(welfare).Count == 2 && nodes(welfare)[1].btn.text == "购买", "the packs");
+            var pack = nodes(welfare)[0];
+            Assert.Equal(limitText + "0/1", pack.limit.text);
+            Assert.Equal("现价：" + (name == "精选" ? 6 : 20), pack.price.text);
+
+            Press(client, pack.buy);
+            Host.Frame();
+            Assert.Equal(0, gate.Gold);
+            Assert.Equal(limitText + "0/1", pack.limit.text);
+
+            gate.Bullion = 30;
+            Press(client, pack.buy);
+            client.Until(() => pack.btn.text == "已购买", "the pack bought");
+            Assert.Equal(limitText + "1/1", pack.limit.text);
+            long gold = gate.Gold;
+            Assert.True(gold > 0);
+            Assert.Equal(gold, GameScene.Game.User.Gold);
+            Press(client, pack.buy);
+            Host.Frame();
+            Assert.Equal(gold, gate.Gold);
+            Assert.Equal(30 - (name == "精选" ? 6 : 20), gate.Bullion);
+            NoWelfareErrors();
+        }
+
+        [Fact]
+        public void ADailyGiftPackCostsBullionWithinItsDailyLimit()
+        {
+            using (ClientHarness client = new ClientHarness())
+                BuyFirstPack(client, "精选", w => w.DailyPicksBtn, "每日精选",
+                    w => w.DailyPicks.DailyPicksNodes.Select(n => (n.LimitCount, n.Price, n.BtnText, n.BuyButton)).ToList(), "每日限购次数：");
+        }
+
+        [Fact]
+        public void AGemPackCostsBullionWithinItsWeeklyLimit()
+        {
+            using (ClientHarness client = new ClientHarness())
+                BuyFirstPack(client, "宝石", w => w.GemSpecialsBtn, "宝石特惠",
+                    w => w.GemSpecial.GemSpecialNodes.Select(n => (n.LimitCount, n.Price, n.BtnText, n.BuyButton)).ToList(), "周限购次数：");
+        }
+
+        [Fact]
+        public void AWeekCardIsBoughtWithBullionAndGivesGoldBarsOnceADay()
+        {
+            using (ClientHarness client = new ClientHarness())
+            {
+                Server.GateConnection gate = EnterGame(client, "周卡", "WelfareImage");
+                WelfareActivities welfare = GameScene.Game.OnlineRewardsBox.WelfareActivities;
+                Press(client, welfare.MonthlyCardBtn);
+                Assert.Equal("至尊卡", GameScene.Game.OnlineRewardsBox.TitleLabel.Text);
+                MonthlyCard card = welfare.MonthlyCard;
+                client.Until(() => card.WeekPrice.text == "68" && card.MonthPrice.text == "198", "the card prices");
+                Assert.Equal("每日可领取10金条", card.WeekRewards.text);
+                Assert.Equal("共计可获得70金条", card.WeekCountRewards.text);
+                Assert.Equal("回收经验加成5%", card.weekSupplementarylist[1].text);
+
+                // No bullion: the card is not bought.
+                Press(client, card.WeekBuyButton);
+                Host.Frame();
+                Assert.Equal("68", card.WeekPrice.text);
+                Assert.False(card.WeekRenew.gameObject.activeSelf);
+
+                gate.Bullion = 100;
+                Press(client, card.WeekBuyButton);
+                client.Until(() => card.WeekPrice.text == "领取", "the card bought");
+                Assert.Equal("有效期:7天", card.WeekDurationDays.text);
+                Assert.True(card.WeekRenew.gameObject.activeSelf);
+                Assert.Equal(32, gate.Bullion);
+                Press(client, card.WeekBuyButton);
+                client.Until(() => card.WeekPrice.text == "已领取", "the gold bars received");
+                Assert.Equal(10, gate.GoldBars);
+                Press(client, card.WeekBuyButton);
+                Host.Frame();
+                Assert.Equal(10, gate.GoldBars);
+                Assert.Equal("198", card.MonthPrice.text);
+                NoWelfareErrors();
+            }
+        }
+
+        [Fact]
+        public void ALevelInvestmentIsBoughtWithBullionAndPaysAtEachLevelReached()
+        {
+            using (ClientHarness client = new ClientHarness())
+            {
+                Server.GateConnection gate = EnterGame(client, "投资", "WelfareImage");
+                WelfareActivities welfare = GameScene.Game.OnlineRewardsBox.WelfareActivities;
+                Press(client, welfare.LevelInvestmentBtn);
+                Assert.Equal("等级投资", GameScene.Game.OnlineRewardsBox.TitleLabel.Text);
+                LevelInvestment investment = welfare.LevelInvestment;
+                System.Collections.Generic.List<LevelInvestmentNode> nodes = investment.LevelInvestmentNodes;
+                client.Until(() => nodes.Count == 3 && nodes[2].LevelInvestmentData != null, "the investment levels");
+                Assert.Equal("100", investment.BullionNum.text);
+                Assert.Equal("等级达到10级", nodes[1].LevelCount.text);
+                Assert.Equal("未开通", nodes[0].ReceiveStatus.text);
+
+                // Not bought: neither buying without bullion nor claiming gives anything.
+                Press(client, investment.BuyButton);
+                Press(client, nodes[0].ReceiveBtn);
+                Host.Frame();
+                Assert.Equal(0, gate.Gold);
+                Assert.Equal("未开通", nodes[0].ReceiveStatus.text);
+
+                gate.Bullion = 150;
+                Press(client, investment.BuyButton);
+                client.Until(() => nodes[0].ReceiveStatus.text == "领取", "the investment bought");
+                Assert.False(investment.BuyButton.gameObject.activeSelf);
+                Assert.Equal(50, gate.Bullion);
+                Assert.Equal("不可领取", nodes[1].ReceiveStatus.text);
+                Press(client, nodes[1].ReceiveBtn);
+                Press(client, nodes[0].ReceiveBtn);
+                client.Until(() => nodes[0].ReceiveStatus.text == "已领取", "the first level paid");
+                Assert.Equal(5000, gate.Gold);
+                Assert.Equal(5000, GameScene.Game.User.Gold);
                 NoWelfareErrors();
             }
         }

@@ -8,6 +8,15 @@ namespace Client.Envir
 {
     public sealed partial class CConnection
     {
+        // Once the user is in the game, the voice SDK starts (keyed by the user's id) so voice messages can be recorded.
+        public override void Process()
+        {
+            base.Process();
+            if (GameScene.Game?.User == null) return;
+            GMESDKManager gme = MonoSingleInstanceDontDestroy<GMESDKManager>.instance;
+            if (string.IsNullOrEmpty(gme.OpenID)) gme.InitSDK((int)GameScene.Game.User.ObjectID);
+        }
+
         public void Process(S.Chat p)
         {
             GameScene.Game?.ChatContentBox?.ReceiveChat(p.Text, p.Type, p.Voice, p.Second);
@@ -19,12 +28,11 @@ namespace Client.Envir
             ChannelRoomListDataManager.instance.Update(p);
         }
 
-        // The room's members, as the gate has them; the voice SDK (keyed by the user's id) enters the room the first time.
+        // The room's members, as the gate has them; the voice SDK enters the room the first time.
         public void Process(S.RoomEntered p)
         {
             if (GameScene.Game?.ChatContentBox == null || MapObject.User == null) return;
             GMESDKManager gme = MonoSingleInstanceDontDestroy<GMESDKManager>.instance;
-            if (string.IsNullOrEmpty(gme.OpenID)) gme.InitSDK((int)MapObject.User.ObjectID);
             GameScene.Game.ChatContentBox.Room.Room.Init(p.Info);
             if (!gme.IsRoomEnter()) gme.JoinRoom(p.Info.Index.ToString());
         }

@@ -102,5 +102,20 @@ namespace Client.Envir
         {
             DXMessageBox.Show(p.Message, "复活");
         }
+
+        // A monster's health after a blow, and its death.
+        public void Process(S.ObjectHealth p)
+        {
+            MapObject ob = GameScene.Game?.MapControl.Objects.Find(x => x.ObjectID == p.ObjectID);
+            if (ob != null) ob.CurrentHP = p.Health;
+        }
+
+        public void Process(S.ObjectDied p)
+        {
+            MapObject ob = GameScene.Game?.MapControl.Objects.Find(x => x.ObjectID == p.ObjectID);
+            if (ob == null) return;
+            ob.CurrentHP = 0;
+            ob.Dead = true;
+        }
     }
 }

@@ -19,9 +19,12 @@ namespace Client.Envir
             GameScene.Game?.NPCBox?.Response(p);
         }
 
+        // A good's stock: the lots show in the commodity window beside the goods.
         public void Process(S.ShopOneItemList p)
         {
-            GameScene.Game?.NPCBox?.Response(p);
+            if (GameScene.Game == null) return;
+            GameScene.Game.NPCCommodityBox.Visible = true;
+            GameScene.Game.NPCBox.Response(p);
         }
 
         // The worn items, as the character window and the forge's bag show them.
@@ -70,6 +73,22 @@ namespace Client.Envir
             if (GameScene.Game == null) return;
             GameScene.Game.NPCMountStorageBox.HorseTypes = p.Horses;
             GameScene.Game.NPCMountStorageBox.UpdateScrollBar();
+        }
+
+        public void Process(S.SelectWashItem p)
+        {
+            GameScene.Game?.UIForgeBox.uiForge.UIEquipBaptize.InitPanel(p);
+        }
+
+        public void Process(S.selectRecast p)
+        {
+            GameScene.Game?.UIForgeBox.uiForge.UIRecost.InitPanel(p);
+        }
+
+        public void Process(S.GoodBought p)
+        {
+            if (MapObject.User != null) MapObject.User.Gold = p.Gold;
+            DXMessageBox.Show(p.Message, "购买");
         }
 
         public void Process(S.ForgeResult p)

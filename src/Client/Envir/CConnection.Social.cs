@@ -27,6 +27,26 @@ namespace Client.Envir
             GameScene.Game?.UIFlowerListBox.FlowerList.FlowerGiftList.SearchforPlayersView.Setdata(p);
         }
 
+        public void Process(S.SelectFlowerList p)
+        {
+            GameScene.Game?.UIFlowerListBox.FlowerList.FlowList.Init(p);
+        }
+
+        public void Process(S.SelectFlowerGiftList p)
+        {
+            GameScene.Game?.UIFlowerListBox.FlowerList.FlowerGiftList.Init(p);
+        }
+
+        public void Process(S.SelectFloristList p)
+        {
+            GameScene.Game?.UIFlowerListBox.FlowerList.FloristList.Init(p);
+        }
+
+        public void Process(S.GiftRecordFlower p)
+        {
+            GameScene.Game?.UIFlowerListBox.FlowerList.FlowerGiftList.GiftRecordViwe.Setdata(p);
+        }
+
         // The daily activities come with the gate's handshake, before the game scene builds its activity window.
         public void Process(S.ActivityList p)
         {
@@ -36,6 +56,25 @@ namespace Client.Envir
         public void Process(S.activeOpen p)
         {
             SingleInstance<ActivityDataManager>.instance.ActivityOpen(p);
+        }
+
+        // Titles come with the handshake too: the title window builds its lists once, with the scene.
+        public void Process(S.TitleList p)
+        {
+            Library.Globals.TitleInfoList = p.Infos;
+            SingleInstance<TitleDataManager>.instance.Init(p.Infos);
+        }
+
+        public void Process(S.TitleState p)
+        {
+            SingleInstance<TitleDataManager>.instance.ChangeTitleState(p.State);
+            SingleInstance<TitleDataManager>.instance.GetWearTitle(p.Wear);
+            GameScene.Game?.UITitleBox?.uITitle?.ChangeWearTitle();
+        }
+
+        public void Process(S.NewTitle p)
+        {
+            SingleInstance<TitleDataManager>.instance.GetNewTitle(p.ID);
         }
 
         public void Process(S.BossCopyList p)

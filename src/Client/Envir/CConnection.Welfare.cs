@@ -75,5 +75,48 @@ namespace Client.Envir
                 GameScene.Game.OnlineRewardsBox.WelfareActivities.ExchangeCode.WXExchangeInput.text = string.Empty;
             DXMessageBox.Show(p.Message, "奖励兑换", DialogAction.None);
         }
+
+        public void Process(S.EveryDayGiftBagList p)
+        {
+            if (MapObject.User != null) MapObject.User.Gold = p.Gold;
+            if (GameScene.Game?.OnlineRewardsBox?.WelfareActivities != null) SingleInstance<DailyRechargeManager>.instance.Init(p.Infos);
+        }
+
+        public void Process(S.EveryGiftList p)
+        {
+            if (MapObject.User != null) MapObject.User.Gold = p.Gold;
+            if (GameScene.Game?.OnlineRewardsBox?.WelfareActivities != null) DailyPicksManager.instance.Init(p.Infos);
+        }
+
+        // The card prices ("item,count") come with the cards; the days left go to the tab before it is built again.
+        public void Process(S.PrivilegeInfo p)
+        {
+            foreach (Library.ItemActivyInfo price in p.Prices)
+            {
+                Library.Globals.itemActivyInfosList.RemoveAll(a => a.Type == price.Type);
+                Library.Globals.itemActivyInfosList.Add(price);
+            }
+            MonthlyCard card = GameScene.Game?.OnlineRewardsBox?.WelfareActivities?.MonthlyCard;
+            if (card == null) return;
+            card.ChangeBuy(p.SilverCardDays, p.GoldCardDays, p.SilverCardDays > 0, p.GoldCardDays > 0);
+            MonthlyCardManager.instance.Init(p.Infos);
+        }
+
+        public void Process(S.GemGiftList p)
+        {
+            if (MapObject.User != null) MapObject.User.Gold = p.Gold;
+            if (GameScene.Game?.OnlineRewardsBox?.WelfareActivities != null) SingleInstance<GemSpecialManager>.instance.Init(p.Infos);
+        }
+
+        public void Process(S.InvestmentInfo p)
+        {
+            if (MapObject.User != null) MapObject.User.Gold = p.Gold;
+            Library.Globals.itemActivyInfosList.RemoveAll(a => a.Type == p.Price.Type);
+            Library.Globals.itemActivyInfosList.Add(p.Price);
+            LevelInvestment investment = GameScene.Game?.OnlineRewardsBox?.WelfareActivities?.LevelInvestment;
+            if (investment == null) return;
+            investment.IsGetInvestment = p.Bought;
+            LevelInvestmentManager.instance.Init(p.Infos);
+        }
     }
 }

@@ -31,7 +31,20 @@ namespace Client.Models
         public bool AutoAttack;
         public DateTime AttackTime, CombatTime;
         public Dictionary<MagicInfo, ClientUserMagic> Magics = new Dictionary<MagicInfo, ClientUserMagic>();
-        public long Gold;
+        private long _Gold;
+        // The HUD strip shows the gold the user has.
+        public long Gold
+        {
+            get { return _Gold; }
+            set
+            {
+                _Gold = value;
+                Client.UserModels.BullionDialog box = Client.Scenes.GameScene.Game?.BullionBox;
+                if (box == null) return;
+                box.GoldLabel.Text = value.ToString();
+                box.GoldImg.Visible = box.GoldLabel.Visible = true;
+            }
+        }
         public int GoldBar, Fame, VipLevel;
         public long SoleID;
         public string GuildRank = string.Empty, CreateTime = string.Empty;
@@ -40,6 +53,7 @@ namespace Client.Models
         public void AttemptAction(ObjectAction action)
         {
             ActionQueue.Add(action);
+            if (action.Action == MirAction.Attack) Client.Envir.CEnvir.Enqueue(new Library.Network.ClientPackets.Attack { Direction = action.Direction });
         }
     }
 }

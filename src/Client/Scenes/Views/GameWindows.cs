@@ -49,9 +49,10 @@ namespace Client.Scenes.Views
             GameScene.Game.NPCCommodityBox?.UpdateCommoditys(Goods.Count > 0 ? Goods[0] : null);
         }
 
-        // The purchase request comes with the NPC trade issue (F2); the selection is kept by NPCCommodityBox.
         public void Buy()
         {
+            NPCCommodity box = GameScene.Game.NPCCommodityBox;
+            CEnvir.Enqueue(new Library.Network.ClientPackets.BuyGood { GoodIndex = box.SelectedCell.Good.Index, ItemIndex = box.Indexes });
         }
     }
 
