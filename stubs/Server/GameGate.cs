@@ -58,6 +58,8 @@ namespace Server
                 MapIndex = GameGate.MapIndex, Location = GameGate.StartLocation, Direction = MirDirection.Down, Gold = Gold,
             });
             EnterWelfare();
+            EnterVip();
+            SendInventory();
         }
 
         // Leaving the game: the select server notes the time (a quick return is Delayed), the client goes back to login.

@@ -43,7 +43,7 @@ namespace Server
         public static readonly List<ClientItemInfo> Items = new List<ClientItemInfo>
         {
             new ClientItemInfo { Index = 1, ItemName = "金币", ItemType = ItemType.Nothing, Effect = ItemEffect.Gold, StackSize = int.MaxValue },
-            new ClientItemInfo { Index = 2, ItemName = "金创药(小量)", ItemType = ItemType.Consumable, Price = 50, StackSize = 100, CanAutoPot = true, CanSell = true, CanStore = true, CanDrop = true },
+            new ClientItemInfo { Index = 2, ItemName = "金创药(小量)", ItemType = ItemType.Consumable, Price = 50, stats = new Stats { Values = { { Stat.HP, 20 } } }, StackSize = 100, CanAutoPot = true, CanSell = true, CanStore = true, CanDrop = true },
             new ClientItemInfo { Index = 3, ItemName = "木剑", ItemType = ItemType.Weapon, Price = 100, Durability = 4000, StackSize = 1, StartItem = true, CanRepair = true, CanSell = true, CanStore = true, CanDrop = true },
             new ClientItemInfo { Index = 4, ItemName = "布衣(男)", ItemType = ItemType.Armour, RequiredGender = RequiredGender.Male, Price = 100, Durability = 5000, StackSize = 1, StartItem = true, CanSell = true, CanStore = true },
         };

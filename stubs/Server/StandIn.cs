@@ -18,6 +18,8 @@ namespace Server
         // Sign-in seam for the login server: SignInState(uid, token) is null when the sign-in service issued that token to
         // that uid, else "invalid", or "banned:<reason>:<seconds left>" while a ban (SignIn.Ban) runs.
         public readonly SignInService SignIn = new SignInService();
+        // The web file host (tips texts): the client reaches it as its http_proxy.
+        public readonly FileServer Files = new FileServer();
         public Func<string, string, string> SignInState => SignIn.State;
 
         public StandIn(Settings settings)
@@ -33,6 +35,7 @@ namespace Server
         {
             Login.Start(Settings.LoginPort);
             SignIn.Start(Settings.LoginPort == 0 ? 0 : Settings.SignInPort);
+            Files.Start(Settings.LoginPort == 0 ? 0 : Settings.FilesPort);
             servers.Add(Login);
             // A free login port (the tests) means free ports for the select server and the gate too.
             Select.Start(Settings.LoginPort == 0 ? 0 : Settings.SelectPort);
@@ -59,6 +62,7 @@ namespace Server
             if (loop == null) return;
             stopping = true;
             SignIn.Stop();
+            Files.Stop();
             loop.Join();
             loop = null;
             servers.Clear();

@@ -1,0 +1,71 @@
+using System.Linq;
+using Client.Scenes;
+using SingleInstance;
+using UnityEngine;
+using Xunit;
+
+namespace Client.Tests
+{
+    public class RechargeTests
+    {
+        // G9/G11: the gate sends the VIP levels and the products on entry; the recharge window lists them. Buying goes
+        // through the billing stand-in, which answers unpaid: no gold bars, no recharge, no VIP level.
+        [Fact]
+        public void ProductsAreListedAndAnUnpaidPurchaseGrantsNothing()
+        {
+            using (var client = new ClientHarness())
+            {
+                var player = client.EnterGame("Buyer");
+                client.Until(() => SingleInstance<PrepaditDataManager>.instance.prepaditDatas.Count == 2, "the products");
+                Assert.Equal(10, SingleInstance<VIPLevelManager>.instance.NextVipCost);
+                // The window is opened as its NPC option does.
+                GameScene.Game.UIPrepaidBox.Visible = true;
+                UIPrepaid prepaid = GameScene.Game.UIPrepaidBox.uIPrepaid;
+                client.Until(() => prepaid.prepaidItems.Count(i => i.m_data != null) == 2, "the product rows");
+                Assert.Equal("10", prepaid.cost.text);
+                PrepaidItem bar60 = prepaid.prepaidItems.First(i => i.m_data.AppproductID == "bar60");
+                Assert.Equal("60金条", bar60.GameMoneyText.text);
+                Assert.Equal("6元", bar60.CostText.text);
+                long goldBar = GameScene.Game.User.GoldBar;
+                Host.Click(bar60.BuyBtn.gameObject);
+                client.Until(() => quicksdk.QuickSDK.getInstance().LastOrder?.goodsID == "bar60", "the order sent to billing");
+                for (int i = 0; i < 30; i++) Host.Frame();
+                Assert.Equal(goldBar, GameScene.Game.User.GoldBar);
+                Assert.False(client.Server.Gate.Recharged.ContainsKey("Buyer"));
+                Assert.Equal(0, SingleInstance<VIPLevelManager>.instance.Vip);
+                // The VIP gifts: none reached, so none may be claimed.
+                Host.Click(prepaid.VIPGiftBtn.gameObject);
+                client.Until(() => prepaid.VIPGiftItems.Count(n => n.VIPLevel.text != null && n.VIPLevel.text.StartsWith("VIP")) == 3, "the VIP gifts");
+                Assert.True(prepaid.VIPGift.activeSelf);
+                Assert.All(prepaid.VIPGiftItems, n => Assert.Equal("不可领取", n.ReceiveStatus.text));
+                Assert.Empty(Host.Errors.Where(e => new[] { "Prepaid", "VIPLevel", "VIPGift", "CConnection.Vip", "SDKManager" }.Any(o => e.ToString().Contains(o))));
+            }
+        }
+
+        // G11: the daily-discount window asks the gate for today's offers; buying one goes to billing, which answers
+        // unpaid, so the offer stays unbought and nothing is granted.
+        [Fact]
+        public void DailyDiscountIsListedAndAnUnpaidOfferStaysUnbought()
+        {
+            using (var client = new ClientHarness())
+            {
+                client.EnterGame("Bargain");
+                // The window is opened as its top icon does (the icon's frame starts hidden).
+                GameScene.Game.DayQuotaBox.Visible = true;
+                Client.Envir.CEnvir.Enqueue(new Library.Network.ClientPackets.DayQuota());
+                client.Until(() => GameScene.Game.DayQuotaBox.Visible, "the daily-discount window");
+                DayQuota quota = GameScene.Game.DayQuotaBox.DayQuota;
+                client.Until(() => quota.DayQuotaItems[0].Price.text == "￥6", "today's offers");
+                Assert.Equal("5折", quota.DayQuotaItems[1].DisCount.text);
+                Assert.Equal("原价：￥100元", quota.DayQuotaItems[2].OldPrice.text);
+                long gold = GameScene.Game.User.Gold;
+                Host.Click(quota.DayQuotaItems[0].Buy.gameObject);
+                client.Until(() => quicksdk.QuickSDK.getInstance().LastOrder?.goodsID == "day1", "the order sent to billing");
+                for (int i = 0; i < 30; i++) Host.Frame();
+                Assert.Equal("￥6", quota.DayQuotaItems[0].Price.text);
+                Assert.Equal(gold, GameScene.Game.User.Gold);
+                Assert.Empty(Host.Errors.Where(e => new[] { "DayQuota", "CConnection.Vip", "SDKManager" }.Any(o => e.ToString().Contains(o))));
+            }
+        }
+    }
+}
