@@ -25,13 +25,13 @@ namespace Server
         // The connection playing the named character, if it is in the game.
         public GateConnection Player(string name)
         {
-            return Connections.ToArray().OfType<GateConnection>().FirstOrDefault(c => c.Character != null && c.Character.CharacterName == name);
+            return InGame.FirstOrDefault(c => c.Character.CharacterName == name);
         }
 
         // An operator's announcement: it runs across the marquee of everyone in the game.
         public void Announce(string message)
         {
-            foreach (GateConnection c in Connections.ToArray().OfType<GateConnection>().Where(c => c.Character != null))
+            foreach (GateConnection c in InGame)
                 c.Enqueue(new S.Marquee { Message = message, Type = MessageType.Announcement });
         }
     }

@@ -31,6 +31,17 @@ namespace Client.Tests
             Host.Frame();
         }
 
+        // Talks to the smith and opens the forge, with the worn sword in its list.
+        private static UIForge OpenForge(ClientHarness client)
+        {
+            TalkTo(2);
+            client.UntilShown("要打造装备吗？");
+            ClickText(client, "锻造");
+            UIForge forge = GameScene.Game.UIForgeBox.uiForge;
+            client.Until(() => GameScene.Game.UIForgeBox.Visible && !forge.equipmentItems[0].IsEmpty, "the worn sword in the forge");
+            return forge;
+        }
+
         [Fact]
         public void TalkingToAnNpcShowsItsPageAndItsLinksLeadOnAndClose()
         {
@@ -97,11 +108,7 @@ namespace Client.Tests
             using (ClientHarness client = new ClientHarness())
             {
                 Server.GateConnection gate = client.EnterGame("铁匠徒");
-                TalkTo(2);
-                client.UntilShown("要打造装备吗？");
-                ClickText(client, "锻造");
-                UIForge forge = GameScene.Game.UIForgeBox.uiForge;
-                client.Until(() => GameScene.Game.UIForgeBox.Visible && !forge.equipmentItems[0].IsEmpty, "the worn sword in the forge");
+                UIForge forge = OpenForge(client);
 
                 Host.Click(forge.equipmentItems[0].myBtn.gameObject);
                 client.Until(() => forge.UIEquipIntensify.nameText.text == "木剑" && forge.UIEquipIntensify.goldCost.text == "1000", "the strengthening cost");
@@ -123,11 +130,7 @@ namespace Client.Tests
             using (ClientHarness client = new ClientHarness())
             {
                 Server.GateConnection gate = client.EnterGame("洗练师");
-                TalkTo(2);
-                client.UntilShown("要打造装备吗？");
-                ClickText(client, "锻造");
-                UIForge forge = GameScene.Game.UIForgeBox.uiForge;
-                client.Until(() => GameScene.Game.UIForgeBox.Visible && !forge.equipmentItems[0].IsEmpty, "the worn sword in the forge");
+                UIForge forge = OpenForge(client);
                 Host.Click(forge.BaptizeBtn.gameObject);
                 client.Until(() => forge.UIEquipBaptize.gameObject.activeInHierarchy && !forge.equipmentItems[0].IsEmpty, "the re-roll panel");
 
@@ -158,11 +161,7 @@ namespace Client.Tests
             using (ClientHarness client = new ClientHarness())
             {
                 Server.GateConnection gate = client.EnterGame("重铸者");
-                TalkTo(2);
-                client.UntilShown("要打造装备吗？");
-                ClickText(client, "锻造");
-                UIForge forge = GameScene.Game.UIForgeBox.uiForge;
-                client.Until(() => GameScene.Game.UIForgeBox.Visible && !forge.equipmentItems[0].IsEmpty, "the worn sword in the forge");
+                UIForge forge = OpenForge(client);
                 Host.Click(forge.RecostBtn.gameObject);
                 client.Until(() => forge.UIRecost.gameObject.activeInHierarchy && !forge.equipmentItems[0].IsEmpty, "the recast panel");
 

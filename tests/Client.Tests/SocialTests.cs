@@ -18,6 +18,13 @@ namespace Client.Tests
             client.Click(icon);
         }
 
+        // Opens the flower window from its top-bar icon, once the open activities have arrived.
+        private static void OpenFlowers(ClientHarness client)
+        {
+            client.Until(() => GameScene.Game.TopButtonArrayBox.FlowerListImage.gameObject.activeInHierarchy, "the open activities' icons");
+            client.Click("FlowerListImage");
+        }
+
         private static void Tap(ClientHarness client, Component control)
         {
             Host.Click(control.gameObject);
@@ -116,8 +123,7 @@ namespace Client.Tests
             using (ClientHarness client = new ClientHarness())
             {
                 client.EnterGame("寻人");
-                client.Until(() => GameScene.Game.TopButtonArrayBox.FlowerListImage.gameObject.activeInHierarchy, "the open activities' icons");
-                client.Click("FlowerListImage");
+                OpenFlowers(client);
                 FlowerList flowers = GameScene.Game.UIFlowerListBox.FlowerList;
                 Tap(client, flowers.FlowerGiftListButton);
                 Tap(client, flowers.FlowerGiftList.SearchforPlayers);
@@ -143,8 +149,7 @@ namespace Client.Tests
             using (ClientHarness client = new ClientHarness())
             {
                 client.EnterGame("赏花");
-                client.Until(() => GameScene.Game.TopButtonArrayBox.FlowerListImage.gameObject.activeInHierarchy, "the open activities' icons");
-                client.Click("FlowerListImage");
+                OpenFlowers(client);
                 FlowList chart = GameScene.Game.UIFlowerListBox.FlowerList.FlowList;
                 client.Until(() => chart.Title.text == "鲜花榜", "the flower chart");
                 Assert.Equal("我收到的玫瑰花：0", chart.NumText.text);
@@ -194,8 +199,7 @@ namespace Client.Tests
             using (ClientHarness client = new ClientHarness())
             {
                 client.EnterGame("送花");
-                client.Until(() => GameScene.Game.TopButtonArrayBox.FlowerListImage.gameObject.activeInHierarchy, "the open activities' icons");
-                client.Click("FlowerListImage");
+                OpenFlowers(client);
                 FlowerList flowers = GameScene.Game.UIFlowerListBox.FlowerList;
                 Tap(client, flowers.FlowerGiftListButton);
                 FlowerGiftList gifts = flowers.FlowerGiftList;
@@ -217,8 +221,7 @@ namespace Client.Tests
             using (ClientHarness client = new ClientHarness())
             {
                 client.EnterGame("花店");
-                client.Until(() => GameScene.Game.TopButtonArrayBox.FlowerListImage.gameObject.activeInHierarchy, "the open activities' icons");
-                client.Click("FlowerListImage");
+                OpenFlowers(client);
                 FlowerList flowers = GameScene.Game.UIFlowerListBox.FlowerList;
                 Tap(client, flowers.FloristButton);
                 FloristList florist = flowers.FloristList;
@@ -241,8 +244,7 @@ namespace Client.Tests
             {
                 client.EnterGame("记录");
                 client.Server.Gate.FlowerGifts.Add(("剑圣", "记录", 9));
-                client.Until(() => GameScene.Game.TopButtonArrayBox.FlowerListImage.gameObject.activeInHierarchy, "the open activities' icons");
-                client.Click("FlowerListImage");
+                OpenFlowers(client);
                 FlowerList flowers = GameScene.Game.UIFlowerListBox.FlowerList;
                 Tap(client, flowers.FlowerGiftListButton);
                 Tap(client, flowers.FlowerGiftList.GiftRecordButton);
