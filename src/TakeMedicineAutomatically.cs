@@ -48,7 +48,7 @@ public class TakeMedicineAutomatically : MonoBehaviour
             var count = 0;
             for (int i = 0; i < Client.Scenes.GameScene.Game.InventoryBox.Grid.Grid.Length; i++)
             {
-                if (Client.Scenes.GameScene.Game.InventoryBox.Grid.Grid[i] != null && Client.Scenes.GameScene.Game.InventoryBox.Grid.Grid[i].Item != null && Client.Scenes.GameScene.Game.InventoryBox.Grid.Grid[i].Item.Info.Stats.Values.ContainsKey(Stat.MaxHP) && Client.Scenes.GameScene.Game.InventoryBox.Grid.Grid[i].Item.Info == item)
+                if (Client.Scenes.GameScene.Game.InventoryBox.Grid.Grid[i] != null && Client.Scenes.GameScene.Game.InventoryBox.Grid.Grid[i].Item != null && Client.Scenes.GameScene.Game.InventoryBox.Grid.Grid[i].Item.Info.Stats.Values.ContainsKey(Stat.HP) && Client.Scenes.GameScene.Game.InventoryBox.Grid.Grid[i].Item.Info == item)
                 {
                     count += (int)Client.Scenes.GameScene.Game.InventoryBox.Grid.Grid[i].Item.Count;
                 }
@@ -67,7 +67,7 @@ public class TakeMedicineAutomatically : MonoBehaviour
             var count = 0;
             for (int i = 0; i < Client.Scenes.GameScene.Game.InventoryBox.Grid.Grid.Length; i++)
             {
-                if (Client.Scenes.GameScene.Game.InventoryBox.Grid.Grid[i] != null && Client.Scenes.GameScene.Game.InventoryBox.Grid.Grid[i].Item != null && Client.Scenes.GameScene.Game.InventoryBox.Grid.Grid[i].Item.Info.Stats.Values.ContainsKey(Stat.MaxMP) && Client.Scenes.GameScene.Game.InventoryBox.Grid.Grid[i].Item.Info == item)
+                if (Client.Scenes.GameScene.Game.InventoryBox.Grid.Grid[i] != null && Client.Scenes.GameScene.Game.InventoryBox.Grid.Grid[i].Item != null && Client.Scenes.GameScene.Game.InventoryBox.Grid.Grid[i].Item.Info.Stats.Values.ContainsKey(Stat.MP) && Client.Scenes.GameScene.Game.InventoryBox.Grid.Grid[i].Item.Info == item)
                 {
                     count += (int)Client.Scenes.GameScene.Game.InventoryBox.Grid.Grid[i].Item.Count;
                 }

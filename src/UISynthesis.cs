@@ -48,7 +48,7 @@ public class UISynthesis : MonoBehaviour
         foreach (var item1 in equipStuffs[0].EquipCompount)
         {
             stuff stuff = new stuff();
-            if (item1.UserItem.Info == null)
+            if (item1.UserItem?.Info == null)
             {
                 GameScene.Game.ReceiveChat("你的武器还没有选择完成！", MessageType.Hint);
                 return;
@@ -74,7 +74,7 @@ public class UISynthesis : MonoBehaviour
             stuff stuff = new stuff();
             stuff.ColumnSize = 1;
             stuff.itemId = (ushort)item2.Index;
-            stuff.Index = (uint)item2.UserItem.Index;
+            stuff.Index = (uint)(item2.UserItem?.Index ?? 0);
             stuff.MinNumber = (uint)item2.MinNumber;
             stuff.MaxNumber = (uint)item2.MaxNumber;
             stuff.MinRate = (byte)item2.MinRate;

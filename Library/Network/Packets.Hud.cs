@@ -1,4 +1,4 @@
-// Game-gate packets for the in-game HUD: monsters, modes, death and revive, marquee, activity icons.
+// Game-gate packets for the in-game HUD: monsters, modes, death and revive, marquee, activity icons, steps, magics, teleports.
 using System.Collections.Generic;
 using Library.MyDrawing;
 
@@ -15,9 +15,17 @@ namespace Library.Network.ServerPackets
     public sealed class Marquee : Packet { public string Message; public MessageType Type; }
     public sealed class ObjectHealth : Packet { public uint ObjectID; public int Health; }
     public sealed class ObjectDied : Packet { public uint ObjectID; }
+    public sealed class UserTeleported : Packet { public int MapIndex; public Point Location; }
+    public sealed class TeleportFailed : Packet { public string Message; }
+    public sealed class HudHint : Packet { public string Message; }
+    public sealed class UserMagics : Packet { public List<ClientUserMagic> Magics = new List<ClientUserMagic>(); }
+    public sealed class MagicCast : Packet { public int MagicIndex, Cooldown; }
+    public sealed class UserLocation : Packet { public Point Location; public MirDirection Direction; }
 }
 
 namespace Library.Network.ClientPackets
 {
     public sealed class Attack : Packet { public MirDirection Direction; }
+    public sealed class Walk : Packet { public MirDirection Direction; }
+    public sealed class Magic : Packet { public int MagicIndex; public MirDirection Direction; public uint TargetID; }
 }

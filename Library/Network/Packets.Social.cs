@@ -13,4 +13,8 @@ namespace Library.Network.ServerPackets
     public sealed class TitleList : Packet { public List<TitleInfo> Infos = new List<TitleInfo>(); }
     public sealed class TitleState : Packet { public ClientTitleState State; public int Wear; }
     public sealed class NewTitle : Packet { public int ID; }
+    // The character's gold and gold bars, with the florist's offers and after a purchase.
+    // The next characters suggested for gifts.
+    public sealed class FlowerGiftCharacters : Packet { public List<FlowerGiftListCharacter> CharacterList = new List<FlowerGiftListCharacter>(); }
+    public sealed class FlowerPurse : Packet { public long Gold; public int GoldBars; }
 }

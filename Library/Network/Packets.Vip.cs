@@ -17,3 +17,8 @@ namespace Library.Network.ServerPackets
 {
     public sealed class VIPGiftBagList : Packet { public List<ClientVIPGiftBag> Infos = new List<ClientVIPGiftBag>(); }
 }
+
+namespace Library.Network.ServerPackets
+{
+    public sealed class GiftBagList : Packet { public List<ClientGiftBag> Infos = new List<ClientGiftBag>(); public long Gold; }
+}

@@ -41,3 +41,8 @@ namespace Library.Network.ServerPackets
 {
     public sealed class InvestmentInfo : Packet { public List<ClientInvestmentInfo> Infos = new List<ClientInvestmentInfo>(); public ItemActivyInfo Price; public bool Bought; public long Gold; }
 }
+
+namespace Library.Network.ServerPackets
+{
+    public sealed class RedEnvelopeInfo : Packet { public PacketData Data = new PacketData(); public string Message; }
+}

@@ -1,4 +1,4 @@
-// Part of the server stand-in: the game gate's HUD state (monsters near the character, attack and pet modes, health, death and revive, open activities, announcements).
+// Part of the server stand-in: the game gate's HUD state (monsters near the character, attack and pet modes, health, death and revive, open activities, announcements, steps, magics, fly shoes).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -12,6 +12,7 @@ namespace Server
 {
     public sealed partial class GameGate
     {
+        public const int MagicDamage = 30, MagicCooldown = 2000;
         public const int AttackDamage = 40, MaxHealth = 100, DailyRevives = 3, ReviveCost = 50000;
         public const string DailyRankingKey = "@DailyRanking";
         // The activities that are open now, named by their top-bar icons.
@@ -42,8 +43,10 @@ namespace Server
         public PetMode PetMode;
         public int Health = GameGate.MaxHealth, RevivesLeft = GameGate.DailyRevives;
         public Point Location = GameGate.StartLocation;
+        public int MapIndex = GameGate.MapIndex;
         public bool Dead;
         public readonly List<S.ObjectMonster> Monsters = new List<S.ObjectMonster>();
+        public readonly List<ClientUserMagic> Magics = new List<ClientUserMagic>();
         private bool entered;
 
         // Once the character is in the game it is told the monsters near it and its modes.
@@ -65,6 +68,11 @@ namespace Server
                 });
             }
             foreach (S.ObjectMonster monster in Monsters) Enqueue(monster);
+            // The character knows the world's magics, on the skill bar's first keys in order.
+            Magics.Clear();
+            for (int i = 0; i < LoginWorld.Magics.Count; i++)
+                Magics.Add(new ClientUserMagic { Info = LoginWorld.Magics[i], Set1Key = SpellKey.One + i, NextCast = DateTime.MinValue });
+            Enqueue(new S.UserMagics { Magics = Magics });
             Enqueue(new S.AttackModeChanged { Mode = AttackMode });
             Enqueue(new S.PetModeChanged { Mode = PetMode });
         }
@@ -118,17 +126,69 @@ namespace Server
             Enqueue(new S.UserRevived { Location = Location, Health = Health, RevivesLeft = RevivesLeft, Gold = Gold });
         }
 
+        // A step the way asked, from where the character stands.
+        public void Process(C.Walk p)
+        {
+            if (Character == null || Dead) return;
+            Location = Step(Location, p.Direction);
+            Enqueue(new S.UserLocation { Location = Location, Direction = p.Direction });
+        }
+
+        public static Point Step(Point from, MirDirection direction)
+        {
+            int[] dx = { 0, 1, 1, 1, 0, -1, -1, -1 }, dy = { -1, -1, 0, 1, 1, 1, 0, -1 };
+            return new Point(from.X + dx[(int)direction], from.Y + dy[(int)direction]);
+        }
+
         // A blow at the cell the character faces hurts the live monster standing there.
         public void Process(C.Attack p)
         {
             if (Character == null || Dead) return;
-            int[] dx = { 0, 1, 1, 1, 0, -1, -1, -1 }, dy = { -1, -1, 0, 1, 1, 1, 0, -1 };
-            Point front = new Point(Location.X + dx[(int)p.Direction], Location.Y + dy[(int)p.Direction]);
+            Point front = Step(Location, p.Direction);
             S.ObjectMonster monster = Monsters.FirstOrDefault(m => m.Health > 0 && m.Location.X == front.X && m.Location.Y == front.Y);
             if (monster == null) return;
             monster.Health = Math.Max(0, monster.Health - GameGate.AttackDamage);
             Enqueue(new S.ObjectHealth { ObjectID = monster.ObjectID, Health = monster.Health });
             if (monster.Health == 0) Enqueue(new S.ObjectDied { ObjectID = monster.ObjectID });
+        }
+
+        // A known magic off cooldown hurts the live monster it is cast at; with no target nothing is cast.
+        public void Process(C.Magic p)
+        {
+            if (Character == null || Dead) return;
+            ClientUserMagic magic = Magics.FirstOrDefault(m => m.Info.Index == p.MagicIndex);
+            if (magic == null || DateTime.UtcNow < magic.NextCast) return;
+            S.ObjectMonster monster = Monsters.FirstOrDefault(m => m.Health > 0 && m.ObjectID == p.TargetID);
+            if (monster == null)
+            {
+                Enqueue(new S.HudHint { Message = "没有目标." });
+                return;
+            }
+            magic.NextCast = DateTime.UtcNow.AddMilliseconds(GameGate.MagicCooldown);
+            Enqueue(new S.MagicCast { MagicIndex = magic.Info.Index, Cooldown = GameGate.MagicCooldown });
+            monster.Health = Math.Max(0, monster.Health - GameGate.MagicDamage);
+            Enqueue(new S.ObjectHealth { ObjectID = monster.ObjectID, Health = monster.Health });
+            if (monster.Health == 0) Enqueue(new S.ObjectDied { ObjectID = monster.ObjectID });
+        }
+
+        // A fly shoe from the bag (a plain one, or the stack the client names) takes the character to the map and place asked.
+        public void Process(C.FlyingTeleport p)
+        {
+            if (Character == null || Dead) return;
+            MapInfo map = LoginWorld.Maps.FirstOrDefault(m => m.FileName == p.FileName);
+            int slot = p.IsBigFly ? p.LinkInfo?.Slot ?? -1 : Array.FindIndex(Inventory, i => i != null && LoginWorld.Items.Any(x => x.Index == i.InfoIndex && x.ItemName == "小飞鞋"));
+            ClientUserItem shoes = slot >= 0 && slot < Inventory.Length ? Inventory[slot] : null;
+            if (shoes == null || !LoginWorld.Items.Any(x => x.Index == shoes.InfoIndex && x.ItemName.StartsWith("小飞鞋")))
+            {
+                Enqueue(new S.TeleportFailed { Message = "小飞鞋不足." });
+                return;
+            }
+            if (map == null) return;
+            if (--shoes.Count <= 0) Inventory[slot] = null;
+            MapIndex = map.Index;
+            Location = p.Location;
+            Enqueue(new S.UserTeleported { MapIndex = MapIndex, Location = Location });
+            SendInventory();
         }
     }
 }

@@ -18,6 +18,20 @@ namespace Server
             { 1, "欢迎光临杂货铺。\\<购买物品/@BUY>\\<购买药水/@@POTIONS>\\<仓库/@STORAGE>\\<离开/@EXIT>" },
             { 2, "要打造装备吗？\\<锻造/@Forge>\\<坐骑/@Mount>\\<离开/@EXIT>" },
         };
+        // The smith's synthesis recipes, by their place in the list.
+        public static readonly List<S.Synthesis> Recipes = new List<S.Synthesis>
+        {
+            new S.Synthesis
+            {
+                EquidItem = 66, illustrate = "木剑加三块黑铁矿与2000金币合成青铜剑。\\每张幸运符加成功率10%，最多5张。",
+                Material = new List<stuff>
+                {
+                    new stuff { itemId = 3, MinNumber = 1, MaxNumber = 1, ColumnSize = 0 },
+                    new stuff { itemId = 64, MinNumber = 0, MaxNumber = 5, MinRate = 10, ColumnSize = 1 },
+                    new stuff { itemId = 65, MinNumber = 3, MaxNumber = 3, ColumnSize = 2 },
+                },
+            },
+        };
         public static readonly Dictionary<int, int[]> NpcGoods = new Dictionary<int, int[]> { { 1, new[] { 2, 3 } } };
     }
 
@@ -38,6 +52,12 @@ namespace Server
             if (Character == null) return;
             if (p.Key == "@EXIT") { TalkingTo = 0; return; }
             if (p.Key == "@OpenMount") { Enqueue(new S.MountStorage { Horses = Horses.ToList() }); return; }
+            if (p.Key == "@_EQUPSYNTHESIS") { Enqueue(new S.EquipSynthesis { UserItemList = GameGate.Recipes.Select(r => r.EquidItem).ToList() }); return; }
+            if (p.Key.StartsWith("@_SELECTSYNTHESIS?"))
+            {
+                if (int.TryParse(p.Key.Substring(18), out int recipe) && recipe >= 0 && recipe < GameGate.Recipes.Count) Enqueue(GameGate.Recipes[recipe]);
+                return;
+            }
             int npc = LoginWorld.NPCs.Select(n => n.Index).FirstOrDefault(i => GameGate.NpcObjectID(i) == p.ObjectID);
             if (npc == 0) return;
             TalkingTo = npc;
@@ -158,6 +178,7 @@ namespace Server
                 Gold -= RecastCost;
                 recasts++;
                 Sockets[p.Slot] = string.Join(",", Enumerable.Range(0, 5).Select(i => i < 3 ? socketKinds[(recasts * 3 + i) % socketKinds.Length] : "None"));
+                Stones.Remove(p.Slot);
                 Enqueue(new S.ForgeResult { Success = true, Message = "重铸成功。", Gold = Gold });
             }
             Enqueue(new S.selectRecast
@@ -165,6 +186,211 @@ namespace Server
                 InfoIndex = item.InfoIndex, Slot = p.Slot, Type = p.GridType, currentItem = new ClientUserItem { Index = item.Index, InfoIndex = item.InfoIndex, strengthenLevel = item.strengthenLevel },
                 FuImage = 1, FuName = "重铸符", FuSum = RecastCharms, useFuNum = 1, recastGlod = RecastCost, openTypeStr = Sockets[p.Slot],
             });
+        }
+
+        // The forge's gems and materials, put in the bag's last slots on entry (once per character).
+        public void EnterForge()
+        {
+            ClientUserItem[] bag = Inventory;
+            if (bag.Any(i => i != null && i.Index >= 1000)) return;
+            int[][] gifts = { new[] { 60, 5 }, new[] { 62, 2 }, new[] { 63, 1 }, new[] { 64, 5 }, new[] { 65, 3 }, new[] { 3, 1 } };
+            for (int i = 0; i < gifts.Length; i++)
+                bag[30 + i] = new ClientUserItem { Index = 1000 + i, InfoIndex = gifts[i][0], Count = gifts[i][1] };
+        }
+
+        private static ClientItemInfo ItemInfo(int infoIndex) => LoginWorld.Items.Find(i => i.Index == infoIndex);
+
+        // Takes count from a bag slot (emptying it when none is left); adds to a stack of the same item or the first free slot.
+        private void TakeFromBag(int slot, long count)
+        {
+            if ((Inventory[slot].Count -= count) <= 0) Inventory[slot] = null;
+        }
+
+        private void AddToBag(int infoIndex, long count)
+        {
+            ClientUserItem[] bag = Inventory;
+            ClientUserItem stack = ItemInfo(infoIndex).StackSize > 1 ? bag.FirstOrDefault(i => i != null && i.InfoIndex == infoIndex) : null;
+            if (stack != null) { stack.Count += count; return; }
+            int free = System.Array.IndexOf(bag, null);
+            bag[free] = new ClientUserItem { Index = 2000 + nextItem++, InfoIndex = infoIndex, Count = count };
+        }
+        private int nextItem;
+
+        // Gem compose: three gems of a kind and gold make one of the next kind.
+        public const int GemsPerCompose = 3;
+
+        public void Process(C.selectGem p)
+        {
+            if (Character == null || p.GridType != GridType.Inventory || p.Slot < 0 || p.Slot >= GameGate.InventorySize || Inventory[p.Slot] == null) return;
+            ClientUserItem gem = Inventory[p.Slot];
+            Enqueue(new S.selectGem { Slot = p.Slot, Type = p.GridType, gemItem = new ClientUserItem { Index = gem.Index, InfoIndex = gem.InfoIndex, Count = System.Math.Min(gem.Count, GemsPerCompose) } });
+        }
+
+        public void Process(C.MakeUpGem p)
+        {
+            if (Character == null || p.Link == null) return;
+            ClientUserItem gem = p.Link.GridType == GridType.Inventory && p.Link.Slot >= 0 && p.Link.Slot < GameGate.InventorySize ? Inventory[p.Link.Slot] : null;
+            ClientItemInfo info = gem == null ? null : ItemInfo(gem.InfoIndex);
+            ClientItemInfo next = info == null ? null : LoginWorld.Items.Find(i => i.ItemName == info.nextName);
+            string refusal = info == null ? "请先选择要合成的宝石。" : next == null ? info.ItemName + "不能再合成。"
+                : gem.Count < GemsPerCompose || p.Link.Count < GemsPerCompose ? "宝石不足，合成需要" + GemsPerCompose + "颗" + info.ItemName + "。"
+                : Gold < info.composeGlod ? "金币不足，需要" + info.composeGlod + "金币。" : null;
+            if (refusal != null)
+            {
+                Enqueue(new S.ForgeResult { Message = refusal, Gold = Gold });
+                return;
+            }
+            Gold -= info.composeGlod;
+            TakeFromBag(p.Link.Slot, GemsPerCompose);
+            AddToBag(next.Index, 1);
+            SendInventory();
+            Enqueue(new S.ForgeResult { Success = true, Message = "合成成功，获得" + next.ItemName + "。", Gold = Gold });
+            if (Inventory[p.Link.Slot] != null) Process(new C.selectGem { GridType = GridType.Inventory, Slot = p.Link.Slot });
+        }
+
+        // One touch: every stack of three or more gems with a next kind is composed, as long as the gold lasts.
+        public void Process(C.OneTouch p)
+        {
+            if (Character == null) return;
+            int made = 0;
+            for (int slot = 0; slot < GameGate.InventorySize; slot++)
+            {
+                ClientUserItem gem = Inventory[slot];
+                ClientItemInfo info = gem == null ? null : ItemInfo(gem.InfoIndex);
+                ClientItemInfo next = info?.ItemType != ItemType.Gem ? null : LoginWorld.Items.Find(i => i.ItemName == info.nextName);
+                if (next == null || gem.Count < GemsPerCompose || Gold < info.composeGlod) continue;
+                Gold -= info.composeGlod;
+                TakeFromBag(slot, GemsPerCompose);
+                AddToBag(next.Index, 1);
+                made++;
+                slot = -1;
+            }
+            if (made > 0) SendInventory();
+            Enqueue(new S.ForgeResult { Success = made > 0, Message = made > 0 ? "一键合成" + made + "次。" : "没有可合成的宝石或金币不足。", Gold = Gold });
+        }
+
+        // Gem inlay: the worn item's sockets (as recast draws them) hold gems of their kind; a drill opens a closed socket,
+        // taking a gem out costs gold and puts it back in the bag.
+        public readonly Dictionary<int, ClientUserItem[]> Stones = new Dictionary<int, ClientUserItem[]>();
+        private static readonly Dictionary<string, Stat> socketStats = new Dictionary<string, Stat>
+        {
+            { "HEALTH", Stat.MaxHP }, { "MANA", Stat.MaxMana }, { "AC", Stat.MaxAC }, { "MR", Stat.MaxMR }, { "DC", Stat.MaxDC },
+            { "MC", Stat.MaxMC }, { "SC", Stat.MaxSC }, { "ACCURACY", Stat.Accuracy }, { "AGILITY", Stat.Agility },
+        };
+
+        private ClientUserItem[] StonesOf(int slot)
+        {
+            if (!Stones.TryGetValue(slot, out ClientUserItem[] stones)) Stones[slot] = stones = new ClientUserItem[5];
+            return stones;
+        }
+
+        private void SendGemInlay(int slot, string gemType)
+        {
+            ClientUserItem item = Equipment[slot];
+            Enqueue(new S.SelectGemInlayItem
+            {
+                InfoIndex = item.InfoIndex, Slot = slot, Type = GridType.Equipment, Item = new ClientUserItem { Index = item.Index, InfoIndex = item.InfoIndex, strengthenLevel = item.strengthenLevel },
+                openTypeStr = Sockets[slot], gemType = gemType, stoneItems = StonesOf(slot).Where(g => g != null).Select(g => new ClientUserItem { InfoIndex = g.InfoIndex, Slot = g.Slot, Count = 1, AddStatValue = g.AddStatValue }).ToList(),
+            });
+        }
+
+        public void Process(C.selectGemInlay p)
+        {
+            if (Character == null || p.GridType != GridType.Equipment || !Equipment.ContainsKey(p.Slot) || !Sockets.ContainsKey(p.Slot)) return;
+            SendGemInlay(p.Slot, "None");
+        }
+
+        public void Process(C.openHole p)
+        {
+            if (Character == null || p.GridType != GridType.Equipment || !Equipment.ContainsKey(p.Slot) || !Sockets.ContainsKey(p.Slot)) return;
+            string[] sockets = Sockets[p.Slot].Split(',');
+            ClientUserItem used = p.useItemSlot >= 0 && p.useItemSlot < GameGate.InventorySize ? Inventory[p.useItemSlot] : null;
+            ClientItemInfo info = used == null ? null : ItemInfo(used.InfoIndex);
+            if (p.openSlot < 0 || p.openSlot >= sockets.Length || info == null || info.ItemName != p.useItemName) return;
+            ClientUserItem[] stones = StonesOf(p.Slot);
+            string message;
+            if (p.OperationType == 0)
+            {
+                if (info.ItemType != ItemType.OpenHole || sockets[p.openSlot] != "None") return;
+                sockets[p.openSlot] = socketKinds[(p.openSlot + 1) % socketKinds.Length];
+                Sockets[p.Slot] = string.Join(",", sockets);
+                message = "打孔成功，开出" + sockets[p.openSlot] + "孔。";
+            }
+            else
+            {
+                if (info.ItemType != ItemType.Gem || !socketStats.TryGetValue(sockets[p.openSlot], out Stat stat) || stones[p.openSlot] != null) return;
+                if (!info.stats.Values.ContainsKey(stat))
+                {
+                    Enqueue(new S.ForgeResult { Message = info.ItemName + "不能镶嵌在这个孔。", Gold = Gold });
+                    return;
+                }
+                stones[p.openSlot] = new ClientUserItem { InfoIndex = info.Index, Slot = p.openSlot, AddStatValue = info.stats.Values[stat] };
+                message = "镶嵌成功。";
+            }
+            TakeFromBag(p.useItemSlot, 1);
+            SendInventory();
+            Enqueue(new S.ForgeResult { Success = true, Message = message, Gold = Gold });
+            SendGemInlay(p.Slot, sockets[p.openSlot]);
+        }
+
+        public void Process(C.removeGem p)
+        {
+            if (Character == null || p.GridType != GridType.Equipment || !Equipment.ContainsKey(p.Slot) || p.holeSlot < 0 || p.holeSlot >= 5) return;
+            ClientUserItem stone = StonesOf(p.Slot)[p.holeSlot];
+            if (stone == null) return;
+            int cost = ItemInfo(stone.InfoIndex).RemoveGemStoneGlod;
+            if (Gold < cost)
+            {
+                Enqueue(new S.ForgeResult { Message = "金币不足，取下宝石需要" + cost + "金币。", Gold = Gold });
+                return;
+            }
+            Gold -= cost;
+            StonesOf(p.Slot)[p.holeSlot] = null;
+            AddToBag(stone.InfoIndex, 1);
+            SendInventory();
+            Enqueue(new S.ForgeResult { Success = true, Message = "宝石已取下。", Gold = Gold });
+            SendGemInlay(p.Slot, "None");
+        }
+
+        // Synthesis: a recipe's target (column 0, a bag item chosen by its index), materials that add to the rate (column 1, rate
+        // per piece) and materials needed in full (column 2), and gold; the draw is the next in a fixed turn, under the rate succeeds.
+        public const int SynthesisCost = 2000;
+        private int synths;
+
+        public void Process(C.Synthesis p)
+        {
+            if (Character == null || p.index >= GameGate.Recipes.Count || p.Material == null) return;
+            S.Synthesis recipe = GameGate.Recipes[p.index];
+            ClientUserItem[] bag = Inventory;
+            int rate = 0;
+            List<(int Slot, long Count, byte Column)> takes = new List<(int, long, byte)>();
+            foreach (stuff need in recipe.Material)
+            {
+                stuff given = p.Material.FirstOrDefault(m => m.ColumnSize == need.ColumnSize && m.itemId == need.itemId);
+                long count = need.ColumnSize == 1 ? System.Math.Min(given?.MinNumber ?? 0, need.MaxNumber) : need.MaxNumber;
+                int slot = System.Array.FindIndex(bag, i => i != null && i.InfoIndex == need.itemId && (need.ColumnSize != 0 || i.Index == given?.Index));
+                if (count > 0 && (slot < 0 || bag[slot].Count < count))
+                {
+                    Enqueue(new S.ForgeResult { Message = "材料不足：" + ItemInfo(need.itemId).ItemName + "需要" + count + "个。", Gold = Gold });
+                    return;
+                }
+                if (count > 0) takes.Add((slot, count, need.ColumnSize));
+                if (need.ColumnSize == 1) rate += need.MinRate * (int)count;
+            }
+            if (Gold < SynthesisCost)
+            {
+                Enqueue(new S.ForgeResult { Message = "金币不足，合成需要" + SynthesisCost + "金币。", Gold = Gold });
+                return;
+            }
+            Gold -= SynthesisCost;
+            // A failed synthesis keeps the item to remake and uses up the rest.
+            bool success = (synths++ * 41 + 25) % 100 < rate;
+            foreach (var take in takes)
+                if (success || take.Column != 0) TakeFromBag(take.Slot, take.Count);
+            if (success) AddToBag(recipe.EquidItem, 1);
+            SendInventory();
+            string name = ItemInfo(recipe.EquidItem).ItemName;
+            Enqueue(new S.ForgeResult { Success = success, Message = success ? "合成成功，获得" + name + "。" : "合成失败，材料已消耗。", Gold = Gold });
         }
 
         private void SendStorage()

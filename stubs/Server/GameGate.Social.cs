@@ -27,6 +27,7 @@ namespace Server
         }
 
         public const string FlowerItem = "玫瑰花";
+        public const int FlowerIndex = 80;
         // Flowers received this round, by character name; the chart ranks them (a place needs at least its row's count).
         public readonly Dictionary<string, int> FlowersReceived = new Dictionary<string, int> { { "月影", 99 }, { "剑圣", 52 } };
         public readonly List<FlwoerContine> FlowerPlaces = new List<FlwoerContine> { new FlwoerContine { Top = 1, Num = 99 }, new FlwoerContine { Top = 2, Num = 50 }, new FlwoerContine { Top = 3, Num = 20 } };
@@ -35,9 +36,9 @@ namespace Server
         // The florist's offers: 1 discounted (gold bars, daily limit), 2 gold bars, 3 gold (once).
         public readonly List<FloristList> FloristOffers = new List<FloristList>
         {
-            new FloristList { Index = 1, Type = 1, Price = 8, Discount = 8, originalPrice = 10, LimitationCount = 5, ItemIndex = "2:10" },
-            new FloristList { Index = 2, Type = 2, Price = 10, ItemIndex = "2:10" },
-            new FloristList { Index = 3, Type = 3, Price = 5000, Discount = 5, LimitationCount = 1, ItemIndex = "2:5" },
+            new FloristList { Index = 1, Type = 1, Price = 8, Discount = 8, originalPrice = 10, LimitationCount = 5, ItemIndex = "80:10" },
+            new FloristList { Index = 2, Type = 2, Price = 10, ItemIndex = "80:10" },
+            new FloristList { Index = 3, Type = 3, Price = 5000, Discount = 5, LimitationCount = 1, ItemIndex = "80:5" },
         };
         // Flowers given, in order: who gave them to whom, how many.
         public readonly List<(string From, string To, int Num)> FlowerGifts = new List<(string, string, int)>();
@@ -233,15 +234,117 @@ namespace Server
             Gate.FlowersGiven.TryGetValue(Character.CharacterName, out int given);
             Enqueue(new S.SelectFlowerGiftList
             {
-                Title = "送花榜", Item = GameGate.FlowerItem, Num = 0, GiftedNum = given, FlwoerContineList = Gate.FlowerPlaces, RankingList = ranking,
+                Title = "送花榜", Item = GameGate.FlowerItem, Num = FlowersHeld(), GiftedNum = given, FlwoerContineList = Gate.FlowerPlaces, RankingList = ranking,
                 RewardsList = Gate.FlowerPlaces.Select(f => new FlowerListReward { rank = f.Top.ToString(), ItemIndex = "1:" + (4000 - 1000 * f.Top) }).ToList(),
-                CharacterList = Gate.Residents.Where(c => c.CharacterName != Character.CharacterName).Select(c => new FlowerGiftListCharacter { Name = c.CharacterName, Class = c.Class, Gender = c.Gender }).ToList(),
+                CharacterList = GiftBatch(),
             });
         }
 
+        // The characters suggested for gifts, two at a time, in turn ("换一批" moves to the next two).
+        private int giftBatch;
+
+        private List<FlowerGiftListCharacter> GiftBatch()
+        {
+            var all = Gate.Residents.Concat(Gate.Select.Characters.Values.SelectMany(l => l)).Where(c => c.CharacterName != Character.CharacterName).ToList();
+            return Enumerable.Range(giftBatch * 2, Math.Min(2, all.Count)).Select(i => all[i % all.Count])
+                .Select(c => new FlowerGiftListCharacter { Name = c.CharacterName, Class = c.Class, Gender = c.Gender }).ToList();
+        }
+
+        public void Process(C.Changebatch p)
+        {
+            if (Character == null) return;
+            giftBatch++;
+            Enqueue(new S.FlowerGiftCharacters { CharacterList = GiftBatch() });
+        }
+
+        // The florist's offers with what the character bought of each (today for the daily ones), after the purse.
         public void Process(C.SelectFloristList p)
         {
-            if (Character != null) Enqueue(new S.SelectFloristList { Title = "花店", FloristList = Gate.FloristOffers });
+            if (Character == null) return;
+            Enqueue(new S.FlowerPurse { Gold = Gold, GoldBars = (int)GoldBars });
+            Enqueue(new S.SelectFloristList
+            {
+                Title = "花店",
+                FloristList = Gate.FloristOffers.Select(f => new FloristList { Index = f.Index, Type = f.Type, Price = f.Price, Discount = f.Discount, originalPrice = f.originalPrice, LimitationCount = f.LimitationCount, ItemIndex = f.ItemIndex, Count = FlowersBought(f) }).ToList(),
+            });
+        }
+
+        // Offers bought: by offer index, with the day of the last purchase (the daily offer, type 1, counts that day only).
+        private readonly Dictionary<byte, (DateTime Day, int Count)> flowersBought = new Dictionary<byte, (DateTime, int)>();
+
+        private int FlowersBought(FloristList offer)
+        {
+            return flowersBought.TryGetValue(offer.Index, out var b) && (offer.Type != 1 || b.Day == DateTime.Today) ? b.Count : 0;
+        }
+
+        public int FlowersHeld()
+        {
+            return Inventory.Where(i => i != null && i.InfoIndex == GameGate.FlowerIndex).Sum(i => (int)i.Count);
+        }
+
+        // Puts count of an item in the bag: on its stacks first, then in empty slots.
+        private void GainItem(int infoIndex, int count)
+        {
+            ClientUserItem[] bag = Inventory;
+            int stack = LoginWorld.Items.Find(i => i.Index == infoIndex).StackSize;
+            for (int slot = 0; slot < bag.Length && count > 0; slot++)
+            {
+                if (bag[slot] == null) bag[slot] = new ClientUserItem { Index = bag.Where(i => i != null).Select(i => i.Index).DefaultIfEmpty(0).Max() + 1, InfoIndex = infoIndex };
+                else if (bag[slot].InfoIndex != infoIndex) continue;
+                int n = Math.Min(count, stack - (int)bag[slot].Count);
+                bag[slot].Count += n;
+                count -= n;
+            }
+        }
+
+        // Buying an offer takes its price in gold (type 3) or gold bars, within its limit, and puts its flowers in the bag.
+        public void Process(C.BuyFlower p)
+        {
+            FloristList offer = Gate.FloristOffers.FirstOrDefault(f => f.Index == p.ID);
+            if (Character == null || offer == null) return;
+            int bought = FlowersBought(offer);
+            string refusal = offer.LimitationCount > 0 && bought >= offer.LimitationCount ? "已达到限购次数." : offer.Type == 3 ? (Gold < offer.Price ? "金币不足." : null) : GoldBars < offer.Price ? "金条不足." : null;
+            if (refusal != null)
+            {
+                Enqueue(new S.Chat { Text = refusal, Type = MessageType.System });
+                return;
+            }
+            if (offer.Type == 3) Gold -= (long)offer.Price; else GoldBars -= (long)offer.Price;
+            flowersBought[offer.Index] = (DateTime.Today, bought + 1);
+            foreach (string item in offer.ItemIndex.Split(';'))
+                GainItem(int.Parse(item.Split(':')[0]), int.Parse(item.Split(':')[1]));
+            Server.Log(Character.CharacterName + " buys flower offer " + offer.Index);
+            SendInventory();
+            Process(new C.SelectFloristList());
+            Process(new C.SelectFlowerList());
+        }
+
+        // Giving takes the flowers from the bag and counts them on both charts and in the records; the charts are sent again.
+        public void Process(C.GiveFlower p)
+        {
+            if (Character == null || p.Count <= 0) return;
+            SelectInfo to = Gate.Character(p.Name);
+            if (to == null || to.CharacterName == Character.CharacterName || FlowersHeld() < p.Count)
+            {
+                Enqueue(new S.Chat { Text = to == null || to.CharacterName == Character.CharacterName ? "无法赠送给" + p.Name + "." : GameGate.FlowerItem + "不足.", Type = MessageType.System });
+                return;
+            }
+            int left = p.Count;
+            ClientUserItem[] bag = Inventory;
+            for (int slot = 0; slot < bag.Length && left > 0; slot++)
+            {
+                if (bag[slot]?.InfoIndex != GameGate.FlowerIndex) continue;
+                int n = (int)Math.Min(left, bag[slot].Count);
+                left -= n;
+                if ((bag[slot].Count -= n) == 0) bag[slot] = null;
+            }
+            Gate.FlowersReceived[to.CharacterName] = (Gate.FlowersReceived.TryGetValue(to.CharacterName, out int r) ? r : 0) + p.Count;
+            Gate.FlowersGiven[Character.CharacterName] = (Gate.FlowersGiven.TryGetValue(Character.CharacterName, out int g) ? g : 0) + p.Count;
+            Gate.FlowerGifts.Add((Character.CharacterName, to.CharacterName, p.Count));
+            Server.Log(Character.CharacterName + " gives " + p.Count + " flowers to " + to.CharacterName);
+            SendInventory();
+            Process(new C.SelectFlowerList());
+            Process(new C.SelectFlowerGiftList());
         }
 
         // The character's gift records: flowers given, or (RewardRecordFlower) received.
@@ -253,6 +356,21 @@ namespace Server
         public void Process(C.RewardRecordFlower p)
         {
             if (Character != null) Enqueue(new S.GiftRecordFlower { GiftRecords = Gate.FlowerGifts.Where(g => g.To == Character.CharacterName).Select(g => new S.GiftRecord { Name = g.From, ItemName = GameGate.FlowerItem, Num = g.Num }).ToList() });
+        }
+
+        // The honour chart: the day's contest ranks every character by level; the first places win the rewards.
+        public void SendHonourChart()
+        {
+            if (Character == null) return;
+            DateTime end = DateTime.Today.AddDays(1);
+            Enqueue(new S.OpenHonorChart
+            {
+                Description = "每日争夺榜首,活动结束时按排名发放奖励.", HonorWeek = "跨服荣耀", ActivityTime = DateTime.Today.ToString("MM月dd日") + " 00:00-24:00", EndTime = end,
+                CurrentCompetition = "等级争夺", MatchTomorrow = "等级争夺",
+                rewardList = new List<S.HonorReward> { new S.HonorReward { rank = "第1名", ItemIndex = "1:10000;" + GameGate.FlowerIndex + ":9" }, new S.HonorReward { rank = "第2-3名", ItemIndex = "1:5000" } },
+                rankingList = Gate.Select.Characters.Values.SelectMany(l => l).Concat(Gate.Residents).OrderByDescending(c => c.Level).ThenBy(c => c.CharacterName)
+                    .Select(c => new S.HonorRanking { Name = c.CharacterName, Ranking = c.Level.ToString() }).ToList(),
+            });
         }
 
         // With the handshake the client gets the daily activities and which of them are open.

@@ -1,5 +1,6 @@
 // Part of the server stand-in: the game gate's VIP levels and recharge products (the billing stand-in pays none).
 using System.Collections.Generic;
+using System.Linq;
 using Library;
 using Library.SystemModels;
 using C = Library.Network.ClientPackets;
@@ -29,6 +30,14 @@ namespace Server
         // A gift for each VIP level (item 1 is gold); claimed gifts by character.
         public static readonly string[] VipGifts = { "1,10000", "1,50000;2,10", "1,200000;2,50" };
         public readonly HashSet<string> VipGiftsClaimed = new HashSet<string>();
+        // The first-charge pack (type 1: an item by class, then items for all) and the generous pack (type 2: by gender);
+        // each may be claimed once the character's paid recharges reach its price (none from the billing stand-in).
+        public readonly List<ClientGiftBag> GiftBags = new List<ClientGiftBag>
+        {
+            new ClientGiftBag { index = 1, Type = 1, Name = "首充礼包", ItemId = "Warrior,3;Wizard,3;Taoist,3;Assassin,3:1,10000;2,10", Recharge = 6, cost = 188, RechargeID = "first6", ImageIndex = 176 },
+            new ClientGiftBag { index = 2, Type = 2, Name = "豪华礼包", ItemId = "Male,4;Female,3:1,50000;2,20", Recharge = 98, cost = 988, RechargeID = "gift98", ImageIndex = 177, EquipImgIndex = "Male:100,Female:101" },
+        };
+        public readonly HashSet<string> GiftBagsClaimed = new HashSet<string>();
     }
 
     public sealed partial class GateConnection
@@ -43,6 +52,37 @@ namespace Server
                 VipLevel = vip, TotalRechargeAmount = total, VIPList = GameGate.VipCosts, VIPIconList = GameGate.VipIcons,
                 VIPFrameList = GameGate.VipFrames, Products = Gate.Products,
             });
+            SendGiftBags();
+        }
+
+        // 0 = not paid for yet, 1 = may be claimed, 2 = claimed.
+        private int GiftBagState(ClientGiftBag bag)
+        {
+            Gate.Recharged.TryGetValue(Character.CharacterName, out int paid);
+            return Gate.GiftBagsClaimed.Contains(Character.CharacterName + "/" + bag.index) ? 2 : paid >= bag.Recharge ? 1 : 0;
+        }
+
+        private void SendGiftBags()
+        {
+            Enqueue(new S.GiftBagList { Gold = Gold, Infos = Gate.GiftBags.Select(b => new ClientGiftBag
+            {
+                index = b.index, Type = b.Type, Name = b.Name, ItemId = b.ItemId, Recharge = b.Recharge, cost = b.cost, RechargeID = b.RechargeID,
+                ImageIndex = b.ImageIndex, EquipImgIndex = b.EquipImgIndex, state = GiftBagState(b), IsGet = GiftBagState(b) == 2,
+            }).ToList() });
+        }
+
+        // A pack is given once, and only when paid for: a claim before that is refused.
+        public void Process(C.BuyGiftBag p)
+        {
+            if (Character == null) return;
+            ClientGiftBag bag = Gate.GiftBags.FirstOrDefault(b => b.index == p.index);
+            if (bag != null && GiftBagState(bag) == 1 && Gate.GiftBagsClaimed.Add(Character.CharacterName + "/" + bag.index))
+            {
+                Gold += RewardGold(bag.ItemId.Split(':').Last());
+                Server.Log(Character.CharacterName + " claims gift pack " + bag.Name);
+            }
+            else Server.Log(Character.CharacterName + " claims gift pack " + p.index + " unpaid: refused");
+            SendGiftBags();
         }
 
         // The offers; none is marked bought, as no one paid for one today (the billing stand-in pays none).

@@ -68,6 +68,19 @@ namespace Server
             new ClientInvestmentInfo { Id = 3, Type = InvestmentType, Condition = 30, ItemId = "1;100000" },
         };
 
+        // Red envelopes: the yuan each gives and what it asks (days online in a row, days online in all, friends invited),
+        // the sums one may withdraw, the pool the envelopes come from and the day the activity ends.
+        public readonly List<BonusInfo> RedEnvelopes = new List<BonusInfo>
+        {
+            new BonusInfo { Id = 1, amount = 1, msg = "连续在线1天" },
+            new BonusInfo { Id = 2, amount = 2, msg = "累计在线3天" },
+            new BonusInfo { Id = 3, amount = 5, msg = "邀请1位好友", bonusType = BonusType.Invitation },
+        };
+        public static readonly int[] RedEnvelopeNeeds = { 1, 3, 1 };
+        public static readonly int[] WithdrawalSums = { 1, 5, 10 };
+        public long RedEnvelopePool = 10000;
+        public readonly DateTime RedEnvelopesEnd = Time.Now.Date.AddDays(7);
+
         // The packs and cards show the bullion item's icon (item 858), so the game data lists that item.
         private readonly bool bullionListed = ListBullion();
 
@@ -104,6 +117,7 @@ namespace Server
             OnlineSince = Time.Now;
             OnlineClaimed.Clear();
             Enqueue(new S.OnlineRewardsList { Infos = Gate.OnlineRewards.Select(r => new OnlineRewardsInfo { Id = r.Id, minute = r.minute, ItemsId = r.ItemsId, Type = OnlineState(r) }).ToList() });
+            SendRedEnvelopes();
         }
 
         // 1 = received, 2 = due, 0 = still counting.
@@ -448,6 +462,77 @@ namespace Server
                 Gold += long.Parse(tier.ItemId.Split(';')[1]);
             }
             SendInvestment();
+        }
+
+        // Red envelopes drawn, the balance in yuan, the Alipay account bound, and the withdrawals asked for (the stand-in pays none out).
+        public int RedEnvelopeBalance;
+        public string AlipayAccount;
+        public readonly List<int> Withdrawals = new List<int>();
+        private readonly HashSet<int> redEnvelopesDrawn = new HashSet<int>();
+        // The days online that the stand-in knows (this one) and the friends invited (none: it takes no invitations).
+        private const int OnlineDays = 1, Invited = 0;
+
+        // 2 = drawn, 1 = may be drawn, 0 = not done yet.
+        private int RedEnvelopeState(BonusInfo r, int i)
+        {
+            int done = r.bonusType == BonusType.Invitation ? Invited : OnlineDays;
+            return redEnvelopesDrawn.Contains(r.Id) ? 2 : done >= GameGate.RedEnvelopeNeeds[i] ? 1 : 0;
+        }
+
+        private string WithdrawalRefusal(int sum)
+        {
+            if (string.IsNullOrEmpty(AlipayAccount)) return "请先绑定支付宝账号.";
+            return RedEnvelopeBalance < sum ? string.Format("余额不足{0}元，无法提现.", sum) : null;
+        }
+
+        private void SendRedEnvelopes(string message = null)
+        {
+            DateTime now = Time.Now;
+            int minutes = (int)(now - OnlineSince).TotalMinutes;
+            Enqueue(new S.RedEnvelopeInfo { Message = message, Data = new PacketData
+            {
+                Balance = RedEnvelopeBalance, BonusPool = Gate.RedEnvelopePool, InvitationCount = Invited, InvitationCode = "INV" + Character.CharacterIndex,
+                Times = (Gate.RedEnvelopesEnd - now).TotalDays, OnOff = now < Gate.RedEnvelopesEnd, ContinuousOnlineDays = OnlineDays,
+                AccumulatedOnlineDays = OnlineDays, TodayOnlineDuration = minutes, AccumulatedOnlineDuration = minutes,
+                BonusInfoList = Gate.RedEnvelopes.Select((r, i) => new BonusInfo { Id = r.Id, amount = r.amount, msg = r.msg, bonusType = r.bonusType, state = RedEnvelopeState(r, i) }).ToList(),
+                ReceiveList = GameGate.WithdrawalSums.Select((sum, i) => new ReceiveData { Id = i + 1, amountMoney = sum, Msg = WithdrawalRefusal(sum), state = WithdrawalRefusal(sum) == null ? 1 : 0 }).ToList(),
+            } });
+        }
+
+        public void Process(C.DrawRedPacket p)
+        {
+            if (!Welfare()) return;
+            for (int i = 0; i < Gate.RedEnvelopes.Count && Time.Now < Gate.RedEnvelopesEnd; i++)
+            {
+                BonusInfo r = Gate.RedEnvelopes[i];
+                if ((!p.IsAll && r.Id != p.Id) || RedEnvelopeState(r, i) != 1) continue;
+                redEnvelopesDrawn.Add(r.Id);
+                RedEnvelopeBalance += r.amount;
+                Gate.RedEnvelopePool -= r.amount;
+            }
+            SendRedEnvelopes();
+        }
+
+        public void Process(C.SetZFBLogin p)
+        {
+            if (!Welfare()) return;
+            AlipayAccount = p.ZFBLogin;
+            SendRedEnvelopes("已绑定支付宝账号：" + AlipayAccount);
+        }
+
+        // The sum comes from the gate's own list; without an account or enough balance the withdrawal is refused.
+        public void Process(C.Withdrawal p)
+        {
+            if (!Welfare() || p.Id < 1 || p.Id > GameGate.WithdrawalSums.Length) return;
+            int sum = GameGate.WithdrawalSums[p.Id - 1];
+            string refusal = WithdrawalRefusal(sum);
+            if (refusal == null)
+            {
+                RedEnvelopeBalance -= sum;
+                Withdrawals.Add(sum);
+                Server.Log(Character.CharacterName + " asks to withdraw " + sum + " yuan to " + AlipayAccount);
+            }
+            SendRedEnvelopes(refusal ?? string.Format("已申请提现{0}元.", sum));
         }
     }
 }

@@ -51,6 +51,7 @@ namespace Server
             }
             Character = info;
             ObjectID = Gate.NewObjectID();
+            SendTreasureHunts();
             Server.Log(info.CharacterName + " enters the game");
             Enqueue(new S.UserInformation
             {
@@ -59,7 +60,11 @@ namespace Server
             });
             EnterWelfare();
             EnterVip();
+            EnterGuide();
+            EnterForge();
+            EnterQuests();
             SendInventory();
+            SendGuilds();
         }
 
         // Leaving the game: the select server notes the time (a quick return is Delayed), the client goes back to login.

@@ -38,14 +38,30 @@ namespace Server
         {
             new ClientNPCInfo { Index = 1, Region = 1, MapIndex = 1, Location = new Point(330, 270), Image = 1, NPCName = "杂货商", sellTypeNums = "1" },
             new ClientNPCInfo { Index = 2, Region = 2, MapIndex = 1, Location = new Point(335, 275), Image = 2, NPCName = "铁匠", sellTypeNums = "2,3" },
+            new ClientNPCInfo { Index = 3, Region = 3, MapIndex = 1, Location = new Point(320, 260), Image = 3, NPCName = "行会管理员" },
         };
 
         public static readonly List<ClientItemInfo> Items = new List<ClientItemInfo>
         {
             new ClientItemInfo { Index = 1, ItemName = "金币", ItemType = ItemType.Nothing, Effect = ItemEffect.Gold, StackSize = int.MaxValue },
-            new ClientItemInfo { Index = 2, ItemName = "金创药(小量)", ItemType = ItemType.Consumable, Price = 50, stats = new Stats { Values = { { Stat.HP, 20 } } }, StackSize = 100, CanAutoPot = true, CanSell = true, CanStore = true, CanDrop = true },
+            new ClientItemInfo { Index = 80, ItemName = "玫瑰花", ItemType = ItemType.Nothing, Image = 80, StackSize = 999, CanStore = true },
+            new ClientItemInfo { Index = 2, ItemName = "金创药(小量)", ItemType = ItemType.物品, Price = 50, stats = new Stats { Values = { { Stat.HP, 20 } } }, StackSize = 100, CanAutoPot = true, CanSell = true, CanStore = true, CanDrop = true },
             new ClientItemInfo { Index = 3, ItemName = "木剑", ItemType = ItemType.Weapon, Price = 100, Durability = 4000, StackSize = 1, StartItem = true, CanRepair = true, CanSell = true, CanStore = true, CanDrop = true },
             new ClientItemInfo { Index = 4, ItemName = "布衣(男)", ItemType = ItemType.Armour, RequiredGender = RequiredGender.Male, Price = 100, Durability = 5000, StackSize = 1, StartItem = true, CanSell = true, CanStore = true },
+            new ClientItemInfo { Index = 701, ItemName = "青铜头盔", ItemType = ItemType.Helmet, Durability = 3000, StackSize = 1, CanStore = true },
+            new ClientItemInfo { Index = 702, ItemName = "金项链", ItemType = ItemType.Necklace, Durability = 3000, StackSize = 1, CanStore = true },
+            new ClientItemInfo { Index = 703, ItemName = "铁手镯", ItemType = ItemType.Bracelet, Durability = 3000, StackSize = 1, CanStore = true },
+            new ClientItemInfo { Index = 704, ItemName = "金戒指", ItemType = ItemType.Ring, Durability = 3000, StackSize = 1, CanStore = true },
+            new ClientItemInfo { Index = 705, ItemName = "布鞋", ItemType = ItemType.Shoes, Durability = 3000, StackSize = 1, CanStore = true },
+            new ClientItemInfo { Index = 706, ItemName = "布衣(女)", ItemType = ItemType.Armour, RequiredGender = RequiredGender.Female, Durability = 5000, StackSize = 1, CanStore = true },
+            new ClientItemInfo { Index = 60, ItemName = "生命宝石(1级)", ItemType = ItemType.Gem, stats = new Stats { Values = { { Stat.MaxHP, 10 } } }, StackSize = 100, composeGlod = 1000, nextName = "生命宝石(2级)", RemoveGemStoneGlod = 500 },
+            new ClientItemInfo { Index = 61, ItemName = "生命宝石(2级)", ItemType = ItemType.Gem, stats = new Stats { Values = { { Stat.MaxHP, 25 } } }, StackSize = 100, composeGlod = 3000, nextName = "生命宝石(3级)", RemoveGemStoneGlod = 1000 },
+            new ClientItemInfo { Index = 62, ItemName = "防御宝石(1级)", ItemType = ItemType.Gem, stats = new Stats { Values = { { Stat.MinAC, 2 }, { Stat.MaxAC, 2 } } }, StackSize = 100, composeGlod = 1000, RemoveGemStoneGlod = 500 },
+            new ClientItemInfo { Index = 63, ItemName = "打孔钻", ItemType = ItemType.OpenHole, StackSize = 100 },
+            new ClientItemInfo { Index = 64, ItemName = "幸运符", ItemType = ItemType.Consumable, StackSize = 100 },
+            new ClientItemInfo { Index = 65, ItemName = "黑铁矿", ItemType = ItemType.Consumable, StackSize = 100 },
+            new ClientItemInfo { Index = 66, ItemName = "青铜剑", ItemType = ItemType.Weapon, Price = 500, Durability = 6000, StackSize = 1 },
+            new ClientItemInfo { Index = 40, ItemName = "小飞鞋", ItemType = ItemType.Consumable, Price = 100, StackSize = 100, CanSell = true, CanStore = true },
         };
 
         public static readonly List<MonsterInfo> Monsters = new List<MonsterInfo>

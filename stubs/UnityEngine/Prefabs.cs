@@ -1,5 +1,5 @@
 // Stands in for Unity's Resources and AssetBundle. Resources come from Host.ResourcesPath: text assets from .txt/.bytes/.xml/.json/.csv,
-// GameObjects from X.prefab JSON ({"components": [type names], "fields": {name: "Prefabs/Y" | ["Prefabs/Z", ...] | {child spec} | value}}).
+// GameObjects from X.prefab JSON ({"components": [type names], "fields": {name: "Prefabs/Y" | ["Prefabs/Z", ...] | {child spec} | value}}; a prefab or child spec may say "active": false).
 // An asset bundle is a folder: AssetBundle.LoadFromFile(path) opens the folder at path (null if missing); its files load as Resources do.
 using System;
 using System.Collections;
@@ -124,6 +124,7 @@ namespace UnityEngine
                 if (json.TryGetValue("fields", out var fields))
                     foreach (var kv in (Dictionary<string, object>)fields) SetField(go, kv.Key, kv.Value, file);
                 Fill(go, new HashSet<Type>());
+                if (json.TryGetValue("active", out var active) && active is bool on) go.SetActive(on);
                 return go;
             }
             finally { Runtime.building = was; }
@@ -173,6 +174,7 @@ namespace UnityEngine
             if (spec.TryGetValue("fields", out var fields))
                 foreach (var kv in (Dictionary<string, object>)fields) SetField(child, kv.Key, kv.Value, file);
             Fill(child, new HashSet<Type>());
+            if (spec.TryGetValue("active", out var active) && active is bool on) child.SetActive(on);
             return value;
         }
 

@@ -1,5 +1,9 @@
+using System.IO;
+using Client.Controls;
+using Client.Envir;
 using Client.Scenes;
 using Library;
+using UnityEngine;
 using Xunit;
 
 namespace Client.Tests
@@ -17,6 +21,67 @@ namespace Client.Tests
                 Assert.Equal("金创药(小量)", potion.Info.ItemName);
                 Assert.Equal(10, potion.Count);
                 Assert.Equal(20, potion.Info.Stats.Values[Stat.HP]);
+            }
+        }
+
+        // Nothing opens the settings window and the auto-potion tab's button is hidden; the test opens both as a HUD button would.
+        // The first commit only chooses and keeps the potion and thresholds: nothing uses them in the game.
+        [Fact]
+        public void ThePotionChosenFromTheBagAndItsThresholdAreKept()
+        {
+            using (ClientHarness client = new ClientHarness())
+            {
+                client.EnterGame("喝药");
+                client.Until(() => GameScene.Game.InventoryBox.Grid.Grid[0].Item != null, "the bag's items");
+                DXConfigWindow config = GameScene.Game.ConfigBox;
+                config.Visible = true;
+                config.TakeMedicineAutomaticallyTab.TabButton.Visible = true;
+                Host.Click(config.TakeMedicineAutomaticallyTab.TabButton.gameObject);
+                Host.Frame();
+                TakeMedicineAutomatically take = config.take;
+                SelectDrugDialog drugs = GameScene.Game.SelectDrugBox;
+
+                // No mana potion in the bag: the list is empty and nothing is chosen.
+                Host.Click(take.BlueMedicineBtn.gameObject);
+                Assert.True(drugs.Visible);
+                Assert.Empty(drugs.Cells);
+                Assert.Equal(0, Config.BlueMedicineIndex);
+
+                Host.Click(take.BloodDrugBtn.gameObject);
+                SelectDrugRow row = Assert.Single(drugs.Cells);
+                Assert.Equal("金创药(小量)", row.NameLabel.Text);
+                Assert.Equal("血量增加:20", row.DetailsLabel.Text);
+                Host.Click(row.gameObject);
+                Assert.Equal(2, Config.BloodDrugIndex);
+                Assert.Equal("10", take.BloodDrugNumText.text);
+                Assert.Equal("HP低于50%自动使用金创药(小量)", take.BloodDrugText.text);
+
+                take.BloodDrugSlider.value = 30;
+                Assert.Equal(30, Config.BloodDrugSlider);
+                Assert.Equal("HP低于30%自动使用金创药(小量)", take.BloodDrugText.text);
+                string saved = File.ReadAllText(Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt"));
+                Assert.True(saved.Contains("BloodDrugIndex"), saved);
+                Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));
+            }
+        }
+
+        // A potion chosen in an earlier session shows, when the tab first opens, with the count the bag holds.
+        [Fact]
+        public void APotionChosenBeforeShowsWithItsCountInTheBag()
+        {
+            using (ClientHarness client = new ClientHarness())
+            {
+                Config.BloodDrugIndex = 2;
+                Config.BloodDrugSlider = 40;
+                client.EnterGame("旧药");
+                client.Until(() => GameScene.Game.InventoryBox.Grid.Grid[0].Item != null, "the bag's items");
+                DXConfigWindow config = GameScene.Game.ConfigBox;
+                config.Visible = true;
+                config.TakeMedicineAutomaticallyTab.TabButton.Visible = true;
+                Host.Click(config.TakeMedicineAutomaticallyTab.TabButton.gameObject);
+                Host.Frame();
+                Assert.Equal("10", config.take.BloodDrugNumText.text);
+                Assert.Equal("HP低于40%自动使用金创药(小量)", config.take.BloodDrugText.text);
             }
         }
     }

@@ -5,6 +5,7 @@ using Client.Envir;
 using Client.Scenes;
 using Library;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 
 namespace Client.Tests
@@ -191,6 +192,129 @@ namespace Client.Tests
                 client.UntilShown("回城复活");
                 Tap(client, ((CConnection)CEnvir.Connection).ResurrectionBox.SituResButton);
                 client.Until(() => hud.GoldLabel.Text == "7", "the gold left after the revive");
+            }
+        }
+
+        // What the quest tracker does when the player taps a go-to quest: a path on this map towards the quest's last place.
+        private static void FollowQuestRoute(params Library.SystemModels.MapRoute[] route)
+        {
+            Client.Scenes.Views.MapControl map = GameScene.Game.MapControl;
+            map.quest = new QuestData(new Library.SystemModels.MainQuest { Type = 2, MapRouteList = route.ToList() });
+            map.PathFinder = new Client.Models.PathFinder(map);
+            map.CurrentPath = map.PathFinder.FindPath(GameScene.Game.User.CurrentLocation, new Vector2Int(route[0].X, route[0].Y));
+            map.AutoPath = true;
+            GameScene.Game.BullionBox.XFShoesType = XFShoesType.Task;
+        }
+
+        [Fact]
+        public void AFlyShoeTakesTheCharacterToTheQuestsPlaceAndNoneLeftOffersTheShop()
+        {
+            using (ClientHarness client = new ClientHarness())
+            {
+                Server.GateConnection gate = client.EnterGame("飞人");
+                gate.Inventory[1] = new ClientUserItem { Index = 7, InfoIndex = 40, Count = 1 };
+                gate.SendInventory();
+                client.Until(() => GameScene.Game.InventoryBox.Grid.Grid[1].Item != null, "the fly shoes in the bag");
+                Client.UserModels.BullionDialog hud = GameScene.Game.BullionBox;
+                Assert.False(hud.XFShoesButton.Visible);
+
+                Vector2Int start = GameScene.Game.User.CurrentLocation;
+                FollowQuestRoute(new Library.SystemModels.MapRoute { X = 330, Y = 250, Mapid = "0" }, new Library.SystemModels.MapRoute { X = 50, Y = 60, Mapid = "1" });
+                client.UntilShown("自动寻路中...");
+                client.UntilShown("x1");
+                client.Until(() => GameScene.Game.User.CurrentLocation == start + new Vector2Int(1, -1), "the first step on the path");
+                Tap(client, hud.XFShoesButton);
+                client.Until(() => GameScene.Game.User.CurrentLocation == new Vector2Int(50, 60), "the teleport");
+                Assert.Equal("1", GameScene.Game.MapControl.MapInfo.FileName);
+                Assert.Equal(2, gate.MapIndex);
+                Assert.Null(gate.Inventory[1]);
+                client.Until(() => !hud.XFShoesButton.Visible && !hud.AutoPathLabel.Visible, "the path's end");
+
+                // A short path is walked to its end at the gate.
+                FollowQuestRoute(new Library.SystemModels.MapRoute { X = 52, Y = 61, Mapid = "1" });
+                client.Until(() => !GameScene.Game.MapControl.AutoPath && !hud.AutoPathLabel.Visible, "the walk to the path's end");
+                Assert.Equal(new Vector2Int(52, 61), GameScene.Game.User.CurrentLocation);
+                Assert.Equal(new Library.MyDrawing.Point(52, 61), gate.Location);
+
+                FollowQuestRoute(new Library.SystemModels.MapRoute { X = 10, Y = 10, Mapid = "1" });
+                client.UntilShown("x0");
+                Tap(client, hud.XFShoesButton);
+                client.UntilShown("小飞鞋不足是否前往购买");
+                Assert.Equal(2, gate.MapIndex);
+            }
+        }
+
+        // The player's thumb on the joystick: down, a drag by the given amount, and (later) up.
+        private static PointerEventData Press(ControlKey key, Vector2 delta)
+        {
+            PointerEventData data = new PointerEventData(EventSystem.current) { position = key.transform.position, delta = delta };
+            ExecuteEvents.Execute(key.gameObject, data, ExecuteEvents.pointerDownHandler);
+            ExecuteEvents.Execute(key.gameObject, data, ExecuteEvents.dragHandler);
+            return data;
+        }
+
+        [Fact]
+        public void DraggingTheJoystickWalksTheCharacterThatWayAtTheGate()
+        {
+            using (ClientHarness client = new ClientHarness())
+            {
+                Server.GateConnection gate = client.EnterGame("行者");
+                ControlKey key = GameScene.Game.ControlKeyBox.controlKey;
+                Vector2Int start = GameScene.Game.User.CurrentLocation;
+                Host.Frame();
+
+                // Dragged far past the ring: the knob stops at its edge and the character walks right.
+                PointerEventData thumb = Press(key, new Vector2(500, 0));
+                Assert.Equal(key.maxRadius, key.buttonImage.rectTransform.anchoredPosition.magnitude, 3);
+                client.Until(() => GameScene.Game.User.CurrentLocation.x >= start.x + 2, "two steps right");
+                Assert.Equal(start.y, GameScene.Game.User.CurrentLocation.y);
+
+                // Let go: the knob goes back and the character stops where the gate has it.
+                ExecuteEvents.Execute(key.gameObject, thumb, ExecuteEvents.pointerUpHandler);
+                Assert.Equal(Vector2.zero, key.buttonImage.rectTransform.anchoredPosition);
+                client.Until(() => GameScene.Game.User.CurrentLocation == new Vector2Int(gate.Location.X, gate.Location.Y), "the gate's last step");
+                Vector2Int stopped = GameScene.Game.User.CurrentLocation;
+                System.DateTime later = System.DateTime.UtcNow.AddMilliseconds(2 * Client.Scenes.Views.MapControl.MoveDelay);
+                client.Until(() => System.DateTime.UtcNow > later, "a while");
+                Assert.Equal(stopped, GameScene.Game.User.CurrentLocation);
+                Assert.Equal(new Library.MyDrawing.Point(stopped.x, stopped.y), gate.Location);
+            }
+        }
+
+        [Fact]
+        public void TheSkillBarCastsTheCharactersMagicsAtTheTargetWithACooldown()
+        {
+            using (ClientHarness client = new ClientHarness())
+            {
+                Server.GateConnection gate = client.EnterGame("法师");
+                SkillButton one = client.Find("OneSkill").GetComponent<SkillButton>();
+                client.Until(() => one.iconImage.gameObject.activeSelf, "the first skill's icon");
+                Assert.Same(Globals.MagicInfoList.Find(x => x.Index == gate.Magics[0].Info.Index), one.Tag);
+                Assert.True(client.Find("TwoSkill").GetComponent<SkillButton>().iconImage.gameObject.activeSelf);
+                client.UntilShown("骷髅");
+
+                // No target yet: the gate casts nothing.
+                client.Click("OneSkill/myBtn");
+                client.UntilShown("没有目标.");
+                Assert.All(gate.Monsters, m => Assert.Equal(Server.GameGate.MaxHealth, m.Health));
+                Assert.False(one.CooldownText.gameObject.activeSelf);
+
+                // The nearest monster as target: the magic hurts it and its cooldown runs.
+                client.Click("NormalAttackButton/monsterBtn");
+                client.Click("NormalAttackButton/normalBtn");
+                Client.Models.MapObject target = Client.Models.MapObject.MouseObject;
+                Assert.Equal(gate.Monsters[0].ObjectID, target.ObjectID);
+                client.Click("OneSkill/myBtn");
+                client.Until(() => target.CurrentHP == Server.GameGate.MaxHealth - Server.GameGate.MagicDamage, "the magic's wound");
+                client.Until(() => one.CooldownText.gameObject.activeSelf, "the cooldown");
+                Assert.Equal((Server.GameGate.MagicCooldown / 1000).ToString(), one.CooldownText.text);
+                client.Click("OneSkill/myBtn");
+                client.Until(() => !one.CooldownText.gameObject.activeSelf, "the cooldown's end");
+                Assert.Equal(Server.GameGate.MaxHealth - Server.GameGate.MagicDamage, gate.Monsters[0].Health);
+
+                // A long press opens the skills window.
+                ExecuteEvents.Execute(one.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerDownHandler);
+                client.Until(() => GameScene.Game.MagicBox.Visible, "the skills window");
             }
         }
     }

@@ -184,6 +184,128 @@ namespace Client.Tests
             }
         }
         [Fact]
+        public void ComposingThreeGemsMakesOneOfTheNextKindForGoldAndTooLittleGoldIsRefused()
+        {
+            using (ClientHarness client = new ClientHarness())
+            {
+                Server.GateConnection gate = client.EnterGame("宝石匠");
+                UIForge forge = OpenForge(client);
+                Host.Click(forge.CompountBtn.gameObject);
+                client.Until(() => forge.UICompount.gameObject.activeInHierarchy && forge.equipmentItems[0].Number.text == "5", "the gems in the compose list");
+
+                Host.Click(forge.equipmentItems[0].myBtn.gameObject);
+                UICompount compose = forge.UICompount;
+                client.Until(() => compose.nameText.text == "生命宝石(2级)" && compose.goldCostNum.text == "1000" && compose.gemCompounts[2].GemName.text == "生命宝石(1级)", "the gems put in");
+                Host.Click(compose.CompountButton.gameObject);
+                client.UntilShown("金币不足，需要1000金币。");
+                client.CloseMessage();
+
+                gate.Gold = 1500;
+                Host.Click(compose.CompountButton.gameObject);
+                client.UntilShown("合成成功，获得生命宝石(2级)。");
+                client.CloseMessage();
+                client.Until(() => compose.gemCompounts[1].GemName.text == "生命宝石(1级)" && compose.gemCompounts[2].GemName.text == "" && forge.equipmentItems.Any(e => e.Stranglevel.text == "2级"), "the two gems left and the new one");
+                Assert.Equal(500, gate.Gold);
+                Assert.Equal(2, gate.Inventory.Single(i => i != null && i.InfoIndex == 60).Count);
+                Assert.Equal(1, gate.Inventory.Single(i => i != null && i.InfoIndex == 61).Count);
+
+                // One touch composes every full set the gold pays for.
+                gate.Inventory.Single(i => i != null && i.InfoIndex == 60).Count = 8;
+                gate.Gold = 2500;
+                Host.Click(compose.OneTouch.gameObject);
+                client.UntilShown("一键合成2次。");
+                Assert.Equal(500, gate.Gold);
+                Assert.Equal(3, gate.Inventory.Single(i => i != null && i.InfoIndex == 61).Count);
+            }
+        }
+        [Fact]
+        public void InlayingPunchingAndTakingOutGemsChangeTheSocketsAndTakingOutNeedsGold()
+        {
+            using (ClientHarness client = new ClientHarness())
+            {
+                Server.GateConnection gate = client.EnterGame("镶嵌师");
+                UIForge forge = OpenForge(client);
+                Host.Click(forge.InlayBtn.gameObject);
+                client.Until(() => forge.UIGemInlay.gameObject.activeInHierarchy && !forge.equipmentItems[0].IsEmpty, "the inlay panel");
+
+                Host.Click(forge.equipmentItems[0].myBtn.gameObject);
+                UIGemInlay inlay = forge.UIGemInlay;
+                client.Until(() => inlay.NameText.text == "木剑" && inlay.genItems[0].attribute.text == "生命" && inlay.genItems[2].attribute.text == "未解锁", "the sockets");
+
+                // An open socket lists the gems of its kind; clicking one sets it in.
+                Host.Click(inlay.genItems[0].bgImage.gameObject);
+                client.Until(() => forge.equipmentItems[0].Number.text == "5" && forge.equipmentItems[1].IsEmpty, "the life gems");
+                Host.Click(forge.equipmentItems[0].myBtn.gameObject);
+                client.UntilShown("镶嵌成功。");
+                client.CloseMessage();
+                client.Until(() => inlay.genItems[0].attribute.text == "生命+10" && inlay.genItems[0].level.text == "Lv.1" && forge.equipmentItems[0].Number.text == "4", "the gem set in");
+
+                // A closed socket lists the drills; clicking one opens it.
+                Host.Click(inlay.genItems[2].bgImage.gameObject);
+                client.Until(() => forge.equipmentItems[0].Number.text == "1" && forge.equipmentItems[1].IsEmpty, "the drill");
+                Host.Click(forge.equipmentItems[0].myBtn.gameObject);
+                client.UntilShown("打孔成功，开出DC孔。");
+                client.CloseMessage();
+                client.Until(() => inlay.genItems[2].attribute.text == "破坏", "the new socket");
+
+                // Taking the gem out costs gold.
+                Host.Click(inlay.genItems[0].bgImage.gameObject);
+                client.Click("DXMessageBox/YesButton");
+                client.UntilShown("金币不足，取下宝石需要500金币。");
+                client.CloseMessage();
+                gate.Gold = 800;
+                Host.Click(inlay.genItems[0].bgImage.gameObject);
+                client.Click("DXMessageBox/YesButton");
+                client.UntilShown("宝石已取下。");
+                client.CloseMessage();
+                client.Until(() => inlay.genItems[0].attribute.text == "生命" && !inlay.genItems[0].iconImage.gameObject.activeSelf, "the socket empty again");
+                Assert.Equal(300, gate.Gold);
+                Assert.Equal(5, gate.Inventory.Single(i => i != null && i.InfoIndex == 60).Count);
+            }
+        }
+        [Fact]
+        public void SynthesisTakesTheChosenItemMaterialsAndGoldForTheRecipesItemAndNothingChosenIsRefused()
+        {
+            using (ClientHarness client = new ClientHarness())
+            {
+                Server.GateConnection gate = client.EnterGame("合成师");
+                UIForge forge = OpenForge(client);
+                Host.Click(forge.SynthesisBtn.gameObject);
+                client.Until(() => forge.UISynthesis.gameObject.activeInHierarchy && !forge.equipmentItems[0].IsEmpty, "the recipes");
+
+                Host.Click(forge.equipmentItems[0].myBtn.gameObject);
+                UISynthesis synthesis = forge.UISynthesis;
+                client.Until(() => synthesis.nameText.text == "青铜剑" && synthesis.equipStuffs[2].EquipCompount[0].EquipName.text == "3-3", "the recipe");
+                Host.Click(synthesis.CompountButton.gameObject);
+                client.UntilShown("你的武器还没有选择完成！");
+
+                // The item to remake is chosen from the bag in the chooser.
+                Host.Click(synthesis.equipStuffs[0].EquipCompount[0].EquipButton.gameObject);
+                DXOptionalBox chooser = GameScene.Game.dXOptionalBox;
+                client.Until(() => chooser.Visible && chooser.TitleLabel.Text == "武器选择", "the chooser");
+                Host.Click(chooser.OptionalBox.OptionalItems[0].Item);
+                Host.Click(chooser.YesButton.gameObject);
+                client.Until(() => !chooser.Visible && synthesis.equipStuffs[0].EquipCompount[0].EquipName.text == "1-1", "the sword chosen");
+
+                // Luck charms raise the rate.
+                Host.Click(synthesis.equipStuffs[1].EquipCompount[0].EquipButton.gameObject);
+                client.Type("DXItemAmountWindow/AmountBox/ValueTextBox", "3");
+                client.Click("DXItemAmountWindow/ConfirmButton");
+                client.Until(() => synthesis.SuccessRateText.text == "成功率：30%", "the rate");
+
+                Host.Click(synthesis.CompountButton.gameObject);
+                client.UntilShown("金币不足，合成需要2000金币。");
+                client.CloseMessage();
+                gate.Gold = 2500;
+                Host.Click(synthesis.CompountButton.gameObject);
+                client.UntilShown("合成成功，获得青铜剑。");
+                Assert.Equal(500, gate.Gold);
+                Assert.Equal(1, gate.Inventory.Count(i => i != null && i.InfoIndex == 66));
+                Assert.Equal(0, gate.Inventory.Count(i => i != null && (i.InfoIndex == 3 || i.InfoIndex == 65)));
+                Assert.Equal(2, gate.Inventory.Single(i => i != null && i.InfoIndex == 64).Count);
+            }
+        }
+        [Fact]
         public void TheMountWindowOpensItsStorageWithTheHorsesOwned()
         {
             using (ClientHarness client = new ClientHarness())

@@ -67,5 +67,41 @@ namespace Client.Tests
                 Assert.Empty(Host.Errors.Where(e => new[] { "DayQuota", "CConnection.Vip", "SDKManager" }.Any(o => e.ToString().Contains(o))));
             }
         }
+
+        // G10: the gift packs come from the gate. Before any charge the first-charge pack's button leads to the recharge
+        // window, and the gate refuses a claim; the generous pack is paid through billing, which answers unpaid.
+        [Fact]
+        public void GiftPacksAreNotGivenBeforeACharge()
+        {
+            using (var client = new ClientHarness())
+            {
+                var player = client.EnterGame("Firstcharge");
+                client.Until(() => client.Find("RechargeImage") != null && client.Find("RechargeImage").activeInHierarchy, "the first-charge icon");
+                client.Click("RechargeImage");
+                RechargeGiftBag first = GameScene.Game.UiRechargeBox.RechargeGift;
+                client.Until(() => GameScene.Game.UiRechargeBox.Visible && first.GiftBagName.text == "首充礼包", "the first-charge pack");
+                Assert.Equal("6元及以上金额", first.RechargeAmount.text);
+                Assert.Equal("充值", first.RechargeLabel.text);
+                Assert.Equal(new[] { "1", "10000", "10" }, first.RewardItems.Select(r => r.num.text));
+                Host.Click(first.RechargeBtn.gameObject);
+                client.Until(() => GameScene.Game.UIPrepaidBox.Visible, "the recharge window");
+                Client.Envir.CEnvir.Enqueue(new Library.Network.ClientPackets.BuyGiftBag { index = 1, Recharge = 6 });
+
+                client.Click("GenerousImage");
+                GenerousGift generous = GameScene.Game.UiGenerousGiftBox.GenerousGift;
+                client.Until(() => GameScene.Game.UiGenerousGiftBox.Visible && generous.Name.text == "豪华礼包", "the generous pack");
+                Assert.Equal("98元", generous.RechargeAmount.text);
+                Assert.Equal(3, generous.rewards.Count);
+                Host.Click(generous.BuyBtn.gameObject);
+                client.Until(() => quicksdk.QuickSDK.getInstance().LastOrder?.goodsID == "gift98", "the order sent to billing");
+                for (int i = 0; i < 30; i++) Host.Frame();
+                Assert.Equal(0, generous.data.State);
+                Assert.Equal(0, first.data.State);
+                Assert.Equal(0, player.Gold);
+                Assert.Equal(0, GameScene.Game.User.Gold);
+                Assert.Empty(client.Server.Gate.GiftBagsClaimed);
+                Assert.Empty(Host.Errors.Where(e => new[] { "GiftBag", "GenerousGift", "RewardItems", "CConnection.Vip" }.Any(o => e.ToString().Contains(o))));
+            }
+        }
     }
 }

@@ -177,8 +177,10 @@ namespace Client.Tests
                 client.Until(() => SingleInstance.SingleInstance<TitleDataManager>.instance.wearTitle?.ID == 2, "the title worn");
                 Assert.Equal(2, gate.WornTitle);
 
-                // Nothing in the client opens the title window yet; it is shown here as its opener would.
-                GameScene.Game.UITitleBox.Visible = true;
+                // The title window opens from the character window, which nothing in the client opens yet: it is shown here.
+                GameScene.Game.CharacterBox.Visible = true;
+                Tap(client, GameScene.Game.CharacterBox.TitleButton);
+                Assert.True(GameScene.Game.UITitleBox.Visible);
                 UITitle titles = GameScene.Game.UITitleBox.uITitle;
                 Assert.Equal("声望达到1000", titles.currentGainCondition.text);
                 Assert.Equal("生命+100", titles.currentAttribute[2].text);
@@ -194,11 +196,72 @@ namespace Client.Tests
         }
 
         [Fact]
+        public void FlowersBoughtWithGoldBarsAreGivenAndChartedAndZeroIsNotSent()
+        {
+            using (ClientHarness client = new ClientHarness())
+            {
+                Server.GateConnection gate = client.EnterGame("买花");
+                gate.GoldBars = 25;
+                OpenFlowers(client);
+                FlowerList flowers = GameScene.Game.UIFlowerListBox.FlowerList;
+                client.Until(() => flowers.FlowList.Title.text == "鲜花榜", "the flower chart");
+                Tap(client, flowers.FlowList.FlowerListRankingDatas[0].GiveButton);
+                client.Click("DXItemAmountWindow/ConfirmButton");
+
+                Tap(client, flowers.FloristButton);
+                FloristList florist = flowers.FloristList;
+                client.Until(() => florist.PriceNum.text == "金条数量：25", "the gold bars");
+                Tap(client, florist.floristListRewards[1].Buy);
+                client.Until(() => florist.PriceNum.text == "金条数量：15", "the gold bars paid");
+                Assert.Equal(10, gate.FlowersHeld());
+                Assert.Empty(client.Server.Gate.FlowerGifts);
+
+                Tap(client, flowers.FlowerGiftListButton);
+                FlowerGiftList gifts = flowers.FlowerGiftList;
+                client.Until(() => gifts.NumText.text.StartsWith("已拥有的玫瑰花：10个"), "the flowers held");
+                Tap(client, gifts.flowerGiftListCharacters[1].GiveButton);
+                client.Type("DXItemAmountWindow/AmountBox/ValueTextBox", "3");
+                client.Click("DXItemAmountWindow/ConfirmButton");
+                client.Until(() => gifts.NumText.text == "已拥有的玫瑰花：7个\t\t\t\t已赠送：3个", "the flowers given");
+                Assert.Equal(102, client.Server.Gate.FlowersReceived["月影"]);
+                Tap(client, flowers.FlowerButton);
+                client.Until(() => flowers.FlowList.FlowerListRankingDatas[0].ReceivedQuantity.text == "收到玫瑰花:102", "the chart counting them");
+                Assert.False(Host.Errors.Exists(e => e.ToString().Contains("Flower")), string.Join("\n", Host.Errors));
+            }
+        }
+
+        [Fact]
+        public void TheHonourChartRanksCharactersByLevelAndCloses()
+        {
+            using (ClientHarness client = new ClientHarness())
+            {
+                Server.GateConnection gate = client.EnterGame("荣誉");
+                client.Until(() => GameScene.Game.TopButtonArrayBox.DailyRankingImage.gameObject.activeInHierarchy, "the ranking icon");
+                client.Click("DailyRankingImage");
+                // The gate's NPC handler does not route the icon's key yet; the gate sends the chart as its answer would.
+                gate.SendHonourChart();
+                UIHonourListDialog box = GameScene.Game.honourListDialog;
+                HonourList chart = box.honourList;
+                client.Until(() => box.Visible && chart.FirstName.text == "剑圣", "the honour chart");
+                Assert.Equal(new[] { "50", "月影", "荣誉" }, new[] { chart.FirstNum.text, chart.SecondName.text, chart.ThridName.text });
+                Assert.Equal("等级争夺", chart.CurrentCompetition.text);
+                Assert.Equal(2, chart.prizeNodes.Count);
+                Assert.Equal("第2-3名", chart.prizeNodes[1].rewaed.text);
+                client.Until(() => chart.Countdown.text.StartsWith("剩余时间:"), "the countdown");
+
+                Tap(client, chart.CloseButton);
+                Assert.False(box.Visible);
+                Assert.False(Host.Errors.Exists(e => e.ToString().Contains("Honour")), string.Join("\n", Host.Errors));
+            }
+        }
+
+        [Fact]
         public void TheGiftChartRanksGiversAndSuggestsWhomToGiveTo()
         {
             using (ClientHarness client = new ClientHarness())
             {
                 client.EnterGame("送花");
+                client.Server.Gate.Residents.Add(new Library.SelectInfo { CharacterIndex = -3, CharacterName = "花仙", Level = 9, Class = Library.MirClass.Taoist });
                 OpenFlowers(client);
                 FlowerList flowers = GameScene.Game.UIFlowerListBox.FlowerList;
                 Tap(client, flowers.FlowerGiftListButton);
@@ -208,6 +271,9 @@ namespace Client.Tests
                 Assert.Equal("积分：120", gifts.flowerGiftListRankings[0].Integral.text);
                 Assert.Equal("名称：虚位拟待", gifts.flowerGiftListRankings[1].Name.text);
                 Assert.Equal(new[] { "剑圣", "月影" }, gifts.flowerGiftListCharacters.ConvertAll(c => c.Name.text));
+                Tap(client, gifts.Changebatch);
+                client.Until(() => gifts.flowerGiftListCharacters[0].Name.text == "花仙", "the next characters");
+                Assert.Equal("剑圣", gifts.flowerGiftListCharacters[1].Name.text);
 
                 Tap(client, gifts.flowerGiftListCharacters[1].GiveButton);
                 client.UntilShown("您没有赠送物品，请去商城购买");

@@ -295,5 +295,54 @@ namespace Client.Tests
                 NoWelfareErrors();
             }
         }
+
+        // G13: the gate keeps the red envelopes and withdrawals. A due envelope is drawn; an empty Alipay form binds nothing;
+        // withdrawing more than the balance is refused with the gate's reason, which the row itself shows.
+        [Fact]
+        public void ARedEnvelopeIsDrawnAndAWithdrawalAboveTheBalanceIsRefused()
+        {
+            using (ClientHarness client = new ClientHarness())
+            {
+                Server.GateConnection gate = client.EnterGame("红包");
+                // The window is opened as its NPC option (@RedEnvelopes) does.
+                GameScene.Game.RedEnvelopesBox.Visible = true;
+                RedEnvelopeWithdrawal red = GameScene.Game.RedEnvelopesBox.RedEnvelopeWithdrawal;
+                System.Collections.Generic.List<RedEnvelopeTargetItem> rows = red.RedEnvelopeTargetItems;
+                client.Until(() => rows.Count == 3 && rows[0].statetext.text == "领取", "the red envelopes");
+                Assert.Equal(new[] { "领取", "未完成", "分享" }, rows.Select(r => r.statetext.text));
+                Assert.Equal("+2元\t  累计在线3天", rows[1].targettext.text);
+                Press(client, rows[1].state);
+                Press(client, rows[0].state);
+                client.Until(() => red.Cumulative.text == "已累计：1元", "the envelope drawn");
+                Assert.Equal("已领取", rows[0].statetext.text);
+                Assert.Equal("奖池：9999", red.Amount.text);
+                Assert.StartsWith("倒计时：<color=Lime>6</color>天", red.countdown.text);
+
+                Press(client, red.Bind);
+                Assert.True(red.BindAlipay.gameObject.activeInHierarchy);
+                Press(client, red.BindAlipay.determine);
+                for (int i = 0; i < 10; i++) Host.Frame();
+                Assert.Null(gate.AlipayAccount);
+                client.Type("BindAlipay/ID", "pay@example.com");
+                client.Type("BindAlipay/Name", "张三");
+                Press(client, red.BindAlipay.determine);
+                client.UntilShown("已绑定支付宝账号：pay@example.com");
+                client.CloseMessage();
+
+                Press(client, red.WithdrawalBtn);
+                Assert.True(red.Withdrawal.gameObject.activeInHierarchy);
+                client.Until(() => red.withdrawalItems.Count == 3, "the sums to withdraw");
+                Press(client, red.withdrawalItems[1].btn);
+                client.UntilShown("余额不足5元，无法提现.");
+                client.Click("DXMessageBox/NoButton");
+                Press(client, red.withdrawalItems[0].btn);
+                client.UntilShown("已申请提现1元.");
+                client.CloseMessage();
+                Assert.Equal("pay@example.com", gate.AlipayAccount);
+                Assert.Equal(new[] { 1 }, gate.Withdrawals);
+                client.Until(() => red.Cumulative.text == "已累计：0元", "the balance after the withdrawal");
+                Assert.Empty(Host.Errors.Where(e => new[] { "RedEnvelope", "Withdrawal", "BindAlipay", "CConnection.Welfare" }.Any(o => e.ToString().Contains(o))));
+            }
+        }
     }
 }

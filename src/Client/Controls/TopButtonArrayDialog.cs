@@ -401,6 +401,7 @@ namespace Client.Controls
             WXExchangeImage.Index = 196;
             WXExchangeImage.Location = Vector2Int.zero;
             WXExchangeImage.gameObject.name = "WXExchangeImage";
+            WXExchangeImage.MouseClick += (o, e) => GameScene.Game.WeChatAttentionBox.Visible = !GameScene.Game.WeChatAttentionBox.Visible;
             #endregion
 
             #region 红包提现

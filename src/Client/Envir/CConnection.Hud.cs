@@ -1,4 +1,4 @@
-// Part of the game-gate connection: the HUD's packets (monsters, attack and pet modes, health, death and revive, top-bar icons, marquee).
+// Part of the game-gate connection: the HUD's packets (monsters, attack and pet modes, health, death and revive, top-bar icons, marquee, steps, magics, teleports).
 using System.Linq;
 using Client.Controls;
 using Client.Models;
@@ -116,6 +116,57 @@ namespace Client.Envir
             if (ob == null) return;
             ob.CurrentHP = 0;
             ob.Dead = true;
+        }
+
+        // A teleport's answer (fly shoe or quest): the user stands at the place (and on the map) asked; the path it was following is done.
+        public void Process(S.UserTeleported p)
+        {
+            GameScene scene = GameScene.Game;
+            if (scene == null || MapObject.User == null) return;
+            scene.MapControl.MapInfo = Globals.MapInfoList.Find(x => x.Index == p.MapIndex);
+            MapObject.User.CurrentLocation = new Vector2Int(p.Location.X, p.Location.Y);
+            scene.MapControl.CurrentPath.Clear();
+            scene.MapControl.AutoPath = false;
+        }
+
+        public void Process(S.TeleportFailed p)
+        {
+            GameScene.Game?.ReceiveChat(p.Message, MessageType.Hint);
+        }
+
+        public void Process(S.HudHint p)
+        {
+            GameScene.Game?.ReceiveChat(p.Message, MessageType.Hint);
+        }
+
+        // The gate's answer to a step: where the user now stands.
+        public void Process(S.UserLocation p)
+        {
+            if (MapObject.User == null) return;
+            MapObject.User.CurrentLocation = new Vector2Int(p.Location.X, p.Location.Y);
+            MapObject.User.Direction = p.Direction;
+        }
+
+        // The character's magics on entry: the skill bar shows them on their keys.
+        public void Process(S.UserMagics p)
+        {
+            if (GameScene.Game == null || MapObject.User == null) return;
+            MapObject.User.Magics.Clear();
+            foreach (ClientUserMagic magic in p.Magics)
+            {
+                magic.Info = Globals.MagicInfoList.Find(x => x.Index == magic.Info.Index);
+                if (magic.Info != null) MapObject.User.Magics[magic.Info] = magic;
+            }
+            GameScene.Game.MagicBarBox.UpdateIcons();
+        }
+
+        // A cast the gate took: its cooldown runs on the skill bar.
+        public void Process(S.MagicCast p)
+        {
+            ClientUserMagic magic = MapObject.User?.Magics.Values.FirstOrDefault(x => x.Info.Index == p.MagicIndex);
+            if (magic == null || GameScene.Game == null) return;
+            magic.NextCast = CEnvir.Now.AddMilliseconds(p.Cooldown);
+            GameScene.Game.MagicBarBox.SkillColdDown(magic.Info);
         }
     }
 }

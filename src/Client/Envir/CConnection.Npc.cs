@@ -85,6 +85,30 @@ namespace Client.Envir
             GameScene.Game?.UIForgeBox.uiForge.UIRecost.InitPanel(p);
         }
 
+        // The chosen gem for composing; the gem list is read again from the bag, which may have changed.
+        public void Process(S.selectGem p)
+        {
+            if (GameScene.Game == null) return;
+            GameScene.Game.UIForgeBox.uiForge.SetRightBagType(ItemType.Gem);
+            GameScene.Game.UIForgeBox.uiForge.UICompount.InitPanel(p);
+        }
+
+        public void Process(S.SelectGemInlayItem p)
+        {
+            GameScene.Game?.UIForgeBox.uiForge.UIGemInlay.InitPanel(p);
+        }
+
+        // The synthesis tab: its recipes fill the forge's list, a chosen recipe the panel.
+        public void Process(S.EquipSynthesis p)
+        {
+            GameScene.Game?.UIForgeBox.uiForge.InitRightBagSynthesis(p);
+        }
+
+        public void Process(S.Synthesis p)
+        {
+            GameScene.Game?.UIForgeBox.uiForge.UISynthesis.InitPanel(p);
+        }
+
         public void Process(S.GoodBought p)
         {
             if (MapObject.User != null) MapObject.User.Gold = p.Gold;

@@ -37,6 +37,18 @@ namespace Client.Envir
             GameScene.Game?.UIFlowerListBox.FlowerList.FlowerGiftList.Init(p);
         }
 
+        public void Process(S.FlowerPurse p)
+        {
+            if (Models.MapObject.User == null) return;
+            Models.MapObject.User.Gold = p.Gold;
+            Models.MapObject.User.GoldBar = p.GoldBars;
+        }
+
+        public void Process(S.FlowerGiftCharacters p)
+        {
+            GameScene.Game?.UIFlowerListBox.FlowerList.FlowerGiftList.ChangeCharacter(p.CharacterList);
+        }
+
         public void Process(S.SelectFloristList p)
         {
             GameScene.Game?.UIFlowerListBox.FlowerList.FloristList.Init(p);
@@ -75,6 +87,15 @@ namespace Client.Envir
         public void Process(S.NewTitle p)
         {
             SingleInstance<TitleDataManager>.instance.GetNewTitle(p.ID);
+        }
+
+        // The honour chart comes as the answer to its key (the top bar's ranking icon): the window shows it.
+        public void Process(S.OpenHonorChart p)
+        {
+            UIHonourListDialog box = GameScene.Game?.honourListDialog;
+            if (box == null) return;
+            box.Visible = true;
+            box.honourList.InitPanel(p);
         }
 
         public void Process(S.BossCopyList p)

@@ -1,4 +1,5 @@
 // Part of the game-gate connection: VIP levels, recharge products, VIP gifts and the daily discount.
+using Client.Models;
 using Client.Scenes;
 using Library;
 using SingleInstance;
@@ -26,6 +27,13 @@ namespace Client.Envir
         public void Process(S.VIPGiftBagList p)
         {
             SingleInstance<VIPGiftManager>.instance.Init(p.Infos);
+        }
+
+        // The first-charge and generous gift packs, sent on entry and after each claim.
+        public void Process(S.GiftBagList p)
+        {
+            if (MapObject.User != null) MapObject.User.Gold = p.Gold;
+            if (GameScene.Game != null) SingleInstance<GiftBagManager>.instance.Init(p.Infos);
         }
 
         // Today's discounted offers, asked for when the daily-discount window opens.

@@ -118,5 +118,13 @@ namespace Client.Envir
             investment.IsGetInvestment = p.Bought;
             LevelInvestmentManager.instance.Init(p.Infos);
         }
+
+        // The red envelopes and withdrawals, sent on entry and after each request; the gate's answer to a request shows as a message.
+        public void Process(S.RedEnvelopeInfo p)
+        {
+            if (GameScene.Game?.RedEnvelopesBox == null) return;
+            RedEnvelopeWithdrawalManager.instance.Init(p.Data);
+            if (!string.IsNullOrEmpty(p.Message)) DXMessageBox.Show(p.Message, "红包");
+        }
     }
 }

@@ -12,6 +12,7 @@ namespace Client.Models
         public MirGender Gender;
         public int Level;
         public HorseType Horse;
+        public override void NameChanged() { base.NameChanged(); if (NameLabel != null) NameLabel.MouseClick += (o, e) => { MouseObject = this; if (Client.Scenes.GameScene.Game?.PlayerBox != null) Client.Scenes.GameScene.Game.PlayerBox.Player = this; }; }
 
         public PlayerObject()
         {
@@ -29,7 +30,7 @@ namespace Client.Models
     public sealed class UserObject : PlayerObject
     {
         public bool AutoAttack;
-        public DateTime AttackTime, CombatTime;
+        public DateTime AttackTime, CombatTime, MoveTime;
         public Dictionary<MagicInfo, ClientUserMagic> Magics = new Dictionary<MagicInfo, ClientUserMagic>();
         private long _Gold;
         // The HUD strip shows the gold the user has.
@@ -54,6 +55,9 @@ namespace Client.Models
         {
             ActionQueue.Add(action);
             if (action.Action == MirAction.Attack) Client.Envir.CEnvir.Enqueue(new Library.Network.ClientPackets.Attack { Direction = action.Direction });
+            if (action.Action == MirAction.Moving) Client.Envir.CEnvir.Enqueue(new Library.Network.ClientPackets.Walk { Direction = action.Direction });
+            if (action.Action == MirAction.Spell)
+                Client.Envir.CEnvir.Enqueue(new Library.Network.ClientPackets.Magic { MagicIndex = ((MagicInfo)action.Extra[0]).Index, Direction = action.Direction, TargetID = (MouseObject ?? MagicObject)?.ObjectID ?? 0 });
         }
     }
 }

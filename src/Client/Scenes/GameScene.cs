@@ -45,6 +45,7 @@ namespace Client.Scenes
         public NPCMountStorageDialog NPCMountStorageBox;
         public StorageDialog StorageBox;
         public WarOrAllianceOrHostility WarOrAllianceOrHostilityBox;
+        public GuildMemberDialog GuildMemberBox;
         public BullionDialog BullionBox;
         public InventoryDialog InventoryBox;
         public CharacterDialog CharacterBox;
@@ -62,6 +63,7 @@ namespace Client.Scenes
         public DungeonDialog DungeonBox;
         public CreateOrJoinRoomDialog CreateOrJoinRoomBox;
         public UITaskWidgetDialog UITaskWidgetBox;
+        public QuestTrackerDialog QuestTrackerBox;
         public QuestTaskDialog QuestTaskBox;
         public RedEnvelopesDialog RedEnvelopesBox;
         public UIFlowerListDialog UIFlowerListBox;
@@ -83,6 +85,7 @@ namespace Client.Scenes
         public RechargeRankingDialog RechargeRankingBox;
         public WeChatAttentionDialog WeChatAttentionBox;
         public MountDialog MountBox;
+        public PlayerDialog PlayerBox;
 
         protected override void Awake()
         {
@@ -98,6 +101,7 @@ namespace Client.Scenes
             ChatContentBox = Window<ChatContentDialog>(true);
             BullionBox = Window<BullionDialog>(true);
             UITaskWidgetBox = Window<UITaskWidgetDialog>(true);
+            QuestTrackerBox = Window<QuestTrackerDialog>(true);
             ControlKeyBox = Window<ControlKeyDialog>(true);
             MiniMapBox = Window<MapDialog>(true);
             ConfigBox = Window<DXConfigWindow>();
@@ -123,6 +127,7 @@ namespace Client.Scenes
             NPCMountStorageBox = Window<NPCMountStorageDialog>();
             StorageBox = Window<StorageDialog>();
             WarOrAllianceOrHostilityBox = Window<WarOrAllianceOrHostility>();
+            GuildMemberBox = Window<GuildMemberDialog>();
             InventoryBox = Window<InventoryDialog>();
             CharacterBox = Window<CharacterDialog>();
             MonsterBox = Window<MonsterDialog>();
@@ -158,6 +163,7 @@ namespace Client.Scenes
             RechargeRankingBox = Window<RechargeRankingDialog>();
             WeChatAttentionBox = Window<WeChatAttentionDialog>();
             MountBox = Window<MountDialog>();
+            PlayerBox = Window<PlayerDialog>();
             // Made hidden once all exist (as if saved inactive): closing logic runs when an opened window is closed.
             foreach (DXWindow window in hiddenWindows) window.gameObject.SetActive(false);
             hiddenWindows.Clear();
@@ -187,8 +193,10 @@ namespace Client.Scenes
         public void UseMagic(SpellKey key)
         {
             if (User == null || User.Dead) return;
-            ClientUserMagic magic = MagicSpellKey.FirstOrDefault(x => x.Value == key).Key;
-            if (magic == null) return;
+            // The magic on this key of the skill bar's current set, once its cooldown is over.
+            int set = MagicBarBox.SpellSet;
+            ClientUserMagic magic = User.Magics.Values.FirstOrDefault(x => (set == 1 ? x.Set1Key : set == 2 ? x.Set2Key : set == 3 ? x.Set3Key : x.Set4Key) == key);
+            if (magic == null || CEnvir.Now < magic.NextCast) return;
             User.AttemptAction(new ObjectAction(MirAction.Spell, MapControl.MouseDirection(), User.CurrentLocation, magic.Info));
         }
 

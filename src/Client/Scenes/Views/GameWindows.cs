@@ -78,10 +78,17 @@ namespace Client.Scenes.Views
     public sealed class CharacterDialog : GameWindow
     {
         public DXItemCell[] Grid = new DXItemCell[0];
+        public DXButton TitleButton;
 
         protected override void Awake()
         {
             base.Awake();
+            // The character's titles open from here (nothing else in the client opens the title window).
+            TitleButton = DXManager.InitObject<DXButton>();
+            TitleButton.name = "TitleButton";
+            TitleButton.Parent = this;
+            TitleButton.Label.Text = "称号";
+            TitleButton.MouseClick += (o, e) => GameScene.Game.UITitleBox.Visible = true;
             ClientUserItem[] equipment = GameScene.Game.Equipment;
             Grid = new DXItemCell[equipment.Length];
             for (int i = 0; i < Grid.Length; i++)

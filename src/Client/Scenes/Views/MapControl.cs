@@ -1,6 +1,8 @@
 // The map view: objects on the current map, mouse/joystick state and automatic path walking.
 using System.Collections.Generic;
+using System.Linq;
 using Client.Controls;
+using Client.Envir;
 using Client.Models;
 using Library;
 using Library.SystemModels;
@@ -16,6 +18,7 @@ namespace Client.Scenes.Views
         public PointerEventData.InputButton MapButtons = PointerEventData.InputButton.Middle;
         public float ControlKeyAngle;
         public int Animation;
+        public const int MoveDelay = 600;
         public PathFinder PathFinder;
         public List<Vector2Int> CrossMapLocation = new List<Vector2Int>();
         public List<Node> CurrentPath = new List<Node>();
@@ -45,12 +48,46 @@ namespace Client.Scenes.Views
         public void Process()
         {
             Animation++;
+            // While the joystick is held the user walks a step at a time the way it points.
+            UserObject user = MapObject.User;
+            if (GameScene.Game != null && MouseControl == GameScene.Game.ControlKeyBox && user != null && !user.Dead && CEnvir.Now >= user.MoveTime)
+            {
+                user.MoveTime = CEnvir.Now.AddMilliseconds(MoveDelay);
+                user.AttemptAction(new ObjectAction(MirAction.Moving, MouseDirection(), user.CurrentLocation));
+            }
+            // Otherwise a path being followed is walked a step at a time to its end.
+            else if (AutoPath && user != null && !user.Dead && CEnvir.Now >= user.MoveTime)
+            {
+                while (CurrentPath.Count > 0 && CurrentPath[0].Location == user.CurrentLocation) CurrentPath.RemoveAt(0);
+                if (CurrentPath.Count == 0) AutoPath = false;
+                else
+                {
+                    user.MoveTime = CEnvir.Now.AddMilliseconds(MoveDelay);
+                    Vector2Int d = CurrentPath[0].Location - user.CurrentLocation;
+                    MirDirection direction = (MirDirection)(((int)System.Math.Round(System.Math.Atan2(System.Math.Sign(d.x), -System.Math.Sign(d.y)) / (System.Math.PI / 4)) + 8) % 8);
+                    user.AttemptAction(new ObjectAction(MirAction.Moving, direction, user.CurrentLocation));
+                }
+            }
+            // While a path is followed the HUD says so and offers the fly shoes in the bag.
+            Client.UserModels.BullionDialog hud = GameScene.Game?.BullionBox;
+            if (hud != null)
+            {
+                hud.AutoPathLabel.Visible = hud.XFShoesButton.Visible = AutoPath;
+                if (AutoPath) hud.XFShoesButton.Label.Text = $"x{GameScene.Game.InventoryBox.Grid.Grid.Where(c => c.Item?.Info != null && c.Item.Info.ItemName.StartsWith("小飞鞋")).Sum(c => c.Item.Count)}";
+            }
             foreach (MapObject ob in Objects.ToArray())
             {
                 ob.Draw();
                 ob.DrawHealth();
                 ob.DrawName();
             }
+        }
+
+        // A new map starts with no targets chosen.
+        protected override void Awake()
+        {
+            base.Awake();
+            MapObject.MouseObject = MapObject.MagicObject = MapObject.TargetObject = null;
         }
     }
 }

@@ -1314,6 +1314,9 @@ namespace Client.Scenes.Views
                 case "@Friend":
                     GameScene.Game.FriendsBox.Visible = true;
                     break;
+                case "@Guild":
+                    GameScene.Game.GuildMemberBox.Visible = true;
+                    break;
                 case "@Forge":
                     GameScene.Game.UIForgeBox.Visible = true;
                     break;

@@ -1,0 +1,89 @@
+using System.Linq;
+using Client.Controls;
+using Client.Models;
+using Client.Scenes;
+using UnityEngine;
+using Xunit;
+
+namespace Client.Tests
+{
+    public class GuideTests
+    {
+        private static void Tap(DXControl control)
+        {
+            Host.Click(control.gameObject);
+            Host.Frame();
+        }
+
+        [Fact]
+        public void TappingAnotherPlayerOpensItsFrameToInspectBefriendAndBlockButNotOnesOwnName()
+        {
+            using (ClientHarness client = new ClientHarness())
+            {
+                Server.GateConnection gate = client.EnterGame("路人");
+                client.Until(() => GameScene.Game.MapControl.Objects.OfType<PlayerObject>().Any(p => p.Name == "剑圣"), "the swordsman nearby");
+                PlayerDialog frame = GameScene.Game.PlayerBox;
+                Tap(MapObject.User.NameLabel);
+                Assert.False(frame.Visible);
+
+                Tap(GameScene.Game.MapControl.Objects.First(p => p.Name == "剑圣").NameLabel);
+                Assert.True(frame.Visible);
+                Assert.Equal("50", frame.LevelLabel.Text);
+                Tap(frame.ExpandButton);
+                Tap(frame.SeeButton);
+                client.UntilShown("剑圣，等级50");
+
+                Tap(frame.AddFriendsButton);
+                client.Until(() => Server.GameGate.Set(client.Server.Gate.ApplicantsOf, "剑圣").Contains("路人"), "the friend request");
+                Tap(frame.AddBlockButton);
+                client.UntilShown("确定把剑圣拉入黑名单吗?");
+                client.Click("DXMessageBox/YesButton");
+                client.Until(() => Server.GameGate.Set(client.Server.Gate.BlockedBy, "路人").Contains("剑圣"), "the swordsman blocked");
+            }
+        }
+
+        [Fact]
+        public void TheTutorialLeadsFromOneHighlightedKeyToTheNextAndClosingItMidwayPutsTheKeyBack()
+        {
+            using (ClientHarness client = new ClientHarness())
+            {
+                client.Server.Gate.Tutorial = true;
+                client.EnterGame("新手");
+                client.UntilShown("点击第一个技能键，它放出技能1。");
+                StartGuide guide = GameScene.Game.GuideBox.StartGuide;
+                client.Click("Guide(Clone)/Button");
+                Assert.False(guide.GuideImage.gameObject.activeSelf);
+                client.Click("Guide(Clone)/OneSkill");
+                client.UntilShown("再点击第二个技能键，然后关闭指引。");
+                client.Until(() => client.Server.Gate.GuideSteps.TryGetValue("新手", out int step) && step == 2, "the second step reached at the gate");
+                Assert.NotNull(client.Find("MagicBarDialog/phoneControl/OneSkill"));
+                Assert.NotNull(client.Find("Guide(Clone)/TwoSkill"));
+
+                client.Click("Guide(Clone)/CloseBtn");
+                client.Until(() => client.Server.Gate.GuideSteps["新手"] == Server.GameGate.GuideEnd, "the tutorial ended at the gate");
+                Assert.False(GameScene.Game.GuideBox.Visible);
+                Assert.NotNull(client.Find("MagicBarDialog/phoneControl/TwoSkill"));
+            }
+        }
+
+        [Fact]
+        public void TheWeChatIconOpensTheFollowPanelItsCloseButtonOrASecondTapClosesIt()
+        {
+            using (ClientHarness client = new ClientHarness())
+            {
+                client.EnterGame("关注者");
+                client.Until(() => client.Find("WXExchangeImage") != null, "the WeChat icon");
+                WeChatAttentionDialog panel = GameScene.Game.WeChatAttentionBox;
+                client.Click("WXExchangeImage");
+                Assert.True(panel.Visible);
+                client.Click("WeChatAttention(Clone)/CloseButton");
+                Assert.False(panel.Visible);
+
+                client.Click("WXExchangeImage");
+                Assert.True(panel.Visible);
+                client.Click("WXExchangeImage");
+                Assert.False(panel.Visible);
+            }
+        }
+    }
+}
