@@ -15,7 +15,7 @@ namespace Server
         // Each NPC's main page: say-text (`\` a new line, `<Text/@Key>` a link) and the goods it sells.
         public static readonly Dictionary<int, string> NpcPages = new Dictionary<int, string>
         {
-            { 1, "欢迎光临杂货铺。\\<购买物品/@BUY>\\<购买药水/@@POTIONS>\\<仓库/@STORAGE>\\<离开/@EXIT>" },
+            { 1, "欢迎光临杂货铺。\\<购买物品/@BUY>\\<购买药水/@@POTIONS>\\<仓库/@STORAGE>\\<红包/@RedEnvelopes>\\<离开/@EXIT>" },
             { 2, "要打造装备吗？\\<锻造/@Forge>\\<坐骑/@Mount>\\<离开/@EXIT>" },
         };
         // The smith's synthesis recipes, by their place in the list.
@@ -51,6 +51,7 @@ namespace Server
         {
             if (Character == null) return;
             if (p.Key == "@EXIT") { TalkingTo = 0; return; }
+            if (p.Key == GameGate.DailyRankingKey) { SendHonourChart(); return; }
             if (p.Key == "@OpenMount") { Enqueue(new S.MountStorage { Horses = Horses.ToList() }); return; }
             if (p.Key == "@_EQUPSYNTHESIS") { Enqueue(new S.EquipSynthesis { UserItemList = GameGate.Recipes.Select(r => r.EquidItem).ToList() }); return; }
             if (p.Key.StartsWith("@_SELECTSYNTHESIS?"))

@@ -312,6 +312,11 @@ namespace Client.Tests
                 client.Until(() => !one.CooldownText.gameObject.activeSelf, "the cooldown's end");
                 Assert.Equal(Server.GameGate.MaxHealth - Server.GameGate.MagicDamage, gate.Monsters[0].Health);
 
+                // Dragging a key turns the ring; the keys stay upright.
+                ExecuteEvents.Execute(one.gameObject, new PointerEventData(EventSystem.current) { delta = new Vector2(100, 0) }, ExecuteEvents.dragHandler);
+                Assert.Equal(350f, one.transform.parent.localRotation.eulerAngles.z, 3);
+                Assert.Equal(10f, one.transform.localRotation.eulerAngles.z, 3);
+
                 // A long press opens the skills window.
                 ExecuteEvents.Execute(one.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerDownHandler);
                 client.Until(() => GameScene.Game.MagicBox.Visible, "the skills window");

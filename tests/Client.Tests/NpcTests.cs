@@ -16,17 +16,17 @@ namespace Client.Tests
     {
 
         // The map draws no NPCs to click, so this sends what clicking one sends.
-        private static void TalkTo(int npc)
+        internal static void TalkTo(int npc)
         {
             CEnvir.Enqueue(new NPCButton { Key = "@MAIN", ObjectID = Server.GameGate.NpcObjectID(npc) });
         }
 
-        // Clicks the shown label with this text (NPC links throttle clicks to one a second).
-        private static void ClickText(ClientHarness client, string text)
+        // Clicks the NPC page's label with this text (NPC links throttle clicks to one a second).
+        internal static void ClickText(ClientHarness client, string text)
         {
             DateTime after = DateTime.UtcNow.AddSeconds(1.1);
             client.Until(() => DateTime.UtcNow > after, "the link throttle");
-            DXLabel label = Host.Roots.SelectMany(r => r.GetComponentsInChildren<DXLabel>()).First(l => l.Text == text && l.gameObject.activeInHierarchy);
+            DXLabel label = GameScene.Game.NPCBox.GetComponentsInChildren<DXLabel>().First(l => l.Text == text && l.gameObject.activeInHierarchy);
             Host.Click(label.gameObject);
             Host.Frame();
         }

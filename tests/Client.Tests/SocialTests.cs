@@ -238,8 +238,6 @@ namespace Client.Tests
                 Server.GateConnection gate = client.EnterGame("荣誉");
                 client.Until(() => GameScene.Game.TopButtonArrayBox.DailyRankingImage.gameObject.activeInHierarchy, "the ranking icon");
                 client.Click("DailyRankingImage");
-                // The gate's NPC handler does not route the icon's key yet; the gate sends the chart as its answer would.
-                gate.SendHonourChart();
                 UIHonourListDialog box = GameScene.Game.honourListDialog;
                 HonourList chart = box.honourList;
                 client.Until(() => box.Visible && chart.FirstName.text == "剑圣", "the honour chart");

@@ -304,8 +304,10 @@ namespace Client.Tests
             using (ClientHarness client = new ClientHarness())
             {
                 Server.GateConnection gate = client.EnterGame("红包");
-                // The window is opened as its NPC option (@RedEnvelopes) does.
-                GameScene.Game.RedEnvelopesBox.Visible = true;
+                NpcTests.TalkTo(1);
+                client.UntilShown("欢迎光临杂货铺。");
+                NpcTests.ClickText(client, "红包");
+                client.Until(() => GameScene.Game.RedEnvelopesBox.Visible, "the red envelopes window");
                 RedEnvelopeWithdrawal red = GameScene.Game.RedEnvelopesBox.RedEnvelopeWithdrawal;
                 System.Collections.Generic.List<RedEnvelopeTargetItem> rows = red.RedEnvelopeTargetItems;
                 client.Until(() => rows.Count == 3 && rows[0].statetext.text == "领取", "the red envelopes");

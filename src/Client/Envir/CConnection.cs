@@ -93,6 +93,7 @@ namespace Client.Envir
             user.Name = p.Name;
             scene.User = user;
             scene.MapControl.Objects.Add(user);
+            SingleInstance<Helpers>.instance.UserGender = p.Gender;
             SingleInstance<Helpers>.instance.IsLoadOver = true;
         }
 
