@@ -1,4 +1,4 @@
-// Part of the server stand-in: the game gate's guide state (other players near the character and inspecting them, the tutorial's progress, the WeChat icon).
+// Part of the server stand-in: the game gate's guide state (other players near the character and inspecting them, the tutorial's progress, the WeChat icon, the companion's pick-up filter).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -18,6 +18,8 @@ namespace Server
         // The operator's switch (TUTORIAL=1): characters enter with the tutorial until they end it.
         public bool Tutorial = Environment.GetEnvironmentVariable("TUTORIAL") == "1";
         public readonly Dictionary<string, int> GuideSteps = new Dictionary<string, int>();
+        // The companion's pick-up filter each character saved, by name.
+        public readonly Dictionary<string, C.PickUpSet> PickUpSettings = new Dictionary<string, C.PickUpSet>();
 
         public uint ResidentObjectID(string name)
         {
@@ -52,6 +54,12 @@ namespace Server
             string name = Gate.ResidentObjectIDs.FirstOrDefault(x => x.Value == (uint)p.Index).Key;
             SelectInfo info = name == null ? null : Gate.Character(name);
             Enqueue(new S.Chat { Text = info == null ? "该玩家不在附近." : info.CharacterName + "，等级" + info.Level, Type = MessageType.System });
+        }
+
+        // The companion's pick-up filter, kept as saved.
+        public void Process(C.PickUpSet p)
+        {
+            if (Character != null) Gate.PickUpSettings[Character.CharacterName] = p;
         }
 
         // The step the tutorial has moved on to (or GuideEnd): kept until the tutorial has ended.

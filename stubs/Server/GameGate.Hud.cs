@@ -146,10 +146,16 @@ namespace Server
             if (Character == null || Dead) return;
             Point front = Step(Location, p.Direction);
             S.ObjectMonster monster = Monsters.FirstOrDefault(m => m.Health > 0 && m.Location.X == front.X && m.Location.Y == front.Y);
-            if (monster == null) return;
-            monster.Health = Math.Max(0, monster.Health - GameGate.AttackDamage);
+            if (monster != null) Wound(monster, GameGate.AttackDamage);
+        }
+
+        private void Wound(S.ObjectMonster monster, int damage)
+        {
+            monster.Health = Math.Max(0, monster.Health - damage);
             Enqueue(new S.ObjectHealth { ObjectID = monster.ObjectID, Health = monster.Health });
-            if (monster.Health == 0) Enqueue(new S.ObjectDied { ObjectID = monster.ObjectID });
+            if (monster.Health > 0) return;
+            Enqueue(new S.ObjectDied { ObjectID = monster.ObjectID });
+            MonsterKilled(monster);
         }
 
         // A known magic off cooldown hurts the live monster it is cast at; with no target nothing is cast.
@@ -166,9 +172,7 @@ namespace Server
             }
             magic.NextCast = DateTime.UtcNow.AddMilliseconds(GameGate.MagicCooldown);
             Enqueue(new S.MagicCast { MagicIndex = magic.Info.Index, Cooldown = GameGate.MagicCooldown });
-            monster.Health = Math.Max(0, monster.Health - GameGate.MagicDamage);
-            Enqueue(new S.ObjectHealth { ObjectID = monster.ObjectID, Health = monster.Health });
-            if (monster.Health == 0) Enqueue(new S.ObjectDied { ObjectID = monster.ObjectID });
+            Wound(monster, GameGate.MagicDamage);
         }
 
         // A fly shoe from the bag (a plain one, or the stack the client names) takes the character to the map and place asked.

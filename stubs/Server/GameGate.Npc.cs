@@ -15,7 +15,7 @@ namespace Server
         // Each NPC's main page: say-text (`\` a new line, `<Text/@Key>` a link) and the goods it sells.
         public static readonly Dictionary<int, string> NpcPages = new Dictionary<int, string>
         {
-            { 1, "欢迎光临杂货铺。\\<购买物品/@BUY>\\<购买药水/@@POTIONS>\\<仓库/@STORAGE>\\<红包/@RedEnvelopes>\\<离开/@EXIT>" },
+            { 1, "欢迎光临杂货铺。\\<购买物品/@BUY>\\<购买药水/@@POTIONS>\\<仓库/@STORAGE>\\<红包/@RedEnvelopes>\\<宠物/@Pet>\\<离开/@EXIT>" },
             { 2, "要打造装备吗？\\<锻造/@Forge>\\<坐骑/@Mount>\\<离开/@EXIT>" },
         };
         // The smith's synthesis recipes, by their place in the list.
@@ -62,6 +62,7 @@ namespace Server
             int npc = LoginWorld.NPCs.Select(n => n.Index).FirstOrDefault(i => GameGate.NpcObjectID(i) == p.ObjectID);
             if (npc == 0) return;
             TalkingTo = npc;
+            TalkedTo(p);
             if (p.Key == "@BUY" && GameGate.NpcGoods.TryGetValue(npc, out int[] goods))
             {
                 Enqueue(new S.NPCResponse { NpcIndex = npc, ObjectID = p.ObjectID, Type = NPCDialogType.Buy, IndexList = goods.ToList(), say = new List<string> { "请选择要买的物品。\\<返回/@MAIN>\\<离开/@EXIT>" } });

@@ -24,7 +24,7 @@ namespace Server
         {
             new MainQuest { Index = 1, QuestType = 1, Type = 1, Title = "拜见杂货商", Synopsis = "去比奇城找杂货商谈谈。", Key = "@MAIN", NpcID = NpcObjectID(1) },
             new MainQuest { Index = 2, QuestType = 1, Type = 2, Title = "前往比奇郊外", Synopsis = "到比奇郊外看看。", MapRouteList = Route("1", 50, 60) },
-            new MainQuest { Index = 3, QuestType = 1, Type = 3, Title = "清理鸡群", Synopsis = "城外的鸡啄坏了庄稼，杀一只。", MapRouteList = Route("0", 330, 266),
+            new MainQuest { Index = 3, QuestType = 1, Type = 3, Title = "清理鸡群", Synopsis = "城外的鸡啄坏了庄稼，杀一只。", MapRouteList = Route("0", 328, 266),
                 KillMonsterList = new List<KillMonster> { new KillMonster { MonsterID = 1, sum = 1 } } },
             new MainQuest { Index = 4, QuestType = 2, Type = 2, Title = "神舰探秘", Synopsis = "登上神舰。", MapRouteList = Route("D1401", 10, 10) },
         };
@@ -53,6 +53,22 @@ namespace Server
             foreach (KillMonster kill in quest.KillMonsterList)
                 kill.FulfilAmount = System.Math.Min(kill.sum, Monsters.Count(m => m.MonsterIndex == kill.MonsterID && m.Health == 0));
             return quest;
+        }
+
+        // Talking to a talk quest's NPC (with the quest's key) finishes the quest.
+        public void TalkedTo(C.NPCButton p)
+        {
+            MainQuest quest = Quests.FirstOrDefault(q => q.Type == 1 && q.NpcID == p.ObjectID && q.Key == p.Key);
+            if (quest == null) return;
+            Quests.Remove(quest);
+            Enqueue(new S.QuestRemoved { Index = quest.Index });
+        }
+
+        // A monster killed: the kill quests for its kind get their new count.
+        public void MonsterKilled(S.ObjectMonster monster)
+        {
+            foreach (MainQuest quest in Quests.Where(q => q.KillMonsterList.Any(k => k.MonsterID == monster.MonsterIndex)))
+                Enqueue(new S.QuestChanged { Quest = Progress(quest) });
         }
 
         // The daily task is taken once; asking again answers it with its progress.

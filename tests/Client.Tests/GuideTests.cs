@@ -85,5 +85,36 @@ namespace Client.Tests
                 Assert.False(panel.Visible);
             }
         }
+
+        [Fact]
+        public void TheGrocersPetLinkLeadsToThePickUpFilterWhoseTicksTheGateKeepsAndUntickingOneClearsSelectAll()
+        {
+            using (ClientHarness client = new ClientHarness())
+            {
+                client.EnterGame("驯兽师");
+                NpcTests.TalkTo(1);
+                client.UntilShown("欢迎光临杂货铺。");
+                NpcTests.ClickText(client, "宠物");
+                Assert.True(GameScene.Game.CompanionBox.Visible);
+                client.Click("CompanionDialog/PickUpButton");
+                CompanionPickUp filter = GameScene.Game.CompanionPickUpBox;
+                Assert.True(filter.Visible);
+
+                Tap(filter.SelAll);
+                Assert.True(filter.Poison.Checked && filter.Gold.Checked && filter.Torch.Checked && filter.SelAll.Checked);
+                Tap(filter.Weapon);
+                Assert.False(filter.SelAll.Checked);
+                Tap(filter.Cancel);
+                Assert.False(filter.Armour.Checked || filter.Torch.Checked);
+
+                Tap(filter.Weapon);
+                Tap(filter.Gold);
+                Tap(filter.other);
+                Tap(filter.Savebtn);
+                Assert.False(filter.Visible);
+                client.Until(() => client.Server.Gate.PickUpSettings.TryGetValue("驯兽师", out Library.Network.ClientPackets.PickUpSet set)
+                    && set.Weapon && set.Nothing && set.Torch && set.Emblem && !set.Armour && !set.Elite, "the ticks kept at the gate");
+            }
+        }
     }
 }

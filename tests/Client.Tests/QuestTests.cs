@@ -18,7 +18,7 @@ namespace Client.Tests
         private static int Rows(string name) => Host.Roots.SelectMany(r => r.GetComponentsInChildren<Transform>(true)).Count(t => t.name == name);
 
         [Fact]
-        public void TheTrackerTalksGoesByTeleportKillsByPathTakesTheDailyTaskAndFolds()
+        public void TheTrackerFinishesTalksKillsOnThePathGoesByTeleportTakesTheDailyTaskAndFolds()
         {
             using (ClientHarness client = new ClientHarness())
             {
@@ -26,15 +26,28 @@ namespace Client.Tests
                 client.UntilShown("拜见杂货商");
                 client.UntilShown("杀1个鸡,当前为0个");
 
+                // Talking to the talk quest's NPC finishes the quest.
                 client.Click("TaskNode1/Button");
                 client.UntilShown("欢迎光临杂货铺。");
                 Assert.Equal(1, gate.TalkingTo);
+                client.Until(() => Rows("TaskNode1") == 0 && Rows("QuestButtonItem1") == 0, "the talk quest done");
 
+                // The kill row's path is walked at the gate to the chicken; its death counts.
                 client.Click("TaskNode3/Button");
                 Client.Scenes.Views.MapControl map = GameScene.Game.MapControl;
                 Assert.True(map.AutoPath);
-                Assert.Equal(new Vector2Int(330, 266), map.CurrentPath.Last().Location);
+                Assert.Equal(new Vector2Int(328, 266), map.CurrentPath.Last().Location);
                 Assert.Equal(XFShoesType.Task, GameScene.Game.BullionBox.XFShoesType);
+                client.Until(() => !map.AutoPath, "the walk along the kill path");
+                Assert.Equal(new Library.MyDrawing.Point(328, 266), gate.Location);
+                Library.Network.ServerPackets.ObjectMonster chicken = gate.Monsters.Single(m => m.MonsterIndex == 1);
+                Assert.Equal(new Library.MyDrawing.Point(328, 267), chicken.Location);
+                map.ControlKeyAngle = 180F;
+                client.Click("NormalAttackButton/normalBtn");
+                client.Until(() => chicken.Health < Server.GameGate.MaxHealth, "the chicken's wound");
+                Assert.Single(gate.Quests, q => q.Index == 3 && q.KillMonsterList[0].FulfilAmount == 0);
+                client.Until(() => { client.Click("NormalAttackButton/normalBtn"); return chicken.Health == 0; }, "the chicken's death");
+                client.UntilShown("杀1个鸡,当前为1个");
 
                 client.Click("TaskNode2/Button");
                 client.Until(() => GameScene.Game.User.CurrentLocation == new Vector2Int(50, 60) && map.MapInfo.FileName == "1", "the quest teleport");

@@ -52,6 +52,7 @@ namespace Client.Scenes
         public MonsterDialog MonsterBox;
         public MarketPlaceDialog MarketPlaceBox;
         public CompanionDialog CompanionBox;
+        public CompanionPickUp CompanionPickUpBox;
         public GroupDialog GroupBox;
         public MagicDialog MagicBox;
         public MapDialog BigMapBox, MiniMapBox;
@@ -133,6 +134,7 @@ namespace Client.Scenes
             MonsterBox = Window<MonsterDialog>();
             MarketPlaceBox = Window<MarketPlaceDialog>();
             CompanionBox = Window<CompanionDialog>();
+            CompanionPickUpBox = Window<CompanionPickUp>();
             GroupBox = Window<GroupDialog>();
             MagicBox = Window<MagicDialog>();
             BigMapBox = Window<MapDialog>();

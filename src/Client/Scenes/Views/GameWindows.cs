@@ -149,6 +149,17 @@ namespace Client.Scenes.Views
 
     public sealed class CompanionDialog : GameWindow
     {
+        public DXButton PickUpButton;
+
+        protected override void Awake()
+        {
+            base.Awake();
+            PickUpButton = DXManager.InitObject<DXButton>();
+            PickUpButton.name = "PickUpButton";
+            PickUpButton.Parent = this;
+            PickUpButton.Label.Text = "拾取设置";
+            PickUpButton.MouseClick += (o, e) => GameScene.Game.CompanionPickUpBox.Visible = true;
+        }
     }
 
     public sealed class GroupDialog : GameWindow
