@@ -26,6 +26,8 @@ namespace Server
             new MainQuest { Index = 2, QuestType = 1, Type = 2, Title = "前往比奇郊外", Synopsis = "到比奇郊外看看。", MapRouteList = Route("1", 50, 60) },
             new MainQuest { Index = 3, QuestType = 1, Type = 3, Title = "清理鸡群", Synopsis = "城外的鸡啄坏了庄稼，杀一只。", MapRouteList = Route("0", 328, 266),
                 KillMonsterList = new List<KillMonster> { new KillMonster { MonsterID = 1, sum = 1 } } },
+            new MainQuest { Index = 5, QuestType = 1, Type = 1, Title = "拜见铁匠", Synopsis = "铁匠能打造装备。", Key = "@MAIN", NpcID = NpcObjectID(2) },
+            new MainQuest { Index = 6, QuestType = 1, Type = 1, Title = "拜见行会管理员", Synopsis = "行会事务请找他。", Key = "@MAIN", NpcID = NpcObjectID(3) },
             new MainQuest { Index = 4, QuestType = 2, Type = 2, Title = "神舰探秘", Synopsis = "登上神舰。", MapRouteList = Route("D1401", 10, 10) },
         };
 
