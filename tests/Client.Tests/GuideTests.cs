@@ -66,6 +66,26 @@ namespace Client.Tests
             }
         }
 
+        // No window of this part of the client holds the text view, so it is made as a window would make it.
+        [Fact]
+        public void TheTextViewKeepsItsWordsTogetherAndItsButtonsScrollItWithinItsEnds()
+        {
+            using (ClientHarness client = new ClientHarness())
+            {
+                client.Until(() => Client.Envir.CEnvir.Target != null, "the canvas");
+                InputFieldViewDialog view = Client.Envir.DXManager.InitObject<InputFieldViewDialog>();
+                Host.Frame();
+                view.InputFieldToContent.m_inputField.text = "一 二 三";
+                Assert.Equal("一\u00A0二\u00A0三", view.InputFieldToContent.m_text.text);
+                UnityEngine.UI.Scrollbar bar = view.ScrollbarVertical.Scrollbar;
+                Tap(view.DownButton);
+                Assert.Equal(0.8f, bar.value, 3);
+                Tap(view.UpButton);
+                Tap(view.UpButton);
+                Assert.Equal(1f, bar.value, 3);
+            }
+        }
+
         [Fact]
         public void TheWeChatIconOpensTheFollowPanelItsCloseButtonOrASecondTapClosesIt()
         {
