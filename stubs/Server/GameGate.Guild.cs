@@ -18,12 +18,6 @@ namespace Server
 
     public sealed partial class GameGate
     {
-        // The guild manager's page (NPC 3 of the world data): its link opens the guild window.
-        static GameGate()
-        {
-            NpcPages[3] = "行会事务请找我。\\<行会/@Guild>\\<离开/@EXIT>";
-        }
-
         public readonly List<GuildState> Guilds = new List<GuildState>
         {
             new GuildState { Name = "天下会", Level = 3, MemberLimit = 50, Tax = 1200, Members = { new ClientGuildMemberInfo { Name = "霸天", Permission = RankType.Creator } } },

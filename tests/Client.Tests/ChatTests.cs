@@ -12,12 +12,6 @@ namespace Client.Tests
     public class ChatTests
     {
 
-        private static void Tap(DXControl control)
-        {
-            Host.Click(control.gameObject);
-            Host.Frame();
-        }
-
         private static DXButton Button(string name)
         {
             return (DXButton)typeof(ChatContentDialog).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(GameScene.Game.ChatContentBox);
@@ -31,7 +25,7 @@ namespace Client.Tests
             ChatContentDialog chat = GameScene.Game.ChatContentBox;
             Host.Type(chat.TextBox.gameObject, text);
             Host.Frame();
-            Tap(chat.SendButton);
+            ClientHarness.Tap(chat.SendButton);
         }
 
         [Fact]
@@ -46,13 +40,13 @@ namespace Client.Tests
                 Say("/说话 悄悄话");
                 client.UntilShown(Line("/说话: 悄悄话"));
 
-                Tap(chat.ChatModeButton);
-                Tap(Button("ShoutChatMode"));
+                ClientHarness.Tap(chat.ChatModeButton);
+                ClientHarness.Tap(Button("ShoutChatMode"));
                 Assert.True(chat.TextBox.TextBox.GetComponent<InputField>().text == "!");
                 Say("!大家好");
                 client.UntilShown(Line("说话: 大家好"));
 
-                Tap(Button("ShoutOption"));
+                ClientHarness.Tap(Button("ShoutOption"));
                 Assert.False(Host.Screen().Contains(Line("说话: 你好")));
                 Assert.True(Host.Screen().Contains(Line("说话: 大家好")));
             }
@@ -76,7 +70,7 @@ namespace Client.Tests
             CreateOrJoinRoomDialog box = GameScene.Game.CreateOrJoinRoomBox;
             Host.Type(box.RoomNameText.gameObject, name);
             Host.Type(box.RoomPwdText.gameObject, password);
-            Tap(box.YesButton);
+            ClientHarness.Tap(box.YesButton);
         }
 
         [Fact]
@@ -86,8 +80,8 @@ namespace Client.Tests
             {
                 client.EnterGame("房主");
                 ChatContentDialog chat = GameScene.Game.ChatContentBox;
-                Tap(Button("RoomOption"));
-                Tap(chat.CreateRoomButton);
+                ClientHarness.Tap(Button("RoomOption"));
+                ClientHarness.Tap(chat.CreateRoomButton);
                 FillRoom("茶馆", "123");
                 client.UntilShown("房间名：茶馆");
                 client.UntilShown("房主");
@@ -96,7 +90,7 @@ namespace Client.Tests
                 client.Until(() => chat.Room.Room.MicrophoneToggle.isOn, "the voice SDK to enter the room");
                 Assert.True(chat.ExitRoomButton.Visible);
 
-                Tap(chat.ExitRoomButton);
+                ClientHarness.Tap(chat.ExitRoomButton);
                 client.Until(() => !chat.Room.Room.gameObject.activeSelf, "the room to close");
                 Assert.True(client.Server.Gate.Rooms.Count == 0);
                 Assert.True(chat.CreateRoomButton.Visible);
@@ -111,16 +105,16 @@ namespace Client.Tests
                 client.EnterGame("访客");
                 client.Server.Gate.Rooms.Add(new Server.GameGate.VoiceRoom { Index = 7, Name = "密室", Password = "abc", Master = "别人" });
                 ChatContentDialog chat = GameScene.Game.ChatContentBox;
-                Tap(Button("RoomOption"));
+                ClientHarness.Tap(Button("RoomOption"));
                 client.UntilShown("密室");
-                Tap(chat.CreateRoomButton);
+                ClientHarness.Tap(chat.CreateRoomButton);
                 FillRoom("", "123");
                 Assert.True(GameScene.Game.CreateOrJoinRoomBox.Visible);
-                Tap(GameScene.Game.CreateOrJoinRoomBox.CancelButton);
+                ClientHarness.Tap(GameScene.Game.CreateOrJoinRoomBox.CancelButton);
 
-                Tap(chat.JoinRoomButton);
+                ClientHarness.Tap(chat.JoinRoomButton);
                 FillRoom("7", "xyz");
-                Tap(Button("AllOption"));
+                ClientHarness.Tap(Button("AllOption"));
                 client.UntilShown("房间号或密码错误.");
                 Assert.True(client.Server.Gate.Rooms.Count == 1 && client.Server.Gate.Rooms[0].Members.Count == 0);
             }
@@ -142,16 +136,16 @@ namespace Client.Tests
                 config.Visible = true;
                 DXCheckBox damage = (DXCheckBox)Part(config, "DamageNumbersCheckBox");
                 Assert.True(damage.Checked);
-                Tap(damage);
+                ClientHarness.Tap(damage);
                 Assert.False(damage.Checked);
-                Tap(Part(config, "CancelButton"));
+                ClientHarness.Tap(Part(config, "CancelButton"));
                 Assert.False(config.Visible);
                 Assert.True(Client.Envir.Config.ShowDamageNumbers);
                 config.Visible = true;
                 Assert.True(damage.Checked);
 
-                Tap(damage);
-                Tap(Part(config, "SaveButton"));
+                ClientHarness.Tap(damage);
+                ClientHarness.Tap(Part(config, "SaveButton"));
                 Assert.False(Client.Envir.Config.ShowDamageNumbers);
                 string saved = System.IO.File.ReadAllText(System.IO.Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt"));
                 Assert.True(saved.Contains("ShowDamageNumbers"), saved);
@@ -169,17 +163,17 @@ namespace Client.Tests
                 DXConfigWindow config = GameScene.Game.ConfigBox;
                 config.Visible = true;
                 config.AutomaticCastingTab.TabButton.Visible = true;
-                Tap(config.AutomaticCastingTab.TabButton);
+                ClientHarness.Tap(config.AutomaticCastingTab.TabButton);
                 client.UntilShown("技能：烈火剑法");
                 Assert.False(config.Spell1CheckBox.Visible);
 
-                Tap(config.Spell2CheckBox);
-                Tap(Part(config, "CancelButton"));
+                ClientHarness.Tap(config.Spell2CheckBox);
+                ClientHarness.Tap(Part(config, "CancelButton"));
                 Assert.False(Client.Envir.Config.Spell2);
 
                 config.Visible = true;
-                Tap(config.Spell2CheckBox);
-                Tap(Part(config, "SaveButton"));
+                ClientHarness.Tap(config.Spell2CheckBox);
+                ClientHarness.Tap(Part(config, "SaveButton"));
                 Assert.True(Client.Envir.Config.Spell2);
             }
         }

@@ -61,6 +61,13 @@ namespace Client.Tests
             Host.Frame();
         }
 
+        /// <summary>Taps a control the test holds, as the player's `click` does.</summary>
+        public static void Tap(Component control)
+        {
+            Host.Click(control.gameObject);
+            Host.Frame();
+        }
+
         /// <summary>Types into the input field at PATH, as the player's `type` does.</summary>
         public void Type(string path, string text)
         {

@@ -9,12 +9,6 @@ namespace Client.Tests
 {
     public class GuideTests
     {
-        private static void Tap(DXControl control)
-        {
-            Host.Click(control.gameObject);
-            Host.Frame();
-        }
-
         [Fact]
         public void TappingAnotherPlayerOpensItsFrameToInspectBefriendAndBlockButNotOnesOwnName()
         {
@@ -23,19 +17,19 @@ namespace Client.Tests
                 Server.GateConnection gate = client.EnterGame("路人");
                 client.Until(() => GameScene.Game.MapControl.Objects.OfType<PlayerObject>().Any(p => p.Name == "剑圣"), "the swordsman nearby");
                 PlayerDialog frame = GameScene.Game.PlayerBox;
-                Tap(MapObject.User.NameLabel);
+                ClientHarness.Tap(MapObject.User.NameLabel);
                 Assert.False(frame.Visible);
 
-                Tap(GameScene.Game.MapControl.Objects.First(p => p.Name == "剑圣").NameLabel);
+                ClientHarness.Tap(GameScene.Game.MapControl.Objects.First(p => p.Name == "剑圣").NameLabel);
                 Assert.True(frame.Visible);
                 Assert.Equal("50", frame.LevelLabel.Text);
-                Tap(frame.ExpandButton);
-                Tap(frame.SeeButton);
+                ClientHarness.Tap(frame.ExpandButton);
+                ClientHarness.Tap(frame.SeeButton);
                 client.UntilShown("剑圣，等级50");
 
-                Tap(frame.AddFriendsButton);
+                ClientHarness.Tap(frame.AddFriendsButton);
                 client.Until(() => Server.GameGate.Set(client.Server.Gate.ApplicantsOf, "剑圣").Contains("路人"), "the friend request");
-                Tap(frame.AddBlockButton);
+                ClientHarness.Tap(frame.AddBlockButton);
                 client.UntilShown("确定把剑圣拉入黑名单吗?");
                 client.Click("DXMessageBox/YesButton");
                 client.Until(() => Server.GameGate.Set(client.Server.Gate.BlockedBy, "路人").Contains("剑圣"), "the swordsman blocked");
@@ -78,10 +72,10 @@ namespace Client.Tests
                 view.InputFieldToContent.m_inputField.text = "一 二 三";
                 Assert.Equal("一\u00A0二\u00A0三", view.InputFieldToContent.m_text.text);
                 UnityEngine.UI.Scrollbar bar = view.ScrollbarVertical.Scrollbar;
-                Tap(view.DownButton);
+                ClientHarness.Tap(view.DownButton);
                 Assert.Equal(0.8f, bar.value, 3);
-                Tap(view.UpButton);
-                Tap(view.UpButton);
+                ClientHarness.Tap(view.UpButton);
+                ClientHarness.Tap(view.UpButton);
                 Assert.Equal(1f, bar.value, 3);
             }
         }
@@ -120,17 +114,17 @@ namespace Client.Tests
                 CompanionPickUp filter = GameScene.Game.CompanionPickUpBox;
                 Assert.True(filter.Visible);
 
-                Tap(filter.SelAll);
+                ClientHarness.Tap(filter.SelAll);
                 Assert.True(filter.Poison.Checked && filter.Gold.Checked && filter.Torch.Checked && filter.SelAll.Checked);
-                Tap(filter.Weapon);
+                ClientHarness.Tap(filter.Weapon);
                 Assert.False(filter.SelAll.Checked);
-                Tap(filter.Cancel);
+                ClientHarness.Tap(filter.Cancel);
                 Assert.False(filter.Armour.Checked || filter.Torch.Checked);
 
-                Tap(filter.Weapon);
-                Tap(filter.Gold);
-                Tap(filter.other);
-                Tap(filter.Savebtn);
+                ClientHarness.Tap(filter.Weapon);
+                ClientHarness.Tap(filter.Gold);
+                ClientHarness.Tap(filter.other);
+                ClientHarness.Tap(filter.Savebtn);
                 Assert.False(filter.Visible);
                 client.Until(() => client.Server.Gate.PickUpSettings.TryGetValue("驯兽师", out Library.Network.ClientPackets.PickUpSet set)
                     && set.Weapon && set.Nothing && set.Torch && set.Emblem && !set.Armour && !set.Elite, "the ticks kept at the gate");

@@ -13,12 +13,6 @@ namespace Client.Tests
 {
     public class GuildTests
     {
-        private static void Tap(Component control)
-        {
-            Host.Click(control.gameObject);
-            Host.Frame();
-        }
-
         // Talks to the guild manager (the map draws no NPCs to click, so this sends what clicking one sends) and follows its link.
         private static GuildMemberDialog OpenGuilds(ClientHarness client)
         {
@@ -26,7 +20,7 @@ namespace Client.Tests
             client.UntilShown("行会事务请找我。");
             DateTime after = DateTime.UtcNow.AddSeconds(1.1);
             client.Until(() => DateTime.UtcNow > after, "the link throttle");
-            Tap(GameScene.Game.NPCBox.GetComponentsInChildren<DXLabel>().First(l => l.Text == "行会" && l.gameObject.activeInHierarchy));
+            ClientHarness.Tap(GameScene.Game.NPCBox.GetComponentsInChildren<DXLabel>().First(l => l.Text == "行会" && l.gameObject.activeInHierarchy));
             Assert.True(GameScene.Game.GuildMemberBox.Visible);
             return GameScene.Game.GuildMemberBox;
         }
@@ -47,11 +41,11 @@ namespace Client.Tests
                 OpenGuilds(client);
                 GuildLine row = Row(client, "天下会");
                 Assert.Equal("霸天", row.PresidentName.Text);
-                Tap(row.OperationBtn);
+                ClientHarness.Tap(row.OperationBtn);
                 client.UntilShown("已申请加入行会天下会.");
                 Assert.True(client.Server.Gate.Guilds.Find(g => g.Name == "天下会").Applicants.Contains("行会新人"));
 
-                Tap(Row(client, "天下会").OperationBtn);
+                ClientHarness.Tap(Row(client, "天下会").OperationBtn);
                 client.UntilShown("你已经申请过行会天下会.");
                 Assert.Equal(1, client.Server.Gate.Guilds.Find(g => g.Name == "天下会").Applicants.Count);
             }
@@ -69,17 +63,17 @@ namespace Client.Tests
                 client.Until(() => box.ApplyRows.Exists(r => !r.IsDisposed && r.Rank?.Name == "剑圣"), "the applicant's row");
                 GuildApply applicant = box.ApplyRows.Find(r => !r.IsDisposed && r.Rank?.Name == "剑圣");
                 Assert.Equal("男", applicant.GenderLabel.Text);
-                Tap(applicant.DetermineBtn);
+                ClientHarness.Tap(applicant.DetermineBtn);
                 client.UntilShown("剑圣加入了行会.");
                 Assert.True(guild.Members.Exists(m => m.Name == "剑圣") && guild.Applicants.Count == 0);
 
-                Tap(Row(client, "天下会").OperationBtn);
+                ClientHarness.Tap(Row(client, "天下会").OperationBtn);
                 WarOrAllianceOrHostility war = GameScene.Game.WarOrAllianceOrHostilityBox;
                 Assert.True(war.Visible);
                 Assert.Equal("天下会", war.GuildName);
-                Tap(war.WarBtn);
+                ClientHarness.Tap(war.WarBtn);
                 client.UntilShown("行会风云会向行会天下会宣战.");
-                Tap(war.WarBtn);
+                ClientHarness.Tap(war.WarBtn);
                 client.UntilShown("已经在与行会天下会交战.");
                 Assert.True(client.Server.Gate.Guilds.Find(g => g.Name == "天下会").Wars.Contains("风云会"));
             }

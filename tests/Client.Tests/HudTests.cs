@@ -13,12 +13,6 @@ namespace Client.Tests
     public class HudTests
     {
 
-        private static void Tap(ClientHarness client, DXControl control)
-        {
-            Host.Click(control.gameObject);
-            Host.Frame();
-        }
-
         [Fact]
         public void ChoosingAnAttackOrPetModeChangesItAtTheServer()
         {
@@ -27,15 +21,15 @@ namespace Client.Tests
                 Server.GateConnection gate = client.EnterGame("模式");
                 ModeDIalog modes = GameScene.Game.ModeBox;
                 client.Until(() => modes.Visible, "the mode strip");
-                Tap(client, modes.AttackModeBtn);
+                ClientHarness.Tap(modes.AttackModeBtn);
                 Assert.True(modes.attackMode.Visible);
-                Tap(client, modes.GuildLabel);
+                ClientHarness.Tap(modes.GuildLabel);
                 client.Until(() => modes.AttackModeBtn.Label.Text == "行会", "the guild attack mode");
                 Assert.Equal(AttackMode.Guild, gate.AttackMode);
                 Assert.False(modes.attackMode.Visible);
 
-                Tap(client, modes.CompanionModeBtn);
-                Tap(client, modes.PvPLabel);
+                ClientHarness.Tap(modes.CompanionModeBtn);
+                ClientHarness.Tap(modes.PvPLabel);
                 client.Until(() => modes.CompanionModeBtn.Label.Text == "PvP", "the PvP pet mode");
                 Assert.Equal(PetMode.PvP, gate.PetMode);
             }
@@ -54,12 +48,12 @@ namespace Client.Tests
                 Assert.True(GameScene.Game.User.Dead);
                 ResurrectionDialog box = ((CConnection)CEnvir.Connection).ResurrectionBox;
 
-                Tap(client, box.SituResButton);
+                ClientHarness.Tap(box.SituResButton);
                 client.UntilShown("金币不足，无法原地复活.");
                 client.CloseMessage();
                 Assert.True(gate.Dead);
 
-                Tap(client, box.CityResButton);
+                ClientHarness.Tap(box.CityResButton);
                 client.Until(() => !GameScene.Game.User.Dead, "the revive");
                 Assert.False(box.Visible);
                 Assert.Equal(new Vector2Int(Server.GameGate.StartLocation.X, Server.GameGate.StartLocation.Y), GameScene.Game.User.CurrentLocation);
@@ -118,9 +112,9 @@ namespace Client.Tests
                 client.Click("SendCityImage");
                 Assert.True(GameScene.Game.SandCityWarBox.Visible);
 
-                Tap(client, top.HideImage);
+                ClientHarness.Tap(top.HideImage);
                 Assert.False(top.TopGrid.activeSelf);
-                Tap(client, top.HideImage);
+                ClientHarness.Tap(top.HideImage);
                 Assert.True(top.TopGrid.activeSelf);
             }
         }
@@ -190,7 +184,7 @@ namespace Client.Tests
                 gate.Gold = Server.GameGate.ReviveCost + 7;
                 gate.Struck(Server.GameGate.MaxHealth);
                 client.UntilShown("回城复活");
-                Tap(client, ((CConnection)CEnvir.Connection).ResurrectionBox.SituResButton);
+                ClientHarness.Tap(((CConnection)CEnvir.Connection).ResurrectionBox.SituResButton);
                 client.Until(() => hud.GoldLabel.Text == "7", "the gold left after the revive");
             }
         }
@@ -223,7 +217,7 @@ namespace Client.Tests
                 client.UntilShown("自动寻路中...");
                 client.UntilShown("x1");
                 client.Until(() => GameScene.Game.User.CurrentLocation == start + new Vector2Int(1, -1), "the first step on the path");
-                Tap(client, hud.XFShoesButton);
+                ClientHarness.Tap(hud.XFShoesButton);
                 client.Until(() => GameScene.Game.User.CurrentLocation == new Vector2Int(50, 60), "the teleport");
                 Assert.Equal("1", GameScene.Game.MapControl.MapInfo.FileName);
                 Assert.Equal(2, gate.MapIndex);
@@ -238,7 +232,7 @@ namespace Client.Tests
 
                 FollowQuestRoute(new Library.SystemModels.MapRoute { X = 10, Y = 10, Mapid = "1" });
                 client.UntilShown("x0");
-                Tap(client, hud.XFShoesButton);
+                ClientHarness.Tap(hud.XFShoesButton);
                 client.UntilShown("小飞鞋不足是否前往购买");
                 Assert.Equal(2, gate.MapIndex);
             }

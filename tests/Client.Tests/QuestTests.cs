@@ -9,12 +9,6 @@ namespace Client.Tests
 {
     public class QuestTests
     {
-        private static void Tap(DXControl control)
-        {
-            Host.Click(control.gameObject);
-            Host.Frame();
-        }
-
         private static int Rows(string name) => Host.Roots.SelectMany(r => r.GetComponentsInChildren<Transform>(true)).Count(t => t.name == name);
 
         [Fact]
@@ -66,14 +60,14 @@ namespace Client.Tests
         private static void TakeTheDailyTaskAndFold(ClientHarness client)
         {
             Client.Scenes.Views.QuestTrackerDialog tracker = GameScene.Game.QuestTrackerBox;
-            Tap(tracker.DailyTasksBtn);
+            ClientHarness.Tap(tracker.DailyTasksBtn);
             client.UntilShown("杀2个鹿,当前为0个");
             Assert.Equal("日常", Host.Find("TaskNode10/TaskType").GetComponent<Text>().text);
 
-            Tap(tracker.ArrowBtn);
+            ClientHarness.Tap(tracker.ArrowBtn);
             Assert.False(GameScene.Game.UITaskWidgetBox.Visible);
             Assert.False(tracker.QuestBtn.Visible || tracker.DailyTasksBtn.Visible);
-            Tap(tracker.ArrowBtn);
+            ClientHarness.Tap(tracker.ArrowBtn);
             Assert.True(GameScene.Game.UITaskWidgetBox.Visible && tracker.QuestBtn.Visible && tracker.DailyTasksBtn.Visible);
         }
 
@@ -84,7 +78,7 @@ namespace Client.Tests
             {
                 client.EnterGame("读书");
                 Client.Scenes.Views.QuestTrackerDialog tracker = GameScene.Game.QuestTrackerBox;
-                Tap(tracker.QuestBtn);
+                ClientHarness.Tap(tracker.QuestBtn);
                 Assert.True(GameScene.Game.QuestTaskBox.Visible);
                 Quest quest = GameScene.Game.QuestTaskBox.quest;
                 client.Until(() => Rows("QuestButtonItem4") == 1, "the quest list");
@@ -94,8 +88,8 @@ namespace Client.Tests
                 Assert.Equal("城外的鸡啄坏了庄稼，杀一只。", quest.QuestContent.text);
 
                 // Asking for the daily task twice gives one entry in the window and the tracker.
-                Tap(tracker.DailyTasksBtn);
-                Tap(tracker.DailyTasksBtn);
+                ClientHarness.Tap(tracker.DailyTasksBtn);
+                ClientHarness.Tap(tracker.DailyTasksBtn);
                 client.Until(() => Rows("QuestButtonItem10") == 1, "the daily task");
                 System.DateTime replied = System.DateTime.UtcNow.AddMilliseconds(300);
                 client.Until(() => System.DateTime.UtcNow > replied, "the second answer");
@@ -103,7 +97,7 @@ namespace Client.Tests
                 Assert.Equal(1, Rows("TaskNode10"));
                 Assert.Equal(1, SingleInstance.SingleInstance<QuestManager>.instance.MainQuestData.Count(q => q.Index == 10));
 
-                Tap(tracker.QuestBtn);
+                ClientHarness.Tap(tracker.QuestBtn);
                 Assert.False(GameScene.Game.QuestTaskBox.Visible);
             }
         }

@@ -25,12 +25,6 @@ namespace Client.Tests
             client.Click("FlowerListImage");
         }
 
-        private static void Tap(ClientHarness client, Component control)
-        {
-            Host.Click(control.gameObject);
-            Host.Frame();
-        }
-
         [Fact]
         public void BossDungeonsListTheirEntriesAndEnteringCountsOne()
         {
@@ -42,11 +36,11 @@ namespace Client.Tests
                 client.Until(() => dungeon.DungeonLeaderText.text == "鹿", "the first daily dungeon");
                 Assert.Equal("3/3", dungeon.DungeonCountText.text);
                 client.UntilShown("骷髅洞");
-                Tap(client, dungeon.IntoButton);
+                ClientHarness.Tap(dungeon.IntoButton);
                 client.Until(() => dungeon.DungeonCountText.text == "2/3", "one entry counted");
                 Assert.Equal(1, gate.BossCopyEntries[2]);
 
-                Tap(client, dungeon.DungeonTypeItems[1].myBtn);
+                ClientHarness.Tap(dungeon.DungeonTypeItems[1].myBtn);
                 client.Until(() => dungeon.DungeonLevelText.text == "VIP等级1", "the boss home");
                 Assert.False(Host.Errors.Exists(e => e.ToString().Contains("Dungeon")), string.Join("\n", Host.Errors));
             }
@@ -62,10 +56,10 @@ namespace Client.Tests
                 SandCityWarDialog war = GameScene.Game.SandCityWarBox;
                 Assert.True(war.Visible);
                 client.UntilShown("虚位以待");
-                Tap(client, war.RuleBtn);
+                ClientHarness.Tap(war.RuleBtn);
                 client.UntilShown("攻城时间:");
                 Assert.False(war.JoinBtn.Visible);
-                Tap(client, war.RetBtn);
+                ClientHarness.Tap(war.RetBtn);
                 Assert.True(war.JoinBtn.Visible && !war.SiegeTimeLabel1.Visible);
             }
         }
@@ -83,10 +77,10 @@ namespace Client.Tests
                 Assert.Equal("每日", daily.ActivityTime.text);
                 Assert.True(daily.CountDown.gameObject.activeSelf);
 
-                Tap(client, daily.activtiyButtonItems[3].myButton);
+                ClientHarness.Tap(daily.activtiyButtonItems[3].myButton);
                 Assert.Equal("每周6,7 <color=#09e127>19:00-19:30</color>", daily.ActivityTime.text);
-                Tap(client, daily.activtiyButtonItems[0].myButton);
-                Tap(client, daily.InToBtn);
+                ClientHarness.Tap(daily.activtiyButtonItems[0].myButton);
+                ClientHarness.Tap(daily.InToBtn);
                 client.Until(() => gate.ActivitiesEntered.Contains(1), "entering the open activity");
                 Assert.False(Host.Errors.Exists(e => e.ToString().Contains("Activit")), string.Join("\n", Host.Errors));
             }
@@ -100,19 +94,19 @@ namespace Client.Tests
                 Server.GateConnection gate = client.EnterGame("好友");
                 Assert.True(client.Server.Gate.ApplyFriend("剑圣", "好友"));
                 client.Until(() => GameScene.Game.BullionBox.ApplyFriedsImg.Visible, "the friend request icon");
-                Tap(client, GameScene.Game.BullionBox.ApplyFriedsImg);
+                ClientHarness.Tap(GameScene.Game.BullionBox.ApplyFriedsImg);
                 FriendsDialog friends = GameScene.Game.FriendsBox;
                 Assert.True(friends.Visible);
-                Tap(client, friends.ApplyFriendsTab.TabButton);
+                ClientHarness.Tap(friends.ApplyFriendsTab.TabButton);
                 client.Until(() => friends.ApplyFriendsRows.Exists(r => !r.IsDisposed && r.Rank?.FriendName == "剑圣"), "the request's row");
-                Tap(client, friends.ApplyFriendsRows.Find(r => !r.IsDisposed && r.Rank?.FriendName == "剑圣").ConfrimButton);
+                ClientHarness.Tap(friends.ApplyFriendsRows.Find(r => !r.IsDisposed && r.Rank?.FriendName == "剑圣").ConfrimButton);
                 client.Until(() => client.Server.Gate.FriendsOf.TryGetValue("好友", out var set) && set.Contains("剑圣"), "the friendship");
 
-                Tap(client, friends.FriendsTab.TabButton);
+                ClientHarness.Tap(friends.FriendsTab.TabButton);
                 client.Until(() => friends.FriendsRows.Exists(r => !r.IsDisposed && r.Rank?.FriendName == "剑圣"), "the friend's row");
                 client.UntilShown("离线");
-                Tap(client, friends.FriendsRows.Find(r => !r.IsDisposed && r.Rank?.FriendName == "剑圣"));
-                Tap(client, friends.TeamButton);
+                ClientHarness.Tap(friends.FriendsRows.Find(r => !r.IsDisposed && r.Rank?.FriendName == "剑圣"));
+                ClientHarness.Tap(friends.TeamButton);
                 client.UntilShown("好友不在线");
             }
         }
@@ -125,20 +119,20 @@ namespace Client.Tests
                 client.EnterGame("寻人");
                 OpenFlowers(client);
                 FlowerList flowers = GameScene.Game.UIFlowerListBox.FlowerList;
-                Tap(client, flowers.FlowerGiftListButton);
-                Tap(client, flowers.FlowerGiftList.SearchforPlayers);
+                ClientHarness.Tap(flowers.FlowerGiftListButton);
+                ClientHarness.Tap(flowers.FlowerGiftList.SearchforPlayers);
                 SearchforPlayersView search = flowers.FlowerGiftList.SearchforPlayersView;
                 Assert.True(search.gameObject.activeInHierarchy);
                 Host.Type(search.NameInput.gameObject, "剑圣");
-                Tap(client, search.SearchButton);
+                ClientHarness.Tap(search.SearchButton);
                 client.Until(() => search.Character.text == "剑圣", "the character found");
                 Assert.Equal("赠送玫瑰花", search.Give.text);
 
-                Tap(client, search.GiveButton);
+                ClientHarness.Tap(search.GiveButton);
                 client.UntilShown("您没有赠送物品，请去商城购买");
                 client.CloseMessage();
                 Host.Type(search.NameInput.gameObject, "无此人");
-                Tap(client, search.SearchButton);
+                ClientHarness.Tap(search.SearchButton);
                 client.Until(() => search.Character.text == "", "no character for an unknown name");
             }
         }
@@ -158,7 +152,7 @@ namespace Client.Tests
                 Assert.Equal("收到玫瑰花达20以上可上榜", chart.FlowerListRankingDatas[2].Condition.text);
                 Assert.Equal(2, chart.FlowerListRewardDatas[0].FlowerListRewardPrizes.Count);
 
-                Tap(client, chart.FlowerListRankingDatas[2].GiveButton);
+                ClientHarness.Tap(chart.FlowerListRankingDatas[2].GiveButton);
                 client.UntilShown("暂无人上榜");
                 Assert.False(Host.Errors.Exists(e => e.ToString().Contains("Flower")), string.Join("\n", Host.Errors));
             }
@@ -179,16 +173,16 @@ namespace Client.Tests
 
                 // The title window opens from the character window, which nothing in the client opens yet: it is shown here.
                 GameScene.Game.CharacterBox.Visible = true;
-                Tap(client, GameScene.Game.CharacterBox.TitleButton);
+                ClientHarness.Tap(GameScene.Game.CharacterBox.TitleButton);
                 Assert.True(GameScene.Game.UITitleBox.Visible);
                 UITitle titles = GameScene.Game.UITitleBox.uITitle;
                 Assert.Equal("声望达到1000", titles.currentGainCondition.text);
                 Assert.Equal("生命+100", titles.currentAttribute[2].text);
-                Tap(client, titles.titleTypeItems[0].myBtn);
-                Tap(client, titles.titleContents[0].titleChoiseItems[0].myBtn);
+                ClientHarness.Tap(titles.titleTypeItems[0].myBtn);
+                ClientHarness.Tap(titles.titleContents[0].titleChoiseItems[0].myBtn);
                 Assert.True(titles.NoHave.gameObject.activeSelf);
                 Assert.False(titles.UpBtn.gameObject.activeSelf);
-                Tap(client, titles.DownBtn);
+                ClientHarness.Tap(titles.DownBtn);
                 client.Until(() => SingleInstance.SingleInstance<TitleDataManager>.instance.wearTitle == null, "the title taken off");
                 Assert.Equal(0, gate.WornTitle);
                 Assert.False(Host.Errors.Exists(e => e.ToString().Contains("Title")), string.Join("\n", Host.Errors));
@@ -205,26 +199,26 @@ namespace Client.Tests
                 OpenFlowers(client);
                 FlowerList flowers = GameScene.Game.UIFlowerListBox.FlowerList;
                 client.Until(() => flowers.FlowList.Title.text == "鲜花榜", "the flower chart");
-                Tap(client, flowers.FlowList.FlowerListRankingDatas[0].GiveButton);
+                ClientHarness.Tap(flowers.FlowList.FlowerListRankingDatas[0].GiveButton);
                 client.Click("DXItemAmountWindow/ConfirmButton");
 
-                Tap(client, flowers.FloristButton);
+                ClientHarness.Tap(flowers.FloristButton);
                 FloristList florist = flowers.FloristList;
                 client.Until(() => florist.PriceNum.text == "金条数量：25", "the gold bars");
-                Tap(client, florist.floristListRewards[1].Buy);
+                ClientHarness.Tap(florist.floristListRewards[1].Buy);
                 client.Until(() => florist.PriceNum.text == "金条数量：15", "the gold bars paid");
                 Assert.Equal(10, gate.FlowersHeld());
                 Assert.Empty(client.Server.Gate.FlowerGifts);
 
-                Tap(client, flowers.FlowerGiftListButton);
+                ClientHarness.Tap(flowers.FlowerGiftListButton);
                 FlowerGiftList gifts = flowers.FlowerGiftList;
                 client.Until(() => gifts.NumText.text.StartsWith("已拥有的玫瑰花：10个"), "the flowers held");
-                Tap(client, gifts.flowerGiftListCharacters[1].GiveButton);
+                ClientHarness.Tap(gifts.flowerGiftListCharacters[1].GiveButton);
                 client.Type("DXItemAmountWindow/AmountBox/ValueTextBox", "3");
                 client.Click("DXItemAmountWindow/ConfirmButton");
                 client.Until(() => gifts.NumText.text == "已拥有的玫瑰花：7个\t\t\t\t已赠送：3个", "the flowers given");
                 Assert.Equal(102, client.Server.Gate.FlowersReceived["月影"]);
-                Tap(client, flowers.FlowerButton);
+                ClientHarness.Tap(flowers.FlowerButton);
                 client.Until(() => flowers.FlowList.FlowerListRankingDatas[0].ReceivedQuantity.text == "收到玫瑰花:102", "the chart counting them");
                 Assert.False(Host.Errors.Exists(e => e.ToString().Contains("Flower")), string.Join("\n", Host.Errors));
             }
@@ -247,7 +241,7 @@ namespace Client.Tests
                 Assert.Equal("第2-3名", chart.prizeNodes[1].rewaed.text);
                 client.Until(() => chart.Countdown.text.StartsWith("剩余时间:"), "the countdown");
 
-                Tap(client, chart.CloseButton);
+                ClientHarness.Tap(chart.CloseButton);
                 Assert.False(box.Visible);
                 Assert.False(Host.Errors.Exists(e => e.ToString().Contains("Honour")), string.Join("\n", Host.Errors));
             }
@@ -262,18 +256,18 @@ namespace Client.Tests
                 client.Server.Gate.Residents.Add(new Library.SelectInfo { CharacterIndex = -3, CharacterName = "花仙", Level = 9, Class = Library.MirClass.Taoist });
                 OpenFlowers(client);
                 FlowerList flowers = GameScene.Game.UIFlowerListBox.FlowerList;
-                Tap(client, flowers.FlowerGiftListButton);
+                ClientHarness.Tap(flowers.FlowerGiftListButton);
                 FlowerGiftList gifts = flowers.FlowerGiftList;
                 client.Until(() => gifts.Title.text == "送花榜", "the gift chart");
                 Assert.Equal("已拥有的玫瑰花：0个\t\t\t\t已赠送：0个", gifts.NumText.text);
                 Assert.Equal("积分：120", gifts.flowerGiftListRankings[0].Integral.text);
                 Assert.Equal("名称：虚位拟待", gifts.flowerGiftListRankings[1].Name.text);
                 Assert.Equal(new[] { "剑圣", "月影" }, gifts.flowerGiftListCharacters.ConvertAll(c => c.Name.text));
-                Tap(client, gifts.Changebatch);
+                ClientHarness.Tap(gifts.Changebatch);
                 client.Until(() => gifts.flowerGiftListCharacters[0].Name.text == "花仙", "the next characters");
                 Assert.Equal("剑圣", gifts.flowerGiftListCharacters[1].Name.text);
 
-                Tap(client, gifts.flowerGiftListCharacters[1].GiveButton);
+                ClientHarness.Tap(gifts.flowerGiftListCharacters[1].GiveButton);
                 client.UntilShown("您没有赠送物品，请去商城购买");
                 Assert.False(Host.Errors.Exists(e => e.ToString().Contains("Flower")), string.Join("\n", Host.Errors));
             }
@@ -287,7 +281,7 @@ namespace Client.Tests
                 client.EnterGame("花店");
                 OpenFlowers(client);
                 FlowerList flowers = GameScene.Game.UIFlowerListBox.FlowerList;
-                Tap(client, flowers.FloristButton);
+                ClientHarness.Tap(flowers.FloristButton);
                 FloristList florist = flowers.FloristList;
                 client.Until(() => florist.Title.text == "花店", "the florist");
                 Assert.Equal("金条数量：0", florist.PriceNum.text);
@@ -295,7 +289,7 @@ namespace Client.Tests
                 Assert.Equal("原价:10金条", florist.floristListRewards[0].OldPrice.text);
                 Assert.Equal("仅限购买:1次", florist.floristListRewards[2].Count.text);
 
-                Tap(client, florist.floristListRewards[1].Buy);
+                ClientHarness.Tap(florist.floristListRewards[1].Buy);
                 client.UntilShown("金条不足！");
                 Assert.False(Host.Errors.Exists(e => e.ToString().Contains("Florist")), string.Join("\n", Host.Errors));
             }
@@ -310,13 +304,13 @@ namespace Client.Tests
                 client.Server.Gate.FlowerGifts.Add(("剑圣", "记录", 9));
                 OpenFlowers(client);
                 FlowerList flowers = GameScene.Game.UIFlowerListBox.FlowerList;
-                Tap(client, flowers.FlowerGiftListButton);
-                Tap(client, flowers.FlowerGiftList.GiftRecordButton);
+                ClientHarness.Tap(flowers.FlowerGiftListButton);
+                ClientHarness.Tap(flowers.FlowerGiftList.GiftRecordButton);
                 GiftRecordViwe records = flowers.FlowerGiftList.GiftRecordViwe;
                 client.Until(() => records.Title.text == "赠送记录", "the records of flowers given");
                 Assert.False(records.Content.gameObject.activeSelf);
 
-                Tap(client, records.ReceiveButton);
+                ClientHarness.Tap(records.ReceiveButton);
                 client.Until(() => records.Title.text == "获赠记录", "the records of flowers received");
                 Assert.Equal("剑圣赠送给您玫瑰花*9", records.Description[0].text);
                 Assert.True(records.Content.gameObject.activeSelf);

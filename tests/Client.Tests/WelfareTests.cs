@@ -31,12 +31,6 @@ namespace Client.Tests
             Assert.Empty(Host.Errors.Where(e => ours.Any(o => e.ToString().Contains(o))));
         }
 
-        private static void Press(ClientHarness client, Component button)
-        {
-            Host.Click(button.gameObject);
-            Host.Frame();
-        }
-
         [Fact]
         public void AnOnlineRewardIsReceivedWhenDueAndNotBefore()
         {
@@ -45,13 +39,13 @@ namespace Client.Tests
                 Server.GateConnection gate = EnterGame(client, "在线", "OnlineRewardsImage");
                 WelfareActivities welfare = GameScene.Game.OnlineRewardsBox.WelfareActivities;
                 Assert.Equal("在线奖励", GameScene.Game.OnlineRewardsBox.TitleLabel.Text);
-                Press(client, welfare.OnlineButton);
+                ClientHarness.Tap(welfare.OnlineButton);
                 OnlineRewards rewards = GameScene.Game.OnlineRewardsBox.OnlineRewards;
                 client.Until(() => rewards.onlinenodes.Count == 3 && rewards.onlinenodes[0].status == 2, "the online rewards");
                 Assert.Equal("在线\n5分钟", rewards.onlinenodes[1].OnlineTimeText.text);
 
-                Press(client, rewards.onlinenodes[1].ReceiveBtn);
-                Press(client, rewards.onlinenodes[0].ReceiveBtn);
+                ClientHarness.Tap(rewards.onlinenodes[1].ReceiveBtn);
+                ClientHarness.Tap(rewards.onlinenodes[0].ReceiveBtn);
                 client.Until(() => rewards.onlinenodes[0].OnlineTimeEndText.text == "已领取", "the reward received");
                 Assert.Equal(1000, gate.Gold);
                 Assert.Equal(1000, GameScene.Game.User.Gold);
@@ -67,20 +61,20 @@ namespace Client.Tests
             {
                 Server.GateConnection gate = EnterGame(client, "兑换", "WelfareImage");
                 WelfareActivities welfare = GameScene.Game.OnlineRewardsBox.WelfareActivities;
-                Press(client, welfare.RewardExchangeBtn);
+                ClientHarness.Tap(welfare.RewardExchangeBtn);
                 Assert.Equal("奖励兑换", GameScene.Game.OnlineRewardsBox.TitleLabel.Text);
-                Press(client, welfare.ExchangeCode.ExcahngeBtn);
+                ClientHarness.Tap(welfare.ExchangeCode.ExcahngeBtn);
                 client.Type("WXExchangeInput", "nocode");
-                Press(client, welfare.ExchangeCode.ExcahngeBtn);
+                ClientHarness.Tap(welfare.ExchangeCode.ExcahngeBtn);
                 client.UntilShown("兑换码无效.");
                 client.CloseMessage();
                 client.Type("WXExchangeInput", "XINSHOU666");
-                Press(client, welfare.ExchangeCode.ExcahngeBtn);
+                ClientHarness.Tap(welfare.ExchangeCode.ExcahngeBtn);
                 client.UntilShown("兑换成功，获得金币2000.");
                 client.CloseMessage();
                 Assert.Equal(2000, gate.Gold);
                 client.Type("WXExchangeInput", "XINSHOU666");
-                Press(client, welfare.ExchangeCode.ExcahngeBtn);
+                ClientHarness.Tap(welfare.ExchangeCode.ExcahngeBtn);
                 client.UntilShown("兑换码已使用.");
                 Assert.Equal(2000, gate.Gold);
                 NoWelfareErrors();
@@ -98,14 +92,14 @@ namespace Client.Tests
                 Assert.Equal("签到", attendance.SingIn.GetComponentInChildren<UnityEngine.UI.Text>().text);
                 Assert.StartsWith("本月签到 <color=green>0/", attendance.DailyDay.text);
 
-                Press(client, attendance.SingIn);
+                ClientHarness.Tap(attendance.SingIn);
                 client.Until(() => attendance.SingIn.GetComponentInChildren<UnityEngine.UI.Text>().text == "已签到", "the day signed");
                 Assert.StartsWith("本月签到 <color=green>1/", attendance.DailyDay.text);
                 Assert.True(attendance.DailyAttendanceData[0].SignEd.gameObject.activeSelf);
                 Assert.Equal(100, gate.Gold);
                 Assert.Equal(100, GameScene.Game.User.Gold);
 
-                Press(client, attendance.SingIn);
+                ClientHarness.Tap(attendance.SingIn);
                 Host.Frame();
                 Assert.Equal(100, gate.Gold);
                 NoWelfareErrors();
@@ -130,11 +124,11 @@ namespace Client.Tests
                 Assert.Equal("可领取", ranking.prizeNodes[1].CompleteText.text);
                 Assert.Equal("未达成", ranking.prizeNodes[0].CompleteText.text);
 
-                Press(client, ranking.prizeNodes[0].CompleteBtn);
-                Press(client, ranking.prizeNodes[1].CompleteBtn);
+                ClientHarness.Tap(ranking.prizeNodes[0].CompleteBtn);
+                ClientHarness.Tap(ranking.prizeNodes[1].CompleteBtn);
                 client.Until(() => ranking.prizeNodes[1].CompleteText.text == "已达成", "the prize received");
                 Assert.Equal(30000, gate.Gold);
-                Press(client, ranking.prizeNodes[1].CompleteBtn);
+                ClientHarness.Tap(ranking.prizeNodes[1].CompleteBtn);
                 Host.Frame();
                 Assert.Equal(30000, gate.Gold);
                 NoWelfareErrors();
@@ -148,7 +142,7 @@ namespace Client.Tests
             {
                 Server.GateConnection gate = EnterGame(client, "日充", "WelfareImage");
                 WelfareActivities welfare = GameScene.Game.OnlineRewardsBox.WelfareActivities;
-                Press(client, welfare.DailyRechargeBtn);
+                ClientHarness.Tap(welfare.DailyRechargeBtn);
                 Assert.Equal("每日充值", GameScene.Game.OnlineRewardsBox.TitleLabel.Text);
                 System.Collections.Generic.List<DailyRechargeNode> nodes = welfare.DailyRecharge.dailyRechargenodes;
                 client.Until(() => nodes.Count == 3 && nodes[2].DailyRechargeData != null, "the daily recharge tiers");
@@ -159,12 +153,12 @@ namespace Client.Tests
                 Assert.Equal("不可领取", nodes[1].ReceiveStatus.text);
 
                 // Nothing was recharged today (the billing stand-in pays no order): the 6-yuan tier gives nothing.
-                Press(client, nodes[1].ReceiveBtn);
-                Press(client, nodes[0].ReceiveBtn);
+                ClientHarness.Tap(nodes[1].ReceiveBtn);
+                ClientHarness.Tap(nodes[0].ReceiveBtn);
                 client.Until(() => nodes[0].ReceiveStatus.text == "已领取", "the free gift claimed");
                 Assert.Equal(500, gate.Gold);
                 Assert.Equal(500, GameScene.Game.User.Gold);
-                Press(client, nodes[0].ReceiveBtn);
+                ClientHarness.Tap(nodes[0].ReceiveBtn);
                 Host.Frame();
                 Assert.Equal(500, gate.Gold);
                 Assert.Equal("不可领取", nodes[1].ReceiveStatus.text);
@@ -178,26 +172,26 @@ namespace Client.Tests
         {
             Server.GateConnection gate = EnterGame(client, name, "WelfareImage");
             WelfareActivities welfare = GameScene.Game.OnlineRewardsBox.WelfareActivities;
-            Press(client, tab(welfare));
+            ClientHarness.Tap(tab(welfare));
             Assert.Equal(title, GameScene.Game.OnlineRewardsBox.TitleLabel.Text);
             client.Until(() => nodes(welfare).Count == 2 && nodes(welfare)[1].btn.text == "购买", "the packs");
             var pack = nodes(welfare)[0];
             Assert.Equal(limitText + "0/1", pack.limit.text);
             Assert.Equal("现价：" + (name == "精选" ? 6 : 20), pack.price.text);
 
-            Press(client, pack.buy);
+            ClientHarness.Tap(pack.buy);
             Host.Frame();
             Assert.Equal(0, gate.Gold);
             Assert.Equal(limitText + "0/1", pack.limit.text);
 
             gate.Bullion = 30;
-            Press(client, pack.buy);
+            ClientHarness.Tap(pack.buy);
             client.Until(() => pack.btn.text == "已购买", "the pack bought");
             Assert.Equal(limitText + "1/1", pack.limit.text);
             long gold = gate.Gold;
             Assert.True(gold > 0);
             Assert.Equal(gold, GameScene.Game.User.Gold);
-            Press(client, pack.buy);
+            ClientHarness.Tap(pack.buy);
             Host.Frame();
             Assert.Equal(gold, gate.Gold);
             Assert.Equal(30 - (name == "精选" ? 6 : 20), gate.Bullion);
@@ -227,7 +221,7 @@ namespace Client.Tests
             {
                 Server.GateConnection gate = EnterGame(client, "周卡", "WelfareImage");
                 WelfareActivities welfare = GameScene.Game.OnlineRewardsBox.WelfareActivities;
-                Press(client, welfare.MonthlyCardBtn);
+                ClientHarness.Tap(welfare.MonthlyCardBtn);
                 Assert.Equal("至尊卡", GameScene.Game.OnlineRewardsBox.TitleLabel.Text);
                 MonthlyCard card = welfare.MonthlyCard;
                 client.Until(() => card.WeekPrice.text == "68" && card.MonthPrice.text == "198", "the card prices");
@@ -236,21 +230,21 @@ namespace Client.Tests
                 Assert.Equal("回收经验加成5%", card.weekSupplementarylist[1].text);
 
                 // No bullion: the card is not bought.
-                Press(client, card.WeekBuyButton);
+                ClientHarness.Tap(card.WeekBuyButton);
                 Host.Frame();
                 Assert.Equal("68", card.WeekPrice.text);
                 Assert.False(card.WeekRenew.gameObject.activeSelf);
 
                 gate.Bullion = 100;
-                Press(client, card.WeekBuyButton);
+                ClientHarness.Tap(card.WeekBuyButton);
                 client.Until(() => card.WeekPrice.text == "领取", "the card bought");
                 Assert.Equal("有效期:7天", card.WeekDurationDays.text);
                 Assert.True(card.WeekRenew.gameObject.activeSelf);
                 Assert.Equal(32, gate.Bullion);
-                Press(client, card.WeekBuyButton);
+                ClientHarness.Tap(card.WeekBuyButton);
                 client.Until(() => card.WeekPrice.text == "已领取", "the gold bars received");
                 Assert.Equal(10, gate.GoldBars);
-                Press(client, card.WeekBuyButton);
+                ClientHarness.Tap(card.WeekBuyButton);
                 Host.Frame();
                 Assert.Equal(10, gate.GoldBars);
                 Assert.Equal("198", card.MonthPrice.text);
@@ -265,7 +259,7 @@ namespace Client.Tests
             {
                 Server.GateConnection gate = EnterGame(client, "投资", "WelfareImage");
                 WelfareActivities welfare = GameScene.Game.OnlineRewardsBox.WelfareActivities;
-                Press(client, welfare.LevelInvestmentBtn);
+                ClientHarness.Tap(welfare.LevelInvestmentBtn);
                 Assert.Equal("等级投资", GameScene.Game.OnlineRewardsBox.TitleLabel.Text);
                 LevelInvestment investment = welfare.LevelInvestment;
                 System.Collections.Generic.List<LevelInvestmentNode> nodes = investment.LevelInvestmentNodes;
@@ -275,20 +269,20 @@ namespace Client.Tests
                 Assert.Equal("未开通", nodes[0].ReceiveStatus.text);
 
                 // Not bought: neither buying without bullion nor claiming gives anything.
-                Press(client, investment.BuyButton);
-                Press(client, nodes[0].ReceiveBtn);
+                ClientHarness.Tap(investment.BuyButton);
+                ClientHarness.Tap(nodes[0].ReceiveBtn);
                 Host.Frame();
                 Assert.Equal(0, gate.Gold);
                 Assert.Equal("未开通", nodes[0].ReceiveStatus.text);
 
                 gate.Bullion = 150;
-                Press(client, investment.BuyButton);
+                ClientHarness.Tap(investment.BuyButton);
                 client.Until(() => nodes[0].ReceiveStatus.text == "领取", "the investment bought");
                 Assert.False(investment.BuyButton.gameObject.activeSelf);
                 Assert.Equal(50, gate.Bullion);
                 Assert.Equal("不可领取", nodes[1].ReceiveStatus.text);
-                Press(client, nodes[1].ReceiveBtn);
-                Press(client, nodes[0].ReceiveBtn);
+                ClientHarness.Tap(nodes[1].ReceiveBtn);
+                ClientHarness.Tap(nodes[0].ReceiveBtn);
                 client.Until(() => nodes[0].ReceiveStatus.text == "已领取", "the first level paid");
                 Assert.Equal(5000, gate.Gold);
                 Assert.Equal(5000, GameScene.Game.User.Gold);
@@ -313,31 +307,31 @@ namespace Client.Tests
                 client.Until(() => rows.Count == 3 && rows[0].statetext.text == "领取", "the red envelopes");
                 Assert.Equal(new[] { "领取", "未完成", "分享" }, rows.Select(r => r.statetext.text));
                 Assert.Equal("+2元\t  累计在线3天", rows[1].targettext.text);
-                Press(client, rows[1].state);
-                Press(client, rows[0].state);
+                ClientHarness.Tap(rows[1].state);
+                ClientHarness.Tap(rows[0].state);
                 client.Until(() => red.Cumulative.text == "已累计：1元", "the envelope drawn");
                 Assert.Equal("已领取", rows[0].statetext.text);
                 Assert.Equal("奖池：9999", red.Amount.text);
                 Assert.StartsWith("倒计时：<color=Lime>6</color>天", red.countdown.text);
 
-                Press(client, red.Bind);
+                ClientHarness.Tap(red.Bind);
                 Assert.True(red.BindAlipay.gameObject.activeInHierarchy);
-                Press(client, red.BindAlipay.determine);
+                ClientHarness.Tap(red.BindAlipay.determine);
                 for (int i = 0; i < 10; i++) Host.Frame();
                 Assert.Null(gate.AlipayAccount);
                 client.Type("BindAlipay/ID", "pay@example.com");
                 client.Type("BindAlipay/Name", "张三");
-                Press(client, red.BindAlipay.determine);
+                ClientHarness.Tap(red.BindAlipay.determine);
                 client.UntilShown("已绑定支付宝账号：pay@example.com");
                 client.CloseMessage();
 
-                Press(client, red.WithdrawalBtn);
+                ClientHarness.Tap(red.WithdrawalBtn);
                 Assert.True(red.Withdrawal.gameObject.activeInHierarchy);
                 client.Until(() => red.withdrawalItems.Count == 3, "the sums to withdraw");
-                Press(client, red.withdrawalItems[1].btn);
+                ClientHarness.Tap(red.withdrawalItems[1].btn);
                 client.UntilShown("余额不足5元，无法提现.");
                 client.Click("DXMessageBox/NoButton");
-                Press(client, red.withdrawalItems[0].btn);
+                ClientHarness.Tap(red.withdrawalItems[0].btn);
                 client.UntilShown("已申请提现1元.");
                 client.CloseMessage();
                 Assert.Equal("pay@example.com", gate.AlipayAccount);

@@ -1,4 +1,5 @@
 // Small game windows that the first-commit files reach through GameScene (members they call only).
+using System;
 using System.Collections.Generic;
 using Client.Controls;
 using Client.Envir;
@@ -15,6 +16,17 @@ namespace Client.Scenes.Views
         public override WindowType Type => WindowType.None;
         public override bool CustomSize => false;
         public override bool AutomaticVisiblity => false;
+
+        // A labelled button on the window, named for the player's `click`.
+        protected DXButton NewButton(string name, string text, Action click)
+        {
+            DXButton button = DXManager.InitObject<DXButton>();
+            button.name = name;
+            button.Parent = this;
+            button.Label.Text = text;
+            button.MouseClick += (o, e) => click();
+            return button;
+        }
     }
 
     public sealed class ChatTextDialog : GameWindow
@@ -84,11 +96,7 @@ namespace Client.Scenes.Views
         {
             base.Awake();
             // The character's titles open from here (nothing else in the client opens the title window).
-            TitleButton = DXManager.InitObject<DXButton>();
-            TitleButton.name = "TitleButton";
-            TitleButton.Parent = this;
-            TitleButton.Label.Text = "称号";
-            TitleButton.MouseClick += (o, e) => GameScene.Game.UITitleBox.Visible = true;
+            TitleButton = NewButton("TitleButton", "称号", () => GameScene.Game.UITitleBox.Visible = true);
             ClientUserItem[] equipment = GameScene.Game.Equipment;
             Grid = new DXItemCell[equipment.Length];
             for (int i = 0; i < Grid.Length; i++)
@@ -154,11 +162,7 @@ namespace Client.Scenes.Views
         protected override void Awake()
         {
             base.Awake();
-            PickUpButton = DXManager.InitObject<DXButton>();
-            PickUpButton.name = "PickUpButton";
-            PickUpButton.Parent = this;
-            PickUpButton.Label.Text = "拾取设置";
-            PickUpButton.MouseClick += (o, e) => GameScene.Game.CompanionPickUpBox.Visible = true;
+            PickUpButton = NewButton("PickUpButton", "拾取设置", () => GameScene.Game.CompanionPickUpBox.Visible = true);
         }
     }
 
