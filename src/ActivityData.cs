@@ -7,7 +7,6 @@ using Client;
 using Client.Envir;
 using Client.Scenes;
 using Client.Scenes.LobbyScene;
-using Client.Scenes;
 using Client.UserModels;
 using Client.ClientControls;
 using Client.Properties;

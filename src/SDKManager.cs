@@ -9,7 +9,6 @@ using Library.Network.ServerPackets;
 using Client;
 using Client.Envir;
 using Client.Scenes.LobbyScene;
-using Client.Scenes;
 using Client.UserModels;
 using Client.ClientControls;
 using Client.Controls;

@@ -2,7 +2,6 @@ using Client.Envir;
 using Client.Models;
 using static Client.Scenes.GameScene;
 using Client.Scenes;
-using Client.Scenes;
 using Library.Network.ClientPackets;
 using Library.SystemModels;
 using SingleInstance;

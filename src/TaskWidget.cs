@@ -1,6 +1,5 @@
 using Client.Envir;
 using Client.Scenes;
-using Client.Scenes;
 using DG.Tweening;
 using Library.Network.ClientPackets;
 using Library.SystemModels;

@@ -74,7 +74,7 @@ public class UISynthesis : MonoBehaviour
             stuff stuff = new stuff();
             stuff.ColumnSize = 1;
             stuff.itemId = (ushort)item2.Index;
-            stuff.Index = (uint)(item2.UserItem?.Index ?? 0);
+            stuff.Index = (uint)item2.UserItem.Index;
             stuff.MinNumber = (uint)item2.MinNumber;
             stuff.MaxNumber = (uint)item2.MaxNumber;
             stuff.MinRate = (byte)item2.MinRate;

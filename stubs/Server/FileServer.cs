@@ -1,4 +1,4 @@
-// Part of the server stand-in: the web file host (tips texts), an HTTP proxy on 127.0.0.1 serving files/<host>/<path>.
+// Part of the server stand-in: the web file host (tips texts), an HTTP proxy on 127.0.0.1 serving files/<file name> for any host and path.
 using System;
 using System.IO;
 using System.Net;
@@ -38,7 +38,7 @@ namespace Server
             listener = null;
         }
 
-        // One request a connection: a proxy request line names the host it wants, served from files/<host>/<path>.
+        // One request a connection: a proxy request line names the URL it wants, served from files/ by the URL's file name.
         private void Serve()
         {
             TcpListener l = listener;
@@ -57,7 +57,7 @@ namespace Server
                     if (line.Length == 3 && Uri.TryCreate(line[1], UriKind.Absolute, out Uri u))
                     {
                         string root = Path.GetFullPath(Root);
-                        string file = Path.GetFullPath(Path.Combine(root, u.Host, Uri.UnescapeDataString(u.AbsolutePath).TrimStart('/')));
+                        string file = Path.GetFullPath(Path.Combine(root, Path.GetFileName(Uri.UnescapeDataString(u.AbsolutePath))));
                         if (file.StartsWith(root + Path.DirectorySeparatorChar) && File.Exists(file)) { body = File.ReadAllBytes(file); status = "200 OK"; }
                     }
                     byte[] head = Encoding.ASCII.GetBytes("HTTP/1.1 " + status + "\r\nContent-Type: text/plain; charset=utf-8\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n");

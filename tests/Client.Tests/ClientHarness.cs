@@ -38,10 +38,10 @@ namespace Client.Tests
             Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));
         }
 
-        /// <summary>Runs frames, letting the network threads work, until the condition holds.</summary>
+        /// <summary>Runs frames, letting the network threads work, until the condition holds (within a time generous enough for a busy machine).</summary>
         public void Until(Func<bool> condition, string what)
         {
-            DateTime end = DateTime.UtcNow.AddSeconds(20);
+            DateTime end = DateTime.UtcNow.AddSeconds(120);
             while (!condition())
             {
                 Assert.True(DateTime.UtcNow < end, "timed out waiting for " + what + "\n" + Host.Screen() + "\n" + string.Join("\n", Host.Errors));

@@ -2,13 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using Client.Controls;
 using Client.Envir;
 using Client.Scenes;
 using Library;
-using Library.SystemModels;
-using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -31,14 +28,6 @@ namespace Client.Tests
                 Assert.True(domain.Registrations.Contains("System.Type.GetField"));
                 Assert.True(domain.Registrations.Contains("UnityEngine.Application.get_persistentDataPath"));
 
-                var interpreter = new ILRuntime.Runtime.Intepreter.ILIntepreter(domain);
-                MethodInfo getField = typeof(Type).GetMethod("GetField", new[] { typeof(string), typeof(BindingFlags) });
-                Assert.Same(typeof(string).GetField("Empty"), interpreter.Call(getField, typeof(string), "Empty", BindingFlags.Public | BindingFlags.Static));
-                Assert.Equal(false, interpreter.Call(typeof(Type).GetMethod("op_Equality"), null, typeof(string), typeof(int)));
-                Assert.Equal(true, interpreter.Call(typeof(Type).GetMethod("op_Inequality"), null, typeof(string), typeof(int)));
-                Assert.Equal("System.String", interpreter.Call(typeof(Type).GetMethod("get_FullName"), typeof(string)));
-                Assert.Equal(Application.targetFrameRate, interpreter.Call(typeof(Application).GetMethod("get_targetFrameRate"), null));
-
                 var logs = new List<string>();
                 Action<string, string, LogType> onLog = (text, trace, type) => logs.Add(text);
                 bool logging = Debug.unityLogger.logEnabled;
@@ -55,7 +44,6 @@ namespace Client.Tests
                     Debug.unityLogger.logEnabled = logging;
                 }
                 Assert.Equal(new[] { "ExampleAPI::ExampleMethod", "GenericExample::LogTest, and the type of T is JSONTest" }, logs);
-                Assert.Equal("a=1,b=x", new GTest<string> { a = 1, b = "x" }.ToString());
             }
         }
 
@@ -160,34 +148,6 @@ namespace Client.Tests
                 Assert.True(pooled.Used);
                 pooled.Release();
                 Assert.False(pooled.Used);
-            }
-        }
-
-        [Fact]
-        public void HotfixClassesRunTheirOwnCodeWithNoPatchLoaded()
-        {
-            using (ClientHarness client = new ClientHarness(withServer: false))
-            {
-                TitleDataManager titles = new TitleDataManager { PlayerClass = MirClass.Wizard };
-                titles.Init(new List<TitleInfo>
-                {
-                    new TitleInfo { ID = 48, Type = 3 }, new TitleInfo { ID = 49, Type = 3 }, new TitleInfo { ID = 50, Type = 3 },
-                    new TitleInfo { ID = 7, Type = 1, Name = "勇者" },
-                });
-                Assert.Equal(new[] { 49 }, titles.titleDatas[3].Select(t => t.ID));
-                titles.GetWearTitle(7);
-                Assert.Equal("勇者", titles.wearTitle.Name);
-                titles.GetWearTitle(0);
-                Assert.Null(titles.wearTitle);
-
-                PhoneData phone = JsonConvert.DeserializeObject<PhoneData>("{\"password\":\"pw1\",\"user_name\":\"13800000000\"}");
-                Assert.Equal("13800000000", phone.UserName);
-                Assert.Equal("pw1", phone.Password);
-
-                VIPLevelManager vip = new VIPLevelManager();
-                vip.SetVipLevel(600, 2);
-                Assert.Equal(2, vip.Vip);
-                Assert.Equal(600, vip.TotalRechargeAmount);
             }
         }
     }

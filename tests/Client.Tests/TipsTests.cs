@@ -3,9 +3,7 @@ using System;
 using System.IO;
 using System.Linq;
 using Client.Controls;
-using Client.Envir;
 using Client.Scenes;
-using Library.Network.ClientPackets;
 using UnityEngine;
 using Xunit;
 
@@ -22,7 +20,7 @@ namespace Client.Tests
                 try
                 {
                     Environment.SetEnvironmentVariable("http_proxy", client.Server.Files.Url);
-                    string text = File.ReadAllText(Path.Combine(client.Server.Files.Root, "update.example/upload/GameUpdate/ChuanQi3/Tips/DayQuota.txt"));
+                    string text = File.ReadAllText(Path.Combine(client.Server.Files.Root, "DayQuota.txt"));
                     client.EnterGame("提示");
                     client.Until(() => GameScene.Game.TopButtonArrayBox.DayQuotaImage.gameObject.activeInHierarchy, "the daily quota icon");
                     client.Click("DayQuotaImage");
@@ -51,7 +49,8 @@ namespace Client.Tests
                 {
                     Server.GameGate.NpcPages[2] = "有疑问请看帮助。\\<帮助/@HELP:URL:help.example/index.html>\\<离开/@EXIT>";
                     client.EnterGame("帮助");
-                    CEnvir.Enqueue(new NPCButton { Key = "@MAIN", ObjectID = Server.GameGate.NpcObjectID(2) });
+                    client.Until(() => client.Find("TaskNode5/Button") != null, "the smith's talk row");
+                    client.Click("TaskNode5/Button");
                     client.UntilShown("有疑问请看帮助。");
                     DateTime after = DateTime.UtcNow.AddSeconds(1.1);
                     client.Until(() => DateTime.UtcNow > after, "the link throttle");

@@ -1,7 +1,5 @@
 // The login scene: connects to the login server, shows the login panels, notices and the server choice.
-using System;
 using System.Collections.Generic;
-using System.Net.Sockets;
 using Client.Controls;
 using Client.Envir;
 using Client.Envir.LoginEnvir;
@@ -22,9 +20,6 @@ namespace Client.Scenes
         public LoginDialog LoginBox;
         public NewAccountDialog AccountBox;
         public ChangePasswordDialog ChangeBox;
-
-        private TcpClient ConnectingClient;
-        private DateTime ConnectionTime;
 
         protected override void Awake()
         {
@@ -91,33 +86,13 @@ namespace Client.Scenes
         {
             base.Process();
 
-            if (LOGEnvir.Connection != null || LOGEnvir.WrongVersion || CEnvir.Now < ConnectionTime) return;
+            if (LOGEnvir.Connection != null || LOGEnvir.WrongVersion) return;
 
-            ConnectingClient?.Close();
-            ConnectingClient = new TcpClient();
-            ConnectingClient.BeginConnect(Config.IPAddress, Config.Port, Connecting, ConnectingClient);
-            ConnectionTime = CEnvir.Now.AddSeconds(5);
-        }
-
-        private void Connecting(IAsyncResult result)
-        {
-            try
+            Connect(Config.IPAddress, Config.Port, client =>
             {
-                TcpClient client = (TcpClient)result.AsyncState;
-                client.EndConnect(result);
-                if (!client.Connected) return;
-                if (client != ConnectingClient)
-                {
-                    client.Close();
-                    return;
-                }
-                ConnectingClient = null;
                 LOGEnvir.Connection = new LOGConnection(client);
                 CEnvir.Stage = GameStage.Login;
-            }
-            catch
-            {
-            }
+            });
         }
 
         public void ShowLogin()
@@ -194,8 +169,6 @@ namespace Client.Scenes
             base.Dispose(disposing);
             if (disposing)
             {
-                ConnectingClient?.Close();
-                ConnectingClient = null;
                 if (LoginView != null) Destroy(LoginView.gameObject);
                 LoginView = null;
             }

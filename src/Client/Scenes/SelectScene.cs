@@ -1,7 +1,5 @@
 // The character select scene: game data download progress, the select-server connection, the character list.
-using System;
 using System.Collections.Generic;
-using System.Net.Sockets;
 using Client.Controls;
 using Client.Envir;
 using Client.Envir.SelectEnvir;
@@ -18,9 +16,6 @@ namespace Client.Scenes
         public NewCharacterDialog CharacterBox;
         public DXControl ExperienceBars;
         public DXLabel ExperienceLabel;
-
-        private TcpClient ConnectingClient;
-        private DateTime ConnectionTime;
 
         protected override void Awake()
         {
@@ -59,42 +54,9 @@ namespace Client.Scenes
 
             // After the zone is chosen (SelectZoneok) the select server is reached, one attempt every 5 seconds.
             ServerData server = ServerDataManager.instance.choiseServer;
-            if (CEnvir.Stage != GameStage.Select || SEEnvir.Connection != null || SEEnvir.WrongVersion || server == null || CEnvir.Now < ConnectionTime) return;
+            if (CEnvir.Stage != GameStage.Select || SEEnvir.Connection != null || SEEnvir.WrongVersion || server == null) return;
 
-            ConnectingClient?.Close();
-            ConnectingClient = new TcpClient();
-            ConnectingClient.BeginConnect(server.IP, server.Port, Connecting, ConnectingClient);
-            ConnectionTime = CEnvir.Now.AddSeconds(5);
-        }
-
-        private void Connecting(IAsyncResult result)
-        {
-            try
-            {
-                TcpClient client = (TcpClient)result.AsyncState;
-                client.EndConnect(result);
-                if (!client.Connected) return;
-                if (client != ConnectingClient)
-                {
-                    client.Close();
-                    return;
-                }
-                ConnectingClient = null;
-                SEEnvir.Connection = new SeleConnection(client);
-            }
-            catch
-            {
-            }
-        }
-
-        protected override void Dispose(bool disposing)
-        {
-            base.Dispose(disposing);
-            if (disposing)
-            {
-                ConnectingClient?.Close();
-                ConnectingClient = null;
-            }
+            Connect(server.IP, server.Port, client => SEEnvir.Connection = new SeleConnection(client));
         }
     }
 }
