@@ -10,6 +10,7 @@ namespace Client.Controls
     {
         private TcpClient ConnectingClient;
         protected DateTime ConnectionTime;
+
         public DXScene()
         {
         }
