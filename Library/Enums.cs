@@ -28,7 +28,7 @@ namespace Library
 
     public enum Element { None }
 
-    public enum ObjectType { None, Player, Monster }
+    public enum ObjectType { None, Player, Monster, NPC }
 
     public enum HorseType
     {

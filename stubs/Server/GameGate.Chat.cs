@@ -34,7 +34,8 @@ namespace Server
 
     public sealed partial class GateConnection
     {
-        // The line's prefix picks its channel: "/name " whispers, "!" shouts, "!!" group, "!~" guild, "!@" world; else local.
+        // The line's prefix picks its channel: "/name " whispers, "!" shouts, "!!" group, "!~" guild (to its members), "!@" world
+        // (sent as Announcement, the type the chat's filters take for world lines); else local.
         // A voice message (Voice 1) carries the uploaded file's id as its text and names its channel by type.
         public void Process(C.Chat p)
         {
@@ -55,15 +56,16 @@ namespace Server
             MessageType type = p.Voice == 1 ? p.type
                 : text.StartsWith("!!") ? MessageType.Group : text.StartsWith("!~") ? MessageType.Guild
                 : text.StartsWith("!@") ? MessageType.Global : text.StartsWith("!") ? MessageType.Shout : MessageType.Normal;
-            if (type == MessageType.Group || type == MessageType.Guild)
+            GuildState guild = Gate.GuildOf(name);
+            if (type == MessageType.Group || (type == MessageType.Guild && guild == null))
             {
                 Say(type == MessageType.Group ? "你不在队伍中." : "你没有加入行会.", MessageType.System);
                 return;
             }
             if (p.Voice == 1) text = "," + text;
-            else text = text.Substring(type == MessageType.Global ? 2 : type == MessageType.Shout ? 1 : 0);
-            foreach (GateConnection c in Gate.InGame)
-                c.Say(name + ": " + text, type, p.Voice, p.second);
+            else text = text.Substring(type == MessageType.Global || type == MessageType.Guild ? 2 : type == MessageType.Shout ? 1 : 0);
+            foreach (GateConnection c in Gate.InGame.Where(c => type != MessageType.Guild || guild.Members.Exists(m => m.Name == c.Character.CharacterName)))
+                c.Say(name + ": " + text, type == MessageType.Global ? MessageType.Announcement : type, p.Voice, p.second);
         }
 
         public GameGate.VoiceRoom Room;

@@ -1,9 +1,10 @@
-// Part of the server stand-in: the game gate's guide state (other players near the character and inspecting them, the tutorial's progress, the WeChat icon, the companion's pick-up filter).
+// Part of the server stand-in: the game gate's guide state (other players and NPCs near the character, inspecting players, the tutorial's progress, the WeChat icon, the companion's pick-up filter).
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Library;
 using Library.MyDrawing;
+using Library.SystemModels;
 using C = Library.Network.ClientPackets;
 using S = Library.Network.ServerPackets;
 
@@ -30,7 +31,8 @@ namespace Server
 
     public sealed partial class GateConnection
     {
-        // On entry the residents stand beside the start point, and with the tutorial on, a character that has not ended it goes on from its step.
+        // On entry the residents stand beside the start point, the map's NPCs and the characters in the game on it are shown (and it
+        // to them), and with the tutorial on, a character that has not ended it goes on from its step.
         public void EnterGuide()
         {
             // The WeChat follow panel's top-bar icon is always on offer.
@@ -45,14 +47,27 @@ namespace Server
                     Health = GameGate.MaxHealth, MaxHealth = GameGate.MaxHealth, Location = new Point(GameGate.StartLocation.X - 2 - i, GameGate.StartLocation.Y), Direction = MirDirection.Down,
                 });
             }
+            foreach (ClientNPCInfo npc in LoginWorld.NPCs.Where(n => n.MapIndex == MapIndex))
+                Enqueue(new S.ObjectNPC { ObjectID = GameGate.NpcObjectID(npc.Index), NPCIndex = npc.Index });
+            foreach (GateConnection c in Gate.InGame.Where(c => c != this && c.MapIndex == MapIndex))
+            {
+                Enqueue(c.MapPlayer());
+                c.Enqueue(MapPlayer());
+            }
         }
+
+        private S.ObjectPlayer MapPlayer() => new S.ObjectPlayer
+        {
+            ObjectID = ObjectID, Name = Character.CharacterName, Level = Character.Level, Class = Character.Class, Gender = Character.Gender,
+            Health = Health, MaxHealth = GameGate.MaxHealth, Location = Location, Direction = MirDirection.Down,
+        };
 
         // Inspecting a player on the map: its name and level in the chat.
         public void Process(C.Inspect p)
         {
             if (Character == null) return;
             string name = Gate.ResidentObjectIDs.FirstOrDefault(x => x.Value == (uint)p.Index).Key;
-            SelectInfo info = name == null ? null : Gate.Character(name);
+            SelectInfo info = name == null ? Gate.InGame.FirstOrDefault(c => c.ObjectID == (uint)p.Index)?.Character : Gate.Character(name);
             Enqueue(new S.Chat { Text = info == null ? "该玩家不在附近." : info.CharacterName + "，等级" + info.Level, Type = MessageType.System });
         }
 

@@ -26,7 +26,7 @@ namespace Server
 
         public GuildState GuildOf(string name) => Guilds.FirstOrDefault(g => g.Members.Exists(m => m.Name == name));
 
-        // A character founds a guild as its creator (what the guild-founding step the client lacks would do).
+        // A character founds a guild as its creator (from the guild manager's page).
         public GuildState FoundGuild(string name, string guildName)
         {
             GuildState guild = new GuildState { Name = guildName, Level = 1, MemberLimit = 20, Members = { new ClientGuildMemberInfo { Name = name, Permission = RankType.Creator } } };
@@ -71,6 +71,18 @@ namespace Server
         }
 
         private void Say(string text) => Enqueue(new S.Chat { Text = text, Type = MessageType.System });
+
+        // The guild manager's links: founding a guild named after the character, the guilds to join, and applying to one.
+        private bool GuildPage(int npc, C.NPCButton p)
+        {
+            string say, name = Character.CharacterName;
+            if (p.Key == "@FoundGuild") say = Gate.GuildOf(name) != null ? "你已经加入了行会." : "你创建了行会" + Gate.FoundGuild(name, name + "会").Name + ".";
+            else if (p.Key == "@JoinGuild") say = "请选择要加入的行会。" + string.Concat(Gate.Guilds.Select(g => "\\<" + g.Name + "/@JoinGuild?" + g.Name + ">"));
+            else if (p.Key.StartsWith("@JoinGuild?")) say = Gate.ApplyGuild(name, p.Key.Substring(11));
+            else return false;
+            Enqueue(new S.NPCResponse { NpcIndex = npc, ObjectID = p.ObjectID, say = new List<string> { say + "\\<返回/@MAIN>\\<离开/@EXIT>" } });
+            return true;
+        }
 
         public void Process(C.JoinGuild p)
         {

@@ -17,7 +17,7 @@ namespace Server
         {
             { 1, "欢迎光临杂货铺。\\<购买物品/@BUY>\\<购买药水/@@POTIONS>\\<仓库/@STORAGE>\\<红包/@RedEnvelopes>\\<宠物/@Pet>\\<离开/@EXIT>" },
             { 2, "要打造装备吗？\\<锻造/@Forge>\\<坐骑/@Mount>\\<离开/@EXIT>" },
-            { 3, "行会事务请找我。\\<行会/@Guild>\\<离开/@EXIT>" },
+            { 3, "行会事务请找我。\\<创建行会/@FoundGuild>\\<加入行会/@JoinGuild>\\<帮助/@HELP:URL:help.example/guild.html>\\<离开/@EXIT>" },
         };
         // The smith's synthesis recipes, by their place in the list.
         public static readonly List<S.Synthesis> Recipes = new List<S.Synthesis>
@@ -64,6 +64,7 @@ namespace Server
             if (npc == 0) return;
             TalkingTo = npc;
             TalkedTo(p);
+            if (GuildPage(npc, p)) return;
             if (p.Key == "@BUY" && GameGate.NpcGoods.TryGetValue(npc, out int[] goods))
             {
                 Enqueue(new S.NPCResponse { NpcIndex = npc, ObjectID = p.ObjectID, Type = NPCDialogType.Buy, IndexList = goods.ToList(), say = new List<string> { "请选择要买的物品。\\<返回/@MAIN>\\<离开/@EXIT>" } });

@@ -31,6 +31,9 @@ namespace Server
             new MainQuest { Index = 4, QuestType = 2, Type = 2, Title = "神舰探秘", Synopsis = "登上神舰。", MapRouteList = Route("D1401", 10, 10) },
         };
 
+        // The titles quests earn, by quest index.
+        public static readonly Dictionary<uint, int> QuestTitles = new Dictionary<uint, int> { { 6, 4 } };
+
         public static MainQuest DailyQuest() => new MainQuest
         {
             Index = DailyQuestIndex, QuestType = 6, Type = 3, Title = "猎鹿", Synopsis = "每日猎两头鹿。", MapRouteList = Route("0", 332, 266),
@@ -57,13 +60,14 @@ namespace Server
             return quest;
         }
 
-        // Talking to a talk quest's NPC (with the quest's key) finishes the quest.
+        // Talking to a talk quest's NPC (with the quest's key) finishes the quest, with the title it earns.
         public void TalkedTo(C.NPCButton p)
         {
             MainQuest quest = Quests.FirstOrDefault(q => q.Type == 1 && q.NpcID == p.ObjectID && q.Key == p.Key);
             if (quest == null) return;
             Quests.Remove(quest);
             Enqueue(new S.QuestRemoved { Index = quest.Index });
+            if (GameGate.QuestTitles.TryGetValue(quest.Index, out int title)) GrantTitle(title);
         }
 
         // A monster killed: the kill quests for its kind get their new count.

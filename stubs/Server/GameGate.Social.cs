@@ -93,6 +93,7 @@ namespace Server
             new TitleInfo { ID = 1, Type = 1, Name = "初露锋芒", Attribute = "攻击+5;防御+5", IconIndex = 1, FrameCount = 1, GetConditions = "声望达到100" },
             new TitleInfo { ID = 2, Type = 1, Name = "威名远扬", Attribute = "攻击+10;防御+10;生命+100", IconIndex = 2, FrameCount = 1, GetConditions = "声望达到1000" },
             new TitleInfo { ID = 3, Type = 2, Name = "尊贵会员", Attribute = "生命+200", IconIndex = 3, FrameCount = 1, GetConditions = "VIP等级达到1" },
+            new TitleInfo { ID = 4, Type = 3, Name = "行会新秀", Attribute = "生命+50", IconIndex = 4, FrameCount = 1, GetConditions = "拜见行会管理员" },
         };
 
         // The boss dungeons: daily ones (type 1, by level) and the VIP boss homes (type 2); EnterCount is the daily allowance.

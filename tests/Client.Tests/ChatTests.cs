@@ -45,9 +45,11 @@ namespace Client.Tests
                 Assert.True(chat.TextBox.TextBox.GetComponent<InputField>().text == "!");
                 Say("!大家好");
                 client.UntilShown(Line("说话: 大家好"));
+                Say("!@天下");
+                client.UntilShown(Line("说话: 天下"));
 
                 ClientHarness.Tap(Button("ShoutOption"));
-                Assert.False(Host.Screen().Contains(Line("说话: 你好")));
+                Assert.False(Host.Screen().Contains(Line("说话: 你好")) || Host.Screen().Contains(Line("说话: 天下")));
                 Assert.True(Host.Screen().Contains(Line("说话: 大家好")));
             }
         }

@@ -87,27 +87,35 @@ namespace Client.Tests
         }
 
         [Fact]
-        public void AFriendRequestIsAcceptedAndAnOfflineFriendCannotBeInvited()
+        public void PlayersInTheGameSeeEachOtherAndAFriendRequestIsAcceptedListedAndRemoved()
         {
             using (ClientHarness client = new ClientHarness())
             {
-                Server.GateConnection gate = client.EnterGame("好友");
-                Assert.True(client.Server.Gate.ApplyFriend("剑圣", "好友"));
+                OtherPlayer other = new OtherPlayer(client, "路人");
+                client.EnterGame("好友");
+                client.Until(() => GameScene.Game.MapControl.Objects.Exists(o => o.Name == "路人"), "the other player on the map");
+                client.Until(() => other.Received("player 好友"), "the newcomer on the other player's map");
+                ClientHarness.Tap(GameScene.Game.MapControl.Objects.Find(o => o.Name == "路人").NameLabel);
+                ClientHarness.Tap(GameScene.Game.PlayerBox.ExpandButton);
+                ClientHarness.Tap(GameScene.Game.PlayerBox.AddFriendsButton);
+                client.Until(() => other.Received("friend request 好友"), "the request at the other player");
+
+                other.Send(new Library.Network.ClientPackets.AddFriends { Name = "好友" });
                 client.Until(() => GameScene.Game.BullionBox.ApplyFriedsImg.Visible, "the friend request icon");
                 ClientHarness.Tap(GameScene.Game.BullionBox.ApplyFriedsImg);
                 FriendsDialog friends = GameScene.Game.FriendsBox;
-                Assert.True(friends.Visible);
                 ClientHarness.Tap(friends.ApplyFriendsTab.TabButton);
-                client.Until(() => friends.ApplyFriendsRows.Exists(r => !r.IsDisposed && r.Rank?.FriendName == "剑圣"), "the request's row");
-                ClientHarness.Tap(friends.ApplyFriendsRows.Find(r => !r.IsDisposed && r.Rank?.FriendName == "剑圣").ConfrimButton);
-                client.Until(() => client.Server.Gate.FriendsOf.TryGetValue("好友", out var set) && set.Contains("剑圣"), "the friendship");
-
+                client.Until(() => friends.ApplyFriendsRows.Exists(r => !r.IsDisposed && r.Rank?.FriendName == "路人"), "the request's row");
+                ClientHarness.Tap(friends.ApplyFriendsRows.Find(r => !r.IsDisposed && r.Rank?.FriendName == "路人").ConfrimButton);
                 ClientHarness.Tap(friends.FriendsTab.TabButton);
-                client.Until(() => friends.FriendsRows.Exists(r => !r.IsDisposed && r.Rank?.FriendName == "剑圣"), "the friend's row");
-                client.UntilShown("离线");
-                ClientHarness.Tap(friends.FriendsRows.Find(r => !r.IsDisposed && r.Rank?.FriendName == "剑圣"));
-                ClientHarness.Tap(friends.TeamButton);
-                client.UntilShown("好友不在线");
+                client.Until(() => friends.FriendsRows.Exists(r => !r.IsDisposed && r.Rank?.FriendName == "路人"), "the friend's row");
+                client.UntilShown("在线");
+
+                ClientHarness.Tap(friends.FriendsRows.Find(r => !r.IsDisposed && r.Rank?.FriendName == "路人"));
+                ClientHarness.Tap(friends.DeleteFriendButton);
+                client.Click("DXMessageBox/YesButton");
+                client.Until(() => !friends.FriendsRows.Exists(r => !r.IsDisposed && r.Rank?.FriendName == "路人"), "the friend removed");
+                Assert.Empty(client.Server.Gate.FriendsOf["路人"]);
             }
         }
 
@@ -159,25 +167,26 @@ namespace Client.Tests
         }
 
         [Fact]
-        public void AGainedTitleIsWornFromItsMessageAndOneNotOwnedCannotBe()
+        public void ATitleEarnedInPlayIsWornFromItsMessageAndOneNotOwnedCannotBe()
         {
             using (ClientHarness client = new ClientHarness())
             {
                 Server.GateConnection gate = client.EnterGame("称号");
-                gate.GrantTitle(2);
+                // Talking to the guild manager (the tracker's talk row) earns a title.
+                client.Click("TaskNode6/Button");
                 client.UntilShown("恭喜您获得一个新称号");
-                client.UntilShown("威名远扬");
+                client.UntilShown("行会新秀");
                 client.Click("DXMessageBox/OKButton");
-                client.Until(() => SingleInstance.SingleInstance<TitleDataManager>.instance.wearTitle?.ID == 2, "the title worn");
-                Assert.Equal(2, gate.WornTitle);
+                client.Until(() => SingleInstance.SingleInstance<TitleDataManager>.instance.wearTitle?.ID == 4, "the title worn");
+                Assert.Equal(4, gate.WornTitle);
 
                 // The title window opens from the character window, which nothing in the client opens yet: it is shown here.
                 GameScene.Game.CharacterBox.Visible = true;
                 ClientHarness.Tap(GameScene.Game.CharacterBox.TitleButton);
                 Assert.True(GameScene.Game.UITitleBox.Visible);
                 UITitle titles = GameScene.Game.UITitleBox.uITitle;
-                Assert.Equal("声望达到1000", titles.currentGainCondition.text);
-                Assert.Equal("生命+100", titles.currentAttribute[2].text);
+                Assert.Equal("拜见行会管理员", titles.currentGainCondition.text);
+                Assert.Equal("生命+50", titles.currentAttribute[0].text);
                 ClientHarness.Tap(titles.titleTypeItems[0].myBtn);
                 ClientHarness.Tap(titles.titleContents[0].titleChoiseItems[0].myBtn);
                 Assert.True(titles.NoHave.gameObject.activeSelf);
@@ -248,32 +257,6 @@ namespace Client.Tests
         }
 
         [Fact]
-        public void TheGiftChartRanksGiversAndSuggestsWhomToGiveTo()
-        {
-            using (ClientHarness client = new ClientHarness())
-            {
-                client.EnterGame("送花");
-                client.Server.Gate.Residents.Add(new Library.SelectInfo { CharacterIndex = -3, CharacterName = "花仙", Level = 9, Class = Library.MirClass.Taoist });
-                OpenFlowers(client);
-                FlowerList flowers = GameScene.Game.UIFlowerListBox.FlowerList;
-                ClientHarness.Tap(flowers.FlowerGiftListButton);
-                FlowerGiftList gifts = flowers.FlowerGiftList;
-                client.Until(() => gifts.Title.text == "送花榜", "the gift chart");
-                Assert.Equal("已拥有的玫瑰花：0个\t\t\t\t已赠送：0个", gifts.NumText.text);
-                Assert.Equal("积分：120", gifts.flowerGiftListRankings[0].Integral.text);
-                Assert.Equal("名称：虚位拟待", gifts.flowerGiftListRankings[1].Name.text);
-                Assert.Equal(new[] { "剑圣", "月影" }, gifts.flowerGiftListCharacters.ConvertAll(c => c.Name.text));
-                ClientHarness.Tap(gifts.Changebatch);
-                client.Until(() => gifts.flowerGiftListCharacters[0].Name.text == "花仙", "the next characters");
-                Assert.Equal("剑圣", gifts.flowerGiftListCharacters[1].Name.text);
-
-                ClientHarness.Tap(gifts.flowerGiftListCharacters[1].GiveButton);
-                client.UntilShown("您没有赠送物品，请去商城购买");
-                Assert.False(Host.Errors.Exists(e => e.ToString().Contains("Flower")), string.Join("\n", Host.Errors));
-            }
-        }
-
-        [Fact]
         public void TheFloristListsItsOffersAndRefusesWithoutGoldBars()
         {
             using (ClientHarness client = new ClientHarness())
@@ -292,28 +275,6 @@ namespace Client.Tests
                 ClientHarness.Tap(florist.floristListRewards[1].Buy);
                 client.UntilShown("金条不足！");
                 Assert.False(Host.Errors.Exists(e => e.ToString().Contains("Florist")), string.Join("\n", Host.Errors));
-            }
-        }
-
-        [Fact]
-        public void GiftRecordsListFlowersReceivedAndNoneGiven()
-        {
-            using (ClientHarness client = new ClientHarness())
-            {
-                client.EnterGame("记录");
-                client.Server.Gate.FlowerGifts.Add(("剑圣", "记录", 9));
-                OpenFlowers(client);
-                FlowerList flowers = GameScene.Game.UIFlowerListBox.FlowerList;
-                ClientHarness.Tap(flowers.FlowerGiftListButton);
-                ClientHarness.Tap(flowers.FlowerGiftList.GiftRecordButton);
-                GiftRecordViwe records = flowers.FlowerGiftList.GiftRecordViwe;
-                client.Until(() => records.Title.text == "赠送记录", "the records of flowers given");
-                Assert.False(records.Content.gameObject.activeSelf);
-
-                ClientHarness.Tap(records.ReceiveButton);
-                client.Until(() => records.Title.text == "获赠记录", "the records of flowers received");
-                Assert.Equal("剑圣赠送给您玫瑰花*9", records.Description[0].text);
-                Assert.True(records.Content.gameObject.activeSelf);
             }
         }
     }

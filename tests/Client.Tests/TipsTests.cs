@@ -1,11 +1,7 @@
 // Tests for the tips texts the screens fetch from the web file host (the server stand-in's file server, as http_proxy).
 using System;
 using System.IO;
-using System.Linq;
-using Client.Controls;
-using Client.Envir;
 using Client.Scenes;
-using Library.Network.ClientPackets;
 using UnityEngine;
 using Xunit;
 
@@ -44,24 +40,15 @@ namespace Client.Tests
         [Fact]
         public void AnNpcHelpLinkOpensTheHelpWindowOnItsAddress()
         {
-            string page = Server.GameGate.NpcPages[2];
             using (ClientHarness client = new ClientHarness())
             {
-                try
-                {
-                    Server.GameGate.NpcPages[2] = "有疑问请看帮助。\\<帮助/@HELP:URL:help.example/index.html>\\<离开/@EXIT>";
-                    client.EnterGame("帮助");
-                    CEnvir.Enqueue(new NPCButton { Key = "@MAIN", ObjectID = Server.GameGate.NpcObjectID(2) });
-                    client.UntilShown("有疑问请看帮助。");
-                    DateTime after = DateTime.UtcNow.AddSeconds(1.1);
-                    client.Until(() => DateTime.UtcNow > after, "the link throttle");
-                    Host.Click(GameScene.Game.NPCBox.GetComponentsInChildren<DXLabel>().First(l => l.Text == "帮助" && l.gameObject.activeInHierarchy).gameObject);
-                    Host.Frame();
-                    HelpDialog help = GameScene.Game.HelpBpx;
-                    Assert.True(help.Visible);
-                    Assert.StartsWith("help.example/index.html?username=帮助&serverid=", help.WebView.InitialUrl);
-                }
-                finally { Server.GameGate.NpcPages[2] = page; }
+                client.EnterGame("帮助");
+                client.Click("TaskNode6/Button");
+                client.UntilShown("行会事务请找我。");
+                NpcTests.ClickText(client, "帮助");
+                HelpDialog help = GameScene.Game.HelpBpx;
+                Assert.True(help.Visible);
+                Assert.StartsWith("help.example/guild.html?username=帮助&serverid=", help.WebView.InitialUrl);
             }
         }
     }

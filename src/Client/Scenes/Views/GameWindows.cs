@@ -1,6 +1,7 @@
 // Small game windows that the first-commit files reach through GameScene (members they call only).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Client.Controls;
 using Client.Envir;
 using Client.Models;
@@ -189,11 +190,10 @@ namespace Client.Scenes.Views
 
     public sealed class MapDialog : GameWindow
     {
-        public HashSet<NPCInfo> NPCs = new HashSet<NPCInfo>();
-
+        // An NPC entry of the game data (the settings push each one): the NPCs it stands for on the map show their names as the settings say.
         public void Updates(NPCInfo info)
         {
-            if (info != null) NPCs.Add(info);
+            foreach (NPCObject npc in GameScene.Game.MapControl.Objects.OfType<NPCObject>().Where(n => n.NPCInfo == info)) npc.NameChanged();
         }
     }
 }

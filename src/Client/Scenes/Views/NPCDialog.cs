@@ -1314,9 +1314,6 @@ namespace Client.Scenes.Views
                 case "@Friend":
                     GameScene.Game.FriendsBox.Visible = true;
                     break;
-                case "@Guild":
-                    GameScene.Game.GuildMemberBox.Visible = true;
-                    break;
                 case "@Forge":
                     GameScene.Game.UIForgeBox.Visible = true;
                     break;
