@@ -165,12 +165,14 @@ public class WindowsSDKPanel : MonoSingleInstanceDontDestroy<WindowsSDKPanel>
     }
 }
 
-// The login view's scene layout that its panels' code relies on: input rows, hidden sub-panels and the alt-account row template.
+// The login view's scene layout that its panels' code relies on: hidden password fields, input rows, hidden sub-panels and the alt-account row template.
 public class LoginViewLayout : MonoBehaviour
 {
     void Awake()
     {
         LoginView view = GetComponent<LoginView>();
+        view.Login.PwdInputField.contentType = UnityEngine.UI.InputField.ContentType.Password;
+        view.Register.PwdInputField.contentType = UnityEngine.UI.InputField.ContentType.Password;
         Row(view.ResetPassword.AccountInputField);
         Row(view.ResetPassword.VerificationInputField);
         view.Register.VerificationCountDown.gameObject.SetActive(false);

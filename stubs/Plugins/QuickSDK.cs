@@ -1,5 +1,6 @@
 // Stands in for the QuickSDK Unity plug-in (quicksdk): channel login, logout, exit, role reports and pay.
 using System;
+using System.Collections.Generic;
 using System.Net;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
@@ -83,7 +84,8 @@ namespace quicksdk
 
         QuickSDKListener listener;
 
-        public GameRoleInfo RoleInfo { get; private set; }
+        // The role reports in the order made: createRole, enterGame or updateRole with its info.
+        public readonly List<KeyValuePair<string, GameRoleInfo>> RoleReports = new List<KeyValuePair<string, GameRoleInfo>>();
         public OrderInfo LastOrder { get; private set; }
 
         public static QuickSDK getInstance() => instance;
@@ -99,11 +101,43 @@ namespace quicksdk
             if (SignInHandler == null || listener == null) return;
             UserInfo user = SignInHandler();
             if (user == null) listener.onLoginFailed(new ErrorMsg { errMsg = "sign-in failed" });
-            else if (switching) listener.onSwitchAccountSuccess(user);
-            else listener.onLoginSuccess(user);
+            else
+            {
+                ShowMenu(true);
+                if (switching) listener.onSwitchAccountSuccess(user);
+                else listener.onLoginSuccess(user);
+            }
         }
 
-        public void logout() => listener?.onLogoutSuccess();
+        public void logout()
+        {
+            ShowMenu(false);
+            listener?.onLogoutSuccess();
+        }
+
+        // The SDK's own on-screen menu while a user is signed in: 切换账号 (switchAccount) and 注销 (logout).
+        GameObject menu;
+
+        void ShowMenu(bool signedIn)
+        {
+            if (menu == null && signedIn)
+            {
+                menu = new GameObject("QuickSDKMenu");
+                MenuButton("SwitchAccount", "切换账号", switchAccount);
+                MenuButton("Logout", "注销", logout);
+            }
+            if (menu != null) menu.SetActive(signedIn);
+        }
+
+        void MenuButton(string name, string text, Action action)
+        {
+            GameObject button = new GameObject(name);
+            button.transform.SetParent(menu.transform, false);
+            button.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(() => action());
+            GameObject label = new GameObject("Label");
+            label.transform.SetParent(button.transform, false);
+            label.AddComponent<UnityEngine.UI.Text>().text = text;
+        }
 
         public bool isChannelHasExitDialog() => false;
 
@@ -111,11 +145,11 @@ namespace quicksdk
 
         public void exitGame() => Application.Quit();
 
-        public void createRole(GameRoleInfo info) => RoleInfo = info;
+        public void createRole(GameRoleInfo info) => RoleReports.Add(new KeyValuePair<string, GameRoleInfo>("createRole", info));
 
-        public void enterGame(GameRoleInfo info) => RoleInfo = info;
+        public void enterGame(GameRoleInfo info) => RoleReports.Add(new KeyValuePair<string, GameRoleInfo>("enterGame", info));
 
-        public void updateRole(GameRoleInfo info) => RoleInfo = info;
+        public void updateRole(GameRoleInfo info) => RoleReports.Add(new KeyValuePair<string, GameRoleInfo>("updateRole", info));
 
         public void pay(OrderInfo order, GameRoleInfo role)
         {

@@ -480,11 +480,35 @@ namespace UnityEngine.UI
         public void AddOptions(List<string> list) { m_Options.AddRange(list.Select(s => new OptionData(s))); RefreshShownValue(); }
         public void AddOptions(List<Sprite> list) { m_Options.AddRange(list.Select(s => new OptionData(s))); RefreshShownValue(); }
         public void ClearOptions() { m_Options.Clear(); m_Value = 0; RefreshShownValue(); }
-        public void Show() { }
-        public void Hide() { }
-        public virtual void OnPointerClick(PointerEventData eventData) { }
-        public virtual void OnSubmit(BaseEventData eventData) { }
-        public virtual void OnCancel(BaseEventData eventData) { }
+        GameObject m_Dropdown;
+        // The open list: one toggle "Item" per option under "DropdownList"; picking one sets value and closes the list.
+        public void Show()
+        {
+            if (!IsActive() || !IsInteractable() || m_Dropdown != null) return;
+            m_Dropdown = new GameObject("DropdownList");
+            m_Dropdown.transform.SetParent(transform, false);
+            for (int i = 0; i < m_Options.Count; i++)
+            {
+                var item = new GameObject("Item");
+                item.transform.SetParent(m_Dropdown.transform, false);
+                var label = new GameObject("ItemLabel");
+                label.transform.SetParent(item.transform, false);
+                label.AddComponent<Text>().text = m_Options[i].text;
+                var toggle = item.AddComponent<Toggle>();
+                toggle.SetIsOnWithoutNotify(i == m_Value);
+                int index = i;
+                toggle.onValueChanged.AddListener(on => { value = index; Hide(); });
+            }
+        }
+        public void Hide()
+        {
+            if (m_Dropdown != null) Destroy(m_Dropdown);
+            m_Dropdown = null;
+        }
+        public virtual void OnPointerClick(PointerEventData eventData) => Show();
+        public virtual void OnSubmit(BaseEventData eventData) => Show();
+        public virtual void OnCancel(BaseEventData eventData) => Hide();
+        protected override void OnDisable() => Hide();
     }
 
     public abstract partial class LayoutGroup : UIBehaviour

@@ -1,5 +1,8 @@
 using System.Linq;
+using Client.Controls;
 using Client.Envir;
+using Client.Scenes;
+using quicksdk;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -158,6 +161,32 @@ namespace Client.Tests
         }
 
         [Fact]
+        public void ClosedFormsReopenFromTheLoginButtonAndSavedAccountsArePickedWithTheirHiddenPasswords()
+        {
+            using (ClientHarness client = new ClientHarness())
+            {
+                client.UntilLoginForm();
+                client.Click("TouristButton");
+                client.Until(() => client.Find("LoginView/RealName") != null, "the real-name form");
+                client.Click("RealName/CloseButton");
+                client.Click("SDKLogin");
+                string guest = client.Text("LoginInputField");
+                Assert.StartsWith("guest", guest);
+                Assert.Equal("********", client.Find("PwdInputField/textComponent").GetComponent<Text>().text);
+
+                client.SignIn();
+                client.Click("cancellationbutton");
+                Assert.Equal("player1", client.Text("LoginInputField"));
+                client.Click("DropdownLogin");
+                client.Click("DropdownList/Item#2");
+                Assert.Equal(guest, client.Text("LoginInputField"));
+                Assert.Null(client.Find("DropdownList"));
+                client.Click("HidePwdButton");
+                Assert.Equal(client.Text("PwdInputField"), client.Find("PwdInputField/textComponent").GetComponent<Text>().text);
+            }
+        }
+
+        [Fact]
         public void AnAddedAltAccountIsListedAndPlayed()
         {
             using (ClientHarness client = new ClientHarness())
@@ -192,10 +221,52 @@ namespace Client.Tests
                 client.Until(() => CEnvir.LoginID != null && client.Server.SignInState(CEnvir.LoginID, ((QuickSDKManager)SDKManager.instance.sdkInterface).token) == null, "the channel login");
                 Assert.Equal(CEnvir.LoginID, SDKManager.instance.sdkInterface.GetUserID());
 
-                SDKManager.instance.sdkInterface.Exit();
+                Host.Key(KeyCode.Escape);
                 client.UntilShown("请确认是否退出游戏！");
                 client.Click("YesButton");
                 Assert.True(Host.QuitRequested);
+            }
+        }
+
+        [Fact]
+        public void TheChannelMenuLogsOutOfTheGameAndSwitchesAccount()
+        {
+            using (ClientHarness client = new ClientHarness())
+            {
+                Config.SignInUrl = client.Server.SignIn.Url;
+                Config.PlatFormID = 1;
+                client.UntilShown("登录游戏");
+                client.Click("SDKLogin");
+                client.UntilShown("本地一区[流畅]");
+                client.EnterServer();
+                client.CreateCharacter("渠道侠");
+                client.UntilShown("角色已经创建.");
+                client.CloseMessage();
+                client.Click("SelectBox/StartButton");
+                client.Until(() => DXControl.ActiveScene is SelectToGame loading && loading.buttonImage != null && loading.buttonImage.Enabled, "the game gate's handshake");
+                client.Click("SelectToGame/" + ((SelectToGame)DXControl.ActiveScene).buttonImage.name);
+                client.Until(() => client.Server.Gate.Player("渠道侠") != null, "the game");
+
+                client.Click("QuickSDKMenu/Logout");
+                client.Until(() => client.Find("SDKLogin") != null && client.Server.Gate.Player("渠道侠") == null, "the login scene");
+                client.Click("SDKLogin");
+                client.UntilShown("本地一区[流畅]");
+                int session = CEnvir.SessionID;
+                client.Click("QuickSDKMenu/SwitchAccount");
+                client.Until(() => CEnvir.SessionID != session && client.Server.Login.CheckSession(CEnvir.LoginID, CEnvir.SessionID), "the game login again");
+            }
+        }
+
+        [Fact]
+        public void CreatingACharacterAndEnteringTheGameReportTheRole()
+        {
+            using (ClientHarness client = new ClientHarness())
+            {
+                QuickSDK.getInstance().RoleReports.Clear();
+                client.EnterGame("报告者");
+                Assert.Equal(new[] { "createRole", "enterGame" }, QuickSDK.getInstance().RoleReports.Select(r => r.Key));
+                Assert.All(QuickSDK.getInstance().RoleReports, r => Assert.Equal("报告者", r.Value.gameRoleName));
+                Assert.All(QuickSDK.getInstance().RoleReports, r => Assert.Equal(CEnvir.ServerName, r.Value.serverName));
             }
         }
     }

@@ -75,7 +75,7 @@ namespace Client.Envir
                 scene.buttonImage.Enabled = true;
         }
 
-        // The gate's answer to StartGame: the loading screen gives way to the game scene with the user on its map.
+        // The gate's answer to StartGame: the loading screen gives way to the game scene with the user on its map; the role is reported to the channel SDK.
         public void Process(S.UserInformation p)
         {
             if (DXControl.ActiveScene != null && !DXControl.ActiveScene.IsDisposed) DXControl.ActiveScene.Dispose();
@@ -95,6 +95,8 @@ namespace Client.Envir
             scene.MapControl.Objects.Add(user);
             SingleInstance<Helpers>.instance.UserGender = p.Gender;
             SingleInstance<Helpers>.instance.IsLoadOver = true;
+            SDKManager.instance.SendInfo(1, CEnvir.FakeServerID.ToString(), CEnvir.ServerName, user.Name, user.SoleID.ToString(), user.GoldBar.ToString(), user.VipLevel.ToString(), user.Level.ToString(), user.GuildRank,
+                user.CreateTime, user.Gender.ToString(), "0", "0", ((int)user.Class).ToString(), user.Class.ToString(), "0", "无", "无");
         }
 
         // The gate's answer to Logout.

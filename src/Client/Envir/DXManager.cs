@@ -50,13 +50,15 @@ namespace Client.Envir
             if (DXControl.ActiveScene != null) DXControl.ActiveScene.Size = size;
         }
 
-        // Hands each key pressed this frame to the active scene, which passes it down its visible controls.
+        // Hands each key pressed this frame to the active scene, which passes it down its visible controls. Escape (Android's
+        // back key) asks the channel SDK to exit, unless the config window is open and takes it.
         private class KeyInput : MonoBehaviour
         {
             private void Update()
             {
                 DXControl scene = DXControl.ActiveScene;
                 if (scene == null || scene.IsDisposed || !Input.anyKeyDown) return;
+                if (Input.GetKeyDown(KeyCode.Escape) && DXConfigWindow.ActiveConfig?.IsVisible != true) SDKManager.instance.sdkInterface.Exit();
                 foreach (KeyCode key in Keys)
                     if (key != KeyCode.None && Input.GetKeyDown(key)) scene.OnKeyDown(key);
             }

@@ -46,7 +46,7 @@ namespace Client.Scenes
             ChoiceServerBox.Visible = false;
 
             SDKLogin = NewButton("SDKLogin", "登录游戏", new Vector2Int((Size.x - 120) / 2, Size.y - 150));
-            SDKLogin.MouseClick += (o, e) => SDKManager.instance.Login();
+            SDKLogin.MouseClick += (o, e) => { if (Config.PlatFormID != 0) SDKManager.instance.Login(); else ShowLogin(); };
             SDKLogin.Visible = false;
 
             NoticeImage = NewButton("NoticeImage", "公告", new Vector2Int(Size.x - 140, 20));

@@ -204,6 +204,8 @@ namespace Client.Envir.SelectEnvir
                     scene.SelectBox.CharacterList.Add(p.Character);
                     scene.SelectBox.UpdateCharacters();
                     scene.SelectBox.SelectedButton = scene.SelectBox.SelectButtons[scene.SelectBox.CharacterList.Count - 1];
+                    SDKManager.instance.SendInfo(0, CEnvir.FakeServerID.ToString(), CEnvir.ServerName, p.Character.CharacterName, p.Character.CharacterIndex.ToString(), "0", "0", p.Character.Level.ToString(), "无",
+                        ((DateTimeOffset)CEnvir.Now).ToUnixTimeSeconds().ToString(), p.Character.Gender.ToString(), "0", "0", ((int)p.Character.Class).ToString(), p.Character.Class.ToString(), "0", "无", "无");
 
                     DXMessageBox.Show("角色已经创建.", "角色创建", DialogAction.None);
                     break;
