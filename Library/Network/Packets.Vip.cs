@@ -15,7 +15,7 @@ namespace Library.Network.ServerPackets
 
 namespace Library.Network.ServerPackets
 {
-    public sealed class VIPGiftBagList : Packet { public List<ClientVIPGiftBag> Infos = new List<ClientVIPGiftBag>(); }
+    public sealed class VIPGiftBagList : Packet { public List<ClientVIPGiftBag> Infos = new List<ClientVIPGiftBag>(); public long Gold; }
 }
 
 namespace Library.Network.ServerPackets

@@ -33,19 +33,31 @@ namespace Server
                 },
             },
         };
-        public static readonly Dictionary<int, int[]> NpcGoods = new Dictionary<int, int[]> { { 1, new[] { 2, 3 } } };
+        public static readonly Dictionary<int, int[]> NpcGoods = new Dictionary<int, int[]> { { 1, new[] { 2, 3, 40 } } };
+        // Each horse's stats as the mount window reads them.
+        public static readonly Dictionary<HorseType, Dictionary<string, int>> HorseStats = new Dictionary<HorseType, Dictionary<string, int>>
+        {
+            { HorseType.褐色马, new Dictionary<string, int> { { "MinDC", 1 }, { "MaxDC", 3 }, { "Comfort", 5 }, { "BagWeight", 50 } } },
+            { HorseType.白马, new Dictionary<string, int> { { "MinSC", 2 }, { "MaxSC", 4 }, { "Comfort", 8 }, { "BagWeight", 80 } } },
+        };
+        // The recast charm (an item) and the stat one level of strengthening adds.
+        public const int RecastCharm = 67, StrengthenStat = 2;
+        // Items the gate puts in a bag are numbered from 2000 on, across entries.
+        public int NextItem;
     }
 
     public sealed partial class GateConnection
     {
         public int TalkingTo;
         public const int StorageSize = 100;
-        // The storage by slot, and the bag (what was bought or taken out of storage).
+        // The storage by slot, and the horses owned (the first is ridden).
         public readonly Dictionary<int, ClientUserItem> Storage = new Dictionary<int, ClientUserItem> { { 0, new ClientUserItem { Index = 2, InfoIndex = 2, Count = 20 } } };
-        public readonly List<ClientUserItem> Bag = new List<ClientUserItem>();
         public readonly List<HorseType> Horses = new List<HorseType> { HorseType.褐色马, HorseType.白马 };
-        // The character's worn items by equipment slot (a wooden sword to begin with), and the forge's prices.
-        public readonly Dictionary<int, ClientUserItem> Equipment = new Dictionary<int, ClientUserItem> { { (int)EquipmentSlot.Weapon, new ClientUserItem { Index = 1, InfoIndex = 3, Count = 1 } } };
+        // The character's worn items by equipment slot (a wooden sword and a helmet to begin with), and the forge's prices.
+        public readonly Dictionary<int, ClientUserItem> Equipment = new Dictionary<int, ClientUserItem>
+        {
+            { (int)EquipmentSlot.Weapon, new ClientUserItem { Index = 1, InfoIndex = 3, Count = 1 } }, { (int)EquipmentSlot.Helmet, new ClientUserItem { Index = 5, InfoIndex = 701, Count = 1 } },
+        };
         public const int StrengthenCost = 1000;
 
         public void Process(C.NPCButton p)
@@ -75,26 +87,33 @@ namespace Server
                 int count = int.Parse(new string(p.Text.Where(char.IsDigit).ToArray()));
                 long cost = count * LoginWorld.Items.Find(i => i.Index == 2).Price;
                 string reply = Gold < cost ? "金币不足，买" + count + "瓶需要" + cost + "金币。" : "买了" + count + "瓶金创药，剩余" + (Gold - cost) + "金币。";
-                if (Gold >= cost) { Gold -= cost; Bag.Add(new ClientUserItem { InfoIndex = 2, Count = count }); }
-                Enqueue(new S.NPCResponse { NpcIndex = npc, ObjectID = p.ObjectID, say = new List<string> { reply + "\\<返回/@MAIN>\\<离开/@EXIT>" } });
+                if (Gold >= cost) { Gold -= cost; AddToBag(2, count); SendInventory(); }
+                Enqueue(new S.GoodBought { Message = reply, Gold = Gold });
                 return;
             }
             if (p.Key == "@STORAGE") SendStorage();
+            if (p.Key == "@Mount") Enqueue(new S.MountInformation { Horse = Horses[0], Stats = GameGate.HorseStats[Horses[0]] });
+            if (p.Key == "@Pet" && Gate.PickUpSettings.TryGetValue(Character.CharacterName, out C.PickUpSet ticks)) Enqueue(new S.PickUpSettings { Set = ticks });
             if (p.Key == "@Forge")
-                Enqueue(new S.EquipmentItems { Items = Equipment.Select(e => new ClientUserItem { Index = e.Value.Index, InfoIndex = e.Value.InfoIndex, Count = 1, Slot = e.Key, strengthenLevel = e.Value.strengthenLevel }).ToList() });
+                Enqueue(new S.EquipmentItems { Items = Equipment.Select(e => new ClientUserItem { Index = e.Value.Index, InfoIndex = e.Value.InfoIndex, Count = 1, Slot = e.Key, strengthenLevel = e.Value.strengthenLevel, AddedStats = e.Value.AddedStats }).ToList() });
             if (GameGate.NpcPages.TryGetValue(npc, out string say))
                 Enqueue(new S.NPCResponse { NpcIndex = npc, ObjectID = p.ObjectID, say = new List<string> { say } });
         }
 
-        // The forge: what strengthening the chosen worn item costs, and strengthening it (one level for its cost in gold).
+        // The forge: what strengthening the chosen worn item costs and adds, and strengthening it (one level for its cost in gold:
+        // a weapon gains attack, the rest defence).
+        private static Stat StrengthenedStat(ClientUserItem item) => ItemInfo(item.InfoIndex).ItemType == ItemType.Weapon ? Stat.MaxDC : Stat.MaxAC;
+
         public void Process(C.selectStrengThen p)
         {
             if (Character == null || p.GridType != GridType.Equipment || !Equipment.TryGetValue(p.Slot, out ClientUserItem item)) return;
             string name = LoginWorld.Items.Find(i => i.Index == item.InfoIndex)?.ItemName;
+            bool weapon = StrengthenedStat(item) == Stat.MaxDC;
             Enqueue(new S.selectStrengThen
             {
                 Slot = p.Slot, GridType = p.GridType, probability = 100, currentLevel = item.strengthenLevel,
-                clientStrengThen = new S.ClientStrengThen { ItemIndex = item.InfoIndex, ItemName = name, GLOD = StrengthenCost * (item.strengthenLevel + 1), NeedItem = "无", HP = 5 },
+                clientStrengThen = new S.ClientStrengThen { ItemIndex = item.InfoIndex, ItemName = name, GLOD = StrengthenCost * (item.strengthenLevel + 1), NeedItem = "无",
+                    DC = weapon ? GameGate.StrengthenStat : 0, AC = weapon ? 0 : GameGate.StrengthenStat },
             });
         }
 
@@ -109,7 +128,8 @@ namespace Server
             }
             Gold -= cost;
             item.strengthenLevel++;
-            Enqueue(new S.UpdateItem { Slot = p.Slot, Grid = p.GridType, Item = new ClientUserItem { Index = item.Index, InfoIndex = item.InfoIndex, Count = 1, Slot = p.Slot, strengthenLevel = item.strengthenLevel } });
+            item.AddedStats[StrengthenedStat(item)] += GameGate.StrengthenStat;
+            Enqueue(new S.UpdateItem { Slot = p.Slot, Grid = p.GridType, Item = new ClientUserItem { Index = item.Index, InfoIndex = item.InfoIndex, Count = 1, Slot = p.Slot, strengthenLevel = item.strengthenLevel, AddedStats = item.AddedStats } });
             Enqueue(new S.ForgeResult { Success = true, Message = "强化成功，当前等级+" + item.strengthenLevel + "。", Gold = Gold });
             Process(new C.selectStrengThen { GridType = p.GridType, Slot = p.Slot });
         }
@@ -160,9 +180,9 @@ namespace Server
             Process(new C.WashingRefining { GridType = p.type, Slot = p.solt });
         }
 
-        // Recasting a worn item: a recast charm and gold draw its gem sockets anew (the next kinds in turn); inlaid gems are lost.
+        // Recasting a worn item: a recast charm from the bag and gold draw its gem sockets anew (the next kinds in turn); inlaid gems are lost.
         public const int RecastCost = 2000;
-        public int RecastCharms;
+        private int RecastCharms => (int)Inventory.Where(i => i != null && i.InfoIndex == GameGate.RecastCharm).Sum(i => i.Count);
         private static readonly string[] socketKinds = { "HEALTH", "AC", "MR", "DC", "MC", "SC", "ACCURACY", "AGILITY" };
         public readonly Dictionary<int, string> Sockets = new Dictionary<int, string> { { (int)EquipmentSlot.Weapon, "HEALTH,AC,None,None,None" } };
         private int recasts;
@@ -177,7 +197,8 @@ namespace Server
                     Enqueue(new S.ForgeResult { Message = RecastCharms < 1 ? "重铸符不足。" : "金币不足，需要" + RecastCost + "金币。", Gold = Gold });
                     return;
                 }
-                RecastCharms--;
+                TakeFromBag(System.Array.FindIndex(Inventory, i => i != null && i.InfoIndex == GameGate.RecastCharm), 1);
+                SendInventory();
                 Gold -= RecastCost;
                 recasts++;
                 Sockets[p.Slot] = string.Join(",", Enumerable.Range(0, 5).Select(i => i < 3 ? socketKinds[(recasts * 3 + i) % socketKinds.Length] : "None"));
@@ -196,7 +217,7 @@ namespace Server
         {
             ClientUserItem[] bag = Inventory;
             if (bag.Any(i => i != null && i.Index >= 1000)) return;
-            int[][] gifts = { new[] { 60, 5 }, new[] { 62, 2 }, new[] { 63, 1 }, new[] { 64, 5 }, new[] { 65, 3 }, new[] { 3, 1 } };
+            int[][] gifts = { new[] { 60, 5 }, new[] { 62, 2 }, new[] { 63, 1 }, new[] { 64, 5 }, new[] { 65, 3 }, new[] { 3, 1 }, new[] { GameGate.RecastCharm, 1 } };
             for (int i = 0; i < gifts.Length; i++)
                 bag[30 + i] = new ClientUserItem { Index = 1000 + i, InfoIndex = gifts[i][0], Count = gifts[i][1] };
         }
@@ -215,9 +236,8 @@ namespace Server
             ClientUserItem stack = ItemInfo(infoIndex).StackSize > 1 ? bag.FirstOrDefault(i => i != null && i.InfoIndex == infoIndex) : null;
             if (stack != null) { stack.Count += count; return; }
             int free = System.Array.IndexOf(bag, null);
-            bag[free] = new ClientUserItem { Index = 2000 + nextItem++, InfoIndex = infoIndex, Count = count };
+            bag[free] = new ClientUserItem { Index = 2000 + Gate.NextItem++, InfoIndex = infoIndex, Count = count };
         }
-        private int nextItem;
 
         // Gem compose: three gems of a kind and gold make one of the next kind.
         public const int GemsPerCompose = 3;
@@ -401,16 +421,27 @@ namespace Server
             Enqueue(new S.StorageItems { Size = StorageSize, Items = Storage.Select(e => new ClientUserItem { Index = e.Value.Index, InfoIndex = e.Value.InfoIndex, Count = e.Value.Count, Slot = e.Key }).ToList() });
         }
 
-        // Taking an item out of storage puts it in the bag.
+        // Taking an item out of storage puts it in the bag; storing puts a bag item in the first free storage slot.
         public void Process(C.BackPackItems p)
         {
             if (Character == null || !Storage.TryGetValue(p.Index, out ClientUserItem item)) return;
             Storage.Remove(p.Index);
-            Bag.Add(item);
+            AddToBag(item.InfoIndex, item.Count);
+            SendInventory();
             SendStorage();
         }
 
-        // Each good's stock (three lots to begin with), as the goods window shows it; buying a lot moves it to the bag for its price.
+        public void Process(C.StoreItem p)
+        {
+            if (Character == null || p.Slot < 0 || p.Slot >= GameGate.InventorySize || Inventory[p.Slot] == null) return;
+            Storage[Enumerable.Range(0, StorageSize).First(s => !Storage.ContainsKey(s))] = Inventory[p.Slot];
+            Inventory[p.Slot] = null;
+            SendInventory();
+            SendStorage();
+        }
+
+        // Each good's stock (three lots to begin with), as the goods window shows it (the first good's with the goods, another's when
+        // chosen); buying a lot moves it to the bag for its price.
         private readonly Dictionary<int, List<ClientUserItem>> stock = new Dictionary<int, List<ClientUserItem>>();
         private List<ClientUserItem> Stock(int good)
         {
@@ -436,10 +467,17 @@ namespace Server
             {
                 Gold -= info.Price;
                 Stock(p.GoodIndex).Remove(item);
-                Bag.Add(item);
+                AddToBag(item.InfoIndex, item.Count);
+                SendInventory();
                 Enqueue(new S.GoodBought { Message = "买了" + info.ItemName + " x" + item.Count + "，剩余" + Gold + "金币。", Gold = Gold });
             }
             SendStock(p.GoodIndex);
+        }
+
+        // The stock of the good chosen in the goods window.
+        public void Process(C.SelectGood p)
+        {
+            if (Character != null && GameGate.NpcGoods.TryGetValue(TalkingTo, out int[] goods) && goods.Contains(p.GoodIndex)) SendStock(p.GoodIndex);
         }
 
         public void Process(C.NPCClose p)

@@ -105,7 +105,7 @@ namespace Server
         {
             if (Character == null) return;
             int vip = VipLevel();
-            var list = new S.VIPGiftBagList();
+            var list = new S.VIPGiftBagList { Gold = Gold };
             for (int i = 0; i < GameGate.VipGifts.Length; i++)
                 list.Infos.Add(new ClientVIPGiftBag
                 {
@@ -115,10 +115,11 @@ namespace Server
             Enqueue(list);
         }
 
-        // A gift is given once, and only at its VIP level.
+        // A gift (its gold) is given once, and only at its VIP level.
         public void Process(C.GetVipGiftBagId p)
         {
             if (Character == null || p.Id < 1 || p.Id > VipLevel() || !Gate.VipGiftsClaimed.Add(Character.CharacterName + "/" + p.Id)) return;
+            Gold += RewardGold(GameGate.VipGifts[p.Id - 1]);
             Process(new C.GetVIPGiftBag());
         }
 

@@ -111,12 +111,14 @@ namespace Server
             return true;
         }
 
+        // On entry the online rewards and the time online so far (as the server's heartbeat sends it), and the red envelopes.
         public void EnterWelfare()
         {
             welfareCharacter = Character;
             OnlineSince = Time.Now;
             OnlineClaimed.Clear();
             Enqueue(new S.OnlineRewardsList { Infos = Gate.OnlineRewards.Select(r => new OnlineRewardsInfo { Id = r.Id, minute = r.minute, ItemsId = r.ItemsId, Type = OnlineState(r) }).ToList() });
+            Process(new C.GetOnlineId());
             SendRedEnvelopes();
         }
 
@@ -150,8 +152,8 @@ namespace Server
             return items.Split(';').Select(i => i.Split(',')).Where(i => i[0] == "1").Sum(i => long.Parse(i[1]));
         }
 
-        // The days signed this month; signing twice on one day is refused.
-        public readonly List<DateTime> SignedDays = new List<DateTime>();
+        // The days signed this month (kept for the character); signing twice on one day is refused.
+        public List<DateTime> SignedDays => Kept.SignedDays;
 
         private void SendSignin()
         {
@@ -252,10 +254,10 @@ namespace Server
             }
         }
 
-        // What was claimed or bought today; a new day starts afresh.
-        private DateTime welfareDay;
-        private readonly HashSet<int> dailyRechargeClaimed = new HashSet<int>();
-        private readonly Dictionary<int, int> packsBought = new Dictionary<int, int>();
+        // What was claimed or bought today (kept for the character); a new day starts afresh.
+        private DateTime welfareDay { get => Kept.WelfareDay; set => Kept.WelfareDay = value; }
+        private HashSet<int> dailyRechargeClaimed => Kept.DailyRechargeClaimed;
+        private Dictionary<int, int> packsBought => Kept.PacksBought;
 
         private void NewDay()
         {
@@ -464,11 +466,12 @@ namespace Server
             SendInvestment();
         }
 
-        // Red envelopes drawn, the balance in yuan, the Alipay account bound, and the withdrawals asked for (the stand-in pays none out).
-        public int RedEnvelopeBalance;
-        public string AlipayAccount;
-        public readonly List<int> Withdrawals = new List<int>();
-        private readonly HashSet<int> redEnvelopesDrawn = new HashSet<int>();
+        // Red envelopes drawn, the balance in yuan, the Alipay account bound, and the withdrawals asked for (the stand-in pays none out),
+        // kept for the character.
+        public int RedEnvelopeBalance { get => Kept.RedEnvelopeBalance; set => Kept.RedEnvelopeBalance = value; }
+        public string AlipayAccount { get => Kept.AlipayAccount; set => Kept.AlipayAccount = value; }
+        public List<int> Withdrawals => Kept.Withdrawals;
+        private HashSet<int> redEnvelopesDrawn => Kept.RedEnvelopesDrawn;
         // The days online that the stand-in knows (this one) and the friends invited (none: it takes no invitations).
         private const int OnlineDays = 1, Invited = 0;
 

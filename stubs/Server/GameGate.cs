@@ -1,4 +1,6 @@
 // Part of the server stand-in: the game gate. Other parts add their handlers in GameGate.<Area>.cs (partial classes).
+using System;
+using System.Collections.Generic;
 using System.Net.Sockets;
 using Library;
 using Library.MyDrawing;
@@ -14,6 +16,8 @@ namespace Server
         public static readonly Point StartLocation = new Point(325, 265);
         public readonly SelectServer Select;
         private uint nextObjectID = 1;
+        // What the gate keeps for each character between entries, by character index.
+        public readonly Dictionary<int, Kept> Keeps = new Dictionary<int, Kept>();
 
         public GameGate(SelectServer select) : base("gate")
         {
@@ -26,6 +30,20 @@ namespace Server
         {
             return new GateConnection(this, client);
         }
+
+        // A character's gold and once-only claims: sign-in days, today's claims, red envelopes, the Alipay account and withdrawals.
+        public sealed class Kept
+        {
+            public long Gold;
+            public readonly List<DateTime> SignedDays = new List<DateTime>();
+            public DateTime WelfareDay;
+            public readonly HashSet<int> DailyRechargeClaimed = new HashSet<int>();
+            public readonly Dictionary<int, int> PacksBought = new Dictionary<int, int>();
+            public int RedEnvelopeBalance;
+            public string AlipayAccount;
+            public readonly List<int> Withdrawals = new List<int>();
+            public readonly HashSet<int> RedEnvelopesDrawn = new HashSet<int>();
+        }
     }
 
     public sealed partial class GateConnection : StandInConnection
@@ -33,7 +51,8 @@ namespace Server
         public readonly GameGate Gate;
         public SelectInfo Character;
         public uint ObjectID;
-        public long Gold;
+        public GameGate.Kept Kept = new GameGate.Kept();
+        public long Gold { get => Kept.Gold; set => Kept.Gold = value; }
 
         public GateConnection(GameGate gate, TcpClient client) : base(gate, client)
         {
@@ -50,6 +69,7 @@ namespace Server
                 return;
             }
             Character = info;
+            if (!Gate.Keeps.TryGetValue(info.CharacterIndex, out Kept)) Gate.Keeps[info.CharacterIndex] = Kept = new GameGate.Kept();
             ObjectID = Gate.NewObjectID();
             SendTreasureHunts();
             Server.Log(info.CharacterName + " enters the game");

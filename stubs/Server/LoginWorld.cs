@@ -46,9 +46,9 @@ namespace Server
             new ClientItemInfo { Index = 1, ItemName = "金币", ItemType = ItemType.Nothing, Effect = ItemEffect.Gold, StackSize = int.MaxValue },
             new ClientItemInfo { Index = 80, ItemName = "玫瑰花", ItemType = ItemType.Nothing, Image = 80, StackSize = 999, CanStore = true },
             new ClientItemInfo { Index = 2, ItemName = "金创药(小量)", ItemType = ItemType.物品, Price = 50, stats = new Stats { Values = { { Stat.HP, 20 } } }, StackSize = 100, CanAutoPot = true, CanSell = true, CanStore = true, CanDrop = true },
-            new ClientItemInfo { Index = 3, ItemName = "木剑", ItemType = ItemType.Weapon, Price = 100, Durability = 4000, StackSize = 1, StartItem = true, CanRepair = true, CanSell = true, CanStore = true, CanDrop = true },
+            new ClientItemInfo { Index = 3, ItemName = "木剑", ItemType = ItemType.Weapon, Price = 100, stats = new Stats { Values = { { Stat.MinDC, 2 }, { Stat.MaxDC, 5 } } }, Durability = 4000, StackSize = 1, StartItem = true, CanRepair = true, CanSell = true, CanStore = true, CanDrop = true },
             new ClientItemInfo { Index = 4, ItemName = "布衣(男)", ItemType = ItemType.Armour, RequiredGender = RequiredGender.Male, Price = 100, Durability = 5000, StackSize = 1, StartItem = true, CanSell = true, CanStore = true },
-            new ClientItemInfo { Index = 701, ItemName = "青铜头盔", ItemType = ItemType.Helmet, Durability = 3000, StackSize = 1, CanStore = true },
+            new ClientItemInfo { Index = 701, ItemName = "青铜头盔", ItemType = ItemType.Helmet, stats = new Stats { Values = { { Stat.MinAC, 1 }, { Stat.MaxAC, 3 } } }, Durability = 3000, StackSize = 1, CanStore = true },
             new ClientItemInfo { Index = 702, ItemName = "金项链", ItemType = ItemType.Necklace, Durability = 3000, StackSize = 1, CanStore = true },
             new ClientItemInfo { Index = 703, ItemName = "铁手镯", ItemType = ItemType.Bracelet, Durability = 3000, StackSize = 1, CanStore = true },
             new ClientItemInfo { Index = 704, ItemName = "金戒指", ItemType = ItemType.Ring, Durability = 3000, StackSize = 1, CanStore = true },
@@ -61,6 +61,7 @@ namespace Server
             new ClientItemInfo { Index = 64, ItemName = "幸运符", ItemType = ItemType.Consumable, StackSize = 100 },
             new ClientItemInfo { Index = 65, ItemName = "黑铁矿", ItemType = ItemType.Consumable, StackSize = 100 },
             new ClientItemInfo { Index = 66, ItemName = "青铜剑", ItemType = ItemType.Weapon, Price = 500, Durability = 6000, StackSize = 1 },
+            new ClientItemInfo { Index = 67, ItemName = "重铸符", ItemType = ItemType.Consumable, StackSize = 100 },
             new ClientItemInfo { Index = 40, ItemName = "小飞鞋", ItemType = ItemType.Consumable, Price = 100, StackSize = 100, CanSell = true, CanStore = true },
         };
 

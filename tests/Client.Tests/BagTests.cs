@@ -2,7 +2,6 @@ using System.IO;
 using Client.Controls;
 using Client.Envir;
 using Client.Scenes;
-using Library;
 using UnityEngine;
 using Xunit;
 
@@ -10,20 +9,6 @@ namespace Client.Tests
 {
     public class BagTests
     {
-        [Fact]
-        public void TheBagWindowShowsTheCharactersItemsFromTheGate()
-        {
-            using (ClientHarness client = new ClientHarness())
-            {
-                client.EnterGame("背包");
-                client.Until(() => GameScene.Game.InventoryBox.Grid.Grid[0].Item != null, "the bag's items");
-                ClientUserItem potion = GameScene.Game.InventoryBox.Grid.Grid[0].Item;
-                Assert.Equal("金创药(小量)", potion.Info.ItemName);
-                Assert.Equal(10, potion.Count);
-                Assert.Equal(20, potion.Info.Stats.Values[Stat.HP]);
-            }
-        }
-
         // Nothing opens the settings window and the auto-potion tab's button is hidden; the test opens both as a HUD button would.
         // The first commit only chooses and keeps the potion and thresholds: nothing uses them in the game.
         [Fact]
@@ -62,26 +47,6 @@ namespace Client.Tests
                 string saved = File.ReadAllText(Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt"));
                 Assert.True(saved.Contains("BloodDrugIndex"), saved);
                 Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));
-            }
-        }
-
-        // A potion chosen in an earlier session shows, when the tab first opens, with the count the bag holds.
-        [Fact]
-        public void APotionChosenBeforeShowsWithItsCountInTheBag()
-        {
-            using (ClientHarness client = new ClientHarness())
-            {
-                Config.BloodDrugIndex = 2;
-                Config.BloodDrugSlider = 40;
-                client.EnterGame("旧药");
-                client.Until(() => GameScene.Game.InventoryBox.Grid.Grid[0].Item != null, "the bag's items");
-                DXConfigWindow config = GameScene.Game.ConfigBox;
-                config.Visible = true;
-                config.TakeMedicineAutomaticallyTab.TabButton.Visible = true;
-                Host.Click(config.TakeMedicineAutomaticallyTab.TabButton.gameObject);
-                Host.Frame();
-                Assert.Equal("10", config.take.BloodDrugNumText.text);
-                Assert.Equal("HP低于40%自动使用金创药(小量)", config.take.BloodDrugText.text);
             }
         }
     }

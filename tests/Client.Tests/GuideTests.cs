@@ -106,7 +106,7 @@ namespace Client.Tests
             using (ClientHarness client = new ClientHarness())
             {
                 client.EnterGame("驯兽师");
-                NpcTests.TalkTo(1);
+                NpcTests.TalkTo(client, 1);
                 client.UntilShown("欢迎光临杂货铺。");
                 NpcTests.ClickText(client, "宠物");
                 Assert.True(GameScene.Game.CompanionBox.Visible);

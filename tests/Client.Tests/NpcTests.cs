@@ -1,8 +1,6 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using Client.Controls;
-using Client.Envir;
 using Client.Scenes;
 using Client.Scenes.Views;
 using Library;
@@ -14,11 +12,11 @@ namespace Client.Tests
 {
     public class NpcTests
     {
-
-        // The map draws no NPCs to click, so this sends what clicking one sends.
-        internal static void TalkTo(int npc)
+        // Taps the quest tracker's talk row that leads to an NPC (TaskNode1 the grocer, TaskNode5 the smith), as the player does.
+        internal static void TalkTo(ClientHarness client, int row)
         {
-            CEnvir.Enqueue(new NPCButton { Key = "@MAIN", ObjectID = Server.GameGate.NpcObjectID(npc) });
+            client.Until(() => client.Find("TaskNode" + row + "/Button") != null, "the talk row");
+            client.Click("TaskNode" + row + "/Button");
         }
 
         // Clicks the NPC page's label with this text (NPC links throttle clicks to one a second).
@@ -34,7 +32,7 @@ namespace Client.Tests
         // Talks to the smith and opens the forge, with the worn sword in its list.
         private static UIForge OpenForge(ClientHarness client)
         {
-            TalkTo(2);
+            TalkTo(client, 5);
             client.UntilShown("要打造装备吗？");
             ClickText(client, "锻造");
             UIForge forge = GameScene.Game.UIForgeBox.uiForge;
@@ -48,15 +46,21 @@ namespace Client.Tests
             using (ClientHarness client = new ClientHarness())
             {
                 Server.GateConnection gate = client.EnterGame("问路");
-                TalkTo(1);
+                TalkTo(client, 1);
                 client.UntilShown("欢迎光临杂货铺。");
                 Assert.True(GameScene.Game.NPCBox.Visible);
                 Assert.Equal(1, gate.TalkingTo);
 
+                // The goods are listed; the first good's stock shows, and a tap on another shows its stock.
                 ClickText(client, "购买物品");
-                client.Until(() => GameScene.Game.NPCGoodsBox.Visible && GameScene.Game.NPCGoodsBox.Goods.Count == 2, "the NPC's goods");
+                NPCGoodsDialog goods = GameScene.Game.NPCGoodsBox;
+                client.Until(() => goods.Visible && goods.Rows.Count == 3, "the NPC's goods");
                 client.Until(() => GameScene.Game.NPCCommodityBox.Cells.Count == 3, "the first good's stock");
+                Assert.Equal("小飞鞋", goods.Rows[2].Label.Text);
+                ClientHarness.Tap(goods.Rows[2]);
+                client.Until(() => GameScene.Game.NPCCommodityBox.Cells[0].Good.Item.ItemName == "小飞鞋", "the fly shoes' stock");
 
+                // Potions: too little gold buys none; bought ones reach the bag and the gold shown drops.
                 ClickText(client, "返回");
                 ClickText(client, "购买药水");
                 DXInputWindow input = client.Find("DXInputWindow").GetComponent<DXInputWindow>();
@@ -66,6 +70,14 @@ namespace Client.Tests
                 gate.Gold = 60;
                 client.Click("DXInputWindow/ConfirmButton");
                 client.UntilShown("金币不足，买2瓶需要100金币。");
+                client.CloseMessage();
+                gate.Gold = 160;
+                ClickText(client, "购买药水");
+                client.Type("DXInputWindow/ValueTextBox", "2");
+                client.Click("DXInputWindow/ConfirmButton");
+                client.UntilShown("买了2瓶金创药，剩余60金币。");
+                client.CloseMessage();
+                client.Until(() => GameScene.Game.InventoryBox.Grid.Grid[0].Item?.Count == 12 && GameScene.Game.User.Gold == 60, "the potions in the bag");
 
                 ClickText(client, "离开");
                 client.Until(() => !GameScene.Game.NPCBox.Visible && gate.TalkingTo == 0, "the dialog closed");
@@ -77,7 +89,7 @@ namespace Client.Tests
             using (ClientHarness client = new ClientHarness())
             {
                 Server.GateConnection gate = client.EnterGame("买家");
-                TalkTo(1);
+                TalkTo(client, 1);
                 client.UntilShown("欢迎光临杂货铺。");
                 ClickText(client, "购买物品");
                 NPCCommodity goods = GameScene.Game.NPCCommodityBox;
@@ -85,7 +97,7 @@ namespace Client.Tests
 
                 Host.Click(goods.BuyBtn.gameObject);
                 Host.Run(30);
-                Assert.Empty(gate.Bag);
+                Assert.Equal(10, gate.Inventory[0].Count);
 
                 gate.Gold = 20;
                 Host.Click(goods.Cells[1].ItemCell.gameObject);
@@ -98,7 +110,7 @@ namespace Client.Tests
                 Host.Click(goods.BuyBtn.gameObject);
                 client.UntilShown("买了金创药(小量) x20，剩余70金币。");
                 client.Until(() => goods.Cells.Count == 2, "the lot gone from the stock");
-                Assert.Equal(20, Assert.Single(gate.Bag).Count);
+                client.Until(() => GameScene.Game.InventoryBox.Grid.Grid[0].Item.Count == 30, "the lot in the bag");
                 Assert.Equal(70, GameScene.Game.User.Gold);
             }
         }
@@ -110,18 +122,29 @@ namespace Client.Tests
                 Server.GateConnection gate = client.EnterGame("铁匠徒");
                 UIForge forge = OpenForge(client);
 
+                UIEquipIntensify panel = forge.UIEquipIntensify;
                 Host.Click(forge.equipmentItems[0].myBtn.gameObject);
-                client.Until(() => forge.UIEquipIntensify.nameText.text == "木剑" && forge.UIEquipIntensify.goldCost.text == "1000", "the strengthening cost");
-                Host.Click(forge.UIEquipIntensify.IntensifyButton.gameObject);
+                client.Until(() => panel.nameText.text == "木剑" && panel.goldCost.text == "1000", "the strengthening cost");
+                Assert.Equal("攻击", panel.oldAttributes[0].attribute.text);
+                Host.Click(panel.IntensifyButton.gameObject);
                 client.UntilShown("金币不足，需要1000金币。");
                 client.CloseMessage();
 
                 gate.Gold = 5000;
-                Host.Click(forge.UIEquipIntensify.IntensifyButton.gameObject);
+                Host.Click(panel.IntensifyButton.gameObject);
                 client.UntilShown("强化成功，当前等级+1。");
-                client.Until(() => forge.equipmentItems[0].Stranglevel.text == "+1" && forge.UIEquipIntensify.goldCost.text == "2000", "the item at +1");
-                Assert.Equal(4000, gate.Gold);
+                client.Until(() => forge.equipmentItems[0].Stranglevel.text == "+1" && panel.goldCost.text == "2000", "the item at +1");
+                Assert.Equal("攻击: 2-5 (攻击: 0-2)", panel.oldAttributes[0].value.text);
+                Assert.Equal("攻击: 2-5 (0-4)", panel.newAttributes[0].value.text);
                 Assert.Equal(4000, GameScene.Game.User.Gold);
+
+                // The second worn item is strengthened on its own, in defence.
+                Host.Click(forge.equipmentItems[1].myBtn.gameObject);
+                client.Until(() => panel.nameText.text == "青铜头盔" && panel.oldAttributes[0].attribute.text == "防御", "the helmet");
+                Host.Click(panel.IntensifyButton.gameObject);
+                client.UntilShown("强化成功，当前等级+1。");
+                client.Until(() => panel.oldAttributes[0].value.text == "防御: 1-3 (防御: 0-2)", "the helmet at +1");
+                Assert.Equal(3000, gate.Gold);
             }
         }
         [Fact]
@@ -167,19 +190,20 @@ namespace Client.Tests
 
                 Host.Click(forge.equipmentItems[0].myBtn.gameObject);
                 UIRecost recast = forge.UIRecost;
-                client.Until(() => recast.nameText.text == "木剑" && recast.costNum.text == "0/1" && recast.recostAttributes[1].value.text == "物理防御", "the item's sockets");
+                client.Until(() => recast.nameText.text == "木剑" && recast.costNum.text == "1/1" && recast.recostAttributes[1].value.text == "物理防御", "the item's sockets");
                 gate.Gold = 5000;
-                Host.Click(recast.RecostButton.gameObject);
-                client.Click("DXMessageBox/YesButton");
-                client.UntilShown("重铸符不足。");
-                client.CloseMessage();
-
-                gate.RecastCharms = 1;
                 Host.Click(recast.RecostButton.gameObject);
                 client.Click("DXMessageBox/YesButton");
                 client.UntilShown("重铸成功。");
                 client.CloseMessage();
                 client.Until(() => recast.costNum.text == "0/1" && recast.recostAttributes[0].value.text == "破坏" && recast.recostAttributes[2].value.text == "灵魂", "the new sockets");
+                Assert.Equal(3000, gate.Gold);
+                Assert.False(gate.Inventory.Any(i => i?.InfoIndex == Server.GameGate.RecastCharm));
+
+                // The bag's one charm is used up.
+                Host.Click(recast.RecostButton.gameObject);
+                client.Click("DXMessageBox/YesButton");
+                client.UntilShown("重铸符不足。");
                 Assert.Equal(3000, gate.Gold);
             }
         }
@@ -311,10 +335,13 @@ namespace Client.Tests
             using (ClientHarness client = new ClientHarness())
             {
                 Server.GateConnection gate = client.EnterGame("骑手");
-                TalkTo(2);
+                TalkTo(client, 5);
                 client.UntilShown("要打造装备吗？");
                 ClickText(client, "坐骑");
-                client.Until(() => GameScene.Game.MountBox.Visible, "the mount window");
+                MountDialog mount = GameScene.Game.MountBox;
+                client.Until(() => mount.Visible && mount.Namelabel.Text == "褐色马", "the horse ridden");
+                Assert.Equal("1-3", mount.DisplayStats[Stat.Accuracy].Text);
+                Assert.Equal("50", mount.DisplayStats[Stat.MaxBagWeight].Text);
                 Host.Click(GameScene.Game.MountBox.MountWareHouse.gameObject);
                 client.Until(() => GameScene.Game.NPCMountStorageBox.Visible, "the mount storage");
                 client.UntilShown("褐色马");
@@ -322,29 +349,51 @@ namespace Client.Tests
             }
         }
         [Fact]
-        public void StorageShowsItsItemsAndTakesOutOnlyTheChosenOne()
+        public void StorageTakesOutTheTappedItemToTheBagAndStoresTheTappedBagItem()
         {
             using (ClientHarness client = new ClientHarness())
             {
                 Server.GateConnection gate = client.EnterGame("存货");
-                TalkTo(1);
+                TalkTo(client, 1);
                 client.UntilShown("欢迎光临杂货铺。");
                 ClickText(client, "仓库");
                 StorageDialog storage = GameScene.Game.StorageBox;
+                DXItemCell[] bag = GameScene.Game.InventoryBox.Grid.Grid;
                 client.Until(() => storage.Visible, "the storage");
                 client.UntilShown("金创药(小量) x20");
 
                 // Nothing chosen: nothing is taken out.
                 Host.Click(storage.ClearButton.gameObject);
                 Host.Run(30);
-                Assert.Empty(gate.Bag);
+                Assert.Equal(10, gate.Inventory[0].Count);
 
-                // The item cell stand-in does not select on click, so the choice is made here.
-                GameScene.Game.SelectedCell = storage.Grid.Grid[0];
+                ClientHarness.Tap(storage.Grid.Grid[0]);
                 Host.Click(storage.ClearButton.gameObject);
-                client.Until(() => storage.Grid.Grid[0].Item == null, "the item taken out");
-                Assert.Single(gate.Bag);
+                client.Until(() => storage.Grid.Grid[0].Item == null && bag[0].Item.Count == 30, "the item taken out to the bag");
                 Assert.Empty(gate.Storage);
+
+                ClientHarness.Tap(bag[0]);
+                client.Click("DepositButton");
+                client.Until(() => storage.Grid.Grid[0].Item?.Count == 30 && bag[0].Item == null, "the bag's potions stored");
+            }
+        }
+
+        // D11: the pick-up ticks saved before (kept by the gate) fill the filter when the grocer's pet link opens the companion.
+        [Fact]
+        public void ThePickUpFilterShowsTheTicksTheGateKept()
+        {
+            using (ClientHarness client = new ClientHarness())
+            {
+                client.Server.Gate.PickUpSettings["驯兽"] = new PickUpSet { Weapon = true, Nothing = true, Torch = true, Ore = true, Flower = true, Emblem = true };
+                client.EnterGame("驯兽");
+                TalkTo(client, 1);
+                client.UntilShown("欢迎光临杂货铺。");
+                ClickText(client, "宠物");
+                client.Click("CompanionDialog/PickUpButton");
+                CompanionPickUp filter = GameScene.Game.CompanionPickUpBox;
+                client.Until(() => filter.Visible && filter.Weapon.Checked, "the kept ticks");
+                Assert.True(filter.Gold.Checked && filter.other.Checked && filter.Torch.Checked);
+                Assert.False(filter.Armour.Checked || filter.SelAll.Checked);
             }
         }
     }

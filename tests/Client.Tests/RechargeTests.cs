@@ -18,8 +18,7 @@ namespace Client.Tests
                 var player = client.EnterGame("Buyer");
                 client.Until(() => SingleInstance<PrepaditDataManager>.instance.prepaditDatas.Count == 2, "the products");
                 Assert.Equal(10, SingleInstance<VIPLevelManager>.instance.NextVipCost);
-                // The window is opened as its NPC option does.
-                GameScene.Game.UIPrepaidBox.Visible = true;
+                OpenPrepaid(client);
                 UIPrepaid prepaid = GameScene.Game.UIPrepaidBox.uIPrepaid;
                 client.Until(() => prepaid.prepaidItems.Count(i => i.m_data != null) == 2, "the product rows");
                 Assert.Equal("10", prepaid.cost.text);
@@ -42,6 +41,35 @@ namespace Client.Tests
             }
         }
 
+        // The recharge window opens from its top-bar icon.
+        private static void OpenPrepaid(ClientHarness client)
+        {
+            client.Until(() => GameScene.Game.TopButtonArrayBox.PrepaidImage.gameObject.activeInHierarchy, "the recharge icon");
+            client.Click("PrepaidImage");
+            Assert.True(GameScene.Game.UIPrepaidBox.Visible);
+        }
+
+        // G9: a VIP gift gives its gold once, at its level (the billing stand-in pays no order, so the recharge is set here).
+        [Fact]
+        public void AVipGiftGivesItsGoldOnceAtItsLevel()
+        {
+            using (var client = new ClientHarness())
+            {
+                client.Server.Gate.Recharged["贵宾"] = 10;
+                Server.GateConnection gate = client.EnterGame("贵宾");
+                OpenPrepaid(client);
+                UIPrepaid prepaid = GameScene.Game.UIPrepaidBox.uIPrepaid;
+                Host.Click(prepaid.VIPGiftBtn.gameObject);
+                client.Until(() => prepaid.VIPGiftItems.Count(n => n.ReceiveStatus.text == "领取") == 1, "the VIP 1 gift");
+                VIPGiftNode gift = prepaid.VIPGiftItems.First(n => n.ReceiveStatus.text == "领取");
+                ClientHarness.Tap(gift.ReceiveBtn);
+                client.Until(() => gift.ReceiveStatus.text == "已领取" && GameScene.Game.User.Gold == 10000, "the gift's gold");
+                ClientHarness.Tap(gift.ReceiveBtn);
+                Host.Frame();
+                Assert.Equal(10000, gate.Gold);
+            }
+        }
+
         // G11: the daily-discount window asks the gate for today's offers; buying one goes to billing, which answers
         // unpaid, so the offer stays unbought and nothing is granted.
         [Fact]
@@ -50,10 +78,9 @@ namespace Client.Tests
             using (var client = new ClientHarness())
             {
                 client.EnterGame("Bargain");
-                // The window is opened as its top icon does (the icon's frame starts hidden).
-                GameScene.Game.DayQuotaBox.Visible = true;
-                Client.Envir.CEnvir.Enqueue(new Library.Network.ClientPackets.DayQuota());
-                client.Until(() => GameScene.Game.DayQuotaBox.Visible, "the daily-discount window");
+                client.Until(() => GameScene.Game.TopButtonArrayBox.DayQuotaImage.gameObject.activeInHierarchy, "the daily-discount icon");
+                client.Click("DayQuotaImage");
+                Assert.True(GameScene.Game.DayQuotaBox.Visible);
                 DayQuota quota = GameScene.Game.DayQuotaBox.DayQuota;
                 client.Until(() => quota.DayQuotaItems[0].Price.text == "￥6", "today's offers");
                 Assert.Equal("5折", quota.DayQuotaItems[1].DisCount.text);
@@ -69,7 +96,7 @@ namespace Client.Tests
         }
 
         // G10: the gift packs come from the gate. Before any charge the first-charge pack's button leads to the recharge
-        // window, and the gate refuses a claim; the generous pack is paid through billing, which answers unpaid.
+        // window; the generous pack is paid through billing, which answers unpaid.
         [Fact]
         public void GiftPacksAreNotGivenBeforeACharge()
         {
@@ -85,7 +112,6 @@ namespace Client.Tests
                 Assert.Equal(new[] { "1", "10000", "10" }, first.RewardItems.Select(r => r.num.text));
                 Host.Click(first.RechargeBtn.gameObject);
                 client.Until(() => GameScene.Game.UIPrepaidBox.Visible, "the recharge window");
-                Client.Envir.CEnvir.Enqueue(new Library.Network.ClientPackets.BuyGiftBag { index = 1, Recharge = 6 });
 
                 client.Click("GenerousImage");
                 GenerousGift generous = GameScene.Game.UiGenerousGiftBox.GenerousGift;

@@ -39,10 +39,12 @@ namespace Client.Tests
                 Server.GateConnection gate = EnterGame(client, "在线", "OnlineRewardsImage");
                 WelfareActivities welfare = GameScene.Game.OnlineRewardsBox.WelfareActivities;
                 Assert.Equal("在线奖励", GameScene.Game.OnlineRewardsBox.TitleLabel.Text);
-                ClientHarness.Tap(welfare.OnlineButton);
+                // The time online comes on entry: before the online tab is tapped, a reward not yet due counts down.
                 OnlineRewards rewards = GameScene.Game.OnlineRewardsBox.OnlineRewards;
                 client.Until(() => rewards.onlinenodes.Count == 3 && rewards.onlinenodes[0].status == 2, "the online rewards");
+                client.Until(() => rewards.onlinenodes[1].OnlineTimeEndText.text.StartsWith("0:4:"), "the countdown");
                 Assert.Equal("在线\n5分钟", rewards.onlinenodes[1].OnlineTimeText.text);
+                ClientHarness.Tap(welfare.OnlineButton);
 
                 ClientHarness.Tap(rewards.onlinenodes[1].ReceiveBtn);
                 ClientHarness.Tap(rewards.onlinenodes[0].ReceiveBtn);
@@ -103,6 +105,35 @@ namespace Client.Tests
                 Host.Frame();
                 Assert.Equal(100, gate.Gold);
                 NoWelfareErrors();
+            }
+        }
+
+        // G2/G4/G13: the gate keeps the character's sign-in and gold (as it keeps its claims and red envelopes) between entries.
+        [Fact]
+        public void TheDaySignedAndTheGoldAreKeptWhenTheCharacterEntersAgain()
+        {
+            using (ClientHarness client = new ClientHarness())
+            {
+                EnterGame(client, "回访", "DailyAttendance", () => GameScene.Game.DailyAttendanceBox.Visible);
+                ClientHarness.Tap(GameScene.Game.DailyAttendanceBox.DailyAttendance.SingIn);
+                client.Until(() => GameScene.Game.User.Gold == 100, "the day signed");
+
+                // Leaving (as the channel SDK's logout does) and entering again once the select server's delay is out.
+                CEnvir.Enqueue(new Library.Network.ClientPackets.Logout());
+                client.Until(() => DXControl.ActiveScene is LoginScene, "the login scene");
+                client.SignInToSelect();
+                client.Click("SelectBox/StartButton");
+                client.Until(() => DXControl.ActiveScene is SelectToGame loading && loading.buttonImage != null && loading.buttonImage.Enabled, "the start after the delay");
+                client.Click("SelectToGame/" + ((SelectToGame)DXControl.ActiveScene).buttonImage.name);
+                client.Until(() => GameScene.Game?.User != null && GameScene.Game.User.Gold == 100, "the gold kept");
+                client.Until(() => GameScene.Game.TopButtonArrayBox.ActicityImage.gameObject.activeInHierarchy, "the activity icon");
+                client.Click("ActicityImage");
+                client.Click("DailyAttendance");
+                DailyAttendance attendance = GameScene.Game.DailyAttendanceBox.DailyAttendance;
+                client.Until(() => attendance.SingIn.GetComponentInChildren<UnityEngine.UI.Text>().text == "已签到", "the day still signed");
+                ClientHarness.Tap(attendance.SingIn);
+                Host.Frame();
+                Assert.Equal(100, client.Server.Gate.Player("回访").Gold);
             }
         }
 
@@ -298,7 +329,7 @@ namespace Client.Tests
             using (ClientHarness client = new ClientHarness())
             {
                 Server.GateConnection gate = client.EnterGame("红包");
-                NpcTests.TalkTo(1);
+                NpcTests.TalkTo(client, 1);
                 client.UntilShown("欢迎光临杂货铺。");
                 NpcTests.ClickText(client, "红包");
                 client.Until(() => GameScene.Game.RedEnvelopesBox.Visible, "the red envelopes window");

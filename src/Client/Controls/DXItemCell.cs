@@ -1,4 +1,4 @@
-// Stands in for the client's item cell: shows the item in slot Slot of ItemGrid (or its own item) as text.
+// Stands in for the client's item cell: shows the item in slot Slot of ItemGrid (or its own item) as text; a tap selects it.
 using Library;
 using UnityEngine.UI;
 
@@ -44,6 +44,8 @@ namespace Client.Controls
         {
             base.Awake();
             text = gameObject.AddComponent<Text>();
+            // A tap on an item selects its cell (the storage's take-out and the bag's deposit read the selection).
+            MouseClick += (o, e) => { if (Item != null && Client.Scenes.GameScene.Game != null) Client.Scenes.GameScene.Game.SelectedCell = this; };
         }
 
         public void RefreshItem()

@@ -75,6 +75,27 @@ namespace Client.Envir
             GameScene.Game.NPCMountStorageBox.UpdateScrollBar();
         }
 
+        // The horse ridden and its stats, sent when the mount window opens.
+        public void Process(S.MountInformation p)
+        {
+            if (GameScene.Game == null) return;
+            GameScene.Game.MountBox.horseType = p.Horse;
+            GameScene.Game.MountBox.keyValuePairs = p.Stats;
+            GameScene.Game.MountBox.Refresh();
+        }
+
+        // The pick-up ticks the gate keeps, sent when the companion window opens ("其他" ticks the hidden kinds with it).
+        public void Process(S.PickUpSettings p)
+        {
+            CompanionPickUp box = GameScene.Game?.CompanionPickUpBox;
+            if (box == null) return;
+            box.Weapon.Checked = p.Set.Weapon; box.Armour.Checked = p.Set.Armour; box.Helmet.Checked = p.Set.Helmet; box.Shield.Checked = p.Set.Shield;
+            box.Necklace.Checked = p.Set.Necklace; box.Bracelet.Checked = p.Set.Bracelet; box.Ring.Checked = p.Set.Ring; box.Shoes.Checked = p.Set.Shoes;
+            box.Book.Checked = p.Set.Book; box.Meat.Checked = p.Set.Meat; box.Consumable.Checked = p.Set.Consumable; box.ItemPart.Checked = p.Set.ItemPart;
+            box.DarkStone.Checked = p.Set.DarkStone; box.System.Checked = p.Set.System; box.Poison.Checked = p.Set.Poison; box.Common.Checked = p.Set.Common;
+            box.Superior.Checked = p.Set.Superior; box.Elite.Checked = p.Set.Elite; box.Gold.Checked = p.Set.Nothing; box.other.Checked = p.Set.Torch;
+        }
+
         public void Process(S.SelectWashItem p)
         {
             GameScene.Game?.UIForgeBox.uiForge.UIEquipBaptize.InitPanel(p);

@@ -23,9 +23,10 @@ namespace Client.Envir
             prepaid.InitVip();
         }
 
-        // The VIP gifts, asked for when the recharge window turns to them.
+        // The VIP gifts, asked for when the recharge window turns to them, and after a claim.
         public void Process(S.VIPGiftBagList p)
         {
+            if (MapObject.User != null) MapObject.User.Gold = p.Gold;
             SingleInstance<VIPGiftManager>.instance.Init(p.Infos);
         }
 

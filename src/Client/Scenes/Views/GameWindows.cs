@@ -51,14 +51,40 @@ namespace Client.Scenes.Views
         }
     }
 
+    // The NPC's goods, a page of rows at a time (ten, as the stock window pages its lots); a tap on a row asks for that good's stock.
     public sealed class NPCGoodsDialog : NPCWindow
     {
+        public const int GoodsPerPage = 10;
         public List<NPCGood> Goods = new List<NPCGood>();
+        public List<DXButton> Rows = new List<DXButton>();
+        public int Page;
+
+        protected override void Awake()
+        {
+            base.Awake();
+            NewButton("PreviousPageButton", "上一页", () => ShowPage(Page - 1)).Location = new Vector2Int(10, 260);
+            NewButton("NextPageButton", "下一页", () => ShowPage(Page + 1)).Location = new Vector2Int(100, 260);
+        }
 
         public void NewGoods(List<NPCGood> goods)
         {
             Goods = goods ?? new List<NPCGood>();
+            ShowPage(0);
             GameScene.Game.NPCCommodityBox?.UpdateCommoditys(Goods.Count > 0 ? Goods[0] : null);
+        }
+
+        private void ShowPage(int page)
+        {
+            Page = Math.Max(0, Math.Min(page, (Goods.Count - 1) / GoodsPerPage));
+            foreach (DXButton row in Rows) row.Dispose();
+            Rows.Clear();
+            for (int i = Page * GoodsPerPage; i < Math.Min(Goods.Count, (Page + 1) * GoodsPerPage); i++)
+            {
+                NPCGood good = Goods[i];
+                DXButton row = NewButton("GoodRow", good.Item?.ItemName, () => CEnvir.Enqueue(new Library.Network.ClientPackets.SelectGood { GoodIndex = good.Index }));
+                row.Location = new Vector2Int(10, 30 + Rows.Count * 22);
+                Rows.Add(row);
+            }
         }
 
         public void Buy()
@@ -80,8 +106,13 @@ namespace Client.Scenes.Views
             Grid.Parent = this;
             Grid.GridType = GridType.Inventory;
             Grid.GridSize = new Vector2Int(8, 5);
-            Deposit = DXManager.InitObject<DXButton>();
-            Deposit.Parent = this;
+            // Stores the bag item tapped last (the storage shows this button).
+            Deposit = NewButton("DepositButton", "存入", () =>
+            {
+                if (GameScene.Game.SelectedCell?.GridType != GridType.Inventory) return;
+                CEnvir.Enqueue(new Library.Network.ClientPackets.StoreItem { Slot = GameScene.Game.SelectedCell.Slot });
+                GameScene.Game.SelectedCell = null;
+            });
             RefreshBtn = DXManager.InitObject<DXButton>();
             RefreshBtn.Parent = this;
         }
