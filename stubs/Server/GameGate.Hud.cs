@@ -1,4 +1,4 @@
-// Part of the server stand-in: the game gate's HUD state (monsters near the character, attack and pet modes, health, death and revive, open activities, announcements, steps, magics, fly shoes).
+// Part of the server stand-in: the game gate's HUD state (monsters near the character and their blows, attack and pet modes, health, potions, death and revive, open activities, announcements, steps, magics, fly shoes).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -14,6 +14,8 @@ namespace Server
     {
         public const int MagicDamage = 30, MagicCooldown = 2000;
         public const int AttackDamage = 40, MaxHealth = 100, DailyRevives = 3, ReviveCost = 50000;
+        // A live monster next to the character strikes it once a StrikeDelay; a corpse is gone CorpseDelay after the death.
+        public const int MonsterDamage = 20, StrikeDelay = 1000, CorpseDelay = 3000;
         public const string DailyRankingKey = "@DailyRanking";
         // The activities that are open now, named by their top-bar icons.
         public readonly List<string> OpenActivities = new List<string>
@@ -47,12 +49,15 @@ namespace Server
         public bool Dead;
         public readonly List<S.ObjectMonster> Monsters = new List<S.ObjectMonster>();
         public readonly List<ClientUserMagic> Magics = new List<ClientUserMagic>();
+        private readonly Dictionary<S.ObjectMonster, DateTime> corpses = new Dictionary<S.ObjectMonster, DateTime>();
+        private DateTime nextStrike;
         private bool entered;
 
         // Once the character is in the game it is told the monsters near it and its modes.
         public override void Process()
         {
             base.Process();
+            if (entered && Character != null) Fight();
             if (entered == (Character != null)) return;
             entered = Character != null;
             if (!entered) return;
@@ -63,11 +68,13 @@ namespace Server
                 MonsterInfo info = LoginWorld.Monsters[i];
                 Monsters.Add(new S.ObjectMonster
                 {
-                    ObjectID = Gate.NewObjectID(), MonsterIndex = info.Index, Health = GameGate.MaxHealth,
+                    ObjectID = Gate.NewObjectID(), MonsterIndex = info.Index, Health = GameGate.MaxHealth, MaxHealth = GameGate.MaxHealth,
                     Location = new Point(Location.X + 3 + 2 * i, Location.Y + 2), Direction = MirDirection.Left, MasterName = string.Empty,
                 });
             }
             foreach (S.ObjectMonster monster in Monsters) Enqueue(monster);
+            corpses.Clear();
+            Enqueue(new S.UserHealth { Health = Health, MaxHealth = GameGate.MaxHealth });
             // The character knows the world's magics, on the skill bar's first keys in order.
             Magics.Clear();
             for (int i = 0; i < LoginWorld.Magics.Count; i++)
@@ -75,6 +82,22 @@ namespace Server
             Enqueue(new S.UserMagics { Magics = Magics });
             Enqueue(new S.AttackModeChanged { Mode = AttackMode });
             Enqueue(new S.PetModeChanged { Mode = PetMode });
+        }
+
+        // The monsters next to the character strike it; corpses whose time is up are gone from the map.
+        private void Fight()
+        {
+            foreach (S.ObjectMonster corpse in corpses.Where(c => Time.Now >= c.Value).Select(c => c.Key).ToList()) Remove(corpse);
+            if (Time.Now < nextStrike) return;
+            nextStrike = Time.Now.AddMilliseconds(GameGate.StrikeDelay);
+            foreach (S.ObjectMonster monster in Monsters.Where(m => m.Health > 0 && Functions.Distance(m.Location, Location) <= 1).ToList()) Struck(GameGate.MonsterDamage);
+        }
+
+        private void Remove(S.ObjectMonster monster)
+        {
+            corpses.Remove(monster);
+            Monsters.Remove(monster);
+            Enqueue(new S.ObjectRemove { ObjectID = monster.ObjectID });
         }
 
         public void Process(C.ChangeAttackMode p)
@@ -155,7 +178,34 @@ namespace Server
             Enqueue(new S.ObjectHealth { ObjectID = monster.ObjectID, Health = monster.Health });
             if (monster.Health > 0) return;
             Enqueue(new S.ObjectDied { ObjectID = monster.ObjectID });
+            corpses[monster] = Time.Now.AddMilliseconds(GameGate.CorpseDelay);
             MonsterKilled(monster);
+        }
+
+        // Collecting from the corpse the character faces: a piece of meat goes into the bag's first free cell and the corpse is gone.
+        public void Process(C.Harvest p)
+        {
+            if (Character == null || Dead) return;
+            Point front = Step(Location, p.Direction);
+            S.ObjectMonster corpse = Monsters.FirstOrDefault(m => m.Health == 0 && m.Location.X == front.X && m.Location.Y == front.Y);
+            int slot = Array.IndexOf(Inventory, null);
+            if (corpse == null || slot < 0) return;
+            Inventory[slot] = new ClientUserItem { InfoIndex = LoginWorld.Items.First(x => x.ItemName == "肉").Index, Count = 1 };
+            Remove(corpse);
+            SendInventory();
+        }
+
+        // A potion used from the bag: health rises by its HP, up to the maximum, and one fewer is left.
+        public void Process(C.ItemUse p)
+        {
+            if (Character == null || Dead) return;
+            ClientUserItem item = Inventory.ElementAtOrDefault(p.Link.Slot);
+            ClientItemInfo info = item == null ? null : LoginWorld.Items.FirstOrDefault(x => x.Index == item.InfoIndex);
+            if (info == null || !info.stats.Values.TryGetValue(Stat.HP, out int heal)) return;
+            Health = Math.Min(GameGate.MaxHealth, Health + heal);
+            if (--item.Count <= 0) Inventory[p.Link.Slot] = null;
+            Enqueue(new S.UserHealth { Health = Health, MaxHealth = GameGate.MaxHealth });
+            SendInventory();
         }
 
         // A known magic off cooldown hurts the live monster it is cast at; with no target nothing is cast.

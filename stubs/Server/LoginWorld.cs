@@ -62,6 +62,7 @@ namespace Server
             new ClientItemInfo { Index = 65, ItemName = "黑铁矿", ItemType = ItemType.Consumable, StackSize = 100 },
             new ClientItemInfo { Index = 66, ItemName = "青铜剑", ItemType = ItemType.Weapon, Price = 500, Durability = 6000, StackSize = 1 },
             new ClientItemInfo { Index = 40, ItemName = "小飞鞋", ItemType = ItemType.Consumable, Price = 100, StackSize = 100, CanSell = true, CanStore = true },
+            new ClientItemInfo { Index = 67, ItemName = "肉", ItemType = ItemType.Nothing, StackSize = 100, CanSell = true, CanStore = true },
         };
 
         public static readonly List<MonsterInfo> Monsters = new List<MonsterInfo>
@@ -71,7 +72,8 @@ namespace Server
             new MonsterInfo { Index = 3, MonsterName = "骷髅", AI = 2 },
         };
 
-        public static readonly List<MagicInfo> Magics = new List<MagicInfo> { new MagicInfo { Index = 1, Icon = 1 }, new MagicInfo { Index = 2, Icon = 2 } };
+        // The second magic (26, icon 50) is one the auto-combat tab offers a warrior.
+        public static readonly List<MagicInfo> Magics = new List<MagicInfo> { new MagicInfo { Index = 1, Icon = 1 }, new MagicInfo { Index = 26, Icon = 50 } };
         public static readonly List<CompanionInfo> Companions = new List<CompanionInfo> { new CompanionInfo { Index = 1 } };
         public static readonly List<CompanionLevelInfo> CompanionLevels = new List<CompanionLevelInfo> { new CompanionLevelInfo { Level = 1 }, new CompanionLevelInfo { Level = 2 } };
         public static readonly List<CompanionSkillInfo> CompanionSkills = new List<CompanionSkillInfo> { new CompanionSkillInfo { Level = 1 } };

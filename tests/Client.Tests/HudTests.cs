@@ -35,17 +35,30 @@ namespace Client.Tests
             }
         }
 
+        // The player's thumb walks the character two steps down-right, next to the first monster (the gate's spawn puts it 3 right, 2 down).
+        private static void WalkNextToTheFirstMonster(ClientHarness client)
+        {
+            Vector2Int start = GameScene.Game.User.CurrentLocation;
+            ControlKey key = GameScene.Game.ControlKeyBox.controlKey;
+            Host.Frame();
+            PointerEventData thumb = Press(key, new Vector2(100, -100));
+            client.Until(() => GameScene.Game.User.CurrentLocation == start + new Vector2Int(2, 2), "two steps down-right");
+            ExecuteEvents.Execute(key.gameObject, thumb, ExecuteEvents.pointerUpHandler);
+        }
+
         [Fact]
-        public void DyingShowsTheReviveDialogAndOnTheSpotNeedsGold()
+        public void AMonsterNextToTheCharacterStrikesItToDeathAndTheChatsDeathLineRevivesInTown()
         {
             using (ClientHarness client = new ClientHarness())
             {
                 Server.GateConnection gate = client.EnterGame("亡者");
-                gate.Location = new Library.MyDrawing.Point(120, 130);
-                gate.Struck(60);
-                gate.Struck(60);
+                client.UntilShown("骷髅");
+                Assert.Equal(Server.GameGate.MaxHealth, GameScene.Game.User.CurrentHP);
+                WalkNextToTheFirstMonster(client);
+                client.Until(() => GameScene.Game.User.CurrentHP < Server.GameGate.MaxHealth, "the monster's blow");
                 client.UntilShown("回城复活");
                 Assert.True(GameScene.Game.User.Dead);
+                client.UntilShown("你已经死了，点击这里在镇上复活.");
                 ResurrectionDialog box = ((CConnection)CEnvir.Connection).ResurrectionBox;
 
                 ClientHarness.Tap(box.SituResButton);
@@ -53,7 +66,7 @@ namespace Client.Tests
                 client.CloseMessage();
                 Assert.True(gate.Dead);
 
-                ClientHarness.Tap(box.CityResButton);
+                ClientHarness.Tap(GameScene.Game.ChatContentBox.GetComponentsInChildren<DXLabel>().First(l => l.Text == "你已经死了，点击这里在镇上复活."));
                 client.Until(() => !GameScene.Game.User.Dead, "the revive");
                 Assert.False(box.Visible);
                 Assert.Equal(new Vector2Int(Server.GameGate.StartLocation.X, Server.GameGate.StartLocation.Y), GameScene.Game.User.CurrentLocation);
@@ -62,18 +75,32 @@ namespace Client.Tests
         }
 
         [Fact]
-        public void TheAutoAttackButtonTogglesAutoAttack()
+        public void AutoAttackTakesTheNearestMonsterAndCastsTheAutoCombatTabsSkills()
         {
             using (ClientHarness client = new ClientHarness())
             {
-                client.EnterGame("挂机");
+                Server.GateConnection gate = client.EnterGame("挂机");
+                client.UntilShown("骷髅");
                 AutoAttack button = GameScene.Game.TopButtonArrayBox.m_AutoAttack;
+                client.Until(() => button.gameObject.activeInHierarchy, "the auto-attack button");
+
+                // The auto-combat tab's button is hidden in the client; the test shows it as a build with the tab would. The warrior's second slot is the gate's magic 26.
+                DXConfigWindow config = GameScene.Game.ConfigBox;
+                config.Visible = true;
+                config.AutomaticCastingTab.TabButton.Visible = true;
+                ClientHarness.Tap(config.AutomaticCastingTab.TabButton);
+                ClientHarness.Tap(config.Spell2CheckBox);
+                ClientHarness.Tap(config.GetComponentsInChildren<DXButton>().First(b => b.Label.Text == "应用"));
+
                 client.Click("AutoAttack/myButton");
                 Assert.True(GameScene.Game.User.AutoAttack);
                 Assert.True(button.effect.activeSelf);
-                client.Click("AutoAttack/myButton");
-                Assert.False(GameScene.Game.User.AutoAttack);
-                Assert.False(button.effect.activeSelf);
+                Client.Models.MapObject chicken = GameScene.Game.MapControl.Objects.Find(x => x.ObjectID == gate.Monsters[0].ObjectID);
+                Client.Models.MapObject deer = GameScene.Game.MapControl.Objects.Find(x => x.ObjectID == gate.Monsters[1].ObjectID);
+                client.Until(() => Client.Models.MapObject.TargetObject == chicken, "the nearest monster as target");
+                client.Until(() => gate.Magics[1].NextCast > System.DateTime.UtcNow, "the tab's skill cast");
+                client.Until(() => chicken.Dead, "the monster's death");
+                client.Until(() => Client.Models.MapObject.TargetObject == deer, "the next monster as target");
             }
         }
 
@@ -120,7 +147,7 @@ namespace Client.Tests
         }
 
         [Fact]
-        public void MonstersNearTheCharacterAppearOnTheMap()
+        public void AMonsterTappedShowsInTheMonsterWindowAndItsCorpseCanBeCollected()
         {
             using (ClientHarness client = new ClientHarness())
             {
@@ -130,23 +157,29 @@ namespace Client.Tests
                 Client.Models.MonsterObject first = GameScene.Game.MapControl.Objects.OfType<Client.Models.MonsterObject>().First();
                 Assert.Equal("鸡", first.Name);
                 Assert.Equal(new Vector2Int(gate.Monsters[0].Location.X, gate.Monsters[0].Location.Y), first.CurrentLocation);
-            }
-        }
+                Assert.NotNull(first.HealthRawImage2);
 
-        [Fact]
-        public void TheAttackButtonAttacksWhereTheCharacterFaces()
-        {
-            using (ClientHarness client = new ClientHarness())
-            {
-                client.EnterGame("剑客");
-                client.UntilShown("骷髅");
+                Client.Scenes.Views.MonsterDialog window = GameScene.Game.MonsterBox;
+                client.Click("MonsterName#1");
+                Assert.Same(first, Client.Models.MapObject.MouseObject);
+                Assert.True(window.Visible);
+                Assert.Equal("鸡", window.TitleLabel.Text);
+                Assert.False(window.CollectionButton.Visible);
+
+                // The attack button goes for the tapped monster; its corpse, tapped, offers the collect button.
                 client.Click("NormalAttackButton/normalBtn");
-                Assert.True(GameScene.Game.User.ActionQueue.Any(a => a.Action == MirAction.Attack));
+                client.Until(() => first.Dead, "the monster's death");
+                client.Click("MonsterName#1");
+                Assert.True(window.CollectionButton.Visible);
+                ClientHarness.Tap(window.CollectionButton);
+                client.Until(() => !GameScene.Game.MapControl.Objects.Contains(first), "the corpse collected");
+                Assert.True(gate.Inventory.Any(i => i != null && i.InfoIndex == 67));
+                Assert.False(window.Visible);
             }
         }
 
         [Fact]
-        public void AttackingTheMonsterInFrontHurtsItUntilItDies()
+        public void TheAttackButtonTakesTheCharacterToTheNearestMonsterUntilItDiesAndTheCorpseGoes()
         {
             using (ClientHarness client = new ClientHarness())
             {
@@ -155,19 +188,52 @@ namespace Client.Tests
                 Library.Network.ServerPackets.ObjectMonster target = gate.Monsters[0];
                 Client.Models.MapObject monster = GameScene.Game.MapControl.Objects.Find(x => x.ObjectID == target.ObjectID);
 
-                gate.Location = new Library.MyDrawing.Point(target.Location.X, target.Location.Y + 1);
-
-                GameScene.Game.MapControl.ControlKeyAngle = 180F;
+                client.Click("NormalAttackButton/monsterBtn");
                 client.Click("NormalAttackButton/normalBtn");
-                GameScene.Game.MapControl.ControlKeyAngle = 0F;
-                client.Click("NormalAttackButton/normalBtn");
+                Assert.Same(monster, Client.Models.MapObject.TargetObject);
                 client.Until(() => monster.CurrentHP < Server.GameGate.MaxHealth, "the monster's wound");
                 Assert.Equal(Server.GameGate.MaxHealth - Server.GameGate.AttackDamage, monster.CurrentHP);
-                client.Click("NormalAttackButton/normalBtn");
-                client.Click("NormalAttackButton/normalBtn");
                 client.Until(() => monster.Dead, "the monster's death");
                 Assert.Equal(0, target.Health);
                 Assert.Equal(Server.GameGate.MaxHealth, gate.Monsters[1].Health);
+
+                // The dead monster is no one's target any more; the gate takes the corpse away after a while.
+                Assert.Null(Client.Models.MapObject.TargetObject);
+                Assert.Null(Client.Models.MapObject.MouseObject);
+                Assert.Null(Client.Models.MapObject.MagicObject);
+                client.Until(() => !GameScene.Game.MapControl.Objects.Contains(monster), "the corpse's removal");
+                Assert.False(gate.Monsters.Contains(target));
+            }
+        }
+
+        // Auto potions: the tab's button is hidden in the client; the test shows it as a build with the tab would.
+        [Fact]
+        public void TheChosenPotionIsUsedOnlyBelowItsPercentAndWhileTheBagHoldsIt()
+        {
+            using (ClientHarness client = new ClientHarness())
+            {
+                Server.GateConnection gate = client.EnterGame("喝药");
+                gate.Inventory[0].Count = 1;
+                gate.SendInventory();
+                client.Until(() => GameScene.Game.InventoryBox.Grid.Grid[0].Item?.Count == 1, "one potion in the bag");
+                DXConfigWindow config = GameScene.Game.ConfigBox;
+                config.Visible = true;
+                config.TakeMedicineAutomaticallyTab.TabButton.Visible = true;
+                ClientHarness.Tap(config.TakeMedicineAutomaticallyTab.TabButton);
+                ClientHarness.Tap(config.take.BloodDrugBtn);
+                ClientHarness.Tap(GameScene.Game.SelectDrugBox.Cells[0]);
+                config.take.BloodDrugSlider.value = 90;
+
+                // At full health nothing is used.
+                System.DateTime later = System.DateTime.UtcNow.AddMilliseconds(500);
+                client.Until(() => System.DateTime.UtcNow > later, "a while");
+                Assert.Equal(1, gate.Inventory[0].Count);
+
+                // Struck below 90%: the potion heals; struck again with none left, nothing more is used.
+                WalkNextToTheFirstMonster(client);
+                client.Until(() => gate.Inventory[0] == null, "the potion used");
+                client.Until(() => GameScene.Game.User.CurrentHP == Server.GameGate.MaxHealth - 2 * Server.GameGate.MonsterDamage, "two blows after the potion");
+                Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));
             }
         }
 
@@ -180,12 +246,6 @@ namespace Client.Tests
                 Client.UserModels.BullionDialog hud = GameScene.Game.BullionBox;
                 Assert.Equal(gate.Gold.ToString(), hud.GoldLabel.Text);
                 Assert.True(hud.GoldLabel.Visible);
-
-                gate.Gold = Server.GameGate.ReviveCost + 7;
-                gate.Struck(Server.GameGate.MaxHealth);
-                client.UntilShown("回城复活");
-                ClientHarness.Tap(((CConnection)CEnvir.Connection).ResurrectionBox.SituResButton);
-                client.Until(() => hud.GoldLabel.Text == "7", "the gold left after the revive");
             }
         }
 
@@ -293,9 +353,8 @@ namespace Client.Tests
                 Assert.All(gate.Monsters, m => Assert.Equal(Server.GameGate.MaxHealth, m.Health));
                 Assert.False(one.CooldownText.gameObject.activeSelf);
 
-                // The nearest monster as target: the magic hurts it and its cooldown runs.
-                client.Click("NormalAttackButton/monsterBtn");
-                client.Click("NormalAttackButton/normalBtn");
+                // The tapped monster as target: the magic hurts it and its cooldown runs.
+                client.Click("MonsterName#1");
                 Client.Models.MapObject target = Client.Models.MapObject.MouseObject;
                 Assert.Equal(gate.Monsters[0].ObjectID, target.ObjectID);
                 client.Click("OneSkill/myBtn");

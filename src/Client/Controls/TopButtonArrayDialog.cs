@@ -460,6 +460,7 @@ namespace Client.Controls
             obj.transform.SetParent(transform);
             obj.transform.localPosition = new Vector3(410, -276);
             autoAttack = obj.GetComponent<AutoAttack>();
+            autoAttack.gameObject.SetActive(false);
             m_AutoAttack = autoAttack;
             #endregion
             #region 日常活动窗

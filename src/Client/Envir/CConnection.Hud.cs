@@ -1,4 +1,4 @@
-// Part of the game-gate connection: the HUD's packets (monsters, attack and pet modes, health, death and revive, top-bar icons, marquee, steps, magics, teleports).
+// Part of the game-gate connection: the HUD's packets (monsters, attack and pet modes, health and potions, death and revive, top-bar icons, marquee, steps, magics, teleports).
 using System.Linq;
 using Client.Controls;
 using Client.Models;
@@ -13,7 +13,8 @@ namespace Client.Envir
     {
         public ResurrectionDialog ResurrectionBox;
 
-        // A monster near the user appears on the map, named from the game data.
+        // A monster near the user appears on the map, named from the game data, in its own container (its images, bar and name),
+        // with its maximum for the health bar (CurrentHP carries the health the gate reports).
         public void Process(S.ObjectMonster p)
         {
             GameScene scene = GameScene.Game;
@@ -25,6 +26,10 @@ namespace Client.Envir
             };
             if (monster.MonsterInfo == null) return;
             monster.Image = monster.MonsterInfo.Image;
+            monster.BodyLibrary = CEnvir.LibraryList[LibraryFile.Monster];
+            monster.MonsterTrans = PoolManager.Instance.Get(PoolManager.Instance.TransformObj).transform;
+            monster.MonsterTrans.SetParent(scene.MapControl.transform, false);
+            scene.DataDictionary[p.ObjectID] = new ClientObjectData { MaxHealth = p.MaxHealth };
             monster.NameLabel = DXManager.InitObject<DXLabel>();
             monster.NameLabel.name = "MonsterName";
             monster.NameLabel.Parent = scene.MapControl;
@@ -56,11 +61,20 @@ namespace Client.Envir
             if (MapObject.User != null) MapObject.User.CurrentHP = p.Health;
         }
 
+        // The user's health on entry and after a potion, with its maximum.
+        public void Process(S.UserHealth p)
+        {
+            if (GameScene.Game == null || MapObject.User == null) return;
+            MapObject.User.CurrentHP = p.Health;
+            GameScene.Game.DataDictionary[MapObject.User.ObjectID] = new ClientObjectData { MaxHealth = p.MaxHealth };
+        }
+
         public void Process(S.UserDied p)
         {
             if (GameScene.Game == null || MapObject.User == null) return;
             MapObject.User.Dead = true;
             MapObject.User.CurrentHP = 0;
+            GameScene.Game.ChatContentBox.ReceiveChat(MessageAction.Death);
             if (ResurrectionBox == null || ResurrectionBox.IsDisposed)
             {
                 ResurrectionBox = DXManager.InitObject<ResurrectionDialog>();
@@ -86,6 +100,7 @@ namespace Client.Envir
             TopButtonArrayDialog box = GameScene.Game?.TopButtonArrayBox;
             if (box == null) return;
             box.DailyRankingkey = p.DailyRankingKey;
+            box.m_AutoAttack.gameObject.SetActive(true);
             foreach (DXImageControl icon in box.GetComponentsInChildren<DXImageControl>(true).Concat(box.ActivityView.GetComponentsInChildren<DXImageControl>(true)))
             {
                 if (!p.Icons.Contains(icon.name)) continue;
@@ -103,7 +118,7 @@ namespace Client.Envir
             DXMessageBox.Show(p.Message, "复活");
         }
 
-        // A monster's health after a blow, and its death.
+        // A monster's health after a blow; its death drops the targets that point at it; the gate's removal takes it off the map.
         public void Process(S.ObjectHealth p)
         {
             MapObject ob = GameScene.Game?.MapControl.Objects.Find(x => x.ObjectID == p.ObjectID);
@@ -116,6 +131,16 @@ namespace Client.Envir
             if (ob == null) return;
             ob.CurrentHP = 0;
             ob.Dead = true;
+            if (MapObject.MouseObject == ob) MapObject.MouseObject = null;
+            if (MapObject.MagicObject == ob) MapObject.MagicObject = null;
+            if (MapObject.TargetObject == ob) MapObject.TargetObject = null;
+            if (GameScene.Game.FocusObject == ob) GameScene.Game.FocusObject = null;
+        }
+
+        public void Process(S.ObjectRemove p)
+        {
+            GameScene.Game?.MapControl.Objects.Find(x => x.ObjectID == p.ObjectID)?.Remove();
+            GameScene.Game?.DataDictionary.Remove(p.ObjectID);
         }
 
         // A teleport's answer (fly shoe or quest): the user stands at the place (and on the map) asked; the path it was following is done.

@@ -12,7 +12,18 @@ namespace Client.Models
     public abstract class MapObject
     {
         public static UserObject User;
-        public static MapObject MouseObject, MagicObject, TargetObject;
+        public static MapObject MagicObject, TargetObject;
+        private static MapObject _MouseObject;
+        // The object the player tapped (or the attack chose): a monster shows in the monster window.
+        public static MapObject MouseObject
+        {
+            get { return _MouseObject; }
+            set
+            {
+                _MouseObject = value;
+                if (value is MonsterObject monster && GameScene.Game?.MonsterBox != null) GameScene.Game.MonsterBox.Monster = monster;
+            }
+        }
 
         public uint ObjectID;
         public ObjectType Race;
@@ -69,6 +80,8 @@ namespace Client.Models
             if (MouseObject == this) MouseObject = null;
             if (TargetObject == this) TargetObject = null;
             if (MagicObject == this) MagicObject = null;
+            if (GameScene.Game?.FocusObject == this) GameScene.Game.FocusObject = null;
+            if (GameScene.Game?.MonsterBox?.Monster == this) GameScene.Game.MonsterBox.Monster = null;
             GameScene.Game?.MapControl?.Objects.Remove(this);
             if (NameLabel != null && !NameLabel.IsDisposed) NameLabel.Dispose();
             if (TitleNameLabel != null && !TitleNameLabel.IsDisposed) TitleNameLabel.Dispose();

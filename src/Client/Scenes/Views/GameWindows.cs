@@ -116,7 +116,18 @@ namespace Client.Scenes.Views
 
     public sealed class MonsterDialog : GameWindow
     {
-        public MonsterObject Monster;
+        private MonsterObject monster;
+        // The chosen monster shows with its name; none hides the window.
+        public MonsterObject Monster
+        {
+            get { return monster; }
+            set
+            {
+                monster = value;
+                Visible = value != null;
+                if (value != null) TitleLabel.Text = value.Name;
+            }
+        }
         public bool IsHarvest;
         public DXButton CollectionButton;
 

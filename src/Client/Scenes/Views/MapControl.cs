@@ -45,6 +45,13 @@ namespace Client.Scenes.Views
             return (MirDirection)((int)((ControlKeyAngle + 22.5F) / 45F) % 8);
         }
 
+        // The one of the eight directions that leads from one cell towards another.
+        public static MirDirection DirectionTo(Vector2Int from, Vector2Int to)
+        {
+            Vector2Int d = to - from;
+            return (MirDirection)(((int)System.Math.Round(System.Math.Atan2(System.Math.Sign(d.x), -System.Math.Sign(d.y)) / (System.Math.PI / 4)) + 8) % 8);
+        }
+
         public void Process()
         {
             Animation++;
@@ -63,11 +70,12 @@ namespace Client.Scenes.Views
                 else
                 {
                     user.MoveTime = CEnvir.Now.AddMilliseconds(MoveDelay);
-                    Vector2Int d = CurrentPath[0].Location - user.CurrentLocation;
-                    MirDirection direction = (MirDirection)(((int)System.Math.Round(System.Math.Atan2(System.Math.Sign(d.x), -System.Math.Sign(d.y)) / (System.Math.PI / 4)) + 8) % 8);
-                    user.AttemptAction(new ObjectAction(MirAction.Moving, direction, user.CurrentLocation));
+                    user.AttemptAction(new ObjectAction(MirAction.Moving, DirectionTo(user.CurrentLocation, CurrentPath[0].Location), user.CurrentLocation));
                 }
             }
+            // Otherwise the user acts on its target; its potions are used whatever it does.
+            else if (!AutoPath && MouseControl != GameScene.Game?.ControlKeyBox && user != null && !user.Dead) user.ProcessTarget(this);
+            user?.ProcessPotions();
             // While a path is followed the HUD says so and offers the fly shoes in the bag.
             Client.UserModels.BullionDialog hud = GameScene.Game?.BullionBox;
             if (hud != null)
