@@ -1,6 +1,6 @@
 // The host's part: a console stand-in for Unity's player. It makes the startup object as Unity would (LoadGame with its
-// Canvas and Font), runs frames, and between frames takes typed commands: screen, click PATH, type PATH TEXT, key KEYCODE,
-// wait N, quit.
+// Canvas and Font), runs frames, and between frames takes typed commands: screen, click PATH, drag PATH DX DY, hold PATH N,
+// type PATH TEXT, key KEYCODE, wait N, quit.
 using System;
 using System.Collections.Concurrent;
 using System.Threading;
@@ -61,6 +61,16 @@ namespace Player
                     if (target == null) Console.WriteLine("no object " + (parts.Length > 1 ? parts[1] : ""));
                     else Host.Click(target);
                     break;
+                case "drag":
+                    string[] d = parts.Length > 2 ? parts[2].Split(' ') : new string[0];
+                    if (target == null) Console.WriteLine("no object " + (parts.Length > 1 ? parts[1] : ""));
+                    else if (d.Length == 2 && float.TryParse(d[0], out float dx) && float.TryParse(d[1], out float dy)) Host.Drag(target, new Vector2(dx, dy));
+                    else Console.WriteLine("drag PATH DX DY");
+                    break;
+                case "hold":
+                    if (target == null) Console.WriteLine("no object " + (parts.Length > 1 ? parts[1] : ""));
+                    else Host.Hold(target, parts.Length > 2 && int.TryParse(parts[2], out int held) ? held : 1);
+                    break;
                 case "type":
                     if (target == null) Console.WriteLine("no object " + (parts.Length > 1 ? parts[1] : ""));
                     else Host.Type(target, parts.Length > 2 ? parts[2] : string.Empty);
@@ -75,7 +85,7 @@ namespace Player
                     Application.Quit();
                     break;
                 default:
-                    Console.WriteLine("commands: screen, click PATH, type PATH TEXT, key KEYCODE, wait N, quit");
+                    Console.WriteLine("commands: screen, click PATH, drag PATH DX DY, hold PATH N, type PATH TEXT, key KEYCODE, wait N, quit");
                     break;
             }
             return 0;

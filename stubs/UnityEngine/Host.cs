@@ -53,7 +53,46 @@ namespace UnityEngine
             return !rooted || t == null;
         }
 
-        public static void Click(GameObject target)
+        public static void Click(GameObject target) => Release(Press(target));
+
+        // A finger held on the target for the given frames, then lifted (a long press, hold-to-talk).
+        public static void Hold(GameObject target, int frames)
+        {
+            var data = Press(target);
+            for (int i = 0; i < frames; i++) Frame();
+            Release(data);
+        }
+
+        // A finger put on the target and moved by delta over ten frames (a drag each frame, as Unity's input sends them), then lifted.
+        public static void Drag(GameObject target, Vector2 delta)
+        {
+            const int frames = 10;
+            var data = Press(target);
+            data.pointerDrag = ExecuteEvents.GetEventHandler<IDragHandler>(target);
+            ExecuteEvents.Execute(data.pointerDrag, data, ExecuteEvents.initializePotentialDrag);
+            for (int i = 0; i < frames; i++)
+            {
+                Frame();
+                data.delta = delta / frames;
+                data.position += data.delta;
+                if (!data.dragging && data.pointerDrag != null)
+                {
+                    ExecuteEvents.Execute(data.pointerDrag, data, ExecuteEvents.beginDragHandler);
+                    data.dragging = true;
+                    if (data.pointerPress != data.pointerDrag)
+                    {
+                        ExecuteEvents.Execute(data.pointerPress, data, ExecuteEvents.pointerUpHandler);
+                        data.eligibleForClick = false;
+                        data.pointerPress = null;
+                    }
+                }
+                ExecuteEvents.Execute(data.pointerDrag, data, ExecuteEvents.dragHandler);
+            }
+            Frame();
+            Release(data);
+        }
+
+        static PointerEventData Press(GameObject target)
         {
             if (target == null || !target.activeInHierarchy) throw new InvalidOperationException("Click: target is missing or inactive");
             var es = EventSystem.Ensure();
@@ -63,23 +102,27 @@ namespace UnityEngine
                 button = PointerEventData.InputButton.Left, position = pos, pressPosition = pos, clickCount = 1, clickTime = Time.unscaledTime,
                 eligibleForClick = true, pointerCurrentRaycast = new RaycastResult { gameObject = target }, pointerPressRaycast = new RaycastResult { gameObject = target }
             };
-            var entered = new List<GameObject>();
-            for (var t = target.transform; t != null; t = t.parentT) { entered.Add(t.gameObject); ExecuteEvents.Execute(t.gameObject, data, ExecuteEvents.pointerEnterHandler); }
+            for (var t = target.transform; t != null; t = t.parentT) { data.hovered.Add(t.gameObject); ExecuteEvents.Execute(t.gameObject, data, ExecuteEvents.pointerEnterHandler); }
             data.pointerEnter = target;
-            data.hovered.AddRange(entered);
             if (ExecuteEvents.GetEventHandler<ISelectHandler>(target) != es.currentSelectedGameObject) es.SetSelectedGameObject(null, data);
             var pressed = ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerDownHandler) ?? ExecuteEvents.GetEventHandler<IPointerClickHandler>(target);
             data.pointerPress = pressed;
             data.rawPointerPress = target;
             Input.AddTouch(pos);
+            return data;
+        }
+
+        static void Release(PointerEventData data)
+        {
+            var target = data.rawPointerPress;
             ExecuteEvents.Execute(data.pointerPress, data, ExecuteEvents.pointerUpHandler);
             var clickHandler = ExecuteEvents.GetEventHandler<IPointerClickHandler>(target);
             if (data.pointerPress != null && data.pointerPress == clickHandler && data.eligibleForClick)
                 ExecuteEvents.Execute(data.pointerPress, data, ExecuteEvents.pointerClickHandler);
-            data.eligibleForClick = false;
-            data.pointerPress = null;
-            data.rawPointerPress = null;
-            foreach (var g in entered) ExecuteEvents.Execute(g, data, ExecuteEvents.pointerExitHandler);
+            if (data.dragging) ExecuteEvents.Execute(data.pointerDrag, data, ExecuteEvents.endDragHandler);
+            data.eligibleForClick = data.dragging = false;
+            data.pointerPress = data.rawPointerPress = data.pointerDrag = null;
+            foreach (var g in data.hovered.ToArray()) ExecuteEvents.Execute(g, data, ExecuteEvents.pointerExitHandler);
             data.pointerEnter = null;
         }
 

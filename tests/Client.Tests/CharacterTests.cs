@@ -86,8 +86,11 @@ namespace Client.Tests
                 foreach (FieldInfo field in typeof(GameScene).GetFields().Where(f => typeof(DXWindow).IsAssignableFrom(f.FieldType)))
                     Assert.True(field.GetValue(GameScene.Game) != null, field.Name + " is missing");
 
-                // Leaving (as the channel SDK's logout does) and starting again at once waits out the delay.
-                CEnvir.Enqueue(new Library.Network.ClientPackets.Logout());
+                // Leaving (the settings' interface switch logs out) and starting again at once waits out the delay.
+                client.Click("MenuBar/SettingsButton");
+                ClientHarness.Tap(GameScene.Game.ConfigBox.GraphicsTab.TabButton);
+                ClientHarness.Tap(GameScene.Game.ConfigBox.InterfaceVersionCheckBox);
+                ClientHarness.Tap(GameScene.Game.ConfigBox.GetComponentsInChildren<DXButton>().First(b => b.Label.Text == "应用"));
                 client.Until(() => DXControl.ActiveScene is LoginScene, "the login scene");
                 client.SignInToSelect();
                 client.Click("SelectBox/StartButton");

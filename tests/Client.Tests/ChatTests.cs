@@ -85,6 +85,7 @@ namespace Client.Tests
                 FillRoom("茶馆", "123");
                 client.UntilShown("房间名：茶馆");
                 client.UntilShown("房主");
+                Assert.Equal("房主", chat.Room.Room.roomPlayers[0].playerName.text);
                 int index = client.Server.Gate.Rooms[0].Index;
                 Assert.True(chat.Room.Room.RoomID.text == "房间号：" + index);
                 client.Until(() => chat.Room.Room.MicrophoneToggle.isOn, "the voice SDK to enter the room");
@@ -125,7 +126,6 @@ namespace Client.Tests
             return (DXControl)typeof(DXConfigWindow).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(window);
         }
 
-        // Nothing in the client opens the settings window yet; the test opens it as its HUD button would.
         [Fact]
         public void SettingsAreKeptOnSaveAndPutBackOnCancel()
         {
@@ -133,7 +133,8 @@ namespace Client.Tests
             {
                 client.EnterGame("设置");
                 DXConfigWindow config = GameScene.Game.ConfigBox;
-                config.Visible = true;
+                client.Click("MenuBar/SettingsButton");
+                Assert.Equal(100, Client.Envir.Config.MusicVolume);
                 DXCheckBox damage = (DXCheckBox)Part(config, "DamageNumbersCheckBox");
                 Assert.True(damage.Checked);
                 ClientHarness.Tap(damage);
@@ -177,15 +178,6 @@ namespace Client.Tests
                 Assert.True(Client.Envir.Config.Spell2);
             }
         }
-            private static void Hold(GameObject button, float seconds)
-        {
-            PointerEventData data = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left };
-            ExecuteEvents.Execute(button, data, ExecuteEvents.pointerDownHandler);
-            float end = Time.time + seconds;
-            while (Time.time < end) Host.Frame();
-            ExecuteEvents.Execute(button, data, ExecuteEvents.pointerUpHandler);
-            Host.Frame();
-        }
 
         [Fact]
         public void AHeldVoiceButtonSendsAVoiceMessageThatPlaysAndATapSendsNothing()
@@ -194,10 +186,10 @@ namespace Client.Tests
             {
                 client.EnterGame("留声");
                 GameObject voice = GameScene.Game.ChatContentBox.Room.VoiceButton.gameObject;
-                Hold(voice, 0.2f);
+                Host.Hold(voice, 12);
                 Assert.True(client.Server.Gate.ChatLog.Count == 0);
 
-                Hold(voice, 3.5f);
+                Host.Hold(voice, 210);
                 client.Until(() => client.Server.Gate.ChatLog.Count == 1, "the voice message to reach the gate");
                 client.UntilShown("2s");
                 int played = -1;

@@ -23,6 +23,7 @@ namespace Client.Tests
                 ClientHarness.Tap(GameScene.Game.MapControl.Objects.First(p => p.Name == "剑圣").NameLabel);
                 Assert.True(frame.Visible);
                 Assert.Equal("50", frame.LevelLabel.Text);
+                client.Until(() => frame.HealthLabel.Text == $"{Server.GameGate.MaxHealth} / {Server.GameGate.MaxHealth}", "the health line");
                 ClientHarness.Tap(frame.ExpandButton);
                 ClientHarness.Tap(frame.SeeButton);
                 client.UntilShown("剑圣，等级50");

@@ -316,5 +316,51 @@ namespace Client.Tests
                 client.Until(() => GameScene.Game.MagicBox.Visible, "the skills window");
             }
         }
+
+        [Fact]
+        public void TheMenuBesideTheTopBarOpensAndClosesItsWindows()
+        {
+            using (ClientHarness client = new ClientHarness())
+            {
+                client.EnterGame("菜单");
+                GameScene game = GameScene.Game;
+                foreach ((string button, DXWindow window) in new (string, DXWindow)[] { ("SettingsButton", game.ConfigBox), ("CharacterButton", game.CharacterBox), ("BagButton", game.InventoryBox), ("GuildButton", game.GuildMemberBox) })
+                {
+                    client.Click("MenuBar/" + button);
+                    Assert.True(window.Visible, button);
+                    if (window == game.GuildMemberBox) client.UntilShown("天下会");
+                    client.Click("MenuBar/" + button);
+                    Assert.False(window.Visible, button);
+                }
+            }
+        }
+
+        [Fact]
+        public void DraggingTheJoystickStraightDownWalksDown()
+        {
+            using (ClientHarness client = new ClientHarness())
+            {
+                Server.GateConnection gate = client.EnterGame("南行");
+                Vector2Int start = GameScene.Game.User.CurrentLocation;
+                Host.Drag(GameScene.Game.ControlKeyBox.controlKey.gameObject, new Vector2(0, -300));
+                client.Until(() => gate.Location.Y > start.y, "a step down at the gate");
+                Assert.Equal(start.x, gate.Location.X);
+            }
+        }
+
+        [Fact]
+        public void ALongPressOnASkillKeyOpensTheSkillsWindowWithACellAndKeyPerSkill()
+        {
+            using (ClientHarness client = new ClientHarness())
+            {
+                Server.GateConnection gate = client.EnterGame("长按");
+                client.Until(() => GameScene.Game.MagicBox.Magics.Count == gate.Magics.Count, "the skills window's cells");
+                Host.Hold(client.Find("OneSkill"), 30);
+                Assert.False(GameScene.Game.MagicBox.Visible);
+                Host.Hold(client.Find("OneSkill"), 70);
+                Assert.True(GameScene.Game.MagicBox.Visible);
+                Assert.Equal(new[] { "F1", "F2" }, GameScene.Game.MagicBox.Magics.Values.Select(c => c.KeyLabel.Text));
+            }
+        }
     }
 }

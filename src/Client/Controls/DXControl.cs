@@ -156,6 +156,12 @@ namespace Client.Controls
                 if (!control.disposed && control.gameObject.activeSelf) control.Process();
         }
 
+        // A shown control is drawn each frame; what draws over it (AfterDraw) runs then.
+        private void LateUpdate()
+        {
+            AfterDraw?.Invoke(this, EventArgs.Empty);
+        }
+
         // The engine's pointer events reach the control through its DXControlInput component.
         protected void EnsureInput()
         {

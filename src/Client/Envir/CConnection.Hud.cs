@@ -147,7 +147,7 @@ namespace Client.Envir
             MapObject.User.Direction = p.Direction;
         }
 
-        // The character's magics on entry: the skill bar shows them on their keys.
+        // The character's magics on entry: the skill bar shows them on their keys, the skills window lists them.
         public void Process(S.UserMagics p)
         {
             if (GameScene.Game == null || MapObject.User == null) return;
@@ -158,6 +158,7 @@ namespace Client.Envir
                 if (magic.Info != null) MapObject.User.Magics[magic.Info] = magic;
             }
             GameScene.Game.MagicBarBox.UpdateIcons();
+            GameScene.Game.MagicBox.UpdateMagics();
         }
 
         // A cast the gate took: its cooldown runs on the skill bar.

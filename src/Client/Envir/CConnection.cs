@@ -97,10 +97,11 @@ namespace Client.Envir
             SingleInstance<Helpers>.instance.IsLoadOver = true;
         }
 
-        // The gate's answer to Logout.
+        // The gate's answer to Logout; a channel build signs out of the channel's SDK too.
         public void Process(S.SelectLogout p)
         {
             CEnvir.ReturnToLogin();
+            if (Config.PlatFormID != 0) MonoSingleInstanceDontDestroy<SDKManager>.instance.LoginOut();
         }
 
         public void Process(Ping p)

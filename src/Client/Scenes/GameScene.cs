@@ -166,6 +166,21 @@ namespace Client.Scenes
             WeChatAttentionBox = Window<WeChatAttentionDialog>();
             MountBox = Window<MountDialog>();
             PlayerBox = Window<PlayerDialog>();
+            // The menu beside the top bar: each button opens or closes its window; in game the settings offer their game tabs.
+            DXControl menu = DXManager.InitObject<DXControl>();
+            menu.name = "MenuBar";
+            menu.Parent = this;
+            menu.Location = new Vector2Int(TopButtonArrayBox.Location.x + TopButtonArrayBox.Size.x, TopButtonArrayBox.Location.y);
+            foreach ((string name, string text, DXWindow window) in new (string, string, DXWindow)[] { ("SettingsButton", "设置", ConfigBox), ("CharacterButton", "角色", CharacterBox), ("BagButton", "背包", InventoryBox), ("GuildButton", "行会", GuildMemberBox) })
+            {
+                DXButton button = DXManager.InitObject<DXButton>();
+                button.name = name;
+                button.Location = new Vector2Int(menu.Controls.Count * 60, 0);
+                button.Parent = menu;
+                button.Label.Text = text;
+                button.MouseClick += (o, e) => window.Visible = !window.Visible;
+            }
+            ConfigBox.GraphicsTab.TabButton.Visible = ConfigBox.TakeMedicineAutomaticallyTab.TabButton.Visible = ConfigBox.AutomaticCastingTab.TabButton.Visible = true;
             // Made hidden once all exist (as if saved inactive): closing logic runs when an opened window is closed.
             foreach (DXWindow window in hiddenWindows) window.gameObject.SetActive(false);
             hiddenWindows.Clear();

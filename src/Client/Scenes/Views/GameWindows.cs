@@ -1,6 +1,8 @@
 // Small game windows that the first-commit files reach through GameScene (members they call only).
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
+using System.Reflection;
 using Client.Controls;
 using Client.Envir;
 using Client.Models;
@@ -176,15 +178,37 @@ namespace Client.Scenes.Views
         public ClientUserMagic Magic;
         public DXLabel KeyLabel;
 
+        // The magic's key in the skill bar's current set.
         public void Refresh()
         {
-            if (KeyLabel != null && Magic != null) KeyLabel.Text = Magic.Set1Key == SpellKey.None ? string.Empty : Magic.Set1Key.ToString();
+            int set = GameScene.Game.MagicBarBox.SpellSet;
+            SpellKey key = set == 1 ? Magic.Set1Key : set == 2 ? Magic.Set2Key : set == 3 ? Magic.Set3Key : Magic.Set4Key;
+            KeyLabel.Text = typeof(SpellKey).GetMember(key.ToString())[0].GetCustomAttribute<DescriptionAttribute>()?.Description ?? string.Empty;
         }
     }
 
     public sealed class MagicDialog : GameWindow
     {
         public Dictionary<MagicInfo, MagicCell> Magics = new Dictionary<MagicInfo, MagicCell>();
+
+        // One cell per magic the user has, with its key.
+        public void UpdateMagics()
+        {
+            foreach (MagicCell cell in Magics.Values) cell.Dispose();
+            Magics.Clear();
+            foreach (ClientUserMagic magic in MapObject.User.Magics.Values)
+            {
+                MagicCell cell = DXManager.InitObject<MagicCell>();
+                cell.name = "MagicCell";
+                cell.Parent = this;
+                cell.Location = new Vector2Int(10, 40 + Magics.Count * 40);
+                cell.Magic = magic;
+                cell.KeyLabel = DXManager.InitObject<DXLabel>();
+                cell.KeyLabel.Parent = cell;
+                cell.Refresh();
+                Magics[magic.Info] = cell;
+            }
+        }
     }
 
     public sealed class MapDialog : GameWindow
