@@ -99,10 +99,11 @@ namespace Client.Envir
                 user.CreateTime, user.Gender.ToString(), "0", "0", ((int)user.Class).ToString(), user.Class.ToString(), "0", "无", "无");
         }
 
-        // The gate's answer to Logout.
+        // The gate's answer to Logout; a channel build signs out of the channel's SDK too.
         public void Process(S.SelectLogout p)
         {
             CEnvir.ReturnToLogin();
+            if (Config.PlatFormID != 0) MonoSingleInstanceDontDestroy<SDKManager>.instance.LoginOut();
         }
 
         public void Process(Ping p)
