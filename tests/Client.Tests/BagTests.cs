@@ -9,8 +9,6 @@ namespace Client.Tests
 {
     public class BagTests
     {
-        // Nothing opens the settings window and the auto-potion tab's button is hidden; the test opens both as a HUD button would.
-        // The first commit only chooses and keeps the potion and thresholds: nothing uses them in the game.
         [Fact]
         public void ThePotionChosenFromTheBagAndItsThresholdAreKept()
         {
@@ -19,8 +17,7 @@ namespace Client.Tests
                 client.EnterGame("喝药");
                 client.Until(() => GameScene.Game.InventoryBox.Grid.Grid[0].Item != null, "the bag's items");
                 DXConfigWindow config = GameScene.Game.ConfigBox;
-                config.Visible = true;
-                config.TakeMedicineAutomaticallyTab.TabButton.Visible = true;
+                client.Click("MenuBar/SettingsButton");
                 Host.Click(config.TakeMedicineAutomaticallyTab.TabButton.gameObject);
                 Host.Frame();
                 TakeMedicineAutomatically take = config.take;

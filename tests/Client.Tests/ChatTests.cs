@@ -144,7 +144,7 @@ namespace Client.Tests
                 ClientHarness.Tap(Part(config, "CancelButton"));
                 Assert.False(config.Visible);
                 Assert.True(Client.Envir.Config.ShowDamageNumbers);
-                config.Visible = true;
+                client.Click("MenuBar/SettingsButton");
                 Assert.True(damage.Checked);
 
                 ClientHarness.Tap(damage);
@@ -152,11 +152,10 @@ namespace Client.Tests
                 Assert.False(Client.Envir.Config.ShowDamageNumbers);
                 string saved = System.IO.File.ReadAllText(System.IO.Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt"));
                 Assert.True(saved.Contains("ShowDamageNumbers"), saved);
-                config.Visible = true;
+                client.Click("MenuBar/SettingsButton");
                 Assert.False(damage.Checked);
             }
         }
-            // The auto-combat tab's button is hidden in the client; the test shows it as a build with the tab would.
         [Fact]
         public void TheAutoCombatTabListsTheClassSkillsAndSavesOnlyOnSave()
         {
@@ -164,8 +163,7 @@ namespace Client.Tests
             {
                 client.EnterGame("自战");
                 DXConfigWindow config = GameScene.Game.ConfigBox;
-                config.Visible = true;
-                config.AutomaticCastingTab.TabButton.Visible = true;
+                client.Click("MenuBar/SettingsButton");
                 ClientHarness.Tap(config.AutomaticCastingTab.TabButton);
                 client.UntilShown("技能：烈火剑法");
                 Assert.False(config.Spell1CheckBox.Visible);
@@ -174,7 +172,7 @@ namespace Client.Tests
                 ClientHarness.Tap(Part(config, "CancelButton"));
                 Assert.False(Client.Envir.Config.Spell2);
 
-                config.Visible = true;
+                client.Click("MenuBar/SettingsButton");
                 ClientHarness.Tap(config.Spell2CheckBox);
                 ClientHarness.Tap(Part(config, "SaveButton"));
                 Assert.True(Client.Envir.Config.Spell2);

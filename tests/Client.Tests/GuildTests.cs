@@ -19,10 +19,10 @@ namespace Client.Tests
             client.UntilShown("行会事务请找我。");
         }
 
-        // The guild window opens from the game's menu; shown here as the menu shows it.
-        private static GuildMemberDialog OpenGuilds()
+        // The guild window opens from the game's menu.
+        private static GuildMemberDialog OpenGuilds(ClientHarness client)
         {
-            GameScene.Game.GuildMemberBox.Visible = true;
+            client.Click("MenuBar/GuildButton");
             return GameScene.Game.GuildMemberBox;
         }
 
@@ -46,7 +46,7 @@ namespace Client.Tests
                 client.UntilShown("已申请加入行会天下会.");
                 Assert.True(client.Server.Gate.Guilds.Find(g => g.Name == "天下会").Applicants.Contains("行会新人"));
 
-                OpenGuilds();
+                OpenGuilds(client);
                 GuildLine row = Row(client, "天下会");
                 Assert.Equal("霸天", row.PresidentName.Text);
                 ClientHarness.Tap(row.OperationBtn);
@@ -71,7 +71,7 @@ namespace Client.Tests
                 GuildState guild = client.Server.Gate.Guilds.Single(g => g.Name == "会长会");
 
                 other.Send(new Library.Network.ClientPackets.JoinGuild { GuildName = "会长会" });
-                GuildMemberDialog box = OpenGuilds();
+                GuildMemberDialog box = OpenGuilds(client);
                 client.Until(() => box.ApplyRows.Exists(r => !r.IsDisposed && r.Rank?.Name == "剑客"), "the applicant's row");
                 GuildApply applicant = box.ApplyRows.Find(r => !r.IsDisposed && r.Rank?.Name == "剑客");
                 Assert.Equal("男", applicant.GenderLabel.Text);

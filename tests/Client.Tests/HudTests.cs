@@ -84,10 +84,9 @@ namespace Client.Tests
                 AutoAttack button = GameScene.Game.TopButtonArrayBox.m_AutoAttack;
                 client.Until(() => button.gameObject.activeInHierarchy, "the auto-attack button");
 
-                // The auto-combat tab's button is hidden in the client; the test shows it as a build with the tab would. The warrior's second slot is the gate's magic 26.
+                // The warrior's second slot is the gate's magic 26.
                 DXConfigWindow config = GameScene.Game.ConfigBox;
-                config.Visible = true;
-                config.AutomaticCastingTab.TabButton.Visible = true;
+                client.Click("MenuBar/SettingsButton");
                 ClientHarness.Tap(config.AutomaticCastingTab.TabButton);
                 ClientHarness.Tap(config.Spell2CheckBox);
                 ClientHarness.Tap(config.GetComponentsInChildren<DXButton>().First(b => b.Label.Text == "应用"));
@@ -206,7 +205,6 @@ namespace Client.Tests
             }
         }
 
-        // Auto potions: the tab's button is hidden in the client; the test shows it as a build with the tab would.
         [Fact]
         public void TheChosenPotionIsUsedOnlyBelowItsPercentAndWhileTheBagHoldsIt()
         {
@@ -217,8 +215,7 @@ namespace Client.Tests
                 gate.SendInventory();
                 client.Until(() => GameScene.Game.InventoryBox.Grid.Grid[0].Item?.Count == 1, "one potion in the bag");
                 DXConfigWindow config = GameScene.Game.ConfigBox;
-                config.Visible = true;
-                config.TakeMedicineAutomaticallyTab.TabButton.Visible = true;
+                client.Click("MenuBar/SettingsButton");
                 ClientHarness.Tap(config.TakeMedicineAutomaticallyTab.TabButton);
                 ClientHarness.Tap(config.take.BloodDrugBtn);
                 ClientHarness.Tap(GameScene.Game.SelectDrugBox.Cells[0]);

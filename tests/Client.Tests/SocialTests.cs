@@ -180,8 +180,7 @@ namespace Client.Tests
                 client.Until(() => SingleInstance.SingleInstance<TitleDataManager>.instance.wearTitle?.ID == 4, "the title worn");
                 Assert.Equal(4, gate.WornTitle);
 
-                // The title window opens from the character window, which nothing in the client opens yet: it is shown here.
-                GameScene.Game.CharacterBox.Visible = true;
+                client.Click("MenuBar/CharacterButton");
                 ClientHarness.Tap(GameScene.Game.CharacterBox.TitleButton);
                 Assert.True(GameScene.Game.UITitleBox.Visible);
                 UITitle titles = GameScene.Game.UITitleBox.uITitle;
