@@ -1,6 +1,7 @@
 // Part of the server stand-in: the game gate. Other parts add their handlers in GameGate.<Area>.cs (partial classes).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Net.Sockets;
 using Library;
 using Library.MyDrawing;
@@ -93,6 +94,7 @@ namespace Server
             if (Character == null) return;
             Gate.Select.LeftGame[Character.CharacterIndex] = Time.Now;
             Server.Log(Character.CharacterName + " leaves the game");
+            foreach (GateConnection c in Gate.InGame.Where(c => c != this)) c.Enqueue(new S.ObjectRemove { ObjectID = ObjectID });
             Character = null;
             Enqueue(new S.SelectLogout());
         }

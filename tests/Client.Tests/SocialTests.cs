@@ -116,6 +116,9 @@ namespace Client.Tests
                 client.Click("DXMessageBox/YesButton");
                 client.Until(() => !friends.FriendsRows.Exists(r => !r.IsDisposed && r.Rank?.FriendName == "路人"), "the friend removed");
                 Assert.Empty(client.Server.Gate.FriendsOf["路人"]);
+
+                other.Send(new Library.Network.ClientPackets.Logout());
+                client.Until(() => !GameScene.Game.MapControl.Objects.Exists(o => o.Name == "路人"), "the player who left gone from the map");
             }
         }
 
