@@ -21,12 +21,17 @@ namespace Client.Tests
         // Signs in on the login form, then plays the account's first alt account: the game login follows.
         public static void SignIn(this ClientHarness client, string user = "player1", string password = "abc123")
         {
+            client.SignInToAltAccounts(user, password);
+            client.Click("TrumpetNodeItem/JoinBtn");
+        }
+
+        public static void SignInToAltAccounts(this ClientHarness client, string user = "player1", string password = "abc123")
+        {
             client.UntilLoginForm();
             client.Type("LoginInputField", user);
             client.Type("PwdInputField", password);
             client.Click("LoginButton");
             client.Until(() => client.Find("TrumpetNodeItem/JoinBtn") != null, "the alt accounts");
-            client.Click("TrumpetNodeItem/JoinBtn");
         }
 
         public static string Text(this ClientHarness client, string path) => client.Find(path).GetComponent<InputField>().text;
@@ -174,7 +179,7 @@ namespace Client.Tests
                 Assert.StartsWith("guest", guest);
                 Assert.Equal("********", client.Find("PwdInputField/textComponent").GetComponent<Text>().text);
 
-                client.SignIn();
+                client.SignInToAltAccounts();
                 client.Click("cancellationbutton");
                 Assert.Equal("player1", client.Text("LoginInputField"));
                 client.Click("DropdownLogin");
