@@ -32,7 +32,7 @@ namespace UnityEngine
     public sealed partial class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public bool loop, mute, playOnAwake = true;
+        public bool loop, mute;
         public float volume = 1, pitch = 1, time;
         [NonSerialized] bool playing;
         public bool isPlaying => playing && clip != null && isActiveAndEnabled;

@@ -181,5 +181,6 @@ namespace UnityEngine
         public static float Clamp01(float v) => v < 0 ? 0 : v > 1 ? 1 : v;
         public static float Round(float f) => (float)Math.Round(f);
         public static int FloorToInt(float f) => (int)Math.Floor(f);
+        public static float Sign(float f) => f >= 0 ? 1 : -1;
     }
 }

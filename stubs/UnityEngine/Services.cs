@@ -33,10 +33,8 @@ namespace UnityEngine
 
     public partial struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public Vector2 rawPosition { get; set; }
-        public Vector2 deltaPosition { get; set; }
         public float deltaTime { get; set; }
         public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
@@ -58,17 +56,10 @@ namespace UnityEngine
         }
         internal static void ResetState() { pending.Clear(); down.Clear(); up.Clear(); pendingTouches.Clear(); current.Clear(); }
         public static int touchCount => current.Count;
-        public static Touch[] touches => current.ToArray();
         public static Touch GetTouch(int index) => current[index];
-        public static bool touchSupported => true;
-        public static bool multiTouchEnabled { get; set; } = true;
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
-        public static bool GetMouseButton(int button) => false;
-        public static bool GetMouseButtonDown(int button) => false;
-        public static bool GetMouseButtonUp(int button) => false;
         public static bool anyKeyDown => down.Count > 0;
         public static Vector3 mousePosition => Vector3.zero;
-        public static Vector2 mouseScrollDelta => Vector2.zero;
     }
 
     public enum KeyCode

@@ -339,7 +339,6 @@ namespace UnityEngine.UI
         [SerializeField] int m_Value;
         public RectTransform template;
         [Wire] public Text captionText;
-        public Text itemText;
         public Image captionImage, itemImage;
         public DropdownEvent onValueChanged = new DropdownEvent();
         public List<OptionData> options { get => m_Options; set { m_Options = value; RefreshShownValue(); } }
