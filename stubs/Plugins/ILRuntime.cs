@@ -13,12 +13,10 @@ namespace ILRuntime.Runtime.Enviorment
     public partial class AppDomain
     {
         public List<string> Registrations { get; } = new List<string>();
-        public Dictionary<MethodBase, CLRRedirectionDelegate> RedirectMap { get; } = new Dictionary<MethodBase, CLRRedirectionDelegate>();
 
         public void RegisterCLRMethodRedirection(MethodBase mi, CLRRedirectionDelegate func)
         {
             if (mi == null) return;
-            RedirectMap[mi] = func;
             Registrations.Add(mi.DeclaringType.FullName + "." + mi.Name);
         }
     }
@@ -54,29 +52,6 @@ namespace ILRuntime.Runtime.Intepreter
         public Enviorment.AppDomain AppDomain { get; }
 
         public void Free(StackObject* esp) => esp->ObjectType = ObjectTypes.Null;
-
-        /// <summary>Runs a call of hot code to a redirected CLR method: arguments on the stack, the redirection, the result off it.</summary>
-        public object Call(System.Reflection.MethodInfo method, object instance, params object[] args)
-        {
-            var mStack = new List<object>();
-            var slots = new StackObject[args.Length + 2];
-            fixed (StackObject* bottom = slots)
-            {
-                StackObject* esp = bottom;
-                if (!method.IsStatic) esp = Push(esp, mStack, instance);
-                foreach (object a in args) esp = Push(esp, mStack, a);
-                StackObject* top = AppDomain.RedirectMap[method](this, esp, mStack, null, false);
-                return top == bottom ? null : CLR.Utils.Extensions.CheckCLRTypes(method.ReturnType, StackObject.ToObject(top - 1, AppDomain, mStack));
-            }
-        }
-
-        static StackObject* Push(StackObject* esp, IList<object> mStack, object o)
-        {
-            if (!(o is bool || o is int || o is Enum)) return PushObject(esp, mStack, o);
-            esp->ObjectType = ObjectTypes.Integer;
-            esp->Value = o is bool b ? (b ? 1 : 0) : Convert.ToInt32(o);
-            return esp + 1;
-        }
 
         public static StackObject* Minus(StackObject* a, int b) => a - b;
 
