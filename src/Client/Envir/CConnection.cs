@@ -103,7 +103,7 @@ namespace Client.Envir
         public void Process(S.SelectLogout p)
         {
             CEnvir.ReturnToLogin();
-            if (Config.PlatFormID != 0) MonoSingleInstanceDontDestroy<SDKManager>.instance.LoginOut();
+            if (Config.PlatFormID != 0) SDKManager.instance.LoginOut();
         }
 
         public void Process(Ping p)
