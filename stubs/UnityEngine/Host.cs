@@ -18,15 +18,6 @@ namespace UnityEngine
 
         public static void Frame() => Runtime.Frame();
         public static void Run(int frames) { for (int i = 0; i < frames && !QuitRequested; i++) Frame(); }
-        public static bool RunUntil(Func<bool> condition, int maxFrames)
-        {
-            for (int i = 0; i < maxFrames; i++)
-            {
-                if (condition()) return true;
-                Frame();
-            }
-            return condition();
-        }
 
         public static IEnumerable<GameObject> Roots => Runtime.objects.Where(g => !g.asset && !g.destroyed && g.transform.parentT == null).ToArray();
 

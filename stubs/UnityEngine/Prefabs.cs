@@ -14,12 +14,6 @@ namespace UnityEngine
 {
     [AttributeUsage(AttributeTargets.Field)] internal sealed class WireAttribute : Attribute { }
 
-    public sealed partial class ResourceRequest : AsyncOperation
-    {
-        internal Object result;
-        public Object asset => result;
-    }
-
     public static partial class Resources
     {
         static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
@@ -28,18 +22,7 @@ namespace UnityEngine
         public static Object Load(string path) => Load(path, typeof(Object));
         public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
         public static Object Load(string path, Type systemTypeInstance) => LoadFrom(Host.ResourcesPath, path, systemTypeInstance);
-        public static ResourceRequest LoadAsync(string path) => LoadAsync(path, typeof(Object));
-        public static ResourceRequest LoadAsync<T>(string path) where T : Object => LoadAsync(path, typeof(T));
-        public static ResourceRequest LoadAsync(string path, Type type) => new ResourceRequest { result = Load(path, type) };
-        public static T[] LoadAll<T>(string path) where T : Object => LoadAll(path, typeof(T)).OfType<T>().ToArray();
-        public static Object[] LoadAll(string path, Type type)
-        {
-            var dir = Path.Combine(Host.ResourcesPath ?? "", path ?? "");
-            if (!Directory.Exists(dir)) return new Object[0];
-            return Directory.GetFiles(dir).Select(f => Load(Path.Combine(path, Path.GetFileNameWithoutExtension(f)), type)).Where(o => o != null).Distinct().ToArray();
-        }
         public static void UnloadAsset(Object assetToUnload) { }
-        public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation();
 
         internal static Object LoadFrom(string root, string path, Type type)
         {
@@ -66,46 +49,17 @@ namespace UnityEngine
     public partial class AssetBundle : Object
     {
         string folder;
-        static readonly List<AssetBundle> loaded = new List<AssetBundle>();
         public static AssetBundle LoadFromFile(string path) => LoadFromFile(path, 0, 0);
         public static AssetBundle LoadFromFile(string path, uint crc, ulong offset)
         {
             if (!Directory.Exists(path)) { Debug.LogError("Unable to open archive file: " + path); return null; }
-            var b = new AssetBundle { folder = Path.GetFullPath(path), name = Path.GetFileName(path) };
-            loaded.Add(b);
-            return b;
+            return new AssetBundle { folder = Path.GetFullPath(path), name = Path.GetFileName(path) };
         }
-        public static AssetBundleCreateRequest LoadFromFileAsync(string path) => new AssetBundleCreateRequest { assetBundle = LoadFromFile(path) };
-        public static IEnumerable<AssetBundle> GetAllLoadedAssetBundles() => loaded.ToArray();
         string[] Files => Directory.GetFiles(folder, "*", SearchOption.AllDirectories);
         string Rel(string f) => f.Substring(folder.Length + 1).Replace('\\', '/');
         string Strip(string f) => Path.ChangeExtension(Rel(f), null);
-        public string[] GetAllAssetNames() => Files.Select(f => Rel(f).ToLowerInvariant()).ToArray();
-        public bool Contains(string name) => LoadAsset(name) != null;
-        public Object LoadAsset(string name) => LoadAsset(name, typeof(Object));
-        public T LoadAsset<T>(string name) where T : Object => LoadAsset(name, typeof(T)) as T;
-        public Object LoadAsset(string name, Type type)
-        {
-            string n = Path.ChangeExtension(name.Replace('\\', '/'), null);
-            var f = Files.FirstOrDefault(x => string.Equals(Strip(x), n, StringComparison.OrdinalIgnoreCase))
-                ?? Files.FirstOrDefault(x => string.Equals(Path.GetFileNameWithoutExtension(x), Path.GetFileName(n), StringComparison.OrdinalIgnoreCase));
-            return f == null ? null : Resources.LoadFrom(folder, Strip(f), type);
-        }
-        public AssetBundleRequest LoadAssetAsync(string name, Type type) => new AssetBundleRequest { result = LoadAsset(name, type) };
-        public AssetBundleRequest LoadAssetAsync<T>(string name) where T : Object => LoadAssetAsync(name, typeof(T));
-        public Object[] LoadAllAssets() => LoadAllAssets(typeof(Object));
-        public T[] LoadAllAssets<T>() where T : Object => LoadAllAssets(typeof(T)).OfType<T>().ToArray();
         public Object[] LoadAllAssets(Type type) => Files.Select(f => Resources.LoadFrom(folder, Strip(f), type)).Where(o => o != null).Distinct().ToArray();
-        public void Unload(bool unloadAllLoadedObjects) => loaded.Remove(this);
-        public static void UnloadAllAssetBundles(bool unloadAllObjects) => loaded.Clear();
-    }
-
-    public partial class AssetBundleCreateRequest : AsyncOperation { public AssetBundle assetBundle { get; internal set; } }
-    public partial class AssetBundleRequest : AsyncOperation
-    {
-        internal Object result;
-        public Object asset => result;
-        public Object[] allAssets => result == null ? new Object[0] : new[] { result };
+        public void Unload(bool unloadAllLoadedObjects) { }
     }
 
     static class Prefab

@@ -10,51 +10,26 @@ namespace UnityEngine.UI
     public abstract partial class Graphic : UIBehaviour
     {
         [SerializeField] Color m_Color = Color.white;
-        [SerializeField] Material m_Material;
         public virtual Color color { get => m_Color; set => m_Color = value; }
-        public bool raycastTarget = true;
         public RectTransform rectTransform => (RectTransform)transform;
         public CanvasRenderer canvasRenderer => GetComponent<CanvasRenderer>() ?? gameObject.AddComponent<CanvasRenderer>();
-        public Canvas canvas => GetComponentInParent<Canvas>();
-        public virtual Material material { get => m_Material; set => m_Material = value; }
-        public virtual Material materialForRendering => m_Material;
         public virtual Texture mainTexture => null;
-        public static Material defaultGraphicMaterial => null;
         public virtual void SetNativeSize() { }
-        public virtual void SetAllDirty() { }
-        public virtual void SetVerticesDirty() { }
-        public virtual void SetLayoutDirty() { }
-        public virtual void SetMaterialDirty() { }
-        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) => canvasRenderer.SetAlpha(alpha);
-        public void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha) => color = targetColor;
     }
 
-    public abstract partial class MaskableGraphic : Graphic
-    {
-        public bool maskable = true;
-    }
+    public abstract partial class MaskableGraphic : Graphic { }
 
     public partial class Image : MaskableGraphic
     {
         public enum Type { Simple, Sliced, Tiled, Filled }
         public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
-        public enum OriginHorizontal { Left, Right }
-        public enum OriginVertical { Bottom, Top }
-        public enum Origin360 { Bottom, Right, Top, Left }
         [SerializeField] Sprite m_Sprite;
         public Sprite sprite { get => m_Sprite; set => m_Sprite = value; }
-        public Sprite overrideSprite { get => m_Sprite; set => m_Sprite = value; }
         public Type type { get; set; }
         public FillMethod fillMethod { get; set; } = FillMethod.Radial360;
         public int fillOrigin { get; set; }
         public float fillAmount { get => m_Fill; set => m_Fill = Mathf.Clamp01(value); }
         [SerializeField] float m_Fill = 1;
-        public bool fillClockwise { get; set; } = true;
-        public bool fillCenter { get; set; } = true;
-        public bool preserveAspect { get; set; }
-        public bool useSpriteMesh { get; set; }
-        public float alphaHitTestMinimumThreshold { get; set; }
-        public float pixelsPerUnitMultiplier { get; set; } = 1;
         public override Texture mainTexture => m_Sprite?.texture;
         public override void SetNativeSize() { if (m_Sprite != null) rectTransform.sizeDelta = m_Sprite.rect.size; }
     }
@@ -76,11 +51,8 @@ namespace UnityEngine.UI
         public int fontSize = 14;
         public FontStyle fontStyle = FontStyle.Normal;
         public TextAnchor alignment = TextAnchor.UpperLeft;
-        public bool supportRichText = true, resizeTextForBestFit, alignByGeometry;
-        public int resizeTextMinSize = 10, resizeTextMaxSize = 40;
         public float lineSpacing = 1;
         public HorizontalWrapMode horizontalOverflow = HorizontalWrapMode.Wrap;
-        public VerticalWrapMode verticalOverflow = VerticalWrapMode.Truncate;
         string Plain => System.Text.RegularExpressions.Regex.Replace(m_Text, "<[^>]*>", "");
         float Width(string line) => line.Sum(c => c < 128 ? fontSize * 0.5f : fontSize);
         public virtual float preferredWidth => Plain.Split('\n').Select(Width).DefaultIfEmpty(0).Max();
@@ -93,47 +65,11 @@ namespace UnityEngine.UI
                 return lines * fontSize * lineSpacing;
             }
         }
-        public float pixelsPerUnit => 1;
-    }
-
-    [Serializable]
-    public partial struct ColorBlock
-    {
-        public Color normalColor, highlightedColor, pressedColor, selectedColor, disabledColor;
-        public float colorMultiplier, fadeDuration;
-        public static ColorBlock defaultColorBlock => new ColorBlock { normalColor = Color.white, highlightedColor = Color.white, pressedColor = Color.white, selectedColor = Color.white, disabledColor = Color.white, colorMultiplier = 1, fadeDuration = 0.1f };
-    }
-
-    [Serializable]
-    public partial struct Navigation
-    {
-        public enum Mode { None = 0, Horizontal = 1, Vertical = 2, Automatic = 3, Explicit = 4 }
-        public Mode mode { get; set; }
-        public static Navigation defaultNavigation => new Navigation { mode = Mode.Automatic };
-    }
-
-    [Serializable]
-    public partial struct SpriteState
-    {
-        public Sprite highlightedSprite { get; set; }
-        public Sprite pressedSprite { get; set; }
-        public Sprite selectedSprite { get; set; }
-        public Sprite disabledSprite { get; set; }
     }
 
     public partial class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler, ISelectHandler, IDeselectHandler, IMoveHandler
     {
-        public enum Transition { None, ColorTint, SpriteSwap, Animation }
         [SerializeField] bool m_Interactable = true;
-        [SerializeField] Graphic m_TargetGraphic;
-        public bool interactable { get => m_Interactable; set => m_Interactable = value; }
-        public Graphic targetGraphic { get => m_TargetGraphic ?? GetComponent<Graphic>(); set => m_TargetGraphic = value; }
-        public Image image { get => targetGraphic as Image; set => m_TargetGraphic = value; }
-        public Transition transition { get; set; } = Transition.ColorTint;
-        public ColorBlock colors { get; set; } = ColorBlock.defaultColorBlock;
-        public SpriteState spriteState { get; set; }
-        public Navigation navigation { get; set; } = Navigation.defaultNavigation;
-        public static Selectable[] allSelectablesArray => FindObjectsOfType<Selectable>();
         public virtual bool IsInteractable()
         {
             if (!m_Interactable) return false;
@@ -152,8 +88,6 @@ namespace UnityEngine.UI
         public virtual void OnSelect(BaseEventData eventData) { }
         public virtual void OnDeselect(BaseEventData eventData) { }
         public virtual void OnMove(AxisEventData eventData) { }
-        public Selectable FindSelectableOnDown() => null;
-        public Selectable FindSelectableOnUp() => null;
     }
 
     public partial class Button : Selectable, IPointerClickHandler, ISubmitHandler
@@ -168,18 +102,11 @@ namespace UnityEngine.UI
 
     public partial class Toggle : Selectable, IPointerClickHandler, ISubmitHandler
     {
-        public enum ToggleTransition { None, Fade }
         [Serializable] public partial class ToggleEvent : UnityEvent<bool> { }
         [SerializeField] bool m_IsOn;
         [SerializeField] ToggleGroup m_Group;
-        public ToggleTransition toggleTransition = ToggleTransition.Fade;
         public Graphic graphic;
         public ToggleEvent onValueChanged = new ToggleEvent();
-        public ToggleGroup group
-        {
-            get => m_Group;
-            set { m_Group?.UnregisterToggle(this); m_Group = value; if (value != null && IsActive()) { value.RegisterToggle(this); if (m_IsOn) value.NotifyToggleOn(this); } }
-        }
         public bool isOn { get => m_IsOn; set => Set(value, true); }
         public void SetIsOnWithoutNotify(bool value) => Set(value, false);
         void Set(bool value, bool notify)
@@ -213,26 +140,15 @@ namespace UnityEngine.UI
                 if (t != toggle) { if (sendCallback) t.isOn = false; else t.SetIsOnWithoutNotify(false); }
         }
         public bool AnyTogglesOn() => toggles.Any(t => t.isOn);
-        public IEnumerable<Toggle> ActiveToggles() => toggles.Where(t => t.isOn);
-        public Toggle GetFirstActiveToggle() => ActiveToggles().FirstOrDefault();
-        public void SetAllTogglesOff(bool sendCallback = true) { bool old = allowSwitchOff; allowSwitchOff = true; foreach (var t in toggles.ToArray()) if (sendCallback) t.isOn = false; else t.SetIsOnWithoutNotify(false); allowSwitchOff = old; }
     }
 
     public partial class Slider : Selectable, IDragHandler, IInitializePotentialDragHandler
     {
-        public enum Direction { LeftToRight, RightToLeft, BottomToTop, TopToBottom }
         [Serializable] public partial class SliderEvent : UnityEvent<float> { }
         [SerializeField] float m_Value, m_MinValue, m_MaxValue = 1;
         [SerializeField] bool m_WholeNumbers;
-        public RectTransform fillRect, handleRect;
-        public Direction direction { get; set; }
         public SliderEvent onValueChanged = new SliderEvent();
-        public float minValue { get => m_MinValue; set { m_MinValue = value; Set(m_Value, true); } }
-        public float maxValue { get => m_MaxValue; set { m_MaxValue = value; Set(m_Value, true); } }
-        public bool wholeNumbers { get => m_WholeNumbers; set { m_WholeNumbers = value; Set(m_Value, true); } }
         public float value { get => m_WholeNumbers ? Mathf.Round(m_Value) : m_Value; set => Set(value, true); }
-        public float normalizedValue { get => Mathf.Approximately(m_MinValue, m_MaxValue) ? 0 : (value - m_MinValue) / (m_MaxValue - m_MinValue); set => this.value = m_MinValue + (m_MaxValue - m_MinValue) * Mathf.Clamp01(value); }
-        public void SetValueWithoutNotify(float input) => Set(input, false);
         void Set(float input, bool notify)
         {
             float v = Mathf.Clamp(input, Math.Min(m_MinValue, m_MaxValue), Math.Max(m_MinValue, m_MaxValue));
@@ -247,11 +163,8 @@ namespace UnityEngine.UI
 
     public partial class Scrollbar : Selectable, IBeginDragHandler, IDragHandler, IInitializePotentialDragHandler
     {
-        public enum Direction { LeftToRight, RightToLeft, BottomToTop, TopToBottom }
         [Serializable] public partial class ScrollEvent : UnityEvent<float> { }
         [SerializeField] float m_Value, m_Size = 0.2f;
-        public RectTransform handleRect;
-        public Direction direction { get; set; }
         public int numberOfSteps { get; set; }
         public ScrollEvent onValueChanged = new ScrollEvent();
         public float size { get => m_Size; set => m_Size = Mathf.Clamp01(value); }
@@ -272,25 +185,11 @@ namespace UnityEngine.UI
 
     public partial class ScrollRect : UIBehaviour, IInitializePotentialDragHandler, IBeginDragHandler, IEndDragHandler, IDragHandler, IScrollHandler
     {
-        public enum MovementType { Unrestricted, Elastic, Clamped }
-        public enum ScrollbarVisibility { Permanent, AutoHide, AutoHideAndExpandViewport }
         [Serializable] public partial class ScrollRectEvent : UnityEvent<Vector2> { }
         [Wire] public RectTransform content;
-        public RectTransform viewport;
         [SerializeField, Wire] Scrollbar m_HorizontalScrollbar, m_VerticalScrollbar;
-        public bool horizontal = true, vertical = true, inertia = true;
-        public MovementType movementType = MovementType.Elastic;
-        public float elasticity = 0.1f, decelerationRate = 0.135f, scrollSensitivity = 1;
-        public ScrollbarVisibility horizontalScrollbarVisibility { get; set; }
-        public ScrollbarVisibility verticalScrollbarVisibility { get; set; }
         public ScrollRectEvent onValueChanged = new ScrollRectEvent();
         [SerializeField] Vector2 m_Normalized = new Vector2(0, 1);
-        public Vector2 velocity { get; set; }
-        public Scrollbar horizontalScrollbar
-        {
-            get => m_HorizontalScrollbar;
-            set { m_HorizontalScrollbar?.onValueChanged.RemoveListener(SetH); m_HorizontalScrollbar = value; value?.onValueChanged.AddListener(SetH); }
-        }
         public Scrollbar verticalScrollbar
         {
             get => m_VerticalScrollbar;
@@ -322,16 +221,12 @@ namespace UnityEngine.UI
         }
         public float horizontalNormalizedPosition { get => m_Normalized.x; set => normalizedPosition = new Vector2(value, m_Normalized.y); }
         public float verticalNormalizedPosition { get => m_Normalized.y; set => normalizedPosition = new Vector2(m_Normalized.x, value); }
-        public void StopMovement() => velocity = Vector2.zero;
-        public void Rebuild(CanvasUpdate executing) { }
         public virtual void OnInitializePotentialDrag(PointerEventData eventData) { }
         public virtual void OnBeginDrag(PointerEventData eventData) { }
         public virtual void OnEndDrag(PointerEventData eventData) { }
         public virtual void OnDrag(PointerEventData eventData) { }
         public virtual void OnScroll(PointerEventData data) { }
     }
-
-    public enum CanvasUpdate { Prelayout, Layout, PostLayout, PreRender, LatePreRender, MaxUpdateValue }
 
     public partial class InputField : Selectable, IPointerClickHandler, ISubmitHandler, IUpdateSelectedHandler
     {
@@ -341,29 +236,19 @@ namespace UnityEngine.UI
         public enum LineType { SingleLine, MultiLineSubmit, MultiLineNewline }
         public delegate char OnValidateInput(string text, int charIndex, char addedChar);
         [Serializable] public partial class SubmitEvent : UnityEvent<string> { }
-        [Serializable] public partial class EndEditEvent : UnityEvent<string> { }
         [Serializable] public partial class OnChangeEvent : UnityEvent<string> { }
         [SerializeField] string m_Text = "";
         [SerializeField] ContentType m_ContentType;
         [Wire] public Text textComponent;
         public Graphic placeholder;
         public InputType inputType { get; set; }
-        public TouchScreenKeyboardType keyboardType { get; set; }
         public LineType lineType { get; set; }
         public CharacterValidation characterValidation { get; set; }
         public int characterLimit { get; set; }
         public bool readOnly { get; set; }
-        public bool shouldHideMobileInput { get; set; }
         public char asteriskChar { get; set; } = '*';
-        public Color caretColor { get; set; }
-        public Color selectionColor { get; set; }
-        public bool customCaretColor { get; set; }
         public int caretPosition { get; set; }
-        public int selectionAnchorPosition { get; set; }
-        public int selectionFocusPosition { get; set; }
-        public bool multiLine => lineType != LineType.SingleLine;
         public bool isFocused { get; private set; }
-        public bool wasCanceled => false;
         public OnValidateInput onValidateInput { get; set; }
         public SubmitEvent onEndEdit = new SubmitEvent();
         public SubmitEvent onSubmit = new SubmitEvent();
@@ -421,8 +306,6 @@ namespace UnityEngine.UI
         public void ActivateInputField() { if (IsInteractable()) isFocused = true; }
         public void DeactivateInputField() => DeactivateInputField(false);
         public void DeactivateInputField(bool clearSelection) { if (!isFocused) return; isFocused = false; onEndEdit.Invoke(m_Text); }
-        public void MoveTextEnd(bool shift) => caretPosition = m_Text.Length;
-        public void MoveTextStart(bool shift) => caretPosition = 0;
         public override void OnSelect(BaseEventData eventData) => ActivateInputField();
         public override void OnDeselect(BaseEventData eventData) => DeactivateInputField();
         public virtual void OnPointerClick(PointerEventData eventData) => ActivateInputField();
@@ -492,26 +375,7 @@ namespace UnityEngine.UI
         [SerializeField] protected RectOffset m_Padding = new RectOffset();
         public RectOffset padding { get => m_Padding; set => m_Padding = value; }
         public TextAnchor childAlignment { get; set; }
-        public virtual void CalculateLayoutInputHorizontal() { }
-        public virtual void CalculateLayoutInputVertical() { }
-        public virtual void SetLayoutHorizontal() { }
-        public virtual void SetLayoutVertical() { }
     }
-
-    public abstract partial class HorizontalOrVerticalLayoutGroup : LayoutGroup
-    {
-        public float spacing { get; set; }
-        public bool childForceExpandWidth { get; set; } = true;
-        public bool childForceExpandHeight { get; set; } = true;
-        public bool childControlWidth { get; set; } = true;
-        public bool childControlHeight { get; set; } = true;
-        public bool childScaleWidth { get; set; }
-        public bool childScaleHeight { get; set; }
-        public bool reverseArrangement { get; set; }
-    }
-
-    public partial class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
-    public partial class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
 
     public partial class GridLayoutGroup : LayoutGroup
     {
@@ -526,89 +390,17 @@ namespace UnityEngine.UI
         public int constraintCount { get; set; } = 2;
     }
 
-    public partial class LayoutElement : UIBehaviour
-    {
-        public bool ignoreLayout { get; set; }
-        public float minWidth { get; set; } = -1;
-        public float minHeight { get; set; } = -1;
-        public float preferredWidth { get; set; } = -1;
-        public float preferredHeight { get; set; } = -1;
-        public float flexibleWidth { get; set; } = -1;
-        public float flexibleHeight { get; set; } = -1;
-        public int layoutPriority { get; set; } = 1;
-    }
-
     public partial class ContentSizeFitter : UIBehaviour
     {
         public enum FitMode { Unconstrained, MinSize, PreferredSize }
-        public FitMode horizontalFit { get; set; }
-        public FitMode verticalFit { get; set; }
-        public void SetLayoutHorizontal() { }
-        public void SetLayoutVertical() { }
-    }
-
-    public partial class AspectRatioFitter : UIBehaviour
-    {
-        public enum AspectMode { None, WidthControlsHeight, HeightControlsWidth, FitInParent, EnvelopeParent }
-        public AspectMode aspectMode { get; set; }
-        public float aspectRatio { get; set; } = 1;
     }
 
     public static partial class LayoutRebuilder
     {
         public static void ForceRebuildLayoutImmediate(RectTransform layoutRoot) { }
-        public static void MarkLayoutForRebuild(RectTransform rect) { }
     }
 
-    public static partial class LayoutUtility
-    {
-        public static float GetPreferredWidth(RectTransform rect) => rect.GetComponent<Text>()?.preferredWidth ?? rect.sizeDelta.x;
-        public static float GetPreferredHeight(RectTransform rect) => rect.GetComponent<Text>()?.preferredHeight ?? rect.sizeDelta.y;
-    }
+    public partial class Mask : UIBehaviour { }
 
-    public partial class Mask : UIBehaviour
-    {
-        public bool showMaskGraphic { get; set; } = true;
-        public RectTransform rectTransform => (RectTransform)transform;
-    }
-
-    public partial class RectMask2D : UIBehaviour
-    {
-        public Vector4 padding { get; set; }
-        public Vector2Int softness { get; set; }
-        public RectTransform rectTransform => (RectTransform)transform;
-    }
-
-    public abstract partial class BaseMeshEffect : UIBehaviour { }
-
-    public partial class Shadow : BaseMeshEffect
-    {
-        public Color effectColor { get; set; } = new Color(0, 0, 0, 0.5f);
-        public Vector2 effectDistance { get; set; } = new Vector2(1, -1);
-        public bool useGraphicAlpha { get; set; } = true;
-    }
-
-    public partial class Outline : Shadow { }
-
-    public partial class CanvasScaler : UIBehaviour
-    {
-        public enum ScaleMode { ConstantPixelSize, ScaleWithScreenSize, ConstantPhysicalSize }
-        public enum ScreenMatchMode { MatchWidthOrHeight, Expand, Shrink }
-        public ScaleMode uiScaleMode { get; set; }
-        public ScreenMatchMode screenMatchMode { get; set; }
-        public Vector2 referenceResolution { get; set; } = new Vector2(800, 600);
-        public float matchWidthOrHeight { get; set; }
-        public float scaleFactor { get; set; } = 1;
-        public float referencePixelsPerUnit { get; set; } = 100;
-    }
-
-    public partial class GraphicRaycaster : BaseRaycaster
-    {
-        public bool ignoreReversedGraphics { get; set; } = true;
-    }
-}
-
-namespace UnityEngine
-{
-    public enum TouchScreenKeyboardType { Default, ASCIICapable, NumbersAndPunctuation, URL, NumberPad, PhonePad, NamePhonePad, EmailAddress }
+    public partial class RectMask2D : UIBehaviour { }
 }
