@@ -156,7 +156,6 @@ namespace UnityEngine
             if (relativeTo == Space.Self) m_LocalRotation = m_LocalRotation * q; else rotation = q * rotation;
         }
         public Transform parent { get => parentT; set => SetParent(value); }
-        public Transform root { get { var t = this; while (t.parentT != null) t = t.parentT; return t; } }
         public void SetParent(Transform p) => SetParent(p, true);
         public void SetParent(Transform p, bool worldPositionStays)
         {

@@ -42,19 +42,18 @@ namespace UnityEngine
 
     public static partial class Input
     {
-        static HashSet<KeyCode> pending = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+        static HashSet<KeyCode> pending = new HashSet<KeyCode>(), down = new HashSet<KeyCode>();
         static List<Touch> pendingTouches = new List<Touch>(), current = new List<Touch>();
         internal static void PressKey(KeyCode k) => pending.Add(k);
         internal static void AddTouch(Vector2 p) => pendingTouches.Add(new Touch { position = p, rawPosition = p, phase = TouchPhase.Began, tapCount = 1 });
         internal static void BeginFrame()
         {
-            up = down;
             down = pending;
             pending = new HashSet<KeyCode>();
             current = pendingTouches;
             pendingTouches = new List<Touch>();
         }
-        internal static void ResetState() { pending.Clear(); down.Clear(); up.Clear(); pendingTouches.Clear(); current.Clear(); }
+        internal static void ResetState() { pending.Clear(); down.Clear(); pendingTouches.Clear(); current.Clear(); }
         public static int touchCount => current.Count;
         public static Touch GetTouch(int index) => current[index];
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
