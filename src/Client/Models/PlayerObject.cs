@@ -96,7 +96,7 @@ namespace Client.Models
 
         private int Distance(MapObject ob)
         {
-            return Math.Max(Math.Abs(ob.CurrentLocation.x - CurrentLocation.x), Math.Abs(ob.CurrentLocation.y - CurrentLocation.y));
+            return Functions.Distance(Helpers.instance.PointTurn(CurrentLocation), Helpers.instance.PointTurn(ob.CurrentLocation));
         }
 
         // Auto potions: below the auto-potion tab's percent of its maximum HP, the user uses the chosen potion if the bag holds it.
