@@ -70,9 +70,12 @@ namespace Server
 
         public GameGate.VoiceRoom Room;
 
+        // The room tab's list; a room's member gets its room after it, as on entering it.
         public void Process(C.OpenRoomChannel p)
         {
-            if (Character != null) Enqueue(Gate.RoomList(1));
+            if (Character == null) return;
+            Enqueue(Gate.RoomList(1));
+            if (Room != null) Enqueue(new S.RoomEntered { Info = RoomInfo(Room) });
         }
 
         // A room needs a name and a password; its maker is its master and its first member.
@@ -118,9 +121,14 @@ namespace Server
             foreach (GateConnection c in Gate.InGame) c.Enqueue(Gate.RoomList(0));
         }
 
+        private static ClientRoomInfo RoomInfo(GameGate.VoiceRoom room)
+        {
+            return new ClientRoomInfo { Index = room.Index, RoomName = room.Name, RoomMaster = room.Master, AllPlayerName = room.Members.Select(m => m.Character.CharacterName).ToList() };
+        }
+
         private static void SendRoom(GameGate.VoiceRoom room)
         {
-            ClientRoomInfo info = new ClientRoomInfo { Index = room.Index, RoomName = room.Name, RoomMaster = room.Master, AllPlayerName = room.Members.Select(m => m.Character.CharacterName).ToList() };
+            ClientRoomInfo info = RoomInfo(room);
             foreach (GateConnection c in room.Members) c.Enqueue(new S.RoomEntered { Info = info });
         }
 

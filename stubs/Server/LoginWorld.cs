@@ -63,7 +63,7 @@ namespace Server
             new ClientItemInfo { Index = 66, ItemName = "青铜剑", ItemType = ItemType.Weapon, Price = 500, Durability = 6000, StackSize = 1 },
             new ClientItemInfo { Index = 67, ItemName = "重铸符", ItemType = ItemType.Consumable, StackSize = 100 },
             new ClientItemInfo { Index = 40, ItemName = "小飞鞋", ItemType = ItemType.Consumable, Price = 100, StackSize = 100, CanSell = true, CanStore = true },
-            new ClientItemInfo { Index = 67, ItemName = "肉", ItemType = ItemType.Nothing, StackSize = 100, CanSell = true, CanStore = true },
+            new ClientItemInfo { Index = 68, ItemName = "肉", ItemType = ItemType.Nothing, StackSize = 100, CanSell = true, CanStore = true },
         };
 
         public static readonly List<MonsterInfo> Monsters = new List<MonsterInfo>

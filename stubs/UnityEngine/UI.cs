@@ -157,8 +157,14 @@ namespace UnityEngine.UI
             m_Value = v;
             if (notify) onValueChanged.Invoke(v);
         }
-        public virtual void OnDrag(PointerEventData eventData) { }
-        public virtual void OnInitializePotentialDrag(PointerEventData eventData) { }
+        // A drag moves the value along the slider's width from where it was at the press, between minValue and maxValue.
+        float dragStart;
+        public virtual void OnDrag(PointerEventData eventData)
+        {
+            float width = ((RectTransform)transform).sizeDelta.x;
+            if (width > 0) Set(dragStart + (eventData.position.x - eventData.pressPosition.x) / width * (m_MaxValue - m_MinValue), true);
+        }
+        public virtual void OnInitializePotentialDrag(PointerEventData eventData) => dragStart = m_Value;
     }
 
     public partial class Scrollbar : Selectable, IBeginDragHandler, IDragHandler, IInitializePotentialDragHandler

@@ -38,7 +38,7 @@ namespace Client.Tests
                 Assert.Equal("10", take.BloodDrugNumText.text);
                 Assert.Equal("HP低于50%自动使用金创药(小量)", take.BloodDrugText.text);
 
-                take.BloodDrugSlider.value = 30;
+                Host.Drag(take.BloodDrugSlider.gameObject, new Vector2(-20, 0));
                 Assert.Equal(30, Config.BloodDrugSlider);
                 Assert.Equal("HP低于30%自动使用金创药(小量)", take.BloodDrugText.text);
                 string saved = File.ReadAllText(Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt"));

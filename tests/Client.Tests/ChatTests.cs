@@ -91,6 +91,11 @@ namespace Client.Tests
                 int index = client.Server.Gate.Rooms[0].Index;
                 Assert.True(chat.Room.Room.RoomID.text == "房间号：" + index);
                 client.Until(() => chat.Room.Room.MicrophoneToggle.isOn, "the voice SDK to enter the room");
+
+                // Another tab and back: the room tab shows the room again.
+                ClientHarness.Tap(Button("AllOption"));
+                ClientHarness.Tap(Button("RoomOption"));
+                client.Until(() => chat.Room.Room.gameObject.activeInHierarchy, "the room view again");
                 Assert.True(chat.ExitRoomButton.Visible);
 
                 ClientHarness.Tap(chat.ExitRoomButton);
@@ -148,10 +153,14 @@ namespace Client.Tests
                 Assert.True(damage.Checked);
 
                 ClientHarness.Tap(damage);
+                // The music slider, dragged 30 of its 100 units to the left.
+                ClientHarness.Tap(config.SoundTab.TabButton);
+                Host.Drag(config.volumeMusicSlider.SystemSlider.gameObject, new Vector2(-30, 0));
+                Assert.Equal(70, Client.Envir.Config.MusicVolume);
                 ClientHarness.Tap(Part(config, "SaveButton"));
                 Assert.False(Client.Envir.Config.ShowDamageNumbers);
                 string saved = System.IO.File.ReadAllText(System.IO.Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt"));
-                Assert.True(saved.Contains("ShowDamageNumbers"), saved);
+                Assert.True(saved.Contains("ShowDamageNumbers") && saved.Contains("MusicVolume\ti\t70"), saved);
                 client.Click("MenuBar/SettingsButton");
                 Assert.False(damage.Checked);
             }

@@ -46,6 +46,33 @@ namespace Client.Tests
             ExecuteEvents.Execute(key.gameObject, thumb, ExecuteEvents.pointerUpHandler);
         }
 
+        // The settings' logout (1.45界面 on the 图像 tab, 应用) within 10 s of a fight is refused.
+        private static void LogoutIsRefusedInCombat(ClientHarness client)
+        {
+            DXConfigWindow config = GameScene.Game.ConfigBox;
+            client.Click("MenuBar/SettingsButton");
+            ClientHarness.Tap(config.GraphicsTab.TabButton);
+            ClientHarness.Tap(config.InterfaceVersionCheckBox);
+            ClientHarness.Tap(config.GetComponentsInChildren<DXButton>().First(b => b.Label.Text == "应用"));
+            client.UntilShown("战斗中无法切换.");
+            Assert.False(Config.InterfaceVersionSelection);
+            client.Click("MenuBar/SettingsButton");
+        }
+
+        [Fact]
+        public void ASkillCastAtAMonsterFromAfarKeepsTheSettingsFromLoggingOut()
+        {
+            using (ClientHarness client = new ClientHarness())
+            {
+                Server.GateConnection gate = client.EnterGame("术士");
+                client.UntilShown("骷髅");
+                client.Click("MonsterName#1");
+                client.Click("OneSkill/myBtn");
+                client.Until(() => gate.Monsters[0].Health < Server.GameGate.MaxHealth, "the skill's wound");
+                LogoutIsRefusedInCombat(client);
+            }
+        }
+
         [Fact]
         public void AMonsterNextToTheCharacterStrikesItToDeathAndTheChatsDeathLineRevivesInTown()
         {
@@ -55,9 +82,14 @@ namespace Client.Tests
                 client.UntilShown("骷髅");
                 Assert.Equal(Server.GameGate.MaxHealth, GameScene.Game.User.CurrentHP);
                 WalkNextToTheFirstMonster(client);
+                client.Click("MonsterName#1");
                 client.Until(() => GameScene.Game.User.CurrentHP < Server.GameGate.MaxHealth, "the monster's blow");
+                LogoutIsRefusedInCombat(client);
                 client.UntilShown("回城复活");
                 Assert.True(GameScene.Game.User.Dead);
+                // The death drops the chosen monster, so the revived character does not go back to it.
+                Assert.Null(Client.Models.MapObject.MouseObject);
+                Assert.Null(Client.Models.MapObject.TargetObject);
                 client.UntilShown("你已经死了，点击这里在镇上复活.");
                 ResurrectionDialog box = ((CConnection)CEnvir.Connection).ResurrectionBox;
 
@@ -84,12 +116,25 @@ namespace Client.Tests
                 AutoAttack button = GameScene.Game.TopButtonArrayBox.m_AutoAttack;
                 client.Until(() => button.gameObject.activeInHierarchy, "the auto-attack button");
 
-                // The warrior's second slot is the gate's magic 26.
+                // The warrior's second slot is the gate's magic 26; the choice is saved and holds after logging out and in again.
                 DXConfigWindow config = GameScene.Game.ConfigBox;
                 client.Click("MenuBar/SettingsButton");
                 ClientHarness.Tap(config.AutomaticCastingTab.TabButton);
                 ClientHarness.Tap(config.Spell2CheckBox);
                 ClientHarness.Tap(config.GetComponentsInChildren<DXButton>().First(b => b.Label.Text == "应用"));
+                ClientHarness.Tap(config.GraphicsTab.TabButton);
+                ClientHarness.Tap(config.InterfaceVersionCheckBox);
+                ClientHarness.Tap(config.GetComponentsInChildren<DXButton>().First(b => b.Label.Text == "应用"));
+                client.Until(() => DXControl.ActiveScene is LoginScene, "the login scene");
+                client.SignInToSelect();
+                client.Click("SelectBox/StartButton");
+                client.Until(() => DXControl.ActiveScene is SelectToGame loading && loading.buttonImage != null && loading.buttonImage.Enabled, "the game gate's handshake");
+                client.Click("SelectToGame/" + ((SelectToGame)DXControl.ActiveScene).buttonImage.name);
+                client.Until(() => GameScene.Game != null && GameScene.Game.User != null && client.Server.Gate.Player("挂机") != null, "the game again");
+                gate = client.Server.Gate.Player("挂机");
+                client.UntilShown("骷髅");
+                button = GameScene.Game.TopButtonArrayBox.m_AutoAttack;
+                client.Until(() => button.gameObject.activeInHierarchy, "the auto-attack button");
 
                 client.Click("AutoAttack/myButton");
                 Assert.True(GameScene.Game.User.AutoAttack);
@@ -172,8 +217,9 @@ namespace Client.Tests
                 Assert.True(window.CollectionButton.Visible);
                 ClientHarness.Tap(window.CollectionButton);
                 client.Until(() => !GameScene.Game.MapControl.Objects.Contains(first), "the corpse collected");
-                Assert.True(gate.Inventory.Any(i => i != null && i.InfoIndex == 67));
                 Assert.False(window.Visible);
+                client.Click("MenuBar/BagButton");
+                client.Until(() => GameScene.Game.InventoryBox.Grid.Grid.Any(c => c.Item?.Info?.ItemName == "肉"), "the meat in the bag");
             }
         }
 
@@ -219,7 +265,8 @@ namespace Client.Tests
                 ClientHarness.Tap(config.TakeMedicineAutomaticallyTab.TabButton);
                 ClientHarness.Tap(config.take.BloodDrugBtn);
                 ClientHarness.Tap(GameScene.Game.SelectDrugBox.Cells[0]);
-                config.take.BloodDrugSlider.value = 90;
+                Host.Drag(config.take.BloodDrugSlider.gameObject, new Vector2(40, 0));
+                Assert.Equal(90, Config.BloodDrugSlider);
 
                 // At full health nothing is used.
                 System.DateTime later = System.DateTime.UtcNow.AddMilliseconds(500);

@@ -56,9 +56,12 @@ namespace Client.Envir
             box.Visible = true;
         }
 
+        // A blow the user takes counts as combat (the settings refuse a logout within 10 s of it).
         public void Process(S.UserStruck p)
         {
-            if (MapObject.User != null) MapObject.User.CurrentHP = p.Health;
+            if (MapObject.User == null) return;
+            MapObject.User.CurrentHP = p.Health;
+            MapObject.User.CombatTime = CEnvir.Now;
         }
 
         // The user's health on entry and after a potion, with its maximum.
@@ -69,11 +72,13 @@ namespace Client.Envir
             GameScene.Game.DataDictionary[MapObject.User.ObjectID] = new ClientObjectData { MaxHealth = p.MaxHealth };
         }
 
+        // The user's death drops its targets, so the revived user does not walk back to them.
         public void Process(S.UserDied p)
         {
             if (GameScene.Game == null || MapObject.User == null) return;
             MapObject.User.Dead = true;
             MapObject.User.CurrentHP = 0;
+            MapObject.MouseObject = MapObject.MagicObject = MapObject.TargetObject = null;
             GameScene.Game.ChatContentBox.ReceiveChat(MessageAction.Death);
             if (ResurrectionBox == null || ResurrectionBox.IsDisposed)
             {
@@ -172,11 +177,13 @@ namespace Client.Envir
             MapObject.User.Direction = p.Direction;
         }
 
-        // The character's magics on entry: the skill bar shows them on their keys, the skills window lists them.
+        // The character's magics on entry: the auto-combat tab's slots take the class's skill icons (as its tab button does), so the
+        // skill bar puts the saved auto-combat choices on their keys; the skills window lists them.
         public void Process(S.UserMagics p)
         {
             if (GameScene.Game == null || MapObject.User == null) return;
             MapObject.User.Magics.Clear();
+            GameScene.Game.ConfigBox.UpdateImgIndex();
             foreach (ClientUserMagic magic in p.Magics)
             {
                 magic.Info = Globals.MagicInfoList.Find(x => x.Index == magic.Info.Index);

@@ -56,9 +56,11 @@ namespace Client.Models
         public string GuildRank = string.Empty, CreateTime = string.Empty;
         public List<ObjectAction> ActionQueue = new List<ObjectAction>();
 
+        // An attack or a cast counts as combat (the settings refuse a logout within 10 s of it).
         public void AttemptAction(ObjectAction action)
         {
             ActionQueue.Add(action);
+            if (action.Action == MirAction.Attack || action.Action == MirAction.Spell) CombatTime = Client.Envir.CEnvir.Now;
             if (action.Action == MirAction.Attack) Client.Envir.CEnvir.Enqueue(new Library.Network.ClientPackets.Attack { Direction = action.Direction });
             if (action.Action == MirAction.Moving) Client.Envir.CEnvir.Enqueue(new Library.Network.ClientPackets.Walk { Direction = action.Direction });
             if (action.Action == MirAction.Harvest) Client.Envir.CEnvir.Enqueue(new Library.Network.ClientPackets.Harvest { Direction = action.Direction });
