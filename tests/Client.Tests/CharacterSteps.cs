@@ -59,12 +59,27 @@ namespace Client.Tests
             client.CreateCharacter(name);
             client.UntilShown("角色已经创建.");
             client.CloseMessage();
+            return client.StartGame(name);
+        }
+
+        // Starts the chosen character, through the loading screen's button, into the game scene; returns the gate's side of it.
+        public static Server.GateConnection StartGame(this ClientHarness client, string name)
+        {
             client.Click("SelectBox/StartButton");
             client.Until(() => DXControl.ActiveScene is SelectToGame loading && loading.buttonImage != null && loading.buttonImage.Enabled, "the game gate's handshake");
             client.Click("SelectToGame/" + ((SelectToGame)DXControl.ActiveScene).buttonImage.name);
             client.Until(() => GameScene.Game != null && GameScene.Game.User != null, "the game scene");
             client.Until(() => client.Server.Gate.Player(name) != null, "the gate");
             return client.Server.Gate.Player(name);
+        }
+
+        // The settings' logout: on the 图像 tab of the open settings window, 1.45界面 and 应用.
+        public static void SwitchInterface(this ClientHarness client)
+        {
+            DXConfigWindow config = GameScene.Game.ConfigBox;
+            ClientHarness.Tap(config.GraphicsTab.TabButton);
+            ClientHarness.Tap(config.InterfaceVersionCheckBox);
+            ClientHarness.Tap(config.GetComponentsInChildren<DXButton>().First(b => b.Label.Text == "应用"));
         }
 
         public static void CloseMessage(this ClientHarness client)

@@ -76,10 +76,7 @@ namespace Client.Tests
                 client.CreateCharacter("勇士");
                 client.UntilShown("角色已经创建.");
                 client.CloseMessage();
-                client.Click("SelectBox/StartButton");
-                client.Until(() => DXControl.ActiveScene is SelectToGame loading && loading.buttonImage.Enabled, "the game gate's handshake");
-                client.Click("SelectToGame/" + ((SelectToGame)DXControl.ActiveScene).buttonImage.name);
-                client.Until(() => GameScene.Game != null && GameScene.Game.User != null, "the game scene");
+                client.StartGame("勇士");
                 client.UntilShown("勇士");
                 Assert.True(GameScene.Game.MapControl.Objects.Contains(GameScene.Game.User));
                 Assert.Equal("比奇城", GameScene.Game.MapControl.MapInfo.Description);
@@ -88,9 +85,7 @@ namespace Client.Tests
 
                 // Leaving (the settings' interface switch logs out) and starting again at once waits out the delay.
                 client.Click("MenuBar/SettingsButton");
-                ClientHarness.Tap(GameScene.Game.ConfigBox.GraphicsTab.TabButton);
-                ClientHarness.Tap(GameScene.Game.ConfigBox.InterfaceVersionCheckBox);
-                ClientHarness.Tap(GameScene.Game.ConfigBox.GetComponentsInChildren<DXButton>().First(b => b.Label.Text == "应用"));
+                client.SwitchInterface();
                 client.Until(() => DXControl.ActiveScene is LoginScene, "the login scene");
                 client.SignInToSelect();
                 client.Click("SelectBox/StartButton");

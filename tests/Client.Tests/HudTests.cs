@@ -49,11 +49,8 @@ namespace Client.Tests
         // The settings' logout (1.45界面 on the 图像 tab, 应用) within 10 s of a fight is refused.
         private static void LogoutIsRefusedInCombat(ClientHarness client)
         {
-            DXConfigWindow config = GameScene.Game.ConfigBox;
             client.Click("MenuBar/SettingsButton");
-            ClientHarness.Tap(config.GraphicsTab.TabButton);
-            ClientHarness.Tap(config.InterfaceVersionCheckBox);
-            ClientHarness.Tap(config.GetComponentsInChildren<DXButton>().First(b => b.Label.Text == "应用"));
+            client.SwitchInterface();
             client.UntilShown("战斗中无法切换.");
             Assert.False(Config.InterfaceVersionSelection);
             client.Click("MenuBar/SettingsButton");
@@ -122,16 +119,10 @@ namespace Client.Tests
                 ClientHarness.Tap(config.AutomaticCastingTab.TabButton);
                 ClientHarness.Tap(config.Spell2CheckBox);
                 ClientHarness.Tap(config.GetComponentsInChildren<DXButton>().First(b => b.Label.Text == "应用"));
-                ClientHarness.Tap(config.GraphicsTab.TabButton);
-                ClientHarness.Tap(config.InterfaceVersionCheckBox);
-                ClientHarness.Tap(config.GetComponentsInChildren<DXButton>().First(b => b.Label.Text == "应用"));
+                client.SwitchInterface();
                 client.Until(() => DXControl.ActiveScene is LoginScene, "the login scene");
                 client.SignInToSelect();
-                client.Click("SelectBox/StartButton");
-                client.Until(() => DXControl.ActiveScene is SelectToGame loading && loading.buttonImage != null && loading.buttonImage.Enabled, "the game gate's handshake");
-                client.Click("SelectToGame/" + ((SelectToGame)DXControl.ActiveScene).buttonImage.name);
-                client.Until(() => GameScene.Game != null && GameScene.Game.User != null && client.Server.Gate.Player("挂机") != null, "the game again");
-                gate = client.Server.Gate.Player("挂机");
+                gate = client.StartGame("挂机");
                 client.UntilShown("骷髅");
                 button = GameScene.Game.TopButtonArrayBox.m_AutoAttack;
                 client.Until(() => button.gameObject.activeInHierarchy, "the auto-attack button");

@@ -247,10 +247,7 @@ namespace Client.Tests
                 client.CreateCharacter("渠道侠");
                 client.UntilShown("角色已经创建.");
                 client.CloseMessage();
-                client.Click("SelectBox/StartButton");
-                client.Until(() => DXControl.ActiveScene is SelectToGame loading && loading.buttonImage != null && loading.buttonImage.Enabled, "the game gate's handshake");
-                client.Click("SelectToGame/" + ((SelectToGame)DXControl.ActiveScene).buttonImage.name);
-                client.Until(() => client.Server.Gate.Player("渠道侠") != null, "the game");
+                client.StartGame("渠道侠");
 
                 client.Click("QuickSDKMenu/Logout");
                 client.Until(() => client.Find("SDKLogin") != null && client.Server.Gate.Player("渠道侠") == null, "the login scene");

@@ -122,10 +122,8 @@ namespace Client.Tests
                 CEnvir.Enqueue(new Library.Network.ClientPackets.Logout());
                 client.Until(() => DXControl.ActiveScene is LoginScene, "the login scene");
                 client.SignInToSelect();
-                client.Click("SelectBox/StartButton");
-                client.Until(() => DXControl.ActiveScene is SelectToGame loading && loading.buttonImage != null && loading.buttonImage.Enabled, "the start after the delay");
-                client.Click("SelectToGame/" + ((SelectToGame)DXControl.ActiveScene).buttonImage.name);
-                client.Until(() => GameScene.Game?.User != null && GameScene.Game.User.Gold == 100, "the gold kept");
+                client.StartGame("回访");
+                client.Until(() => GameScene.Game.User.Gold == 100, "the gold kept");
                 client.Until(() => GameScene.Game.TopButtonArrayBox.ActicityImage.gameObject.activeInHierarchy, "the activity icon");
                 client.Click("ActicityImage");
                 client.Click("DailyAttendance");
