@@ -33,16 +33,22 @@ public class BindAlipay : MonoBehaviour {
         });
         
         
-        EventTriggerListener.Add(Name.transform).onSelect += o => DXControl.isSelect = true;
-        EventTriggerListener.Add(Name.transform).onDeselect += o =>  DXControl.isSelect = false;
-        EventTriggerListener.Add(ID.transform).onSelect += o => DXControl.isSelect = true;
-        EventTriggerListener.Add(ID.transform).onDeselect += o =>  DXControl.isSelect = false;
+        EventTriggerListener.Add(Name.transform).onSelect += OnInputSelect;
+        EventTriggerListener.Add(Name.transform).onDeselect += OnInputDeselect;
+        EventTriggerListener.Add(ID.transform).onSelect += OnInputSelect;
+        EventTriggerListener.Add(ID.transform).onDeselect += OnInputDeselect;
         
     }
+    private void OnInputSelect(object o) {
+        DXControl.isSelect = true;
+    }
+    private void OnInputDeselect(object o) {
+        DXControl.isSelect = false;
+    }
     private void OnDestroy() {
-        EventTriggerListener.Add(Name.transform).onSelect -= o => DXControl.isSelect = true;
-        EventTriggerListener.Add(Name.transform).onDeselect -= o =>  DXControl.isSelect = false;
-        EventTriggerListener.Add(ID.transform).onSelect -= o => DXControl.isSelect = true;
-        EventTriggerListener.Add(ID.transform).onDeselect -= o =>  DXControl.isSelect = false;
+        EventTriggerListener.Add(Name.transform).onSelect -= OnInputSelect;
+        EventTriggerListener.Add(Name.transform).onDeselect -= OnInputDeselect;
+        EventTriggerListener.Add(ID.transform).onSelect -= OnInputSelect;
+        EventTriggerListener.Add(ID.transform).onDeselect -= OnInputDeselect;
     }
 }
