@@ -47,7 +47,7 @@ public class ChoiceServer : MonoBehaviour
             serverAreaItems[0].ButtonOnClick();
         }
         
-        int a = serverAreaItems.Count;
+        int a = temp.Count;
         ServerAreaContent.sizeDelta = new Vector2(ServerAreaContent.sizeDelta.x, 32 * a + 16 * (a - 1) + 24);
     }
 
