@@ -382,14 +382,14 @@ namespace Client.Controls
             GameSizeComboBox.Location = new Vector2Int(104, 35);
             GameSizeComboBox.Size = new Vector2Int(100, 16);
             GameSizeComboBox.Visible = false;
-            // Each item keeps the resolution object in Item, and SaveSettings reads that back
-            // through SelectedItem.
+            // Each item keeps the resolution as a Vector2Int in Item, and SaveSettings reads that
+            // back through SelectedItem.
             foreach (Library.MyDrawing.Size resolution in Globals.ValidResolutions)
             {
                 DXListBoxItem item = Envir.DXManager.InitObject<DXListBoxItem>();
                 item.Parent = GameSizeComboBox.ListBox;
                 item.Label.Text = string.Format("{0} x {1}", resolution.Width, resolution.Height);
-                item.Item = resolution;
+                item.Item = new Vector2Int(resolution.Width, resolution.Height);
             }
             #endregion
 
