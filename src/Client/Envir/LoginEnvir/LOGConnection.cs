@@ -93,8 +93,9 @@ namespace Client.Envir.LoginEnvir
                 CEnvir.Stage = GameStage.None;
 
             }
-            // Cleared again even when this was not the current connection.
-            LOGEnvir.Connection = null;
+            // Cleared again only when this is still the current connection.
+            if (LOGEnvir.Connection == this)
+                LOGEnvir.Connection = null;
             CEnvir.Storage = null;
         }
         
