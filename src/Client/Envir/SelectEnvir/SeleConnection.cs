@@ -107,6 +107,9 @@ namespace Client.Envir.SelectEnvir
                     case DisconnectReason.Crashed:
                         DXMessageBox.Show($"与服务器断开连接\n原因: 服务器崩溃.", "断开连接", DialogAction.ReturnToLogin);
                         break;
+                    case DisconnectReason.WrongVersion:
+                        DXMessageBox.Show($"与服务器断开连接\n原因: 错误的版本.", "断开连接", DialogAction.ReturnToLogin);
+                        break;
                     default:
                         throw new ArgumentOutOfRangeException();
                 }
@@ -254,6 +257,7 @@ namespace Client.Envir.SelectEnvir
             scene.SelectBox.StartGameAttempted = false;
 
             SEEnvir.Connection = null;
+            base.Disconnect();
 
             scene.Dispose();
             DXSoundManager.StopAllSounds();
