@@ -237,6 +237,11 @@ namespace Client.Models
                         else
                             InterfaceLibrary.ChangeImage(CheckRawImage, 164, x - 21, y - 12, Color.white);
                     }
+                    else if (CheckRawImage != null)
+                    {
+                        PoolManager.Instance.Release(CheckRawImage.gameObject);
+                        CheckRawImage = null;
+                    }
                 }
             }
             else
