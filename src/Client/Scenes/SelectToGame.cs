@@ -79,7 +79,6 @@ namespace Client.Scenes
                 // rather than adopted.
                 if (client != ConnectingClient)
                 {
-                    ConnectingClient = null;
                     client.Close();
                     return;
                 }
