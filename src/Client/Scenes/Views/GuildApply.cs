@@ -195,7 +195,8 @@ namespace Client.Scenes.Views
             DetermineBtn.Size = new Vector2Int(50, SmallButtonHeight);
             DetermineBtn.MouseClick += (o, e) =>
             {
-                CEnvir.Enqueue(new AgreeApplyJoinGuild() { Index = ushort.Parse(IndexLabel.Text) });
+                if (!ushort.TryParse(IndexLabel.Text, out ushort index)) return;
+                CEnvir.Enqueue(new AgreeApplyJoinGuild() { Index = index });
                 Dispose();
             };
             CancelBtn = DXManager.InitObject<DXButton>();
@@ -206,7 +207,8 @@ namespace Client.Scenes.Views
             CancelBtn.Size = new Vector2Int(50, SmallButtonHeight);
             CancelBtn.MouseClick += (o, e) =>
             {
-                CEnvir.Enqueue(new RejectApplyJoinGuild() { Index = ushort.Parse(IndexLabel.Text) });
+                if (!ushort.TryParse(IndexLabel.Text, out ushort index)) return;
+                CEnvir.Enqueue(new RejectApplyJoinGuild() { Index = index });
                 Dispose();
             };
             #endregion
