@@ -135,16 +135,22 @@ namespace Client.Scenes.Views
         public event EventHandler<EventArgs> LoadingChanged;
         public void OnLoadingChanged(bool oValue, bool nValue)
         {
-            // Ending the load blanks and hides the row. A later Rank assignment makes it visible
-            // again.
+            // Ending the load with no guild assigned blanks and hides the row. A later Rank
+            // assignment makes it visible again.
             if (!Loading)
             {
+                if (Rank != null)
+                {
+                    LoadingChanged?.Invoke(this, EventArgs.Empty);
+                    return;
+                }
                 GuildName.Text = "";
                 GuildLevel.Text = "";
                 GuildPeoNum.Text = "";
                 DegreeOfProsperity.Text = "";
                 PresidentName.Text = "";
                 Visible = false;
+                LoadingChanged?.Invoke(this, EventArgs.Empty);
                 return;
             }
             // Clearing Rank first matters: OnRankChanged blanks every label, so the loading text
