@@ -207,6 +207,10 @@ namespace Client.Scenes.Views
                                 }
                             }
                         }
+                        else
+                        {
+                            NearbyMonsterObject.Clear();
+                        }
                     }
                     else if (AttackMode == 2)
                     {
