@@ -105,6 +105,7 @@ namespace Client.Scenes.Views
 
         private void PPageBtn_MouseClick(object sender, PointerEventData e)
         {
+            if (Cells.Count == 0) return;
             pageindex--;
             GameScene.Game.NPCCommodityBox.UpdateCommoditys(Cells[0].Good);
         }
@@ -121,6 +122,7 @@ namespace Client.Scenes.Views
 
         private void NPageBtn_MouseClick(object sender, PointerEventData e)
         {
+            if (Cells.Count == 0) return;
             pageindex++;
             GameScene.Game.NPCCommodityBox.UpdateCommoditys(Cells[0].Good);
         }
@@ -170,7 +172,7 @@ namespace Client.Scenes.Views
                 cell.ItemCell.MouseMove += (o, e) => 
                 {
                              
-                if ((item.AddedStats == null && item.Level == 0) || (item.AddedStats.Count == 0 && item.Level == 0))
+                if ((item.AddedStats == null || item.AddedStats.Count == 0) && item.Level == 0)
                     {
                         GameScene.Game.MouseItem = new ClientUserItem(goods.Item, 1) { Flags = UserItemFlags.None };
                     }
