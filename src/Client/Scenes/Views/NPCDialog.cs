@@ -54,7 +54,7 @@ namespace Client.Scenes.Views
         }
 
         #region Color
-        private string[] colorList = new string[] { "{FCOLOR/1}", "{FCOLOR/2}", "{FCOLOR/3}", "{FCOLOR/4}", "{FCOLOR/5}", "{FCOLOR/6}", "{FCOLOR/7}", "{FCOLOR/8}", "{FCOLOR/9}", "{FCOLOR/10}", "{FCOLOR/11}", "{FCOLOR/12}", "{FCOLOR/13}", "{FCOLOR/14}", "{FCOLOR/15}", "{FCOLOR/16}", "{FCOLOR/17}", "{FCOLOR/18}", "{FCOLOR/19}" };
+        private string[] colorList = new string[] { "{FCOLOR/1}", "{FCOLOR/2}", "{FCOLOR/3}", "{FCOLOR/4}", "{FCOLOR/5}", "{FCOLOR/6}", "{FCOLOR/7}", "{FCOLOR/8}", "{FCOLOR/9}", "{FCOLOR/10}", "{FCOLOR/11}", "{FCOLOR/12}", "{FCOLOR/13}", "{FCOLOR/14}", "{FCOLOR/15}", "{FCOLOR/16}", "{FCOLOR/17}", "{FCOLOR/18}", "{FCOLOR/19}", "{FCOLOR/20}" };
         private Color nextColor = new Color(198 / 255F, 166 / 255F, 99 / 255F);
         #endregion
         #endregion
@@ -855,6 +855,7 @@ namespace Client.Scenes.Views
                     #endregion
                     #region loop
 
+                    int num9 = 0;
                     for (int j = 0; j < array2.Length; j++)
                     {
                         List<string> list7 = new List<string>();
@@ -877,13 +878,14 @@ namespace Client.Scenes.Views
                                 #endregion
                                 array3 = list8.ToArray();
                                 #region loop
-                                if (list7.Count > 1)
+                                if (list7.Count > 0)
                                 {
-                                    list6.RemoveAt(j);
+                                    list6.RemoveAt(j + num9);
                                     for (int k = array3.Length - 1; k >= 0; k--)
                                     {
-                                        list6.Insert(j, array3[k]);
+                                        list6.Insert(j + num9, array3[k]);
                                     }
+                                    num9 += array3.Length - 1;
                                 }
                                 #endregion
                             }
@@ -927,7 +929,7 @@ namespace Client.Scenes.Views
                                 HorizontalLabels.Add(dXLabel3);
                                 HorizontalLabels[HorizontalLabels.Count - 1].ForeColour = this.nextColor;
                                 num6 += HorizontalLabels.Last<DXLabel>().Size.x;
-                                foreach (DXLabel label in HorizontalLabels)
+                                foreach (DXLabel label in HorizontalLabels.GetRange(HorizontalLabels.Count - 1, 1))
                                 {
 
                                     if (btnLableDic.ContainsKey(label.Text))
@@ -1112,7 +1114,7 @@ namespace Client.Scenes.Views
                             dXLabel.Font = new Client.Controls.Font(Client.Envir.CEnvir.font, Client.Envir.CEnvir.FontSize(16f));
                             VerticalLabels.Add(dXLabel);
                             num7 = num7 + VerticalLabels.Last<DXLabel>().Size.x;
-                            foreach (DXLabel label2 in VerticalLabels)
+                            foreach (DXLabel label2 in VerticalLabels.GetRange(VerticalLabels.Count - 1, 1))
                             {
                                 if (btnLableDic.ContainsKey(label2.Text))
                                 {
