@@ -182,7 +182,7 @@ namespace Client.UserModels
                         if (GameScene.Game.InventoryBox.Grid.Grid[i].Item.Info.ItemName == "小飞鞋（大）")
                         {
                             BigFly += GameScene.Game.InventoryBox.Grid.Grid[i].Item.Count;
-                            index = GameScene.Game.InventoryBox.Grid.Grid[i].Slot;
+                            if (smallFly == 0 && midFly == 0) index = GameScene.Game.InventoryBox.Grid.Grid[i].Slot;
                             continue;
                         }
                         if (GameScene.Game.InventoryBox.Grid.Grid[i].Item.Info.ItemName == "小飞鞋（小）")
@@ -194,13 +194,13 @@ namespace Client.UserModels
                         if (GameScene.Game.InventoryBox.Grid.Grid[i].Item.Info.ItemName == "小飞鞋（中）")
                         {
                             midFly += GameScene.Game.InventoryBox.Grid.Grid[i].Item.Count;
-                            index = GameScene.Game.InventoryBox.Grid.Grid[i].Slot;
+                            if (smallFly == 0) index = GameScene.Game.InventoryBox.Grid.Grid[i].Slot;
                             continue;
                         }
                         if (GameScene.Game.InventoryBox.Grid.Grid[i].Item.Info.ItemName == "小飞鞋（特）")
                         {
                             ExtraFly += GameScene.Game.InventoryBox.Grid.Grid[i].Item.Count;
-                            index = GameScene.Game.InventoryBox.Grid.Grid[i].Slot;
+                            if (smallFly == 0 && midFly == 0 && BigFly == 0) index = GameScene.Game.InventoryBox.Grid.Grid[i].Slot;
                             continue;
                         }
                     }
