@@ -263,6 +263,7 @@ public class DailyActivity : MonoBehaviour,IPointerMoveHandler,IPointerDownHandl
             if (toEndTime == 0)
             {
                 NoOpen.gameObject.SetActive(true);
+                WaitOpenTime.gameObject.SetActive(false);
                 NoOpen.transform.localPosition = new Vector3(0, -19, 0);
                 CountDown.gameObject.SetActive(false);
                 
