@@ -50,11 +50,12 @@ public class DailyPicksNode : MonoBehaviour
         foreach (KeyValuePair<int, int> item in Helpers.instance.GetItem(data.ItemId, ";", ","))
         {
             ItemInfo userItem = Globals.GetItemInfo(item.Key);
+            var image = userItem.Image;
             if (userItem.Effect == ItemEffect.Gold)
             {
-                userItem.Image = 120;
+                image = 120;
             }
-            DailyPicksItems[index].SetData(library.CreateImage(userItem.Image, ImageType.Image).Image, item.Key, item.Value);
+            DailyPicksItems[index].SetData(library.CreateImage(image, ImageType.Image).Image, item.Key, item.Value);
             index++;
         }
     }
