@@ -36,6 +36,7 @@ public class DailyRechargeNode : MonoBehaviour
         else
         {
             TotalAmount.text = string.Format("今日累充{0}元", data.Condition);
+            RemainingAmount.gameObject.SetActive(true);
             RemainingAmount.text = string.Format("再充值<color=red>{0}</color>元可领取", data.Money);
         }
         ChangeReceiveStatus(data.state);
@@ -46,11 +47,12 @@ public class DailyRechargeNode : MonoBehaviour
         foreach (KeyValuePair<int, int> item in Helpers.instance.GetItem(data.ItemId, ";", ","))
         {
             ItemInfo userItem = Globals.GetItemInfo(item.Key);
+            int image = userItem.Image;
             if (userItem.Effect == ItemEffect.Gold)
             {
-                userItem.Image = 120;
+                image = 120;
             }
-            DailyRechargeItems[index].SetData(library.CreateImage(userItem.Image, ImageType.Image).Image, item.Key, item.Value);
+            DailyRechargeItems[index].SetData(library.CreateImage(image, ImageType.Image).Image, item.Key, item.Value);
             index++;
         }
     }

@@ -171,6 +171,7 @@ namespace Client.Tests
             {
                 Server.GateConnection gate = EnterGame(client, "日充", "WelfareImage");
                 WelfareActivities welfare = GameScene.Game.OnlineRewardsBox.WelfareActivities;
+                int goldImage = Library.Globals.GetItemInfo(1).Image;
                 ClientHarness.Tap(welfare.DailyRechargeBtn);
                 Assert.Equal("每日充值", GameScene.Game.OnlineRewardsBox.TitleLabel.Text);
                 System.Collections.Generic.List<DailyRechargeNode> nodes = welfare.DailyRecharge.dailyRechargenodes;
@@ -180,6 +181,8 @@ namespace Client.Tests
                 Assert.Equal("今日累充6元", nodes[1].TotalAmount.text);
                 Assert.Equal("再充值<color=red>6</color>元可领取", nodes[1].RemainingAmount.text);
                 Assert.Equal("不可领取", nodes[1].ReceiveStatus.text);
+                // The tiers' gold icon is their own: the shared gold item keeps its image for the bag and the other windows.
+                Assert.Equal(goldImage, Library.Globals.GetItemInfo(1).Image);
 
                 // Nothing was recharged today (the billing stand-in pays no order): the 6-yuan tier gives nothing.
                 ClientHarness.Tap(nodes[1].ReceiveBtn);
