@@ -39,6 +39,7 @@ public class DayQuotaData : MonoBehaviour, IPointerExitHandler, IPointerEnterHan
         {
             useItem.Info = iteminfo;
         }
+        mybutton.onClick.RemoveListener(BtnClick);
         mybutton.onClick.AddListener(BtnClick);
     }
 
