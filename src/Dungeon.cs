@@ -191,6 +191,11 @@ public class Dungeon : MonoBehaviour, IPointerMoveHandler, IPointerDownHandler, 
 
 
         }
+        else
+        {
+            Helpers.Constitute(ref DungeonReawardItems, 0);
+            DungeonReawardItems[0].gameObject.SetActive(false);
+        }
 
 
 
