@@ -16,6 +16,7 @@ public class DungeonButtonItem : MonoBehaviour
     public void SetData(DungeonData data)
     {
         activityText.text = data.FBname;
+        myButton.onClick.RemoveAllListeners();
         myButton.onClick.AddListener(() =>
         {
             GameScene.Game.DungeonBox.dungeon.CreateDailyActivity(data);
