@@ -61,7 +61,7 @@ public class EquipStuff : UnityEngine.MonoBehaviour
 					{
 						if (dxitemCell.Item != null && dxitemCell.Item.InfoIndex == (long)((ulong)stuffs[i].itemId))
 						{
-							count = dxitemCell.Item.Count;
+							count += dxitemCell.Item.Count;
 						}
 					}
 				}
