@@ -22,25 +22,23 @@ public class ExchangeCode : MonoBehaviour
             }
         });
 
-        EventTriggerListener.Add(WXExchangeInput.transform).onSelect += delegate (BaseEventData o)
-        {
-            DXControl.isSelect = true;
-        };
-        EventTriggerListener.Add(WXExchangeInput.transform).onDeselect += delegate (BaseEventData o)
-        {
-            DXControl.isSelect = false;
-        };
+        EventTriggerListener.Add(WXExchangeInput.transform).onSelect += OnInputSelect;
+        EventTriggerListener.Add(WXExchangeInput.transform).onDeselect += OnInputDeselect;
+    }
+
+    private void OnInputSelect(BaseEventData o)
+    {
+        DXControl.isSelect = true;
+    }
+
+    private void OnInputDeselect(BaseEventData o)
+    {
+        DXControl.isSelect = false;
     }
 
     private void OnDestroy()
     {
-        EventTriggerListener.Add(WXExchangeInput.transform).onSelect -= delegate (BaseEventData o)
-        {
-            DXControl.isSelect = true;
-        };
-        EventTriggerListener.Add(WXExchangeInput.transform).onDeselect -= delegate (BaseEventData o)
-        {
-            DXControl.isSelect = false;
-        };
+        EventTriggerListener.Add(WXExchangeInput.transform).onSelect -= OnInputSelect;
+        EventTriggerListener.Add(WXExchangeInput.transform).onDeselect -= OnInputDeselect;
     }
 }
