@@ -178,6 +178,7 @@ public class FlowerListRewardPrize : MonoBehaviour, IPointerEnterHandler, IPoint
 		useItem = new ClientUserItem(info, count);
 		if (useItem?.Info == null)
 			useItem.Info = info;
+		mybutton.onClick.RemoveListener(BtnClick);
 		mybutton.onClick.AddListener(BtnClick);
 	}
 
