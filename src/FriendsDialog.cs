@@ -435,16 +435,24 @@ public class FriendsDialog : DXWindow
 
         public List<ApplyFriendsRow> ApplyFriendsRows = new List<ApplyFriendsRow>();
         public List<FriendsRow> FriendsRows = new List<FriendsRow>();
+        private FriendsRow FriendsHeader;
+        private ApplyFriendsRow ApplyFriendsHeader;
+        private BlockFriendsRow BlockFriendsHeader;
         public void UpdateFriends(List<Friends> friends)
         {
             var Friends = new List<Friends>();
 
+            if (FriendsHeader != null && !FriendsHeader.IsDisposed)
+                FriendsHeader.Dispose();
+
             FriendsRow Header = DXManager.InitObject<FriendsRow>();
+            FriendsHeader = Header;
             Header.Parent = FriendsTab;
             Header.Header = true;
 
             for (int i = 0; i < FriendsRows.Count; i++)
                 FriendsRows[i].Dispose();
+            FriendsRows.Clear();
             Friends.Clear();
 
             Friends = friends;
@@ -452,9 +460,10 @@ public class FriendsDialog : DXWindow
             FriendsScrollBar.MaxValue = friends.Count * 40;
             FriendsScrollBar.VisibleSize = FriendControl.Size.y;
 
-            if (friends.Count < 10)
-                FriendsScrollBar.Enabled = false;
+            FriendsScrollBar.Enabled = friends.Count >= 10;
 
+            MouseWheel -= FriendsScrollBar.DoMouseWheel;
+            MouseDrag -= FriendsScrollBar.DoMouseDrag;
             MouseWheel += FriendsScrollBar.DoMouseWheel;
             MouseDrag += FriendsScrollBar.DoMouseDrag;
 
@@ -480,12 +489,17 @@ public class FriendsDialog : DXWindow
         {
             var Friends = new List<Friends>();
 
+            if (ApplyFriendsHeader != null && !ApplyFriendsHeader.IsDisposed)
+                ApplyFriendsHeader.Dispose();
+
             ApplyFriendsRow Header = DXManager.InitObject<ApplyFriendsRow>();
+            ApplyFriendsHeader = Header;
             Header.Parent = ApplyFriendsTab;
             Header.Header = true;
 
             for (int i = 0; i < ApplyFriendsRows.Count; i++)
                 ApplyFriendsRows[i].Dispose();
+            ApplyFriendsRows.Clear();
             Friends.Clear();
 
             Friends = friends;
@@ -493,9 +507,10 @@ public class FriendsDialog : DXWindow
             ApplyFriendsScrollBar.MaxValue = friends.Count * 40;
             ApplyFriendsScrollBar.VisibleSize = AppFriendControl.Size.y;
 
-            if (friends.Count < 10)
-                ApplyFriendsScrollBar.Enabled = false;
+            ApplyFriendsScrollBar.Enabled = friends.Count >= 10;
 
+            MouseWheel -= ApplyFriendsScrollBar.DoMouseWheel;
+            MouseDrag -= ApplyFriendsScrollBar.DoMouseDrag;
             MouseWheel += ApplyFriendsScrollBar.DoMouseWheel;
             MouseDrag += ApplyFriendsScrollBar.DoMouseDrag;
 
@@ -556,12 +571,17 @@ public class FriendsDialog : DXWindow
         {
             var Friends = new List<Friends>();
 
+            if (BlockFriendsHeader != null && !BlockFriendsHeader.IsDisposed)
+                BlockFriendsHeader.Dispose();
+
             BlockFriendsRow Header = DXManager.InitObject<BlockFriendsRow>();
+            BlockFriendsHeader = Header;
             Header.Parent = BlockTab;
             Header.Header = true;
 
             for (int i = 0; i < BlockFriendsRows.Count; i++)
                 BlockFriendsRows[i].Dispose();
+            BlockFriendsRows.Clear();
             Friends.Clear();
 
             Friends = friends;
@@ -569,9 +589,10 @@ public class FriendsDialog : DXWindow
             BlockScrollBar.MaxValue = friends.Count * 40;
             BlockScrollBar.VisibleSize = BlockFriendControl.Size.y;
 
-            if (friends.Count < 10)
-                BlockScrollBar.Enabled = false;
+            BlockScrollBar.Enabled = friends.Count >= 10;
 
+            MouseWheel -= BlockScrollBar.DoMouseWheel;
+            MouseDrag -= BlockScrollBar.DoMouseDrag;
             MouseWheel += BlockScrollBar.DoMouseWheel;
             MouseDrag += BlockScrollBar.DoMouseDrag;
 
@@ -1379,7 +1400,7 @@ public class FriendsDialog : DXWindow
                 base.Awake();
 
                 name = "ApplyFriendsRow";
-                Size = new Vector2Int(250, 20);
+                Size = new Vector2Int(250, 40);
 
                 var image = DXManager.InitObject<DXControl>();
                 image.Parent = this;

@@ -110,6 +110,12 @@ namespace Client.Tests
                 ClientHarness.Tap(friends.FriendsTab.TabButton);
                 client.Until(() => friends.FriendsRows.Exists(r => !r.IsDisposed && r.Rank?.FriendName == "路人"), "the friend's row");
                 client.UntilShown("在线");
+                // A second list replaces the rows: no disposed rows or extra headers are left behind.
+                FriendsDialog.FriendsRow shown = friends.FriendsRows.Find(r => !r.IsDisposed);
+                ClientHarness.Tap(friends.FriendsTab.TabButton);
+                client.Until(() => shown.IsDisposed, "the refreshed friend list");
+                Assert.Single(friends.FriendsRows);
+                Assert.Single(friends.FriendsTab.GetComponentsInChildren<FriendsDialog.FriendsRow>(), r => r.Header);
 
                 ClientHarness.Tap(friends.FriendsRows.Find(r => !r.IsDisposed && r.Rank?.FriendName == "路人"));
                 ClientHarness.Tap(friends.DeleteFriendButton);
