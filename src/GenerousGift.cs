@@ -248,23 +248,25 @@ public class GenerousGift : MonoBehaviour, IPointerMoveHandler, IEventSystemHand
 			{
 				itemId3 = int.Parse(variable.Key);
 				ItemInfo item = Globals.GetItemInfo(itemId3);
+				int image = item.Image;
 				bool flag13 = item.Effect == ItemEffect.ItemPart;
 				if (flag13)
 				{
-					item.Image = 120;
+					image = 120;
 				}
-				this.rewards[i].Init(this.library.CreateImage(item.Image, ImageType.Image).Image, itemId3, variable.Value);
+				this.rewards[i].Init(this.library.CreateImage(image, ImageType.Image).Image, itemId3, variable.Value);
 				i++;
 			}
 			catch (Exception)
 			{
 				ItemInfo item2 = Globals.GetItemInfo(variable.Value);
+				int image2 = item2.Image;
 				bool flag14 = item2.Effect == ItemEffect.ItemPart;
 				if (flag14)
 				{
-					item2.Image = 120;
+					image2 = 120;
 				}
-				this.rewards[i].Init(this.library.CreateImage(item2.Image, ImageType.Image).Image, variable.Value, 1);
+				this.rewards[i].Init(this.library.CreateImage(image2, ImageType.Image).Image, variable.Value, 1);
 				i++;
 			}
 		}
