@@ -71,7 +71,7 @@ public class GiftBagManager : SingleInstance.SingleInstance<GiftBagManager>
         var gift = giftBags.FirstOrDefault();
         m_gifts.Clear();
         datas.Clear();
-        if (gift.ItemId != "")
+        if (gift != null && gift.ItemId != "")
         {
             for (int i = 0; i < giftBags.Count; i++)
             {
