@@ -53,7 +53,7 @@ public class HelpDialog : DXWindow
         }
         else if (WebView != null)
         {
-            Destroy(WebView);
+            Destroy(WebView.gameObject);
             obj = null;
         }
     }
