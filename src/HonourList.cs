@@ -90,7 +90,8 @@ public class HonourList : MonoBehaviour, IPointerMoveHandler, IPointerDownHandle
                 prizeNodes[i].gameObject.SetActive(false);
         }
 
-        Helpers.Constitute(ref rankNodes, p.rankingList.Count - 3, false);
+        Helpers.Constitute(ref rankNodes, Math.Max(0, p.rankingList.Count - 3), false);
+        FirstName.text = FirstNum.text = SecondName.text = SecondNum.text = ThridName.text = ThridNum.text = "";
         RightContent.sizeDelta = new Vector2(LeftContent.sizeDelta.x, rankNodes.Count * 56 + 7 - (rankNodes.Count - 1) * 8);
         for (int i = 0; i < p.rankingList.Count; i++)
         {
