@@ -40,6 +40,11 @@ public class HonourPrizeNode : MonoBehaviour
                     prizeItems[i].Init(index, _reward_split[1]);
                     prizeItems[i].gameObject.SetActive(true);
                 }
+                else
+                {
+                    prizeItems[i].ResetData();
+                    prizeItems[i].gameObject.SetActive(false);
+                }
             }
             else
             {
