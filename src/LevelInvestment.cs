@@ -40,12 +40,15 @@ public class LevelInvestment : MonoBehaviour
             BullionRawImage.gameObject.SetActive(true);
             BullionNum.gameObject.SetActive(true);
 
-            var info = Globals.itemActivyInfosList.FirstOrDefault(a => a.Type == LevelInvestmentManager.instance.levelInvestmentDatas[0].Type);
-            type = info.Type;
-            var strs = info.Condition.Split(',');
-            ItemInfo itemInfo = Globals.GetItemInfo(int.Parse(strs[0]));
-            BullionRawImage.texture = library.CreateImage(itemInfo.Image, ImageType.Image).Image;
-            BullionNum.text = strs[1].ToString();
+            var info = LevelInvestmentManager.instance.levelInvestmentDatas.Count == 0 ? null : Globals.itemActivyInfosList.FirstOrDefault(a => a.Type == LevelInvestmentManager.instance.levelInvestmentDatas[0].Type);
+            if (info != null)
+            {
+                type = info.Type;
+                var strs = info.Condition.Split(',');
+                ItemInfo itemInfo = Globals.GetItemInfo(int.Parse(strs[0]));
+                BullionRawImage.texture = library.CreateImage(itemInfo.Image, ImageType.Image).Image;
+                BullionNum.text = strs[1].ToString();
+            }
         }
         else
         {
