@@ -132,12 +132,12 @@ public class MonthlyCard : MonoBehaviour
         if (goldCardDays == 0)
         {
             MonthRenew.gameObject.SetActive(false);
-            MonthBuyButton.GetComponent<RectTransform>().anchoredPosition = new Vector3((-230 + WeekBuyButton.GetComponent<RectTransform>().sizeDelta.x) / 2f, -177);
+            MonthBuyButton.GetComponent<RectTransform>().anchoredPosition = new Vector3((-230 + MonthBuyButton.GetComponent<RectTransform>().sizeDelta.x) / 2f, -177);
         }
         else
         {
             MonthRenew.gameObject.SetActive(true);
-            MonthBuyButton.GetComponent<RectTransform>().anchoredPosition = new Vector3(-230 + (WeekBuyButton.GetComponent<RectTransform>().sizeDelta.x + 10), -177);
+            MonthBuyButton.GetComponent<RectTransform>().anchoredPosition = new Vector3(-230 + (MonthBuyButton.GetComponent<RectTransform>().sizeDelta.x + 10), -177);
         }
 
         var suppList = MonthlyCardManager.instance.MonthlyCardData.Supplementary.Split("，");
