@@ -13,8 +13,8 @@ public class MonthlyCardManager : SingleInstance<MonthlyCardManager>
     }
     public void Init(List<ClientPrivilegeInfo> infos)
     {
-        _MonthlyCardData = null;
-        _WeekCardData = null;
+        _MonthlyCardData = new MonthlyCardData();
+        _WeekCardData = new MonthlyCardData();
         for (int i = 0; i < infos.Count; i++)
         {
             if (infos[i].Type == (int)MonthlyCardType.BUYCREDITCARDW)
@@ -27,8 +27,10 @@ public class MonthlyCardManager : SingleInstance<MonthlyCardManager>
             }
         }
 
-        Client.Scenes.GameScene.Game.OnlineRewardsBox.WelfareActivities.MonthlyCard.WeekInit();
-        Client.Scenes.GameScene.Game.OnlineRewardsBox.WelfareActivities.MonthlyCard.MonthInit();
+        if (_WeekCardData.Type == (int)MonthlyCardType.BUYCREDITCARDW)
+            Client.Scenes.GameScene.Game.OnlineRewardsBox.WelfareActivities.MonthlyCard.WeekInit();
+        if (_MonthlyCardData.Type == (int)MonthlyCardType.BUYCREDITCARDY)
+            Client.Scenes.GameScene.Game.OnlineRewardsBox.WelfareActivities.MonthlyCard.MonthInit();
     }
 
     private MonthlyCardData _MonthlyCardData;
