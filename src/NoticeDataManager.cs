@@ -15,7 +15,7 @@ public class NoticeDataManager : SingleInstance<NoticeDataManager>
         for (int i = 0; i < p.Announce.Count; i++)
         {
             var notice = new NoticeData(p.Announce[i]);
-            m_notice.Add(notice.MainTitle, notice);
+            m_notice[notice.MainTitle] = notice;
         }
 
         // 往 loading场景推送
