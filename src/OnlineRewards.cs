@@ -52,7 +52,9 @@ public class OnlineRewards : MonoBehaviour, IPointerMoveHandler
     public void Change(int index)
     {
         OnlineRewardsNode node = onlinenodes.Where(a => a.index == index).FirstOrDefault();
+        if (node == null) return;
         node.status = 1;
+        node.ChangeState();
     }
     private void Update()
     {
