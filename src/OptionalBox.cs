@@ -169,7 +169,7 @@ public class OptionalBox : MonoBehaviour,IPointerMoveHandler, IPointerDownHandle
     /// </summary>
     public void ResetData()
     {
-        for (int i = 0; i < OptionalItems.Count; i++)
+        for (int i = OptionalItems.Count - 1; i >= 0; i--)
         {
             if(OptionalItems.Count != 1)
             {
