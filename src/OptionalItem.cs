@@ -88,7 +88,7 @@ public class OptionalItem : MonoBehaviour,IPointerExitHandler, IPointerEnterHand
         num.text = item.Count.ToString();
         StuffSynthesis stuff = GameScene.Game.UIForgeBox.uiForge.UISynthesis.stuffSyntheses.FirstOrDefault(a => a.Index == item.Index);
         StuffSynthesis = stuff;
-        if (StuffSynthesis.Lock1!=0&& StuffSynthesis.Lock2!=0)
+        if (StuffSynthesis != null && StuffSynthesis.Lock1!=0&& StuffSynthesis.Lock2!=0)
         {
             Item.GetComponent<Image>().color = Color.green;
         }
