@@ -72,6 +72,12 @@ public class Quest : MonoBehaviour, IPointerDownHandler, IPointerUpHandler {
             } else if (questButtonItems[i].QuestData?.Index == index) {
                 UnityEngine.Object.Destroy(questButtonItems[i].gameObject);
                 questButtonItems.Remove(questButtonItems[i]);
+                if (questButtonItems.Count == 1) {
+                    Left.SetActive(false);
+                    Right.SetActive(false);
+                    Content.SetActive(true);
+                    return;
+                }
             }
         }
     }
