@@ -18,6 +18,7 @@ public class QuestButtonItem : MonoBehaviour {
     public void SetData(QuestData data, UnityAction<QuestData> _action) {
         QuestData = data;
         activityText.text = data.Title;
+        myButton.onClick.RemoveAllListeners();
         myButton.onClick.AddListener(() => { _action(data); });
     }
 }
