@@ -114,22 +114,24 @@ public class RechargeGiftBag : MonoBehaviour, IPointerMoveHandler, IEventSystemH
                 itemId3 = int.Parse(variable.Key);
                 ItemInfo item = Globals.GetItemInfo(itemId3);
                 bool flag10 = item.Effect == ItemEffect.ItemPart;
+                var image = item.Image;
                 if (flag10)
                 {
-                    item.Image = 120;
+                    image = 120;
                 }
-                this.RewardItems[i].Init(this.library.CreateImage(item.Image, ImageType.Image).Image, itemId3, variable.Value);
+                this.RewardItems[i].Init(this.library.CreateImage(image, ImageType.Image).Image, itemId3, variable.Value);
                 i++;
             }
             catch (System.Exception)
             {
                 ItemInfo item2 = Globals.GetItemInfo(variable.Value);
                 bool flag11 = item2.Effect == ItemEffect.ItemPart;
+                var image2 = item2.Image;
                 if (flag11)
                 {
-                    item2.Image = 120;
+                    image2 = 120;
                 }
-                this.RewardItems[i].Init(this.library.CreateImage(item2.Image, ImageType.Image).Image, variable.Value, 1);
+                this.RewardItems[i].Init(this.library.CreateImage(image2, ImageType.Image).Image, variable.Value, 1);
                 i++;
             }
         }
