@@ -139,6 +139,7 @@ public class RechargeRanking : MonoBehaviour, IPointerMoveHandler, IPointerDownH
     }
 
     private string TimeToChineseString(int timeInSeconds) {
+        if (timeInSeconds < 0) timeInSeconds = 0;
         TimeSpan timeSpan = new TimeSpan(0, 0, 0, timeInSeconds);
         StringBuilder st = new StringBuilder();
         if (timeSpan.Days > 0) {
