@@ -115,7 +115,7 @@ public class RedEnvelopeWithdrawal : MonoBehaviour, IPointerDownHandler, IPointe
         // 计算 小时
         int hour = day > 0 ? (int)Math.Floor(Convert.ToDouble((minutes - day * (24 * 60)) / 60)) : (int)Math.Floor(Convert.ToDouble(minutes / 60));
         // 计算 分钟
-        int minute = hour > 0 ? minutes - day * (24 * 60) - hour * 60 : minutes;
+        int minute = minutes - day * (24 * 60) - hour * 60;
 
         string time = "";
         if (day > 0)
