@@ -323,17 +323,17 @@ public class SandCityWarDialog : DXWindow
     public void UpdateLocations()
     {
         var d = -ScrollBar.Value;
-        label.Location = new Point(226, d);
+        label.Location = new Point(224, d);
         SiegeTimeLabel1.Location = new Point(36, 25 + d);
         SiegeTimeLabel2.Location = new Point(36, 45 + d);
-        RulesWarLabel1.Location = new Point(36, 91 + d);
-        RulesWarLabel2.Location = new Point(36, 111 + d);
+        RulesWarLabel1.Location = new Point(36, 85 + d);
+        RulesWarLabel2.Location = new Point(36, 105 + d);
         WinningRule1.Location = new Point(36, 145 + d);
         WinningRule2.Location = new Point(36, 165 + d);
-        RewardDescriptionLabel1.Location = new Point(36, 214 + d);
-        RewardDescriptionLabel2.Location = new Point(36, 234 + d);
-        RuleLabel.Location = new Point(36, 267 + d);
-        RuleLabel2.Location = new Point(36, 287 + d);
+        RewardDescriptionLabel1.Location = new Point(36, 205 + d);
+        RewardDescriptionLabel2.Location = new Point(36, 225 + d);
+        RuleLabel.Location = new Point(36, 265 + d);
+        RuleLabel2.Location = new Point(36, 285 + d);
     }
     /// <summary>
     /// RetBtn_MouseClick
