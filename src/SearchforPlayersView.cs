@@ -56,8 +56,8 @@ public class SearchforPlayersView : MonoBehaviour
         });
         
         // 添加输入框事件
-        EventTriggerListener.Add(NameInput.transform).onSelect += (o) => { DXControl.isSelect = true; };
-        EventTriggerListener.Add(NameInput.transform).onDeselect += (o) => { DXControl.isSelect = false; };
+        EventTriggerListener.Add(NameInput.transform).onSelect += OnNameInputSelect;
+        EventTriggerListener.Add(NameInput.transform).onDeselect += OnNameInputDeselect;
 
         Character.gameObject.SetActive(false);
         Give.gameObject.SetActive(false);
@@ -77,7 +77,17 @@ public class SearchforPlayersView : MonoBehaviour
     private void OnDestroy()
     {
         // 移除输入框事件
-        EventTriggerListener.Add(NameInput.transform).onSelect -= (o) => { DXControl.isSelect = true; };
-        EventTriggerListener.Add(NameInput.transform).onDeselect -= (o) => { DXControl.isSelect = false; };
+        EventTriggerListener.Add(NameInput.transform).onSelect -= OnNameInputSelect;
+        EventTriggerListener.Add(NameInput.transform).onDeselect -= OnNameInputDeselect;
+    }
+
+    private void OnNameInputSelect(object o)
+    {
+        DXControl.isSelect = true;
+    }
+
+    private void OnNameInputDeselect(object o)
+    {
+        DXControl.isSelect = false;
     }
 }
