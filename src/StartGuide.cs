@@ -73,9 +73,26 @@ public class StartGuide: MonoBehaviour
                 UnityAction func = Next;
                 GuideObject.GetComponent<Button>().onClick.RemoveListener(func);
             }
+
+            string firstRoute = data.Position.Substring(0, data.Position.LastIndexOf('/'));
+            int firstSlash = data.Position.LastIndexOf('/');
+            Transform firstGame = GameScene.Game.GuideBox.StartGuide.transform.Find(data.Position.Substring(firstSlash + 1, data.Position.Length - firstSlash - 1));
+            ReductionParent(firstGame, firstRoute);
+
+            CEnvir.Enqueue(new sendGuideToServer { GuideIndex = 17 });
         }
         else
         {
+            if (GuideObjectControl != null)
+            {
+                GuideObjectControl.MouseClick -= GuideList_MouseClick;
+            }
+            if (GuideObject != null)
+            {
+                UnityAction func = Next;
+                GuideObject.GetComponent<Button>().onClick.RemoveListener(func);
+            }
+
             #region Scrollview
             string route = data.Position.Substring(0, data.Position.LastIndexOf('/'));
             int lastSlash = data.Position.LastIndexOf('/');
@@ -109,6 +126,8 @@ public class StartGuide: MonoBehaviour
             GuideObject.GetComponent<Button>().onClick.RemoveListener(func);
         }
 
+        GuideObjectControl = null;
+        GuideObject = null;
         if (GameObject.Find(data.Position)!=null )
         {
             GuideObjectControl = GameObject.Find(data.Position).GetComponent<DXControl>();
@@ -120,6 +139,10 @@ public class StartGuide: MonoBehaviour
             {
                 GuideObject.AddComponent<Button>();
             }
+        }
+        if (GuideObject == null)
+        {
+            return;
         }
 
         if (GuideObjectControl != null)
