@@ -53,6 +53,8 @@ public class TaskWidget : MonoBehaviour
             long Index = index;
             if (ci == Index)
             {
+                width -= (int)TaskNodes[i].GetComponent<RectTransform>().sizeDelta.y + 10;
+                scrollView.content.sizeDelta = new Vector2(0, width);
                 Destroy(TaskNodes[i].gameObject);
                 TaskNodes.Remove(TaskNodes[i]);
             }
