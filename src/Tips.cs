@@ -26,10 +26,17 @@ public class Tips : MonoBehaviour
     //获取数据
     IEnumerator ReadText(string url)
     {
-        UnityWebRequest www = UnityWebRequest.Get(url);
-        yield return www.SendWebRequest();
-        TipsText.text = www.downloadHandler.text;
-        LayoutRebuilder.ForceRebuildLayoutImmediate(TipsText.GetComponent<RectTransform>());
-        Content.sizeDelta = new Vector2(Content.sizeDelta.x, TipsText.GetComponent<RectTransform>().sizeDelta.y + 10);
+        using (UnityWebRequest www = UnityWebRequest.Get(url))
+        {
+            yield return www.SendWebRequest();
+            if (!string.IsNullOrEmpty(www.error))
+            {
+                Debug.Log(www.error);
+                yield break;
+            }
+            TipsText.text = www.downloadHandler.text;
+            LayoutRebuilder.ForceRebuildLayoutImmediate(TipsText.GetComponent<RectTransform>());
+            Content.sizeDelta = new Vector2(Content.sizeDelta.x, TipsText.GetComponent<RectTransform>().sizeDelta.y + 10);
+        }
     }
 }
