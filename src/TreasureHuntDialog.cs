@@ -540,6 +540,7 @@ public class TreasureHuntDialog : DXWindow
         {
             DepotPanel.Visible = false;
             HuntPanel.Visible = true;
+            TreasureHuntCouponLabel.Visible = true;
 
         };
         PrizePoolPanel.gameObject.GetComponent<DXControl>().enabled = false;
