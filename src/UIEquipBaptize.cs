@@ -76,6 +76,7 @@ public class UIEquipBaptize : MonoBehaviour
             string OldNatureLow = "", OldNatureHigh = "";
             string OldSoulLow = "", OldSoulHigh = "";
             string oldPhysicsStat = "", oldMagicStat = "", oldSCStat = "", oldNatureStat = "", oldSoulStat = "";
+            string oldPhysicsHighStat = "", oldMagicHighStat = "", oldSCHighStat = "", oldNatureHighStat = "", oldSoulHighStat = "";
 
             int num = 0;
             foreach (ClientUserItemStat stat in select.OldAddedStats)
@@ -88,7 +89,7 @@ public class UIEquipBaptize : MonoBehaviour
                         break;
                     case Stat.PhysicsHigh:
                         OldPhysicsHigh = stat.Amount.ToString();
-                        oldPhysicsStat = num.ToString();
+                        oldPhysicsHighStat = num.ToString();
                         break;
                     case Stat.MagicLow:
                         OldMagicLow = stat.Amount.ToString();
@@ -96,7 +97,7 @@ public class UIEquipBaptize : MonoBehaviour
                         break;
                     case Stat.MagicHigh:
                         OldMagicHigh = stat.Amount.ToString();
-                        oldMagicStat = num.ToString();
+                        oldMagicHighStat = num.ToString();
                         break;
                     case Stat.SCLow:
                         OldSCLow = stat.Amount.ToString();
@@ -104,7 +105,7 @@ public class UIEquipBaptize : MonoBehaviour
                         break;
                     case Stat.SCHigh:
                         OldSCHigh = stat.Amount.ToString();
-                        oldSCStat = num.ToString();
+                        oldSCHighStat = num.ToString();
                         break;
                     case Stat.NatureLow:
                         OldNatureLow = stat.Amount.ToString();
@@ -112,7 +113,7 @@ public class UIEquipBaptize : MonoBehaviour
                         break;
                     case Stat.NatureHigh:
                         OldNatureHigh = stat.Amount.ToString();
-                        oldNatureStat = num.ToString();
+                        oldNatureHighStat = num.ToString();
                         break;
                     case Stat.SoulLow:
                         OldSoulLow = stat.Amount.ToString();
@@ -120,7 +121,7 @@ public class UIEquipBaptize : MonoBehaviour
                         break;
                     case Stat.SoulHigh:
                         OldSoulHigh = stat.Amount.ToString();
-                        oldSoulStat = num.ToString();
+                        oldSoulHighStat = num.ToString();
                         break;
                     default:
                         oAttributes.Add(string.Format("{0}:+{1}", GetStatName(stat.Stat), stat.Amount), num.ToString());
@@ -134,15 +135,15 @@ public class UIEquipBaptize : MonoBehaviour
             OldNatureStr = string.Format("自然:" + OldNatureLow + "-" + OldNatureHigh);
             OldSoulStr = string.Format("灵魂:" + OldSoulLow + "-" + OldSoulHigh);
             if (OldPhysicsLow != string.Empty || OldPhysicsHigh != string.Empty)
-                oAttributes.Add(OldPhysicsStr, oldPhysicsStat + "," + oldPhysicsStat);
+                oAttributes.Add(OldPhysicsStr, (oldPhysicsStat != "" ? oldPhysicsStat : oldPhysicsHighStat) + "," + (oldPhysicsHighStat != "" ? oldPhysicsHighStat : oldPhysicsStat));
             if (OldMagicLow != string.Empty || OldMagicHigh != string.Empty)
-                oAttributes.Add(OldMagicStr, oldMagicStat + "," + oldMagicStat);
+                oAttributes.Add(OldMagicStr, (oldMagicStat != "" ? oldMagicStat : oldMagicHighStat) + "," + (oldMagicHighStat != "" ? oldMagicHighStat : oldMagicStat));
             if (OldSCLow != string.Empty || OldSCHigh != string.Empty)
-                oAttributes.Add(OldSCStr, oldSCStat + "," + oldSCStat);
+                oAttributes.Add(OldSCStr, (oldSCStat != "" ? oldSCStat : oldSCHighStat) + "," + (oldSCHighStat != "" ? oldSCHighStat : oldSCStat));
             if (OldNatureLow != string.Empty || OldNatureHigh != string.Empty)
-                oAttributes.Add(OldNatureStr, oldNatureStat + "," + oldNatureStat);
+                oAttributes.Add(OldNatureStr, (oldNatureStat != "" ? oldNatureStat : oldNatureHighStat) + "," + (oldNatureHighStat != "" ? oldNatureHighStat : oldNatureStat));
             if (OldSoulLow != string.Empty || OldSoulHigh != string.Empty)
-                oAttributes.Add(OldSoulStr, oldSoulStat + "," + oldSoulStat);
+                oAttributes.Add(OldSoulStr, (oldSoulStat != "" ? oldSoulStat : oldSoulHighStat) + "," + (oldSoulHighStat != "" ? oldSoulHighStat : oldSoulStat));
             oldCount = oAttributes.Count;
             this.num = select.LockStatList.Count;
             List<string> oldStat = oAttributes.Keys.ToList();//词条                      
