@@ -100,7 +100,7 @@ public class UIEquipIntensify : MonoBehaviour
                         var oldList = GetStatNum(Info.Key, selecObj.AddedStats);
                         for (int i = 0; i < oldList.Count; i++)
                         {
-                            if (i != 0)
+                            if (i == 0)
                             {
                                 oldList[i] += select.clientStrengThen.HP;
                             }
@@ -122,7 +122,7 @@ public class UIEquipIntensify : MonoBehaviour
                         var oldList = GetStatNum(Info.Key, selecObj.AddedStats);
                         for (int i = 0; i < oldList.Count; i++)
                         {
-                            if (i != 0)
+                            if (i == 0)
                             {
                                 oldList[i] += select.clientStrengThen.MP;
                             }
