@@ -31,10 +31,12 @@ public class UIPrepaid : MonoBehaviour,IPointerDownHandler, IPointerUpHandler, I
     public RectTransform Content;
 
     public bool IsVIPGift=false;
+    internal Color vipGiftBtnColor;
     void Awake()
     {
         Init();
         IsVIPGift = false;
+        vipGiftBtnColor = VIPGiftBtn.GetComponent<Text>().color;
         CEnvir.LibraryList.TryGetValue(LibraryFile.VIP , out library);
         VIPGiftBtn.onClick.AddListener(ChangeVIPGift);
     }
@@ -70,6 +72,7 @@ public class UIPrepaid : MonoBehaviour,IPointerDownHandler, IPointerUpHandler, I
         if (IsVIPGift)
         {
             VIPGiftBtn.GetComponent<Text>().text = "点击查看VIP礼包";
+            VIPGiftBtn.GetComponent<Text>().color = vipGiftBtnColor;
             VIPGift.gameObject.SetActive(false);
             VIPPrepaid.gameObject.SetActive(true);
             IsVIPGift = false;
@@ -114,7 +117,7 @@ public class UIPrepaid : MonoBehaviour,IPointerDownHandler, IPointerUpHandler, I
     }
     public void Init()
     {
-        int c = (int)Math.Ceiling(PrepaditDataManager.instance.prepaditDatas.Count / 5f);
+        int c = (int)Math.Ceiling(PrepaditDataManager.instance.prepaditDatas.Count(a => a.Type == 1) / 5f);
         PrepaidContent.sizeDelta = (new Vector2(PrepaidContent.sizeDelta.x, c * 185 + (c - 1) * 5 + 10));
 
         CreatePrepaidItem();
