@@ -182,7 +182,7 @@ public class UISynthesis : MonoBehaviour
         for (int i = 0; i < equipStuffs.Count; i++)
         {
             equipStuffs[i].gameObject.SetActive(false);
-            for (int j = 0; j < equipStuffs[i].EquipCompount.Count; j++)
+            for (int j = equipStuffs[i].EquipCompount.Count - 1; j >= 0; j--)
             {
                 if (equipStuffs[i].EquipCompount.Count != 1)
                 {
