@@ -46,7 +46,7 @@ public class UITaskWidgetDialog : DXWindow
             foreach (var m in monsterInfo)
             {
                 if (k.MonsterID == m.Index)
-                    chars = string.Format("杀{0}个{1},当前为{2}个", k.sum, m.MonsterName, k.FulfilAmount);
+                    chars += (chars.Length > 0 ? "\n" : string.Empty) + string.Format("杀{0}个{1},当前为{2}个", k.sum, m.MonsterName, k.FulfilAmount);
             }
         }
         return chars;
@@ -60,7 +60,7 @@ public class UITaskWidgetDialog : DXWindow
             foreach (var m in itemInfo)
             {
                 if (f.ItemID == m.Index)
-                    chars = string.Format("获取{0}个{1},当前为{2}个", f.sum, m.ItemName, f.FulfilAmount);
+                    chars += (chars.Length > 0 ? "\n" : string.Empty) + string.Format("获取{0}个{1},当前为{2}个", f.sum, m.ItemName, f.FulfilAmount);
             }
         }
         return chars;
