@@ -11,11 +11,13 @@ public class ViewPaoma : MonoBehaviour {
     public Text PaomaText;
     public RectTransform Paoma;
     Queue<string> m_MsgQueue;
+    Queue<Color> m_ColorQueue;
     bool isScrolling;
 
     private void Awake() {
         PaomaText.text = "";
         m_MsgQueue = new Queue<string>();
+        m_ColorQueue = new Queue<Color>();
     }
 
     public Color SetColor(MessageType type) {
@@ -69,10 +71,13 @@ public class ViewPaoma : MonoBehaviour {
 
     public void AddMsg(string _str, MessageType type) {
         GameScene.Game.ViewPaomaBox.Visible = true;
-        PaomaText.color = SetColor(type);
+        Color msgColor = SetColor(type);
         m_MsgQueue.Enqueue(_str);
         m_MsgQueue.Enqueue(_str);
         m_MsgQueue.Enqueue(_str);
+        m_ColorQueue.Enqueue(msgColor);
+        m_ColorQueue.Enqueue(msgColor);
+        m_ColorQueue.Enqueue(msgColor);
         if (isScrolling) {
             return;
         }
@@ -85,6 +90,7 @@ public class ViewPaoma : MonoBehaviour {
             float scrollDuration = 10;//完成一条消息显示动画的时
             showTimes = 1;
             string msg = m_MsgQueue.Dequeue();
+            PaomaText.color = m_ColorQueue.Dequeue();
             PaomaText.text = msg;
             float t_width = PaomaText.preferredWidth;
             Vector3 pos = PaomaText.rectTransform.localPosition;
