@@ -42,9 +42,13 @@ public class VoiceMessage : MonoBehaviour
             //判断是否下载过,没下载过直接下载.下载过直接播放
             if(filePath == "" || filePath == null)
             {
-                // filePath is set before the download finishes, so every later click goes straight
-                // to playback of this file.
+                // filePath is set before the download finishes; a later click downloads again
+                // if the file is not there yet.
                 filePath = string.Format("{0}/Voice/{1}.silk", Application.persistentDataPath, System.DateTime.Now.Ticks.ToString());
+                MonoSingleInstanceDontDestroy<GMESDKManager>.instance.DownLoadVoice(FileUrl, filePath);
+            }
+            else if (!System.IO.File.Exists(filePath))
+            {
                 MonoSingleInstanceDontDestroy<GMESDKManager>.instance.DownLoadVoice(FileUrl, filePath);
             }
             else
