@@ -78,12 +78,13 @@ public class DailyAttendance : MonoBehaviour, IPointerDownHandler, IPointerUpHan
             var Multiple = DailyAttendanceManager.instance.DailyAttendanceData[i].Multiple;
             var AccumulativeDay = DailyAttendanceManager.instance.DailyAttendanceData[i].AccumulativeDay;
             ItemInfo info = Globals.GetItemInfo(int.Parse(ItemData[0]));
+            int image = info.Image;
             if (info.Effect == ItemEffect.Gold)
             {
-                info.Image = 124;
+                image = 124;
             }
             DailyAttendanceData[i].SetData(
-                library.CreateImage(info.Image, ImageType.Image).Image,
+                library.CreateImage(image, ImageType.Image).Image,
                 info.Index,
                 int.Parse(ItemData[1]),
                 Day,
@@ -100,12 +101,13 @@ public class DailyAttendance : MonoBehaviour, IPointerDownHandler, IPointerUpHan
             var AccumulativeDay = DailyAttendanceManager.instance.DailyAttendanceList[i].AccumulativeDay;
             var SignType = DailyAttendanceManager.instance.DailyAttendanceList[i].SignType;
             ItemInfo info = Globals.GetItemInfo(int.Parse(itemdata[0]));
+            int image = info.Image;
             if (info.Effect == ItemEffect.Gold)
             {
-                info.Image = 124;
+                image = 124;
             }
             DailyAttendanceList[i].SetData(
-                library.CreateImage(info.Image, ImageType.Image).Image,
+                library.CreateImage(image, ImageType.Image).Image,
                 info.Index,
                 int.Parse(itemdata[1]),
                 Day,

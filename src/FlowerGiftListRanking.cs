@@ -78,11 +78,12 @@ public class FlowerGiftListRanking : MonoBehaviour
         foreach (var item in Helpers.instance.GetItem(flowerList.ItemIndex, ",", ":"))
         {
             Library.SystemModels.ItemInfo itemInfo = Globals.GetItemInfo(item.Key);
+            int image = itemInfo.Image;
             if (itemInfo.Effect == ItemEffect.Gold)
             {
-                itemInfo.Image = 120;
+                image = 120;
             }
-            flowerListRewardPrizes[Length].SetData(library.CreateImage(itemInfo.Image, ImageType.Image).Image, item.Key, item.Value);
+            flowerListRewardPrizes[Length].SetData(library.CreateImage(image, ImageType.Image).Image, item.Key, item.Value);
             Length++;
         }
     }

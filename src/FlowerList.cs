@@ -215,12 +215,13 @@ public class FlowerListRewardData : MonoBehaviour
 		foreach (var keyValuePair in Helpers.instance.GetItem(info.ItemIndex, ",", ":"))
 		{
 			var tempInfo = Globals.GetItemInfo(keyValuePair.Key);
+			var image = tempInfo.Image;
 			if (tempInfo.Effect == ItemEffect.Gold)
 			{
-				tempInfo.Image = 120;
+				image = 120;
 			}
 
-			FlowerListRewardPrizes[num].SetData(library.CreateImage(tempInfo.Image, ImageType.Image).Image, keyValuePair.Key, keyValuePair.Value);
+			FlowerListRewardPrizes[num].SetData(library.CreateImage(image, ImageType.Image).Image, keyValuePair.Key, keyValuePair.Value);
 
 			num++;
 		}

@@ -64,11 +64,12 @@ public class GemSpecialNode : MonoBehaviour
         foreach (var item in SingleInstance<Helpers>.instance.GetItem(data.ItemId, ";", ","))
         {
             var info = Globals.GetItemInfo(item.Key);
+            var image = info.Image;
             if (info.Effect == ItemEffect.Exp)
             {
-	            info.Image = 120;
+	            image = 120;
             }
-            GemSpecialItems[index].SetData(library.CreateImage(info.Image, ImageType.Image).Image,item.Key,item.Value);
+            GemSpecialItems[index].SetData(library.CreateImage(image, ImageType.Image).Image,item.Key,item.Value);
             index++;
         }
     }

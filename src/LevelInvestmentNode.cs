@@ -43,10 +43,11 @@ public class LevelInvestmentNode : MonoBehaviour
 
         var itemInfo = Globals.GetItemInfo(int.Parse(items[0]));
 
+        int image = itemInfo.Image;
         if (itemInfo.Effect == ItemEffect.Experience)
-            itemInfo.Image = 120;
+            image = 120;
 
-        LevelInvestmentItems[0].SetData(library.CreateImage(itemInfo.Image, ImageType.Image).Image, int.Parse(items[0]), int.Parse(items[1]));
+        LevelInvestmentItems[0].SetData(library.CreateImage(image, ImageType.Image).Image, int.Parse(items[0]), int.Parse(items[1]));
 
     }
 

@@ -234,11 +234,12 @@ public class OnlineRewardsNode : MonoBehaviour
         foreach (var item in Helpers.instance.GetItem(data.ItemsId, ";", ","))
         {
             ItemInfo info = Globals.GetItemInfo(item.Key);
+            int image = info.Image;
             if(info.Effect == Library.ItemEffect.Currency)
             {
-                info.Image = 120;
+                image = 120;
             }
-            OnlineRewardsItems[i].SetData(library.CreateImage(info.Image, ImageType.Image).Image,item.Key, item.Value);
+            OnlineRewardsItems[i].SetData(library.CreateImage(image, ImageType.Image).Image,item.Key, item.Value);
             i++;
         }
     }
@@ -258,11 +259,12 @@ public class OnlineRewardsNode : MonoBehaviour
         foreach (var item in Helpers.instance.GetItem(info.ItemsId, ";", ","))
         {
             ItemInfo m_info = Globals.GetItemInfo(item.Key);
+            int image = m_info.Image;
             if (m_info.Effect == Library.ItemEffect.Currency)
             {
-                m_info.Image = 120;
+                image = 120;
             }
-            OnlineRewardsItems[i].SetData(library.CreateImage(m_info.Image, ImageType.Image).Image, item.Key, item.Value);
+            OnlineRewardsItems[i].SetData(library.CreateImage(image, ImageType.Image).Image, item.Key, item.Value);
             i ++;
         }
     }

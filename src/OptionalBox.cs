@@ -66,11 +66,12 @@ public class OptionalBox : MonoBehaviour,IPointerMoveHandler, IPointerDownHandle
              if(Gem == 1)
             {
                 ItemInfo info = Globals.GetItemInfo(item.Key);
+                int image = info.Image;
                 if (info.Effect == Library.ItemEffect.Currency)
                 {
-                    info.Image = 120;
+                    image = 120;
                 }
-                OptionalItems[miah].SetData(library.CreateImage(info.Image, ImageType.Image).Image, item.Key, item.Value,Gem);
+                OptionalItems[miah].SetData(library.CreateImage(image, ImageType.Image).Image, item.Key, item.Value,Gem);
             }
             else
             {
@@ -78,11 +79,12 @@ public class OptionalBox : MonoBehaviour,IPointerMoveHandler, IPointerDownHandle
                 {
                     if (Game.InventoryBox.Grid.Grid[a].Item != null && Game.InventoryBox.Grid.Grid[a].Item.Index == item.Key)
                     {
+                        int image = Game.InventoryBox.Grid.Grid[a].Item.Info.Image;
                         if(Game.InventoryBox.Grid.Grid[a].Item.Info.Effect == Library.ItemEffect.Currency)
                         {
-                            Game.InventoryBox.Grid.Grid[a].Item.Info.Image = 120;
+                            image = 120;
                         }
-                        OptionalItems[miah].SetData(library.CreateImage(Game.InventoryBox.Grid.Grid[a].Item.Info.Image, ImageType.Image).Image, Game.InventoryBox.Grid.Grid[a].Item,Gem,type);
+                        OptionalItems[miah].SetData(library.CreateImage(image, ImageType.Image).Image, Game.InventoryBox.Grid.Grid[a].Item,Gem,type);
                     }
                 }
             }

@@ -37,12 +37,13 @@ public class VIPGiftNode : MonoBehaviour {
         int index = 0;
         foreach (var item in SingleInstance<Helpers>.instance.GetItem(data.VIPItemId, ";", ",")) {
             ItemInfo info = Globals.GetItemInfo(item.Key);
+            int image = info.Image;
             if (info.Effect == ItemEffect.Gold) {
-                info.Image = 120;
+                image = 120;
             }
 
             VIPGiftItems[index]
-                .SetData(library.CreateImage(info.Image, ImageType.Image).Image, item.Key, item.Value);
+                .SetData(library.CreateImage(image, ImageType.Image).Image, item.Key, item.Value);
             index++;
         }
     }
