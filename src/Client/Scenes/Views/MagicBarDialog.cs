@@ -251,6 +251,10 @@ namespace Client.Scenes.Views
                                 MapObject.TargetObject = MapObject.MouseObject;
                             }
                         }
+                        else
+                        {
+                            NearbyPlayerObject.Clear();
+                        }
                     }
                 }
 
