@@ -78,7 +78,7 @@ public class HonourList : MonoBehaviour, IPointerMoveHandler, IPointerDownHandle
         endTime = p.EndTime;
         MatchTomorrow.text = p.MatchTomorrow;
         Helpers.Constitute(ref prizeNodes, p.rewardList.Count, false);
-        LeftContent.sizeDelta = new Vector2(LeftContent.sizeDelta.x, prizeNodes.Count * 54 + 4 + (prizeNodes.Count - 1) * 5);
+        LeftContent.sizeDelta = new Vector2(LeftContent.sizeDelta.x, p.rewardList.Count * 54 + 4 + (p.rewardList.Count - 1) * 5);
         for (int i = 0; i < prizeNodes.Count; i++)
         {
             if (i < p.rewardList.Count)
