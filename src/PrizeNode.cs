@@ -24,6 +24,9 @@ public class PrizeNode : MonoBehaviour {
                 if (tmpStr.Length == 2) {
                     prizeItems[i].Init(int.Parse(tmpStr[0]), tmpStr[1]);
                     prizeItems[i].gameObject.SetActive(true);
+                } else {
+                    prizeItems[i].ResetData();
+                    prizeItems[i].gameObject.SetActive(false);
                 }
             } else {
                 prizeItems[i].ResetData();
