@@ -32,6 +32,7 @@ public class ActivityRewardItem : MonoBehaviour,IPointerExitHandler,IPointerEnte
         if (Item != null && Item.Info == null)
             Item.Info = itemInfo;
 
+        myButton.onClick.RemoveListener(BtnClick);
         myButton.onClick.AddListener(BtnClick);
 
     }

@@ -35,6 +35,7 @@ public class DungeonReawardItem : MonoBehaviour, IPointerExitHandler, IPointerEn
         {
             Item.Info = iteminfo;
         }
+        myButton.onClick.RemoveListener(BtnClick);
         myButton.onClick.AddListener(BtnClick);
     }
 

@@ -50,6 +50,7 @@ public class PrizeItem : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
         reawrdImage.SetNativeSize();
         reawrdImage.gameObject.SetActive(true);
         number.text = _num;
+        myButton.onClick.RemoveListener(BtnClick);
         myButton.onClick.AddListener(BtnClick);
     }
 

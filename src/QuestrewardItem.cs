@@ -21,6 +21,7 @@ public class QuestrewardItem : MonoBehaviour {
         Item = new ClientUserItem(info, count);
         if (Item?.Info == null)
             Item.Info = info;
+        myButton.onClick.RemoveListener(BtnClick);
         myButton.onClick.AddListener(BtnClick);
     }
 

@@ -44,6 +44,7 @@ public class RewardItems : MonoBehaviour, IPointerExitHandler, IPointerEnterHand
         {
             Item.Info = info;
         }
+        this.ReawrdBtn.onClick.RemoveListener(BtnClick);
         this.ReawrdBtn.onClick.AddListener(BtnClick);
     }
 

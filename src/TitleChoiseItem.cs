@@ -16,6 +16,7 @@ public class TitleChoiseItem : MonoBehaviour
         titleData = data;
 
         nameText.text = data.Name;
+        myBtn.onClick.RemoveListener(BtnClick);
         myBtn.onClick.AddListener(BtnClick);
     }
 

@@ -19,6 +19,7 @@ public class TitleTypeItem : MonoBehaviour
         }
         nameText.text = SingleInstance<Helpers>.instance.GetTitleTypeString(type);
         contentItem = item;
+        myBtn.onClick.RemoveListener(BtnClick);
         myBtn.onClick.AddListener(BtnClick);
     }
     private static XLua.DelegateBridge __Hotfix0_SetData;
