@@ -1,4 +1,4 @@
-// The fields of MonsterObject (its other parts are MonsterObject.cs and MonsterObject.2.cs).
+// The fields of MonsterObject (its other parts are MonsterObject.cs and MonsterObject.Remove.cs).
 using Client.Envir;
 using Library;
 using Library.SystemModels;
