@@ -21,11 +21,9 @@ public class GenerousGift : MonoBehaviour, IPointerMoveHandler, IEventSystemHand
 
 	public void OnPointerDown(PointerEventData eventData)
 	{
-		bool flag = eventData.button == PointerEventData.InputButton.Right;
-		if (flag)
+		if (eventData.button == PointerEventData.InputButton.Right)
 		{
-			bool flag2 = GameScene.Game != null;
-			if (flag2)
+			if (GameScene.Game != null)
 			{
 				GameScene.Game.MapControl.MapButtons = PointerEventData.InputButton.Right;
 			}
@@ -34,8 +32,7 @@ public class GenerousGift : MonoBehaviour, IPointerMoveHandler, IEventSystemHand
 
 	public void OnPointerUp(PointerEventData eventData)
 	{
-		bool flag = GameScene.Game != null;
-		if (flag)
+		if (GameScene.Game != null)
 		{
 			GameScene.Game.MapControl.MapButtons = PointerEventData.InputButton.Middle;
 		}
@@ -46,8 +43,7 @@ public class GenerousGift : MonoBehaviour, IPointerMoveHandler, IEventSystemHand
 		CEnvir.LibraryList.TryGetValue(LibraryFile.GameInter, out this.library);
 		CEnvir.LibraryList.TryGetValue(LibraryFile.ArmourOld, out this.Equiplib);
 		CEnvir.LibraryList.TryGetValue(LibraryFile.Mounts, out this.Mountlib);
-		bool flag = SingleInstance<GiftBagManager>.instance.Datas.Count == 0;
-		if (flag)
+		if (SingleInstance<GiftBagManager>.instance.Datas.Count == 0)
 		{
 			GameScene.Game.TopButtonArrayBox.dxGenerous.Visible = false;
 		}
@@ -78,14 +74,12 @@ public class GenerousGift : MonoBehaviour, IPointerMoveHandler, IEventSystemHand
 
 	private void Recharge()
 	{
-		bool flag = this.data.State == 0;
-		if (flag)
+		if (this.data.State == 0)
 		{
 			int type = 0;
 			foreach (PrepaditData prepaditData in SingleInstance<PrepaditDataManager>.instance.prepaditDatas)
 			{
-				bool flag2 = prepaditData.AppproductID == this.data.RechargeId;
-				if (flag2)
+				if (prepaditData.AppproductID == this.data.RechargeId)
 				{
 					type = prepaditData.Type;
 				}
@@ -105,8 +99,7 @@ public class GenerousGift : MonoBehaviour, IPointerMoveHandler, IEventSystemHand
 				long amount = 0L;
 				for (int i = 0; i < GameScene.Game.InventoryBox.Grid.Grid.Length; i++)
 				{
-					bool flag3 = GameScene.Game.InventoryBox.Grid.Grid[i].Item != null && GameScene.Game.InventoryBox.Grid.Grid[i].Item.InfoIndex == 858;
-					if (flag3)
+					if (GameScene.Game.InventoryBox.Grid.Grid[i].Item != null && GameScene.Game.InventoryBox.Grid.Grid[i].Item.InfoIndex == 858)
 					{
 						amount += GameScene.Game.InventoryBox.Grid.Grid[i].Item.Count;
 					}
@@ -116,8 +109,7 @@ public class GenerousGift : MonoBehaviour, IPointerMoveHandler, IEventSystemHand
 		}
 		else
 		{
-			bool flag4 = this.data.State == 1;
-			if (flag4)
+			if (this.data.State == 1)
 			{
 				CEnvir.Enqueue(new Library.Network.ClientPackets.BuyGiftBag
 				{
@@ -135,49 +127,42 @@ public class GenerousGift : MonoBehaviour, IPointerMoveHandler, IEventSystemHand
 
 	private void CreateGiftBag(GiftBagData giftBagData)
 	{
-		bool flag = giftBagData.ItemId == "";
-		if (flag)
+		if (giftBagData.ItemId == "")
 		{
 			GameScene.Game.UiGenerousGiftBox.Visible = false;
 		}
 		string[] equipImgIndex = giftBagData.EquipImgIndex.Split(',', StringSplitOptions.None);
-		bool flag4 = giftBagData.EquipImgIndex.IndexOf("Weapon") != -1;
-		if (flag4)
+		if (giftBagData.EquipImgIndex.IndexOf("Weapon") != -1)
 		{
 			string[] weaponId = equipImgIndex[0].Split(':', StringSplitOptions.None);
 			this.Equip.texture = this.Equiplib.CreateImage(int.Parse(weaponId[1]), ImageType.Image).Image;
 		}
 		else
 		{
-			bool flag5 = giftBagData.EquipImgIndex.IndexOf("Shoes") != -1;
-			if (flag5)
+			if (giftBagData.EquipImgIndex.IndexOf("Shoes") != -1)
 			{
 				string[] shoesid = equipImgIndex[0].Split(':', StringSplitOptions.None);
 				this.Equip.texture = this.Equiplib.CreateImage(int.Parse(shoesid[1]), ImageType.Image).Image;
 			}
 			else
 			{
-				bool flag6 = giftBagData.EquipImgIndex.IndexOf("Mount") != -1;
-				if (flag6)
+				if (giftBagData.EquipImgIndex.IndexOf("Mount") != -1)
 				{
 					this.Equip.texture = this.Mountlib.CreateImage(27380, ImageType.Image).Image;
 				}
 				else
 				{
-					bool flag7 = giftBagData.EquipImgIndex.IndexOf("Male") != -1;
-					if (flag7)
+					if (giftBagData.EquipImgIndex.IndexOf("Male") != -1)
 					{
 						string[] maleId = equipImgIndex[0].Split(':', StringSplitOptions.None);
 						string[] femaleId = equipImgIndex[1].Split(':', StringSplitOptions.None);
-						bool flag8 = GameScene.Game.User.Gender.ToString() == "Male";
-						if (flag8)
+						if (GameScene.Game.User.Gender.ToString() == "Male")
 						{
 							this.Equip.texture = this.Equiplib.CreateImage(int.Parse(maleId[1]), ImageType.Image).Image;
 						}
 						else
 						{
-							bool flag9 = GameScene.Game.User.Gender.ToString() == "Female";
-							if (flag9)
+							if (GameScene.Game.User.Gender.ToString() == "Female")
 							{
 								this.Equip.texture = this.Equiplib.CreateImage(int.Parse(femaleId[1]), ImageType.Image).Image;
 							}
@@ -196,8 +181,7 @@ public class GenerousGift : MonoBehaviour, IPointerMoveHandler, IEventSystemHand
 		Text valueAmount = this.ValueAmount;
 		num = giftBagData.Cost;
 		valueAmount.text = num.ToString() + "元";
-		bool flag10 = giftBagData.Name == "史诗礼包";
-		if (flag10)
+		if (giftBagData.Name == "史诗礼包")
 		{
 			this.PurchaseRestrictions.gameObject.SetActive(false);
 		}
@@ -205,15 +189,13 @@ public class GenerousGift : MonoBehaviour, IPointerMoveHandler, IEventSystemHand
 		{
 			this.PurchaseRestrictions.gameObject.SetActive(true);
 		}
-		bool flag11 = giftBagData.State == 1;
-		if (flag11)
+		if (giftBagData.State == 1)
 		{
 			this.BuyBtn.GetComponent<Image>().sprite = this.RechargeSprite;
 		}
 		else
 		{
-			bool flag12 = giftBagData.State == 0;
-			if (flag12)
+			if (giftBagData.State == 0)
 			{
 				this.BuyBtn.GetComponent<Image>().sprite = this.BuySprite;
 			}
@@ -221,15 +203,13 @@ public class GenerousGift : MonoBehaviour, IPointerMoveHandler, IEventSystemHand
 		string[] Items = this.data.ItemId.Split(':', StringSplitOptions.None);
 		Dictionary<string, int> itemids = new Dictionary<string, int>();
 		Dictionary<string, int> itemIds = SingleInstance<Helpers>.instance.GetWeapon(Items[0], ";", ",");
-		bool flag2 = Items.Length >= 2;
-		if (flag2)
+		if (Items.Length >= 2)
 		{
 			Dictionary<string, int> itemIds1 = SingleInstance<Helpers>.instance.GetWeapon(Items[0], ";", ",");
 			itemIds = SingleInstance<Helpers>.instance.GetWeapon(Items[1], ";", ",");
 			foreach (KeyValuePair<string, int> itemId in itemIds1)
 			{
-				bool flag3 = GameScene.Game.User.Gender.ToString() == itemId.Key;
-				if (flag3)
+				if (GameScene.Game.User.Gender.ToString() == itemId.Key)
 				{
 					itemids.Add(itemId.Key, itemId.Value);
 				}
@@ -249,8 +229,7 @@ public class GenerousGift : MonoBehaviour, IPointerMoveHandler, IEventSystemHand
 				itemId3 = int.Parse(variable.Key);
 				ItemInfo item = Globals.GetItemInfo(itemId3);
 				int image = item.Image;
-				bool flag13 = item.Effect == ItemEffect.ItemPart;
-				if (flag13)
+				if (item.Effect == ItemEffect.ItemPart)
 				{
 					image = 120;
 				}
@@ -261,8 +240,7 @@ public class GenerousGift : MonoBehaviour, IPointerMoveHandler, IEventSystemHand
 			{
 				ItemInfo item2 = Globals.GetItemInfo(variable.Value);
 				int image2 = item2.Image;
-				bool flag14 = item2.Effect == ItemEffect.ItemPart;
-				if (flag14)
+				if (item2.Effect == ItemEffect.ItemPart)
 				{
 					image2 = 120;
 				}
@@ -274,12 +252,10 @@ public class GenerousGift : MonoBehaviour, IPointerMoveHandler, IEventSystemHand
 
 	private void Update()
 	{
-		bool flag = Input.touchCount > 0;
-		if (flag)
+		if (Input.touchCount > 0)
 		{
 			Touch touch = Input.GetTouch(0);
-			bool flag2 = touch.phase == TouchPhase.Began && GameScene.Game.MouseItem != null;
-			if (flag2)
+			if (touch.phase == TouchPhase.Began && GameScene.Game.MouseItem != null)
 			{
 				GameScene.Game.MouseItem = null;
 			}

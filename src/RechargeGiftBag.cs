@@ -33,11 +33,9 @@ public class RechargeGiftBag : MonoBehaviour, IPointerMoveHandler, IEventSystemH
 
 	public void OnPointerDown(PointerEventData eventData)
 	{
-		bool flag = eventData.button == PointerEventData.InputButton.Right;
-		if (flag)
+		if (eventData.button == PointerEventData.InputButton.Right)
 		{
-			bool flag2 = GameScene.Game != null;
-			if (flag2)
+			if (GameScene.Game != null)
 			{
 				GameScene.Game.MapControl.MapButtons = PointerEventData.InputButton.Right;
 			}
@@ -46,8 +44,7 @@ public class RechargeGiftBag : MonoBehaviour, IPointerMoveHandler, IEventSystemH
 
 	public void OnPointerUp(PointerEventData eventData)
 	{
-		bool flag = GameScene.Game != null;
-		if (flag)
+		if (GameScene.Game != null)
 		{
 			GameScene.Game.MapControl.MapButtons = PointerEventData.InputButton.Middle;
 		}
@@ -55,8 +52,7 @@ public class RechargeGiftBag : MonoBehaviour, IPointerMoveHandler, IEventSystemH
 
     public void CreateGiftBag(GiftBagData gift)
     {
-        bool flag = gift.ItemId == "";
-        if (flag)
+        if (gift.ItemId == "")
         {
             GameScene.Game.UiRechargeBox.Visible = false;
         }
@@ -65,8 +61,7 @@ public class RechargeGiftBag : MonoBehaviour, IPointerMoveHandler, IEventSystemH
         GiftBagName.text = gift.Name;
         RechargeAmount.text = gift.Recharge.ToString() + "元及以上金额";
         ValueAmount.text = gift.Cost.ToString() + "元";
-        bool flag1 = gift.Name == "首充礼包";
-        if(flag1)
+        if (gift.Name == "首充礼包")
         {
             IntroduceText.text = "价值\t 的武器和极品道具";
         }
@@ -74,8 +69,7 @@ public class RechargeGiftBag : MonoBehaviour, IPointerMoveHandler, IEventSystemH
         {
             IntroduceText.text = "价值\t 的坐骑和极品宠物";
         }
-        bool flag2 = gift.State == 0;
-        if (flag2)
+        if (gift.State == 0)
         {
             RechargeLabel.text = "充值";
         }
@@ -86,8 +80,7 @@ public class RechargeGiftBag : MonoBehaviour, IPointerMoveHandler, IEventSystemH
         string[] Items = this.data.ItemId.Split(':', StringSplitOptions.None);
         Dictionary<string, int> itemids = new Dictionary<string, int>();
         Dictionary<string, int> itemIds = SingleInstance<Helpers>.instance.GetWeapon(Items[0], ";", ",");
-        bool flag3 = Items.Length >= 2;
-        if (flag3)
+        if (Items.Length >= 2)
         {
             Dictionary<string, int> itemIds1 = SingleInstance<Helpers>.instance.GetWeapon(Items[0], ";", ",");
             itemIds = SingleInstance<Helpers>.instance.GetWeapon(Items[1], ";", ",");
@@ -113,9 +106,8 @@ public class RechargeGiftBag : MonoBehaviour, IPointerMoveHandler, IEventSystemH
             {
                 itemId3 = int.Parse(variable.Key);
                 ItemInfo item = Globals.GetItemInfo(itemId3);
-                bool flag10 = item.Effect == ItemEffect.ItemPart;
                 var image = item.Image;
-                if (flag10)
+                if (item.Effect == ItemEffect.ItemPart)
                 {
                     image = 120;
                 }
@@ -125,9 +117,8 @@ public class RechargeGiftBag : MonoBehaviour, IPointerMoveHandler, IEventSystemH
             catch (System.Exception)
             {
                 ItemInfo item2 = Globals.GetItemInfo(variable.Value);
-                bool flag11 = item2.Effect == ItemEffect.ItemPart;
                 var image2 = item2.Image;
-                if (flag11)
+                if (item2.Effect == ItemEffect.ItemPart)
                 {
                     image2 = 120;
                 }
@@ -178,12 +169,10 @@ public class RechargeGiftBag : MonoBehaviour, IPointerMoveHandler, IEventSystemH
     }
 	private void Update()
 	{
-		bool flag = Input.touchCount > 0;
-		if (flag)
+		if (Input.touchCount > 0)
 		{
 			Touch touch = Input.GetTouch(0);
-			bool flag5 = touch.phase == TouchPhase.Began && GameScene.Game.MouseItem != null;
-			if (flag5)
+			if (touch.phase == TouchPhase.Began && GameScene.Game.MouseItem != null)
 			{
 				GameScene.Game.MouseItem = null;
 			}
