@@ -616,8 +616,8 @@ namespace Client.Scenes.Views
         private string SearchString(string s, string s1, string s2)
         {
             int num = s.IndexOf(s1, 0) + s1.Length;
-            int num2 = s.IndexOf(s2, num);
-            return s.Substring(num, num2 - num);
+            int endIndex = s.IndexOf(s2, num);
+            return s.Substring(num, endIndex - num);
         }
 
         public class ButtonInfo
@@ -676,131 +676,131 @@ namespace Client.Scenes.Views
                     {
                         if (str.Contains(list[i]))
                         {
-                            string text2 = "";
+                            string linkMask = "";
                             #region loop
                             for (int j = 0; j < list[i].Length; j++)
                             {
-                                text2 = text2.Insert(0, "*");
+                                linkMask = linkMask.Insert(0, "*");
                             }
                             #endregion
-                            string text3 = "";
+                            string linkTextHashes = "";
                             #region loop
                             for (int k = 0; k < RS.Replace(list[i], "${Text}").Length; k++)
                             {
-                                text3 = text3.Insert(0, "#");
+                                linkTextHashes = linkTextHashes.Insert(0, "#");
                             }
                             #endregion
-                            string text4 = "";
-                            string str2 = "#" + text3;
+                            string linkTextStars = "";
+                            string str2 = "#" + linkTextHashes;
                             #region loop
                             for (int j = 0; j < str2.Length; j++)
                             {
-                                text4 = text4.Insert(0, "*");
+                                linkTextStars = linkTextStars.Insert(0, "*");
                             }
                             #endregion
-                            int num2 = text2.IndexOf(text4);
-                            if (num2 >= 0)
+                            int starsIndex = linkMask.IndexOf(linkTextStars);
+                            if (starsIndex >= 0)
                             {
-                                text2 = text2.Remove(num2, text4.Length);
-                                text2 = text2.Insert(num2, str2);
-                                str = str.Replace(list[i], text2);
+                                linkMask = linkMask.Remove(starsIndex, linkTextStars.Length);
+                                linkMask = linkMask.Insert(starsIndex, str2);
+                                str = str.Replace(list[i], linkMask);
                             }
                         }
                     }
                     #endregion
-                    List<char> list2 = new List<char>();
+                    List<char> lineChars = new List<char>();
                     #region loop
                     for (int j = 0; j < str.Length; j++)
                     {
-                        list2.Add(str[j]);
+                        lineChars.Add(str[j]);
                     }
                     #endregion
-                    List<int> list3 = new List<int>();
-                    float num3 = 0f;
-                    string text5 = "";
+                    List<int> breakIndices = new List<int>();
+                    float lineWidth = 0f;
+                    string currentLine = "";
                     /* 处理换行 */
                     #region loop
-                    for (int k = 0; k < list2.Count; k++)
+                    for (int k = 0; k < lineChars.Count; k++)
                     {
-                        if (list2[k] != '*')
+                        if (lineChars[k] != '*')
 
                         {
-                            string text6 = text5;
-                            char c = list2[k];
-                            text5 = text6 + c.ToString();
+                            string previousLine = currentLine;
+                            char c = lineChars[k];
+                            currentLine = previousLine + c.ToString();
                             DXLabel dXLabel2 = DXManager.InitObject<DXLabel>();
                             dXLabel2.AutoSize = true;
                             dXLabel2.Font = new Client.Controls.Font(Client.Envir.CEnvir.font, Client.Envir.CEnvir.FontSize(16f));
-                            dXLabel2.Text = text5;
-                            num3 = (float)dXLabel2.Size.x;
+                            dXLabel2.Text = currentLine;
+                            lineWidth = (float)dXLabel2.Size.x;
                             dXLabel2.Dispose();
-                            if (num3 >= 365f)
+                            if (lineWidth >= 365f)
                             {
-                                if (list2[k] == '#')
+                                if (lineChars[k] == '#')
                                 {
-                                    int num4 = k - 1;
-                                    while (list2[num4] == '#')
+                                    int breakIndex = k - 1;
+                                    while (lineChars[breakIndex] == '#')
                                     {
-                                        num4--;
-                                        if (num4 < 0)
+                                        breakIndex--;
+                                        if (breakIndex < 0)
                                         {
-                                            num4 = 0;
+                                            breakIndex = 0;
                                             break;
                                         }
                                     }
-                                    if (num4 > 0)
+                                    if (breakIndex > 0)
                                     {
-                                        list3.Add(num4);
+                                        breakIndices.Add(breakIndex);
                                     }
-                                    num3 = 0f;
-                                    text5 = "";
+                                    lineWidth = 0f;
+                                    currentLine = "";
                                 }
                                 else
                                 {
-                                    list3.Add(k);
-                                    num3 = 0f;
-                                    text5 = "";
+                                    breakIndices.Add(k);
+                                    lineWidth = 0f;
+                                    currentLine = "";
                                 }
                             }
                         }
                     }
                     #endregion
-                    List<string> list4 = new List<string>();
+                    List<string> wrappedLines = new List<string>();
                     #region loop
-                    if (list3.Count > 0)
+                    if (breakIndices.Count > 0)
                     {
-                        string text7 = "";
-                        string text8 = strArray[n];
-                        for (int j = 0; j < list3.Count; j++)
+                        string lineSegment = "";
+                        string remainingText = strArray[n];
+                        for (int j = 0; j < breakIndices.Count; j++)
                         {
                             if (j == 0)
                             {
-                                text7 = strArray[n].Substring(0, list3[j]);
-                                text8 = text8.Split(new string[]
+                                lineSegment = strArray[n].Substring(0, breakIndices[j]);
+                                remainingText = remainingText.Split(new string[]
                                 {
-                                text7
+                                lineSegment
                                 }, StringSplitOptions.None)[1];
                             }
                             else
                             {
-                                text7 = strArray[n].Substring(list3[j - 1], list3[j] - list3[j - 1]);
-                                text8 = text8.Split(new string[]
+                                lineSegment = strArray[n].Substring(breakIndices[j - 1], breakIndices[j] - breakIndices[j - 1]);
+                                remainingText = remainingText.Split(new string[]
                                 {
-                                text7
+                                lineSegment
                                 }, StringSplitOptions.None)[1];
                             }
-                            list4.Add(text7);
-                            if (j == list3.Count - 1)
+                            wrappedLines.Add(lineSegment);
+                            if (j == breakIndices.Count - 1)
                             {
-                                list4.Add(text8);
+                                wrappedLines.Add(remainingText);
                             }
                         }
                         strList.RemoveAt(n + m);
-                        for (int k = list4.Count - 1; k >= 0; k--)
+                        for (int k = wrappedLines.Count - 1; k >= 0; k--)
                         {
-                            strList.Insert(n + m, list4[k]);
+                            strList.Insert(n + m, wrappedLines[k]);
                         }
-                        m += list4.Count - 1;
+                        m += wrappedLines.Count - 1;
                     }
                     #endregion
                 }
@@ -810,7 +810,7 @@ namespace Client.Scenes.Views
             strArray = strList.ToArray();
 
             int y = 0;
-            int num5 = 0;          
+            int contentHeight = 0;          
             #region All
             #region loop
             for (int l = 0; l < strArray.Length; l++)
@@ -831,61 +831,61 @@ namespace Client.Scenes.Views
                 }
                 if (str3.Contains("FCOLOR"))
                 {
-                    string[] array2 = str3.Split(this.colorList, StringSplitOptions.None);
-                    List<string> list5 = new List<string>();
-                    List<string> list6 = array2.ToList<string>();
+                    string[] segments = str3.Split(this.colorList, StringSplitOptions.None);
+                    List<string> colourCodes = new List<string>();
+                    List<string> segmentList = segments.ToList<string>();
                     #region loop 
                     
                     //第一部分处理开始
                     foreach (Match match2 in new Regex("\\{FCOLOR/(.+?)}").Matches((string)str3))
                     {
-                        list5.Add(match2.Groups[0].ToString());
+                        colourCodes.Add(match2.Groups[0].ToString());
                     }
-                    for (int k = 0; k < array2.Length; k++)
+                    for (int k = 0; k < segments.Length; k++)
                     {
-                        if (k < list5.Count)
+                        if (k < colourCodes.Count)
                         {
-                            list6.Insert(2 * k + 1, list5[k]);
+                            segmentList.Insert(2 * k + 1, colourCodes[k]);
                         }
                     }
                     //第一部分处理结束
-                    array2 = list6.ToArray();
-                    int num6 = 0;
+                    segments = segmentList.ToArray();
+                    int offsetX = 0;
 
                     #endregion
                     #region loop
 
-                    int num9 = 0;
-                    for (int j = 0; j < array2.Length; j++)
+                    int indexShift = 0;
+                    for (int j = 0; j < segments.Length; j++)
                     {
-                        List<string> list7 = new List<string>();
-                        string text9 = array2[j];//test9获取array2 
-                        foreach (Match match3 in regex.Matches(text9))
+                        List<string> linkTags = new List<string>();
+                        string segmentText = segments[j];//segmentText获取segments 
+                        foreach (Match match3 in regex.Matches(segmentText))
                         {
-                            list7.Add(match3.Groups[0].ToString());
+                            linkTags.Add(match3.Groups[0].ToString());
                         }
-                        if (list7.Count > 0)
+                        if (linkTags.Count > 0)
                         {
-                            string[] array3 = array2[j].Split(list7.ToArray(), StringSplitOptions.None);
-                            if (array3.Length == list7.Count + 1)//如果长度为2,此时为正常的<>
+                            string[] linkParts = segments[j].Split(linkTags.ToArray(), StringSplitOptions.None);
+                            if (linkParts.Length == linkTags.Count + 1)//如果长度为2,此时为正常的<>
                             {
-                                List<string> list8 = array3.ToList<string>();
+                                List<string> linkPartList = linkParts.ToList<string>();
                                 #region loop
-                                for (int k = 0; k < list7.Count; k++)
+                                for (int k = 0; k < linkTags.Count; k++)
                                 {
-                                    list8.Insert(2 * k + 1, list7[k]);
+                                    linkPartList.Insert(2 * k + 1, linkTags[k]);
                                 }
                                 #endregion
-                                array3 = list8.ToArray();
+                                linkParts = linkPartList.ToArray();
                                 #region loop
-                                if (list7.Count > 0)
+                                if (linkTags.Count > 0)
                                 {
-                                    list6.RemoveAt(j + num9);
-                                    for (int k = array3.Length - 1; k >= 0; k--)
+                                    segmentList.RemoveAt(j + indexShift);
+                                    for (int k = linkParts.Length - 1; k >= 0; k--)
                                     {
-                                        list6.Insert(j + num9, array3[k]);
+                                        segmentList.Insert(j + indexShift, linkParts[k]);
                                     }
-                                    num9 += array3.Length - 1;
+                                    indexShift += linkParts.Length - 1;
                                 }
                                 #endregion
                             }
@@ -894,21 +894,21 @@ namespace Client.Scenes.Views
 
                     #endregion
                     
-                    array2 = list6.ToArray();
+                    segments = segmentList.ToArray();
                     #region loop
-                    for (int x = 0; x < array2.Length; x++)
+                    for (int x = 0; x < segments.Length; x++)
                     {
-                        if (!(array2[x] == ""))
+                        if (!(segments[x] == ""))
                         {
-                            if (array2[x].Contains("FCOLOR"))
+                            if (segments[x].Contains("FCOLOR"))
                             {
-                                nextColor = GetColor(array2[x]);
+                                nextColor = GetColor(segments[x]);
                             }
                             else//处理文本部分
                             {
-                                if (array2[x].Contains("<") && array2[x].Contains(">"))
+                                if (segments[x].Contains("<") && segments[x].Contains(">"))
                                 {
-                                    string str5 = "<" + this.SearchString(array2[x], "<", ">") + ">";
+                                    string str5 = "<" + this.SearchString(segments[x], "<", ">") + ">";
                                     str3 = NPCDialog.RS.Replace(str5, "${Text}");
                                     str4 = NPCDialog.RS.Replace(str5, "${ID}");
                                     str4 = str4.Replace(" ", "");
@@ -916,19 +916,19 @@ namespace Client.Scenes.Views
                                 }
                                 else
                                 {
-                                    str3 = array2[x];
+                                    str3 = segments[x];
                                 }
                                 DXLabel dXLabel3 = DXManager.InitObject<DXLabel>();
                                 dXLabel3.AutoSize = true;
                                 dXLabel3.Parent = TextPanel;
-                                dXLabel3.Location = new Vector2Int(TextPanel.Location.x + 18 + num6, TextPanel.Location.y - 32 + y);
+                                dXLabel3.Location = new Vector2Int(TextPanel.Location.x + 18 + offsetX, TextPanel.Location.y - 32 + y);
                                 dXLabel3.Text = str3;
                                 dXLabel3.Outline = false;
                                 dXLabel3.Sound = (SoundIndex)43;
                                 dXLabel3.Font = new Client.Controls.Font(Client.Envir.CEnvir.font, Client.Envir.CEnvir.FontSize(16f));
                                 HorizontalLabels.Add(dXLabel3);
                                 HorizontalLabels[HorizontalLabels.Count - 1].ForeColour = this.nextColor;
-                                num6 += HorizontalLabels.Last<DXLabel>().Size.x;
+                                offsetX += HorizontalLabels.Last<DXLabel>().Size.x;
                                 foreach (DXLabel label in HorizontalLabels.GetRange(HorizontalLabels.Count - 1, 1))
                                 {
 
@@ -988,18 +988,18 @@ namespace Client.Scenes.Views
                                             if (Key.Contains("@HELP:URL:"))
                                             {
                                                 Regex regex2 = new Regex("[a-zA-Z0-9][-a-zA-Z0-9]{0,62}(\\.[a-zA-Z0-9][-a-zA-Z0-9]{0,62})+(:\\d+)*(\\/\\w+\\.\\w+)*([\\?&]\\w+=\\w*)*");
-                                                string text10 = regex2.Match(Key).Value;
-                                                if (text10.Contains("?"))
+                                                string helpUrl = regex2.Match(Key).Value;
+                                                if (helpUrl.Contains("?"))
                                                 {
-                                                    text10 += string.Format("&username={0}&serverid={1}", GameScene.Game.User.Name, CEnvir.ServerID);
+                                                    helpUrl += string.Format("&username={0}&serverid={1}", GameScene.Game.User.Name, CEnvir.ServerID);
                                                 }
                                                 else
                                                 {
-                                                    text10 += string.Format("?username={0}&serverid={1}", GameScene.Game.User.Name, CEnvir.ServerID);
+                                                    helpUrl += string.Format("?username={0}&serverid={1}", GameScene.Game.User.Name, CEnvir.ServerID);
                                                 }
                                                 GameScene.Game.HelpBpx.TitleLabel.Text = "帮助";
                                                 GameScene.Game.HelpBpx.Visible = true;
-                                                GameScene.Game.HelpBpx.WebView.InitialUrl = text10;
+                                                GameScene.Game.HelpBpx.WebView.InitialUrl = helpUrl;
                                                 return;
                                             }
                                             if (!Regex.IsMatch(Key, "\\@"))
@@ -1056,44 +1056,44 @@ namespace Client.Scenes.Views
                     /* 
                      * 处理文本 
                      */
-                    int num7 = 0;
-                    List<string> list9 = new List<string>();
+                    int offsetX = 0;
+                    List<string> linkTags = new List<string>();
                     string sayss1 = strArray[l];
                     foreach (Match match4 in regex.Matches(sayss1))
                     {
-                        list9.Add(match4.Groups[0].ToString());
+                        linkTags.Add(match4.Groups[0].ToString());
                     }
                     #region loop
-                    string[] array4 = new string[0];
-                    if (list9.Count > 0)
+                    string[] segments = new string[0];
+                    if (linkTags.Count > 0)
                     {
-                        array4 = str3.Split(list9.ToArray(), StringSplitOptions.None);
-                        if (array4.Length == list9.Count + 1)
+                        segments = str3.Split(linkTags.ToArray(), StringSplitOptions.None);
+                        if (segments.Length == linkTags.Count + 1)
                         {
-                            List<string> list10 = array4.ToList<string>();
-                            for (int k = 0; k < list9.Count; k++)
+                            List<string> segmentList = segments.ToList<string>();
+                            for (int k = 0; k < linkTags.Count; k++)
                             {
-                                list10.Insert(2 * k + 1, list9[k]);
+                                segmentList.Insert(2 * k + 1, linkTags[k]);
                             }
-                            array4 = list10.ToArray();
+                            segments = segmentList.ToArray();
                         }
                     }
                     else
                     {
-                        array4 = new string[]
+                        segments = new string[]
                         {
                                 str3
                         };
                     }
                     #endregion
                     #region loop
-                    for (int l2 = 0; l2 < array4.Length; l2++)
+                    for (int l2 = 0; l2 < segments.Length; l2++)
                     {
-                        if (!(array4[l2] == ""))
+                        if (!(segments[l2] == ""))
                         {
-                            if (array4[l2].Contains("<") && array4[l2].Contains(">"))
+                            if (segments[l2].Contains("<") && segments[l2].Contains(">"))
                             {
-                                string str5 = "<" + this.SearchString(array4[l2], "<", ">") + ">";
+                                string str5 = "<" + this.SearchString(segments[l2], "<", ">") + ">";
                                 str3 = NPCDialog.RS.Replace(str5, "${Text}");
                                 str4 = NPCDialog.RS.Replace(str5, "${ID}");
                                 str4 = str4.Replace(" ", "");
@@ -1101,19 +1101,19 @@ namespace Client.Scenes.Views
                             }
                             else
                             {
-                                str3 = array4[l2];
+                                str3 = segments[l2];
                             }
                             DXLabel dXLabel = DXManager.InitObject<DXLabel>();
                             dXLabel.AutoSize = true;
                             dXLabel.Parent = TextPanel;
                             dXLabel.ForeColour = this.nextColor;
-                            dXLabel.Location = new Vector2Int(TextPanel.Location.x + 18 + num7, TextPanel.Location.y - 32 + y);
+                            dXLabel.Location = new Vector2Int(TextPanel.Location.x + 18 + offsetX, TextPanel.Location.y - 32 + y);
                             dXLabel.Text = str3;
                             dXLabel.Outline = false;
                             dXLabel.Sound = (SoundIndex)43;
                             dXLabel.Font = new Client.Controls.Font(Client.Envir.CEnvir.font, Client.Envir.CEnvir.FontSize(16f));
                             VerticalLabels.Add(dXLabel);
-                            num7 = num7 + VerticalLabels.Last<DXLabel>().Size.x;
+                            offsetX = offsetX + VerticalLabels.Last<DXLabel>().Size.x;
                             foreach (DXLabel label2 in VerticalLabels.GetRange(VerticalLabels.Count - 1, 1))
                             {
                                 if (btnLableDic.ContainsKey(label2.Text))
@@ -1173,18 +1173,18 @@ namespace Client.Scenes.Views
                                                 if (Key.Contains("@HELP:URL:"))
                                                 {
                                                     Regex regex2 = new Regex("[a-zA-Z0-9][-a-zA-Z0-9]{0,62}(\\.[a-zA-Z0-9][-a-zA-Z0-9]{0,62})+(:\\d+)*(\\/\\w+\\.\\w+)*([\\?&]\\w+=\\w*)*");
-                                                    string text9 = regex2.Match(Key).Value;
-                                                    if (text9.Contains("?"))
+                                                    string helpUrl = regex2.Match(Key).Value;
+                                                    if (helpUrl.Contains("?"))
                                                     {
-                                                        text9 += string.Format("&username={0}&serverid={1}", GameScene.Game.User.Name, CEnvir.ServerID);
+                                                        helpUrl += string.Format("&username={0}&serverid={1}", GameScene.Game.User.Name, CEnvir.ServerID);
                                                     }
                                                     else
                                                     {
-                                                        text9 += string.Format("?username={0}&serverid={1}", GameScene.Game.User.Name, CEnvir.ServerID);
+                                                        helpUrl += string.Format("?username={0}&serverid={1}", GameScene.Game.User.Name, CEnvir.ServerID);
                                                     }
                                                     GameScene.Game.HelpBpx.TitleLabel.Text = "帮助";
                                                     GameScene.Game.HelpBpx.Visible = true;
-                                                    GameScene.Game.HelpBpx.WebView.InitialUrl = text9;
+                                                    GameScene.Game.HelpBpx.WebView.InitialUrl = helpUrl;
                                                     return;
                                                 }
                                                 if (!Regex.IsMatch(Key, "\\@"))
@@ -1239,7 +1239,7 @@ namespace Client.Scenes.Views
                 #endregion
             }
             #endregion
-            num5 = y;
+            contentHeight = y;
             if (y < 125)
             {
                 y = 175;
@@ -1263,29 +1263,29 @@ namespace Client.Scenes.Views
             tempLableDic.Clear();
             if (this.Buttons.Count > 0)
             {
-                int num8 = 0;
+                int rowIndex = 0;
                 List<DXLabel> dic = new List<DXLabel>();
                 dic.Add(this.Buttons[0]);
-                this.tempLableDic[num8] = dic;
+                this.tempLableDic[rowIndex] = dic;
                 for (int k = 0; k < this.Buttons.Count; k++)
                 {
-                    if (this.tempLableDic[num8].Last<DXLabel>().Location.y == this.Buttons[k].Location.y)
+                    if (this.tempLableDic[rowIndex].Last<DXLabel>().Location.y == this.Buttons[k].Location.y)
                     {
-                        if (!this.tempLableDic[num8].Contains(this.Buttons[k]))
+                        if (!this.tempLableDic[rowIndex].Contains(this.Buttons[k]))
                         {
-                            this.tempLableDic[num8].Add(this.Buttons[k]);
+                            this.tempLableDic[rowIndex].Add(this.Buttons[k]);
                         }
                     }
                     else
                     {
-                        num8++;
+                        rowIndex++;
                         List<DXLabel> eff = new List<DXLabel>();
                         eff.Add(this.Buttons[k]);
-                        this.tempLableDic[num8] = eff;
+                        this.tempLableDic[rowIndex] = eff;
                     }
                 }
                 this.UpdateLocations();
-                this.UpdateScrollBar(y, num5);
+                this.UpdateScrollBar(y, contentHeight);
             }
             #endregion
             #endregion 
