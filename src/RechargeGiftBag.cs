@@ -99,30 +99,30 @@ public class RechargeGiftBag : MonoBehaviour, IPointerMoveHandler, IEventSystemH
         }
         Helpers.Constitute<RewardItems>(ref this.RewardItems, itemids.Count, false);
         int i = 0;
-        foreach (KeyValuePair<string, int> variable in itemids)
+        foreach (KeyValuePair<string, int> reward in itemids)
         {
-            int itemId3 = -1;
+            int itemIndex = -1;
             try
             {
-                itemId3 = int.Parse(variable.Key);
-                ItemInfo item = Globals.GetItemInfo(itemId3);
+                itemIndex = int.Parse(reward.Key);
+                ItemInfo item = Globals.GetItemInfo(itemIndex);
                 var image = item.Image;
                 if (item.Effect == ItemEffect.ItemPart)
                 {
                     image = 120;
                 }
-                this.RewardItems[i].Init(this.library.CreateImage(image, ImageType.Image).Image, itemId3, variable.Value);
+                this.RewardItems[i].Init(this.library.CreateImage(image, ImageType.Image).Image, itemIndex, reward.Value);
                 i++;
             }
             catch (System.Exception)
             {
-                ItemInfo item2 = Globals.GetItemInfo(variable.Value);
+                ItemInfo item2 = Globals.GetItemInfo(reward.Value);
                 var image2 = item2.Image;
                 if (item2.Effect == ItemEffect.ItemPart)
                 {
                     image2 = 120;
                 }
-                this.RewardItems[i].Init(this.library.CreateImage(image2, ImageType.Image).Image, variable.Value, 1);
+                this.RewardItems[i].Init(this.library.CreateImage(image2, ImageType.Image).Image, reward.Value, 1);
                 i++;
             }
         }
