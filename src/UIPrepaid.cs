@@ -31,7 +31,7 @@ public class UIPrepaid : MonoBehaviour,IPointerDownHandler, IPointerUpHandler, I
     public RectTransform Content;
 
     public bool IsVIPGift=false;
-    internal Color vipGiftBtnColor;
+    private Color vipGiftBtnColor;
     void Awake()
     {
         Init();
@@ -71,11 +71,7 @@ public class UIPrepaid : MonoBehaviour,IPointerDownHandler, IPointerUpHandler, I
     {
         if (IsVIPGift)
         {
-            VIPGiftBtn.GetComponent<Text>().text = "点击查看VIP礼包";
-            VIPGiftBtn.GetComponent<Text>().color = vipGiftBtnColor;
-            VIPGift.gameObject.SetActive(false);
-            VIPPrepaid.gameObject.SetActive(true);
-            IsVIPGift = false;
+            ShowPrepaid();
         }
         else
         {
@@ -89,6 +85,16 @@ public class UIPrepaid : MonoBehaviour,IPointerDownHandler, IPointerUpHandler, I
             CEnvir.Enqueue(new GetVIPGiftBag { });
         }
         
+    }
+
+    // Back from the VIP gifts to the recharge view, the button's label as it was at the start.
+    public void ShowPrepaid()
+    {
+        VIPGiftBtn.GetComponent<Text>().text = "点击查看VIP礼包";
+        VIPGiftBtn.GetComponent<Text>().color = vipGiftBtnColor;
+        VIPGift.gameObject.SetActive(false);
+        VIPPrepaid.gameObject.SetActive(true);
+        IsVIPGift = false;
     }
 
     public void InitVip()

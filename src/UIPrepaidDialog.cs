@@ -23,11 +23,7 @@ public class UIPrepaidDialog : DXWindow
         }
         if (Visible)
         {
-            uIPrepaid.VIPGiftBtn.GetComponent<Text>().text = "点击查看VIP礼包";
-            uIPrepaid.VIPGiftBtn.GetComponent<Text>().color = uIPrepaid.vipGiftBtnColor;
-            uIPrepaid.VIPGift.gameObject.SetActive(false);
-            uIPrepaid.VIPPrepaid.gameObject.SetActive(true);
-            uIPrepaid.IsVIPGift = false;
+            uIPrepaid.ShowPrepaid();
         }
     }
 
