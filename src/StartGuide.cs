@@ -53,69 +53,35 @@ public class StartGuide: MonoBehaviour
     private void Close()
     {
 
-        if (GameScene.Game.GuideBox.Index == 0)
+        if (GameScene.Game.GuideBox.Index == 0 && GuideObjectControl == null && GuideObject == null)
         {
-            if (GuideObjectControl == null && GuideObject == null)
-            {
-                CEnvir.Enqueue(new sendGuideToServer { GuideIndex = 17 });
-                GameScene.Game.GuideBox.Visible = false;
-                GameScene.Game.GuideBox.IsGuide = false;
-                GameScene.Game.GuideBox.IsSillMonster = false;
-                return;
-            }
-            
-            if (GuideObjectControl != null)
-            {
-                GuideObjectControl.MouseClick -= GuideList_MouseClick;
-            }
-            else
-            {
-                UnityAction func = Next;
-                GuideObject.GetComponent<Button>().onClick.RemoveListener(func);
-            }
-
-            string firstRoute = data.Position.Substring(0, data.Position.LastIndexOf('/'));
-            int firstSlash = data.Position.LastIndexOf('/');
-            Transform firstGame = GameScene.Game.GuideBox.StartGuide.transform.Find(data.Position.Substring(firstSlash + 1, data.Position.Length - firstSlash - 1));
-            ReductionParent(firstGame, firstRoute);
-
             CEnvir.Enqueue(new sendGuideToServer { GuideIndex = 17 });
+            GameScene.Game.GuideBox.Visible = false;
+            GameScene.Game.GuideBox.IsGuide = false;
+            GameScene.Game.GuideBox.IsSillMonster = false;
+            return;
         }
-        else
-        {
-            if (GuideObjectControl != null)
-            {
-                GuideObjectControl.MouseClick -= GuideList_MouseClick;
-            }
-            if (GuideObject != null)
-            {
-                UnityAction func = Next;
-                GuideObject.GetComponent<Button>().onClick.RemoveListener(func);
-            }
 
-            #region Scrollview
-            string route = data.Position.Substring(0, data.Position.LastIndexOf('/'));
-            int lastSlash = data.Position.LastIndexOf('/');
-            Transform game = GameScene.Game.GuideBox.StartGuide.transform.Find(data.Position.Substring(lastSlash + 1, data.Position.Length - lastSlash - 1));
-            
-            ReductionParent(game, route);
-            #endregion
+        RemoveGuideListeners();
 
-            CEnvir.Enqueue(new sendGuideToServer { GuideIndex = 17 });
-        }
+        #region Scrollview
+        string route = data.Position.Substring(0, data.Position.LastIndexOf('/'));
+        int lastSlash = data.Position.LastIndexOf('/');
+        Transform game = GameScene.Game.GuideBox.StartGuide.transform.Find(data.Position.Substring(lastSlash + 1, data.Position.Length - lastSlash - 1));
+        
+        ReductionParent(game, route);
+        #endregion
+
+        CEnvir.Enqueue(new sendGuideToServer { GuideIndex = 17 });
 
         GameScene.Game.GuideBox.Visible = false;
         GameScene.Game.GuideBox.IsGuide = false;
         GameScene.Game.GuideBox.IsSillMonster = false;
     }
 
-    public void Guide()
+    // Takes the guide's click handler off the object the current step points at.
+    private void RemoveGuideListeners()
     {
-        GameScene.Game.GuideBox.Visible = true;
-        GameScene.Game.GuideBox.IsGuide = true;
-        StepText.text = data.Language;
-        ArrowImage.transform.rotation = Quaternion.Euler(new Vector3(0, 0, data.RotationZ));
-        GameScene.Game.GuideBox.transform.SetAsLastSibling();
         if (GuideObjectControl != null)
         {
             GuideObjectControl.MouseClick -= GuideList_MouseClick;
@@ -125,6 +91,16 @@ public class StartGuide: MonoBehaviour
             UnityAction func = Next;
             GuideObject.GetComponent<Button>().onClick.RemoveListener(func);
         }
+    }
+
+    public void Guide()
+    {
+        GameScene.Game.GuideBox.Visible = true;
+        GameScene.Game.GuideBox.IsGuide = true;
+        StepText.text = data.Language;
+        ArrowImage.transform.rotation = Quaternion.Euler(new Vector3(0, 0, data.RotationZ));
+        GameScene.Game.GuideBox.transform.SetAsLastSibling();
+        RemoveGuideListeners();
 
         GuideObjectControl = null;
         GuideObject = null;
