@@ -116,16 +116,14 @@ namespace Client.Scenes.Views
         {
             if (!Loading)
             {
-                if (Rank != null)
+                if (Rank == null)
                 {
-                    LoadingChanged?.Invoke(this, EventArgs.Empty);
-                    return;
+                    NameLabel.Text = "";
+                    LevelLabel.Text = "";
+                    GenderLabel.Text = "";
+                    IndexLabel.Text = "";
+                    Visible = false;
                 }
-                NameLabel.Text = "";
-                LevelLabel.Text = "";
-                GenderLabel.Text = "";
-                IndexLabel.Text = "";
-                Visible = false;
                 LoadingChanged?.Invoke(this, EventArgs.Empty);
                 return;
             }

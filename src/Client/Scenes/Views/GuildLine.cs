@@ -139,17 +139,15 @@ namespace Client.Scenes.Views
             // assignment makes it visible again.
             if (!Loading)
             {
-                if (Rank != null)
+                if (Rank == null)
                 {
-                    LoadingChanged?.Invoke(this, EventArgs.Empty);
-                    return;
+                    GuildName.Text = "";
+                    GuildLevel.Text = "";
+                    GuildPeoNum.Text = "";
+                    DegreeOfProsperity.Text = "";
+                    PresidentName.Text = "";
+                    Visible = false;
                 }
-                GuildName.Text = "";
-                GuildLevel.Text = "";
-                GuildPeoNum.Text = "";
-                DegreeOfProsperity.Text = "";
-                PresidentName.Text = "";
-                Visible = false;
                 LoadingChanged?.Invoke(this, EventArgs.Empty);
                 return;
             }
